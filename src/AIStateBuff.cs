@@ -1,0 +1,19 @@
+using UnityEngine;
+using Cross;
+using ClientDataModel;
+
+public class AIStateBuff:AIStateBase
+{
+    float _last_time;
+    
+    public AIStateBuff(Variant par)
+	{
+		_par = par;
+	}
+    
+    public override void process()
+    {
+
+       
+    }
+}

@@ -1,0 +1,5 @@
+using XLua;
+public class AchiveTips : Achivedata
+{
+    public string FromTips;
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class EquipmentController : MonoBehaviour
+{
+    public EquipmentController()
+    {
+    }
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MarryFlowerPage : MonoBehaviour {
+    public bool isOpen() {
+        return this.gameObject.activeInHierarchy;
+    }
+}

@@ -1,0 +1,22 @@
+namespace NetSocket.Request
+{
+	[MessagePortalAttribute((ushort)((ushort)50080))]
+	public class s2c_meri_activate : Protocol_base
+	{
+		public const ushort t_msg_type = (ushort)50080;
+		public s2c_meri_activate()
+		{
+			this.msg_type_ = 50080u;
+		}
+		public override byte[] writebyte()
+		{
+			base.writebyte();
+			return this.ms.OutByte();
+		}
+		public override Iclient_requst readbyte(BitsArray buff)
+		{
+			base.readbyte(buff);
+			return this;
+		}
+	}
+}

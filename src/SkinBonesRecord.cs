@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class SkinBonesRecord : MonoBehaviour
+{
+    public List<string> BoneNames = new List<string>();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TerrainFileConfig : MonoBehaviour
+{
+    public bool extraFile;
+}
