@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Cross;
-using RoleExtend.Group2.EquipEffect;
 using XLua;
 
 public class AIActDoMission : BaseMultiActAI

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Cross;
-using RoleExtend.Group2.EquipEffect;
 using XLua;
 
 public class AIActEnterLevel : BaseMultiActAI

@@ -64,7 +64,7 @@ public class AIActMoveTo:BaseAI
             if (_par.ContainsKey("setangleY"))
             {
             	BaseController bc = PlayController.Instance.GetReadyBc();
-                if (bc != null 	&& bc.IsCompInitialed)
+                if (bc != null 	&& bc.IsCompInitialed_get)
             	{
                       Vector3 angle = bc.CacheTrans.localEulerAngles;
                       bc.CacheTrans.localEulerAngles = new Vector3(angle.x, _par["setangleY"],angle.z);

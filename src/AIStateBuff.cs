@@ -1,6 +1,5 @@
 using UnityEngine;
 using Cross;
-using ClientDataModel;
 
 public class AIStateBuff:AIStateBase
 {

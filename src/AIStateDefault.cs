@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Cross;
-using ProtoBuf;
 
 // 任务：自动吃药、自动购买药品、空闲时自动挂机
 public class AIStateDefault:AIStateBase

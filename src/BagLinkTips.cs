@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Cross;
 using XLua;
-using HUD;
+using Mogo.Util;
 
 public class BagLinkTips : MonoBehaviour 
 {

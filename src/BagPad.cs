@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Cross;
 using UnityEngine;
+using Mogo.Util;
 
 #endregion
 
@@ -1765,7 +1766,7 @@ public class BagPad : PadBase
         if (data == null || chainInfo == null)
             return;
 
-        this.BagLinkTips.CreateChainTile(data, chainInfo);
+        this.BagLinkTips.CreateChainTile(data, chainInfo, true);
     }
 
     #region 出售
@@ -1874,7 +1875,7 @@ public class BagPad : PadBase
 
     public void OnClickBtnSale()
     {
-        UIToolTipManager.Instance.ShowDialogTip(SystemManager.database.GetLanguagePark("newpanel", "bagpad37"), saleItem);
+        UIToolTipManager.Instance.ShowDialogTip(SystemManager.database.GetLanguagePark("newpanel", "bagpad37"), saleItem, null);
     }
 
     void saleItem()

@@ -6,6 +6,7 @@ using Nordarix;
 using Mogo.Util;
 using UnityEngine;
 using XLua;
+using Welrovo.Util;
 
 #endregion
 
@@ -616,7 +617,7 @@ public class BaseController : MonoBehaviour
                 }
                 if (AnimState != null)
                 {
-                    AnimState.StartShiftDie(pos);
+                    AnimState.StartShiftDie(pos, 0.3f);
                 }
             }
             else

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Cross;
+using AssetBundles;
 
 public class BossGraveController : BaseController
 {

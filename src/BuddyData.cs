@@ -4,7 +4,6 @@ using NetSocket;
 using NetSocket.Request;
 using LitJson;
 using XLua;
-using NetSocket.Response;
 
 public class BuddyData
 {

@@ -4,6 +4,7 @@ using System;
 using NetSocket;
 using NetSocket.Request;
 using System.Collections.Generic;
+using Mogo.Util;
 
 public class ClanGongXian : MonoBehaviour {
 

@@ -2,13 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Cross;
-using GameLoader.Config;
-using GameLoader.Manager;
-using GameLoader.Utils;
-using GameData;
-using GameLoader.Util;
-using BeHs;
-using GameLoader.Core.InputManager;
 using XLua;
 using Mogo.Util;
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Cross;
 using UnityEngine;
 using System.Linq;
-using com.game.Public.Message;
-using com.game.module.fashion;
 
 
 //处理某些config字表增加了配置文件参数，而又不需要跟新config表的处理

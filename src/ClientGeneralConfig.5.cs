@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Cross;
+using Mogo.Util;
 
 //客户端通用配置
 

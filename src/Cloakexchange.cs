@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Cross;
 using UnityEngine;
+using Mogo.Util;
 
 public class Cloakexchange : MonoBehaviour
 {

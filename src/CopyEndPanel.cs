@@ -1,12 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using NetSocket.Response;
 using NetSocket.Request;
 using NetworkManager;
 using Mogo.Util;
-using Mogo.GameData;
-using DG.Tweening;
 using Cross;
 
 public class CopyEndPanel : PadBase {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Cross;
 using System;
+using Mogo.Util;
 
 public class CrossBossGuide : MonoBehaviour {
 	public Transform ItemParent;

@@ -1,11 +1,10 @@
 using UnityEngine;
 using System;
-using Welrovo.Util;
+using Mogo.Util;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using Welrovo.Game;
-using Welrovo.GameData;
 using AssetBundles;
 using XLua;
 

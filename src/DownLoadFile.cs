@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Mogo.Util;
+using DownloadState = DownloadFilesManager.DownloadState;
 
     public class DownLoadFile {
 

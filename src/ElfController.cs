@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Cross;
 using System.Collections.Generic;
+using AssetBundles;
 
 public class ElfController : FollowCharController
 {

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using NetMessage;
 using NetSocket;
-using Messenger;
-using GameMessage;
 using LitJson;
 
 public class FriendPanel : PadBase {

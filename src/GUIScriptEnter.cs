@@ -1,6 +1,7 @@
 using UnityEngine;
 using Cross;
 using NetSocket.Request;
+using Mogo.Util;
 
 /// <summary>
 /// 副本入口pad
@@ -346,7 +347,7 @@ public class GUIScriptEnter : PadBase
         }
 
 
-        NetSocket.NetworkManager.ClientHandle.Send(msg);
+        NetworkManager.ClientHandle.Send(msg);
     }
 
     //消耗道具

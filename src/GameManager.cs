@@ -1,18 +1,12 @@
 using AssetBundles;
 using Audio;
-using Welrovo.GameLogic;
-using Welrovo.GameData;
 using Welrovo.Util;
-using Welrovo.RPC;
 using Welrovo.Game;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Welrovo.Network;
-using Welrovo.FSM;
 using LuaInterface;
-using ObscuredTool;
 using XLua;
 
 public class GameManager : MonoBehaviour
@@ -153,7 +147,7 @@ public class GameManager : MonoBehaviour
     {
         GameManager._instance._luaBindMgr = new LuaBindingManager();
         _luaBindingMgr = GameManager._instance._luaBindMgr;
-        GameManager._instance._luaBindMgr.Init(GameManager._instance._assetNew.LuaBridge);
+        LuaBindingManager.Hotfix(GameManager._instance._assetNew.LuaBridge.text);
     }
 
 

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NetSocket.Request;
-using NetSocket.Request.Combine;
-using NetSocket.Response;
-using NetSocket.Response.Combine;
+using Mogo.Util;
 
 /// <summary>
 /// 寻宝引导界面

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Mogo.Util;
 
 //限时跨服活动数据
 public class LGUINewKfActivityData

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Welrovo.Util;
+using Mogo.Util;
 using AssetBundles;
 using UnityEngine;
 using XLua;

@@ -13,9 +13,9 @@ using Byte = System.Byte;
 using Object = System.Object;
 using UnityEngine;
 using System.Collections.Generic;
-using Welrovo.GameData;
 using Welrovo.Game;
 using Welrovo.Util;
+using Mogo.Util;
 
 
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Mogo.Util;
 
 /// <summary>
 /// 竞技场战报条目脚本。

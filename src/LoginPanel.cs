@@ -1,6 +1,4 @@
-using ACTSystem;
 using AssetBundles;
-using KBEngine;
 using LitJson;
 using Mogo.Util;
 using NetSocket;

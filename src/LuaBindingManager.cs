@@ -1,4 +1,4 @@
-using Welrovo.Util;
+using Mogo.Util;
 using System;
 using XLua;
 

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using AssetBundles;
 using UnityEngine;
 using Mogo.Util;
-using UnityEngine.UI;
 using Cross;
 using LuaInterface;
+using Welrovo.Util;
 
 public class MonsterController : MovCharacterController  
 {

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Mogo.Util;
 
 public class MovCharacterController : BaseController
 {
@@ -512,7 +513,7 @@ public class MovCharacterController : BaseController
         GUIManager.headsDisplay.UpdateHeadinfoOwner(this);
     }
 
-    public void StartChangeModelToTaitan(int taitanmodelid, Action doneAction)
+    public void StartChangeModelToTaitan(int taitanmodelid, Action doneAction = null)
     {
         if (this.readyState == eReadyState.HugNpc || this.ObState == ObjectState.Jump)
         {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Protocol;
 using XLua;
-using Game.Battle;
 
 [Hotfix]
 public class NpcManager : MonoBehaviour

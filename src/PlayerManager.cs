@@ -2,12 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using Cross;
 using NetSocket;
+using NetSocket.Request;
 using UnityEngine;
-using UnityEngine.UI;
 using XLua;
-using XLuaTest;
 
-public class PlayerManager : MonoBehaviour
+public partial class PlayerManager : MonoBehaviour
 {
     public static readonly RoleInfo characterInfo = new RoleInfo();
     public PlayController PlayerController;
@@ -1323,7 +1322,7 @@ public class PlayerManager : MonoBehaviour
                 skillData.bkid = skill.bkid;
                 skillData.bk_lvl = skill.bk_lvl;
                 _setBookSkils(skillData);
-                PlayerSkillUseController.Instance.SetBookSkillBar(_curSKilBook);
+                PlayerSkillUseController.Instance.SetBookSkillBar(_curSKilBook, false);
             }
         }
     }

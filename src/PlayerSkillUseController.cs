@@ -1,15 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Common.ServerConfig;
 using Cross;
-using Common.Global;
-using GameLoader.Utils;
-using Module.Log;
-using GameLoader.Utils.Timer;
 using Welrovo.Util;
 using System.Linq;
-using Common.Utils;
 
 public class PlayerSkillUseController : MonoBehaviour {
 

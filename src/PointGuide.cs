@@ -3,6 +3,7 @@ using UnityEngine;
 using Cross;
 using NetSocket;
 using NetSocket.Request;
+using Mogo.Util;
 /// 这是冲点小助手脚本
 public class PointGuide : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using AssetBundles;
-using Welrovo.GameData;
-using Welrovo.Util;
+using Mogo.Util;
 using System;
 using System.Collections;
 using System.Collections.Generic;

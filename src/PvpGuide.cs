@@ -1,6 +1,5 @@
 using UnityEngine;
 using Cross;
-using UnityEngine.UI;
 using NetSocket.Request;
 using NetSocket;
 using XLua;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
-using Welrovo.GameData;
 using Welrovo.Util;
-using GameMain.GlobalManager;
-using GameMain.UI;
 
 public class SlowPlay : MonoBehaviour {
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using XLua;
+using Mogo.Util;
 
 [Hotfix]
 public class SweepPanel : MonoBehaviour

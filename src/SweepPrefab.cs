@@ -1,7 +1,7 @@
 using Cross;
-using HighlightingSystem;
 using UnityEngine;
 using XLua;
+using Mogo.Util;
 
 [Hotfix]
 public class SweepPrefab : MonoBehaviour

@@ -3,9 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Mogo.GameData;
 using SimpleJSON;
-using TerrainConfig = Mogo.GameData.TerrainConfig;
 using AssetBundles;
 using UnityEngine.SceneManagement;
 

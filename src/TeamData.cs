@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Cross;
 using NetSocket.Request;
-using BERFLOT;
-using GameSystem;
+using Mogo.Util;
 
 public class TeamData {
     protected uint _ltpid;

@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DataCenter;
-using GameLogic;
-using Games.LevelModule;
-using ModuleCommonUI;
 using NetSocket;
 using NetSocket.Request;
-using Network;
-using Slate;
 using UnityEngine;
 using XLua;
+using Mogo.Util;
 [Hotfix]
 public class TeamScript : PadBase
 {
@@ -397,7 +392,7 @@ public class TeamScript : PadBase
     public void OnClickChangeTeamType()
     {
         var _data = SystemManager.database.GetLanguagePark("lan_panel", "team1") + SystemManager.database.GetLanguagePark("zuduifuben", "zuduifuben_" + CopyTpid) + "？";
-        UIToolTipManager.Instance.ShowDialogTip(_data, _yesChanger);
+        UIToolTipManager.Instance.ShowDialogTip(_data, _yesChanger, null);
     }
     private void _yesChanger()
     {
@@ -1145,13 +1140,13 @@ public class TeamScript : PadBase
     public void creatTeam()
     {
 
-        GameDataManager.teamData.create_teamToLtpid((uint)CopyTpid, (uint)ctop, diff_lvl);
+        GameDataManager.teamData.create_teamToLtpid((uint)CopyTpid, (uint)ctop, diff_lvl, false);
         GameDataManager.teamData.msg_set_dir_join(GameDataManager.teamData.CheckBoxInvStatus);
     }
     public void leaveTeam()
     {
         var _data = SystemManager.database.GetLanguagePark("lan_panel", "team11");
-        UIToolTipManager.Instance.ShowDialogTip(_data, _yesLeave);
+        UIToolTipManager.Instance.ShowDialogTip(_data, _yesLeave, null);
 
     }
     public void _yesLeave()

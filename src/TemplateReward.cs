@@ -1,4 +1,5 @@
 using UnityEngine;
+using Mogo.Util;
 
 public class TemplateReward : MonoBehaviour
 {

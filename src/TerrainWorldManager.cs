@@ -3,10 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using Welrivik_UnityCode;
-using Mogo.GameData;
 using Mogo.Util;
-using Mogo.Game;
 using NetSocket.Request;
 using AssetBundles;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using protocol.game;
 
 public class TitleShow : MonoBehaviour {
     public UILabel YbLabel;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using XLua;
+using Mogo.Util;
 
 [Hotfix]
 public class ToolCloakInfoTips : MonoBehaviour {

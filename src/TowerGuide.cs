@@ -5,6 +5,7 @@ using Cross;
 using NetSocket;
 using NetSocket.Request;
 using XLua;
+using Mogo.Util;
 
 internal class TowerInfo
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Cross;
+using Mogo.Util;
 
 public class UIToolTeamTip : MonoBehaviour {
 

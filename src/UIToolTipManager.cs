@@ -5,7 +5,7 @@ using LitJson;
 using NetSocket.Request;
 using UnityEngine;
 
-public class UIToolTipManager : PadBase
+public partial class UIToolTipManager : PadBase
 {
 	public enum TipsEnum
 	{
@@ -466,7 +466,7 @@ public class UIToolTipManager : PadBase
 		ToolInfoTip.Show(title, info);
 	}
 
-	public void ShowDialogTip(string title, Action sure, Action cancel, bool isCancle = true, string surStr = "确 定", string cacelStr = "取 消")
+	public void ShowDialogTip(string title, Action sure, Action cancel = null, bool isCancle = true, string surStr = "确 定", string cacelStr = "取 消")
 	{
 		bg.SetActive(true);
 		base.ShowPad(true);
@@ -554,7 +554,7 @@ public class UIToolTipManager : PadBase
 		ToollinkbagTip.show(index, title, info, isshow, needlevel, notopen);
 	}
 
-	public void ShowTextTip(string title, string txt, bool IsShow, bool isbaglink = false)
+	public void ShowTextTip(string title, string txt, bool IsShow = true, bool isbaglink = false)
 	{
 		bg.SetActive(true);
 		ToolPopTip.Hide();

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Mogo.Util;
-using Mogo.GameData;
-using Common.Base;
 
 public class UpdateStep_LoadPlatform : UpdateStep_Base
 {

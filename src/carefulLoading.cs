@@ -1,6 +1,4 @@
 using UnityEngine;
-using Welrivik_UnityCode;
-using Mogo.Game;
 
 public class carefulLoading
 {

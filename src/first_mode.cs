@@ -1,7 +1,6 @@
 using UnityEngine;
 using LuaInterface;
 using System.Xml.Serialization;
-using Ionic.Zlib;
 using LitJson;
 
 public class first_mode

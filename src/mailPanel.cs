@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using NetSocket;
 using NetSocket.Request;
 using Cross;
+using Mogo.Util;
 
 /// <summary>
 /// 邮件系統

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SqlDbase;
 
 public class temp_friend_info : MonoBehaviour {
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using Mogo.Mmo;
-using Mogo.Util;
+using Welrovo.Util;
 using System;
 
 namespace Nordarix

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Nordarix;
-using Nordarix.Utils;
 using AssetBundles;
 
 namespace Nordarix{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using LitJson;
+using Mogo.Util;
 
 namespace NetSocket.Request
 {

@@ -1,0 +1,9 @@
+using System;
+
+namespace AssetBundles
+{
+    // Marks a member that the Lua bindings leave out.
+    public class DoNotToLuaAttribute : Attribute
+    {
+    }
+}

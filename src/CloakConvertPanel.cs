@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// 积分兑换(披风兑换): 0 积分商店 1 披风兑换
+/// </summary>
+public class CloakConvertPanel : PadBase
+{
+    public GameObject ScoreShop;
+    public GameObject CloakExchange;
+
+    public int curPage = 0;
+
+    public override void ShowPad(bool isShow, int page)
+    {
+        base.ShowPad(isShow);
+        if (isShow)
+        {
+            curPage = page;
+            ScoreShop.SetActive(page == 0);
+            CloakExchange.SetActive(page == 1);
+            if (page == 1 && CloakExchange.GetComponent<Cloakexchange>() == null)
+            {
+                CloakExchange.AddComponent<Cloakexchange>();
+            }
+        }
+    }
+
+    public void OnClickClose()
+    {
+        ShowPad(false);
+        if (GUIManager.pad_CopyMap._NineContent.flag)
+        {
+            GUIManager.pad_CopyMap._NineContent.ModelTrans.gameObject.SetActive(true);
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using Cross;
+using UnityEngine;
+
+/// <summary>
+/// 合成面板: 按配方合成物品
+/// </summary>
+public class ComposePanel : PadBase
+{
+    public UILabel recipeLabel;
+    public UILabel costLabel;
+
+    //正在合成的配方
+    public uint curRecipe;
+    public List<msg_modcnts> curCost;
+
+    /// <summary>
+    /// 用配方合成: recipe 配方id, cost 消耗的物品, cnt 合成数量
+    /// </summary>
+    public void itm_merge(uint recipe, Variant eqp, List<msg_modcnts> cost, Variant extra, int cnt)
+    {
+        curRecipe = recipe;
+        curCost = cost;
+        PlayerManager.bagPacks.cur_recipe = (int)recipe;
+        recipeLabel.text = SystemManager.database.GetLanguagePark("itemname", recipe.ToString());
+        System.Text.StringBuilder sb = new System.Text.StringBuilder();
+        if (cost != null)
+        {
+            for (int i = 0; i < cost.Count; i++)
+            {
+                if (sb.Length > 0)
+                {
+                    sb.Append("\n");
+                }
+                sb.Append(SystemManager.database.GetLanguagePark("itemname", cost[i].id.ToString()));
+                sb.Append(" x");
+                sb.Append(cost[i].cnt);
+            }
+        }
+        costLabel.text = sb.ToString();
+    }
+
+    public void OnClickClose()
+    {
+        PlayerManager.bagPacks.cur_recipe = -1;
+        ShowPad(false);
+    }
+}

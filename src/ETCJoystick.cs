@@ -1,0 +1,58 @@
+using UnityEngine;
+
+//屏幕左下角的虚拟摇杆
+public class ETCJoystick : MonoBehaviour
+{
+    private static ETCJoystick _instance;
+
+    public static ETCJoystick Instance
+    {
+        get { return _instance; }
+    }
+
+    public bool activated;
+    public int curTouchIndex = -1;
+    //摇杆区域(屏幕坐标)与拇指区域半径
+    public Vector2 areaMin = Vector2.zero;
+    public Vector2 areaSize = new Vector2(300f, 300f);
+    public float thumbRadius = 60f;
+    public Vector2 thumbPos = new Vector2(150f, 150f);
+
+    void Awake()
+    {
+        _instance = this;
+    }
+
+    void OnDestroy()
+    {
+        if (_instance == this)
+        {
+            _instance = null;
+        }
+    }
+
+    public bool isScreenPointOverArea(Vector2 pos, ref Vector2 center)
+    {
+        center = areaMin + areaSize * 0.5f;
+        return pos.x >= areaMin.x && pos.y >= areaMin.y && pos.x <= areaMin.x + areaSize.x && pos.y <= areaMin.y + areaSize.y;
+    }
+
+    public bool isScreenPointOverThumbArea(Vector2 pos, ref Vector2 center)
+    {
+        center = thumbPos;
+        return Vector2.Distance(pos, thumbPos) <= thumbRadius;
+    }
+
+    public bool isTouchOverJoystickArea(ref Vector2 center, ref Vector2 pos)
+    {
+        for (int i = 0; i < Input.touchCount; i++)
+        {
+            pos = Input.GetTouch(i).position;
+            if (isScreenPointOverArea(pos, ref center))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+}

@@ -1,0 +1,344 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Cross;
+using NetSocket.Request;
+using UnityEngine;
+
+/// <summary>
+/// 界面管理: 持有UI根节点, 面板在第一次取用时创建并缓存
+/// </summary>
+public class GUIManager : MonoBehaviour
+{
+    private static GUIManager _instance;
+
+    private static ActivityHallPanel _activityHallPanel;
+    private static BagPad _bagPanel;
+    private static chattingroomPanel _chattingroomPanel;
+    private static ClanPanel _clanPanel;
+    private static CloakConvertPanel _cloakConvertPanel;
+    private static ComposePanel _composePanel;
+    private static CopyEndPanel _copyEndPanel;
+    private static CopyGuidePanel _copyGuidePanel;
+    private static crossServiceHall _crossServiceHall;
+    private static CutscenePad _cutscenePad;
+    private static ExperiencePanel _experiencePanel;
+    private static Pad_FestivalActive _festivalPanel;
+    private static ForgePanel _forgePanel;
+    private static FriendPanel _friendPanel;
+    private static GetItmSuccess _getItmSuccessPanel;
+    private static GetTreasure _getTreasure;
+    private static headsDisplay _headsDisplay;
+    private static mailPanel _mailPanel;
+    private static MainGUIPanel _mainGUIPanel;
+    private static MapPanel _mapPanel;
+    private static MarryPanel _marryPanel;
+    private static NewServerActive _newServerActive;
+    private static NpcPanel _npcPanel;
+    private static Pad_CopyMap _pad_CopyMap;
+    private static Pad_Cloak _padCloak;
+    private static Pad_GiftBag _padGiftBad;
+    private static PlayCrapsPanel _padPlayCraps;
+    private static Pad_SceneName _padSceneName;
+    private static Pad_Shop _padShop;
+    private static PlayerShopPanel _playerShopPanel;
+    private static RoleInfoPanel _roleInfoPanel;
+    private static GUIScriptEnter _scriptEnter;
+    private static SkillPanel _skillPanel;
+    private static SystemPanel _systemPanel;
+    private static TaskPanel _taskPanel;
+    private static TeamConfirm _teamConfirm;
+    private static TeamScript _teampanel;
+    private static TradPanel _tradPanel;
+    private static TutorialPad _tutorialPad;
+    private static WuxunPanel _wuxunPanel;
+    private static UIEffectManager _effectManager;
+
+    private Dictionary<string, UIAtlas> _preloadedAtlas = new Dictionary<string, UIAtlas>();
+
+    public static GUIManager Instance
+    {
+        get
+        {
+            return _instance;
+        }
+    }
+
+    private static bool _receiversAdded = false;
+
+    private void Awake()
+    {
+        _instance = this;
+        _addReceivers();
+        if (UIToolTipManager.Instance == null && GetComponentInChildren<UIToolTipManager>(true) == null)
+        {
+            CreateToolTips(transform);
+        }
+    }
+
+    /// <summary>
+    /// 面板自己接收的服务器消息
+    /// </summary>
+    private static void _addReceivers()
+    {
+        if (_receiversAdded)
+        {
+            return;
+        }
+        _receiversAdded = true;
+        NetSocket.MsgManager.AddListener<s2c_enter_lvl_res>(msg => CopyGuidePanel.OnEnterLevel(msg));
+    }
+
+    private static T _addTip<T>(T old, Transform parent, string name) where T : Component
+    {
+        //换掉加组件时补上的空节点, 让提示带上自己的控件
+        if (old != null)
+        {
+            Destroy(old.gameObject);
+        }
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent;
+        go.SetActive(false);
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// 建立提示层: UIToolTipManager 和它的各个提示
+    /// </summary>
+    public static UIToolTipManager CreateToolTips(Transform parent)
+    {
+        GameObject go = new GameObject("UIToolTipManager");
+        go.transform.parent = parent;
+        UIToolTipManager tips = go.AddComponent<UIToolTipManager>();
+        Transform root = go.transform;
+        tips.useRndItem = _addTip<UIToolUseRndTitem>(tips.useRndItem, root, "useRndItem");
+        tips.ToolTipEquip = _addTip<UIToolTipBase>(tips.ToolTipEquip, root, "ToolTipEquip");
+        tips.ToolTipSkill = _addTip<UIToolSkilltip>(tips.ToolTipSkill, root, "ToolTipSkill");
+        tips.ToolTipItem = _addTip<UIToolTipBase>(tips.ToolTipItem, root, "ToolTipItem");
+        tips.ToolPopTip = _addTip<UIToolPopTip>(tips.ToolPopTip, root, "ToolPopTip");
+        tips.ToolInfoTip = _addTip<UIToolInfoTip>(tips.ToolInfoTip, root, "ToolInfoTip");
+        tips.ToolDialogTip = _addTip<UIToolDialogTip>(tips.ToolDialogTip, root, "ToolDialogTip");
+        tips.ToolTipShop = _addTip<UIToolTipShop>(tips.ToolTipShop, root, "ToolTipShop");
+        tips.ToolPvpBuyCountTip = _addTip<UIToolPvpBuyCountTip>(tips.ToolPvpBuyCountTip, root, "ToolPvpBuyCountTip");
+        tips.ToolTipMarketBuy = _addTip<UIToolMarketBuy>(tips.ToolTipMarketBuy, root, "ToolTipMarketBuy");
+        tips.ToolHelpTip = _addTip<UIToolHelpTip>(tips.ToolHelpTip, root, "ToolHelpTip");
+        tips.ToolBatchUse = _addTip<UIToolBatchUseTip>(tips.ToolBatchUse, root, "ToolBatchUse");
+        tips.ToolWriteTip = _addTip<UIToolWriteTip>(tips.ToolWriteTip, root, "ToolWriteTip");
+        tips.ToolCheckInfoTip = _addTip<UIToolCheckInfoTip>(tips.ToolCheckInfoTip, root, "ToolCheckInfoTip");
+        tips.ToolChangePk = _addTip<UIToolChangePK>(tips.ToolChangePk, root, "ToolChangePk");
+        tips.ToolSystemTip = _addTip<UIToolSystemTip>(tips.ToolSystemTip, root, "ToolSystemTip");
+        tips.ToolRightBottonTip = _addTip<UIToolRightBottonTip>(tips.ToolRightBottonTip, root, "ToolRightBottonTip");
+        tips.ToolSkillUseTip = _addTip<UISKillUseTipManager>(tips.ToolSkillUseTip, root, "ToolSkillUseTip");
+        tips.ToolRollTip = _addTip<UIToolRollTip>(tips.ToolRollTip, root, "ToolRollTip");
+        tips.ToolmissonTip = _addTip<UIToolmissonTip>(tips.ToolmissonTip, root, "ToolmissonTip");
+        tips.ToolTextTip = _addTip<UIToolTextTip>(tips.ToolTextTip, root, "ToolTextTip");
+        tips.ToollinkbagTip = _addTip<UIToolLinkBag>(tips.ToollinkbagTip, root, "ToollinkbagTip");
+        tips.ToolReconnect = _addTip<UIToolReconnect>(tips.ToolReconnect, root, "ToolReconnect");
+        tips.ToolTeamTip = _addTip<UIToolTeamTip>(tips.ToolTeamTip, root, "ToolTeamTip");
+        tips.ToolBuffTip = _addTip<UIToolBuffTip>(tips.ToolBuffTip, root, "ToolBuffTip");
+        tips.ToolDeathTip = _addTip<UIToolDeathTip>(tips.ToolDeathTip, root, "ToolDeathTip");
+        tips.ToolEquipShow = _addTip<UIToolTipEquipShow>(tips.ToolEquipShow, root, "ToolEquipShow");
+        tips.ToolApplyPanelTip = _addTip<UIToolApplyPanel>(tips.ToolApplyPanelTip, root, "ToolApplyPanelTip");
+        tips.ToolInvitePanelTip = _addTip<UIToolInvitePanel>(tips.ToolInvitePanelTip, root, "ToolInvitePanelTip");
+        tips.ToolTeamPanelTip = _addTip<UIToolTeamPanel>(tips.ToolTeamPanelTip, root, "ToolTeamPanelTip");
+        tips.ToolItemOri = _addTip<ItemOrigion>(tips.ToolItemOri, root, "ToolItemOri");
+        tips.ToolRichManTip = _addTip<RichManTip>(tips.ToolRichManTip, root, "ToolRichManTip");
+        tips.ToolQuickTip = _addTip<ToolQuickTip>(tips.ToolQuickTip, root, "ToolQuickTip");
+        return tips;
+    }
+
+    private void OnDestroy()
+    {
+        if (_instance == this)
+        {
+            _instance = null;
+        }
+    }
+
+    /// <summary>
+    /// UI根节点, 没有时创建
+    /// </summary>
+    private static Transform UIRoot
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                GameObject go = new GameObject("GUIManager");
+                _instance = go.AddComponent<GUIManager>();
+            }
+            return _instance.transform;
+        }
+    }
+
+    private static T _getPanel<T>(ref T panel) where T : MonoBehaviour
+    {
+        if (panel == null)
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.transform.parent = UIRoot;
+            go.SetActive(false);
+            panel = go.AddComponent<T>();
+            _initPanel(panel);
+        }
+        return panel;
+    }
+
+    /// <summary>
+    /// 面板里由面板预设带着的子界面
+    /// </summary>
+    private static void _initPanel(MonoBehaviour panel)
+    {
+        if (panel is MarryPanel)
+        {
+            GameObject ask = new GameObject("AskMarry");
+            ask.transform.parent = panel.transform;
+            ask.SetActive(false);
+            ask.AddComponent<AskMarry>();
+        }
+        else if (panel is Pad_GiftBag)
+        {
+            Pad_GiftBag gift = (Pad_GiftBag)panel;
+            //签到一个月, 活跃度, 经验找回6项, 问卷
+            gift.GiftChilds = _children<LuaInterface.GiftChildCtr>(panel.transform, "GiftChild", 31);
+            gift.ActiveChilds = _children<LuaInterface.ActiveChild>(panel.transform, "ActiveChild", 10);
+            gift.GetBackChilds = _children<LuaInterface.GetBackChild>(panel.transform, "GetBackChild", 6);
+            gift.questionChildren = _children<LuaInterface.QuestionChildCtr>(panel.transform, "QuestionChild", 5);
+        }
+        else if (panel is TeamScript)
+        {
+            ((TeamScript)panel)._teamMemberArr = _children<teamprefab>(panel.transform, "teamMember", 5);
+        }
+    }
+
+    /// <summary>
+    /// 面板预设里的一组列表项
+    /// </summary>
+    private static T[] _children<T>(Transform parent, string name, int count) where T : MonoBehaviour
+    {
+        T[] arr = new T[count];
+        for (int i = 0; i < count; i++)
+        {
+            GameObject go = new GameObject(name + i);
+            go.transform.parent = parent;
+            arr[i] = go.AddComponent<T>();
+        }
+        return arr;
+    }
+
+    public static ActivityHallPanel ActivityHallPanel { get { return _getPanel(ref _activityHallPanel); } }
+    public static BagPad BagPanel { get { return _getPanel(ref _bagPanel); } }
+    public static chattingroomPanel chattingroomPanel { get { return _getPanel(ref _chattingroomPanel); } }
+    public static ClanPanel ClanPanel { get { return _getPanel(ref _clanPanel); } }
+    public static CloakConvertPanel CloakConvertPanel { get { return _getPanel(ref _cloakConvertPanel); } }
+    public static ComposePanel ComposePanel { get { return _getPanel(ref _composePanel); } }
+    public static CopyEndPanel CopyEndPanel { get { return _getPanel(ref _copyEndPanel); } }
+    public static CopyGuidePanel CopyGuidePanel { get { return _getPanel(ref _copyGuidePanel); } }
+    public static crossServiceHall crossServiceHall { get { return _getPanel(ref _crossServiceHall); } }
+    public static CutscenePad CutscenePad { get { return _getPanel(ref _cutscenePad); } }
+    public static ExperiencePanel ExperiencePanel { get { return _getPanel(ref _experiencePanel); } }
+    public static Pad_FestivalActive FestivalPanel { get { return _getPanel(ref _festivalPanel); } }
+    public static ForgePanel ForgePanel { get { return _getPanel(ref _forgePanel); } }
+    public static FriendPanel FriendPanel { get { return _getPanel(ref _friendPanel); } }
+    public static GetItmSuccess GetItmSuccessPanel { get { return _getPanel(ref _getItmSuccessPanel); } }
+    public static GetTreasure GetTreasure { get { return _getPanel(ref _getTreasure); } }
+    public static headsDisplay headsDisplay { get { return _getPanel(ref _headsDisplay); } }
+    public static mailPanel MailPanel { get { return _getPanel(ref _mailPanel); } }
+    public static MainGUIPanel MainGUIPanel { get { return _getPanel(ref _mainGUIPanel); } }
+    public static MapPanel MapPanel { get { return _getPanel(ref _mapPanel); } }
+    public static MarryPanel MarryPanel { get { return _getPanel(ref _marryPanel); } }
+    public static NewServerActive NewServerActive { get { return _getPanel(ref _newServerActive); } }
+    public static NpcPanel NpcPanel { get { return _getPanel(ref _npcPanel); } }
+    public static Pad_CopyMap pad_CopyMap { get { return _getPanel(ref _pad_CopyMap); } }
+    public static Pad_Cloak PadCloak { get { return _getPanel(ref _padCloak); } }
+    public static Pad_GiftBag PadGiftBad { get { return _getPanel(ref _padGiftBad); } }
+    public static PlayCrapsPanel PadPlayCraps { get { return _getPanel(ref _padPlayCraps); } }
+    public static Pad_SceneName PadSceneName { get { return _getPanel(ref _padSceneName); } }
+    public static Pad_Shop PadShop { get { return _getPanel(ref _padShop); } }
+    public static PlayerShopPanel PlayerShopPanel { get { return _getPanel(ref _playerShopPanel); } }
+    public static RoleInfoPanel RoleInfoPanel { get { return _getPanel(ref _roleInfoPanel); } }
+    public static GUIScriptEnter ScriptEnter { get { return _getPanel(ref _scriptEnter); } }
+    public static SkillPanel SkillPanel { get { return _getPanel(ref _skillPanel); } }
+    public static SystemPanel SystemPanel { get { return _getPanel(ref _systemPanel); } }
+    public static TaskPanel TaskPanel { get { return _getPanel(ref _taskPanel); } }
+    public static TeamConfirm TeamConfirm { get { return _getPanel(ref _teamConfirm); } }
+    public static TeamScript Teampanel { get { return _getPanel(ref _teampanel); } }
+    public static TradPanel TradPanel { get { return _getPanel(ref _tradPanel); } }
+    public static TutorialPad TutorialPad { get { return _getPanel(ref _tutorialPad); } }
+    public static WuxunPanel WuxunPanel { get { return _getPanel(ref _wuxunPanel); } }
+    public static UIEffectManager effectManager { get { return _getPanel(ref _effectManager); } }
+
+    /// <summary>
+    /// 打开/关闭一个窗口
+    /// </summary>
+    public static void OpenWindow(open_window_type type, bool isShow)
+    {
+        switch (type)
+        {
+            case open_window_type.MainGUIPanel:
+                MainGUIPanel.ShowPad(isShow);
+                break;
+            case open_window_type.NPCPanel:
+                NpcPanel.ShowPad(isShow);
+                break;
+            case open_window_type.ShopPanel:
+                PadShop.ShowPad(isShow);
+                break;
+            case open_window_type.PlayerShopPanel:
+                PlayerShopPanel.ShowPad(isShow);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// 加载图标到精灵上
+    /// </summary>
+    public void _LoadTexture(string iconName, UISprite sprite)
+    {
+        if (sprite == null || string.IsNullOrEmpty(iconName))
+        {
+            return;
+        }
+        UIAtlas atlas = GetPreloadedAtlas("AllIcon_Atlas");
+        if (atlas != null)
+        {
+            sprite.atlas = atlas;
+        }
+        sprite.spriteName = iconName;
+    }
+
+    /// <summary>
+    /// 系统是否已开放(按openui配置的开放等级)
+    /// </summary>
+    public bool CheckSystemOpened(string name)
+    {
+        if (PlayerManager.characterInfo == null)
+        {
+            return false;
+        }
+        uint lvl = LoadConfigManager.clientGeneralConfig.getLimitLvlByName(name);
+        return PlayerManager.characterInfo.level >= lvl;
+    }
+
+    /// <summary>
+    /// 取已预加载的图集; 还没加载时开始加载, 加载完后再取得到
+    /// </summary>
+    public UIAtlas GetPreloadedAtlas(string atlasName)
+    {
+        string key = atlasName.ToLower();
+        UIAtlas atlas;
+        if (_preloadedAtlas.TryGetValue(key, out atlas))
+        {
+            return atlas;
+        }
+        if (LuaPanelManager.Instance != null)
+        {
+            _preloadedAtlas[key] = null;
+            StartCoroutine(LuaPanelManager.Instance.LoadAtlas<UIAtlas>(key, (obj) =>
+            {
+                _preloadedAtlas[key] = obj;
+            }));
+        }
+        return null;
+    }
+}

@@ -1,0 +1,21 @@
+namespace LuaInterface
+{
+    // 可找回的资源：类型与次数
+    public class msg_can_get_lst
+    {
+        public uint tp;
+        public uint cnt;
+
+        public void read(NetSocket.Request.BitsArray buff)
+        {
+            tp = buff.read_uint(8);
+            cnt = buff.read_uint(16);
+        }
+
+        public void write(NetSocket.Request.BitsArray bita)
+        {
+            bita.write_uint(tp, 8);
+            bita.write_uint(cnt, 16);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+
+namespace NetSocket.Request
+{
+    // 取消入队邀请
+    [MessagePortalAttribute(20019)]
+    public class c2s_cancel_invite_join_team : Protocol_base
+    {
+        public const UInt16 t_msg_type = 20019;
+        public uint cid;
+
+        Dictionary<string, object> dict = new Dictionary<string, object>();
+        public c2s_cancel_invite_join_team()
+            : base()
+        {
+            msg_type_ = 20019;
+        }
+        public override byte[] writebyte()
+        {
+            base.writebyte();
+            dict.Clear();
+            dict.Add("cid", cid);
+            byte[] _tmp = Package.ins.pack_type_package(19, dict);
+            ms.WriteBytes(make_type_pkg_header(((uint)_tmp.Length + 4), 0));
+            ms.WriteBytes(_tmp);
+            return ms.OutByte();
+        }
+        public override Iclient_requst readbyte(BitsArray buff)
+        {
+            return this;
+        }
+    }
+}

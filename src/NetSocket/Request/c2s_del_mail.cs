@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+
+namespace NetSocket.Request
+{
+    // 删除邮件
+    [MessagePortalAttribute(20042)]
+    public class c2s_del_mail : Protocol_base
+    {
+        public const UInt16 t_msg_type = 20042;
+        public uint id;
+
+        Dictionary<string, object> dict = new Dictionary<string, object>();
+        public c2s_del_mail()
+            : base()
+        {
+            msg_type_ = 20042;
+        }
+        public override byte[] writebyte()
+        {
+            base.writebyte();
+            dict.Clear();
+            dict.Add("id", id);
+            byte[] _tmp = Package.ins.pack_type_package(42, dict);
+            ms.WriteBytes(make_type_pkg_header(((uint)_tmp.Length + 4), 0));
+            ms.WriteBytes(_tmp);
+            return ms.OutByte();
+        }
+        public override Iclient_requst readbyte(BitsArray buff)
+        {
+            return this;
+        }
+    }
+}

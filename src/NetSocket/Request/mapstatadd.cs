@@ -1,0 +1,24 @@
+namespace NetSocket.Request
+{
+    // 地图上加的状态物件
+    public class mapstatadd
+    {
+        public uint id;
+        public uint x;
+        public uint y;
+
+        public void read(BitsArray buff)
+        {
+            id = buff.read_uint(16);
+            x = buff.read_uint(16);
+            y = buff.read_uint(16);
+        }
+
+        public void write(BitsArray bita)
+        {
+            bita.write_uint(id, 16);
+            bita.write_uint(x, 16);
+            bita.write_uint(y, 16);
+        }
+    }
+}

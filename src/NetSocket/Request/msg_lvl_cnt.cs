@@ -1,0 +1,27 @@
+namespace NetSocket.Request
+{
+    // 副本进入次数：模板、难度、已用与已购买次数
+    public class msg_lvl_cnt
+    {
+        public uint ltpid;
+        public uint diff_lvl;
+        public uint cnt;
+        public uint bcnt;
+
+        public void read(BitsArray buff)
+        {
+            ltpid = buff.read_uint(16);
+            diff_lvl = buff.read_uint(8);
+            cnt = buff.read_uint(16);
+            bcnt = buff.read_uint(16);
+        }
+
+        public void write(BitsArray bita)
+        {
+            bita.write_uint(ltpid, 16);
+            bita.write_uint(diff_lvl, 8);
+            bita.write_uint(cnt, 16);
+            bita.write_uint(bcnt, 16);
+        }
+    }
+}

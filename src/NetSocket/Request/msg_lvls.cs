@@ -1,0 +1,27 @@
+namespace NetSocket.Request
+{
+    // 已创建的副本：实例、模板、难度与次数
+    public class msg_lvls
+    {
+        public uint llid;
+        public uint ltpid;
+        public uint diff_lvl;
+        public uint cnt;
+
+        public void read(BitsArray buff)
+        {
+            llid = buff.read_uint(32);
+            ltpid = buff.read_uint(16);
+            diff_lvl = buff.read_uint(8);
+            cnt = buff.read_uint(16);
+        }
+
+        public void write(BitsArray bita)
+        {
+            bita.write_uint(llid, 32);
+            bita.write_uint(ltpid, 16);
+            bita.write_uint(diff_lvl, 8);
+            bita.write_uint(cnt, 16);
+        }
+    }
+}

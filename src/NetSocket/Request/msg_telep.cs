@@ -1,0 +1,7 @@
+namespace NetSocket.Request
+{
+    // 技能带的瞬移
+    public class msg_telep
+    {
+    }
+}

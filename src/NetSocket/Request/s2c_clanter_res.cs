@@ -1,0 +1,42 @@
+namespace NetSocket.Request
+{
+    // 领地信息：领地、占领帮派、防守方
+    [MessagePortalAttribute(50232)]
+    public class s2c_clanter_res : Protocol_base
+    {
+        public const ushort t_msg_type = (ushort)50232;
+
+        public uint clteid;
+        public uint clanid;
+        public uint defside;
+
+        public s2c_clanter_res()
+        {
+            msg_type_ = 50232;
+        }
+
+        public override byte[] writebyte()
+        {
+            base.writebyte();
+            BitsArray bita = new BitsArray();
+            bita.write_uint(clteid, 16);
+            bita.write_uint(clanid, 32);
+            bita.write_uint(defside, 8);
+            byte[] body = new byte[bita.get_byte_size() + 1];
+            body[0] = 232;
+            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+            ms.WriteBytes(body);
+            return ms.OutByte();
+        }
+
+        public override Iclient_requst readbyte(BitsArray buff)
+        {
+            base.readbyte(buff);
+            clteid = buff.read_uint(16);
+            clanid = buff.read_uint(32);
+            defside = buff.read_uint(8);
+            return this;
+        }
+    }
+}

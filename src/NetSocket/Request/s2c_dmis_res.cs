@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+
+namespace NetSocket.Request
+{
+    // 活跃任务：已接、进度、完成与领奖
+    [MessagePortalAttribute(50109)]
+    public class s2c_dmis_res : Protocol_base
+    {
+        public const ushort t_msg_type = (ushort)50109;
+
+        public uint id;
+        public uint cnt;
+        public List<uint> acp_ids;
+        public List<LuaInterface.prog> prog;
+        public List<uint> fin_ids;
+        public List<uint> got_awd;
+
+        public s2c_dmis_res()
+        {
+            msg_type_ = 50109;
+        }
+
+        public override byte[] writebyte()
+        {
+            base.writebyte();
+            BitsArray bita = new BitsArray();
+            bita.write_uint(id, 16);
+            bita.write_uint(cnt, 16);
+            bita.write_uint(acp_ids == null ? 0u : (uint)acp_ids.Count, 8);
+            if (acp_ids != null)
+                foreach (uint e in acp_ids)
+                    bita.write_uint(e, 16);
+            bita.write_uint(prog == null ? 0u : (uint)prog.Count, 8);
+            if (prog != null)
+                foreach (LuaInterface.prog e in prog)
+                    e.write(bita);
+            bita.write_uint(fin_ids == null ? 0u : (uint)fin_ids.Count, 8);
+            if (fin_ids != null)
+                foreach (uint e in fin_ids)
+                    bita.write_uint(e, 16);
+            bita.write_uint(got_awd == null ? 0u : (uint)got_awd.Count, 8);
+            if (got_awd != null)
+                foreach (uint e in got_awd)
+                    bita.write_uint(e, 16);
+            byte[] body = new byte[bita.get_byte_size() + 1];
+            body[0] = 109;
+            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+            ms.WriteBytes(body);
+            return ms.OutByte();
+        }
+
+        public override Iclient_requst readbyte(BitsArray buff)
+        {
+            base.readbyte(buff);
+            uint cnt, i;
+            id = buff.read_uint(16);
+            cnt = buff.read_uint(16);
+            acp_ids = new List<uint>();
+            cnt = buff.read_uint(8);
+            for (i = 0; i < cnt; ++i)
+                acp_ids.Add(buff.read_uint(16));
+            prog = new List<LuaInterface.prog>();
+            cnt = buff.read_uint(8);
+            for (i = 0; i < cnt; ++i)
+            {
+                LuaInterface.prog e = new LuaInterface.prog();
+                e.read(buff);
+                prog.Add(e);
+            }
+            fin_ids = new List<uint>();
+            cnt = buff.read_uint(8);
+            for (i = 0; i < cnt; ++i)
+                fin_ids.Add(buff.read_uint(16));
+            got_awd = new List<uint>();
+            cnt = buff.read_uint(8);
+            for (i = 0; i < cnt; ++i)
+                got_awd.Add(buff.read_uint(16));
+            return this;
+        }
+    }
+}

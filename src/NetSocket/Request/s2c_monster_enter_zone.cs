@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+
+namespace NetSocket.Request
+{
+    // 怪物进入视野
+    [MessagePortalAttribute(50055)]
+    public class s2c_monster_enter_zone : Protocol_base
+    {
+        public const ushort t_msg_type = (ushort)50055;
+
+        public List<MonsterInfo> monsters;
+
+        public s2c_monster_enter_zone()
+        {
+            msg_type_ = 50055;
+        }
+
+        public override byte[] writebyte()
+        {
+            base.writebyte();
+            BitsArray bita = new BitsArray();
+            bita.write_uint(monsters == null ? 0u : (uint)monsters.Count, 8);
+            if (monsters != null)
+            {
+                foreach (MonsterInfo m in monsters)
+                {
+                    bita.write_uint(m.iid, 16);
+                    bita.write_uint(m.mid, 16);
+                    bita.write_uint(m.x, 16);
+                    bita.write_uint(m.y, 16);
+                    bita.write_int(m.face, 4);
+                    bita.write_uint(m.lvlsideid, 4);
+                }
+            }
+            byte[] body = new byte[bita.get_byte_size() + 1];
+            body[0] = 55;
+            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+            ms.WriteBytes(body);
+            return ms.OutByte();
+        }
+
+        public override Iclient_requst readbyte(BitsArray buff)
+        {
+            base.readbyte(buff);
+            monsters = new List<MonsterInfo>();
+            uint cnt = buff.read_uint(8);
+            for (uint i = 0; i < cnt; ++i)
+            {
+                MonsterInfo m = new MonsterInfo();
+                m.iid = buff.read_uint(16);
+                m.mid = buff.read_uint(16);
+                m.x = buff.read_uint(16);
+                m.y = buff.read_uint(16);
+                m.face = buff.read_int(4);
+                m.lvlsideid = buff.read_uint(4);
+                monsters.Add(m);
+            }
+            return this;
+        }
+    }
+}

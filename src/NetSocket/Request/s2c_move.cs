@@ -1,0 +1,42 @@
+namespace NetSocket.Request
+{
+    // 精灵移动：终点（坐标×100）
+    [MessagePortalAttribute(50009)]
+    public class s2c_move : Protocol_base
+    {
+        public const ushort t_msg_type = (ushort)50009;
+
+        public uint iid;
+        public uint to_x;
+        public uint to_y;
+
+        public s2c_move()
+        {
+            msg_type_ = 50009;
+        }
+
+        public override byte[] writebyte()
+        {
+            base.writebyte();
+            BitsArray bita = new BitsArray();
+            bita.write_uint(iid, 16);
+            bita.write_uint(to_x, 32);
+            bita.write_uint(to_y, 32);
+            byte[] body = new byte[bita.get_byte_size() + 1];
+            body[0] = 9;
+            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+            ms.WriteBytes(body);
+            return ms.OutByte();
+        }
+
+        public override Iclient_requst readbyte(BitsArray buff)
+        {
+            base.readbyte(buff);
+            iid = buff.read_uint(16);
+            to_x = buff.read_uint(32);
+            to_y = buff.read_uint(32);
+            return this;
+        }
+    }
+}

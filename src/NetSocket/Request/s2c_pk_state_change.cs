@@ -1,0 +1,36 @@
+namespace NetSocket.Request
+{
+    // 自己的 pk 状态改变
+    [MessagePortalAttribute(50002)]
+    public class s2c_pk_state_change : Protocol_base
+    {
+        public const ushort t_msg_type = (ushort)50002;
+
+        public uint pk_state;
+
+        public s2c_pk_state_change()
+        {
+            msg_type_ = 50002;
+        }
+
+        public override byte[] writebyte()
+        {
+            base.writebyte();
+            BitsArray bita = new BitsArray();
+            bita.write_uint(pk_state, 8);
+            byte[] body = new byte[bita.get_byte_size() + 1];
+            body[0] = 2;
+            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+            ms.WriteBytes(body);
+            return ms.OutByte();
+        }
+
+        public override Iclient_requst readbyte(BitsArray buff)
+        {
+            base.readbyte(buff);
+            pk_state = buff.read_uint(8);
+            return this;
+        }
+    }
+}

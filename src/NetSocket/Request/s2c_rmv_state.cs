@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+
+namespace NetSocket.Request
+{
+    // 精灵移除状态
+    [MessagePortalAttribute(50031)]
+    public class s2c_rmv_state : Protocol_base
+    {
+        public const ushort t_msg_type = (ushort)50031;
+
+        public uint iid;
+        public List<uint> ids;
+
+        public s2c_rmv_state()
+        {
+            msg_type_ = 50031;
+        }
+
+        public override byte[] writebyte()
+        {
+            base.writebyte();
+            BitsArray bita = new BitsArray();
+            bita.write_uint(iid, 16);
+            bita.write_uint(ids == null ? 0u : (uint)ids.Count, 8);
+            if (ids != null)
+                foreach (uint e in ids)
+                    bita.write_uint(e, 16);
+            byte[] body = new byte[bita.get_byte_size() + 1];
+            body[0] = 31;
+            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+            ms.WriteBytes(body);
+            return ms.OutByte();
+        }
+
+        public override Iclient_requst readbyte(BitsArray buff)
+        {
+            base.readbyte(buff);
+            uint cnt, i;
+            iid = buff.read_uint(16);
+            ids = new List<uint>();
+            cnt = buff.read_uint(8);
+            for (i = 0; i < cnt; ++i)
+                ids.Add(buff.read_uint(16));
+            return this;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using Mogo.Util;
+
+/// <summary>
+/// 没有平台 SDK 时（PC）的接入：不登录平台账号，支付一律回复未支付
+/// </summary>
+public class PlatformSdkConnector_PC : PlatformSdkConnector
+{
+    public override void Login(LoginCallback cbSucc, LoginCallback cbFail)
+    {
+        base.Login(cbSucc, cbFail);
+        OnLogin(false, string.Empty);
+    }
+
+    public override void Logout()
+    {
+        OnLogout();
+        OnLogout(string.Empty);
+    }
+
+    public override void ExchangeGoods(string payJson)
+    {
+        LoggerHelper.Info("pay request without platform sdk: " + payJson);
+        OnPayResultFailed("{\"res_code\":\"-1\",\"desc\":\"not paid\"}");
+    }
+
+    public override void SDKEventPoint(string eventType)
+    {
+        LoggerHelper.Debug("sdk event " + eventType);
+    }
+}

@@ -1,0 +1,173 @@
+using System.Collections;
+using Cross;
+using UnityEngine;
+
+//主角：模型生成、AI与技能组件、复活请求、飞行参数
+public class PlayController : MovCharacterController
+{
+    private static PlayController _instance;
+
+    public static PlayController Instance
+    {
+        get { return _instance; }
+    }
+
+    #region 飞行参数
+    public float sprintMaxSpeed = 20f;
+    public float sprintMinSpeed = 10f;
+    public float sprintChangeSpeed = 2f;
+    public float turnAroundMaxSpeed = 12f;
+    public float turnAroundMinSpeed = 6f;
+    public float turnAroundChangeSpeed = 2f;
+    public float DrivelegMaxSpeed = 15f;
+    public float DrivelegMinSpeed = 8f;
+    public float DrivelegChangeSpeed = 2f;
+    public float downDefaultDistance = 10f;
+    public float downMinDistance = 5f;
+    public float shotSpeed = 15f;
+    public float g = -9.8f;
+    public float downSprintSpeed = 10f;
+    public float downSprintAccelerate = 5f;
+    public bool isStartFly;
+    public bool isEndFly;
+    #endregion
+
+    void Awake()
+    {
+        _instance = this;
+        ObType = ObjectType.MajorCharacter;
+        components.aiMgr = new AImgr(this);
+    }
+
+    void OnDestroy()
+    {
+        if (_instance == this)
+        {
+            _instance = null;
+        }
+    }
+
+    public void Spawn(RoleInfo info)
+    {
+        StartCoroutine(_Spawn(info));
+    }
+
+    public IEnumerator _Spawn(RoleInfo info)
+    {
+        yield return null;
+
+        if (characterGene == null)
+        {
+            characterGene = new CharacterGene(ObjectType.MajorCharacter);
+            characterGene.CreateCharByJobAndSex((int)info.carr, (int)info.sex, false, true);
+            while (!characterGene.isDone)
+                yield return null;
+        }
+
+        modelId = characterGene.baseModelId;
+        isModelSpawnedOver = true;
+
+        Transform characterRoot = characterGene.characterRoot.transform;
+        MainObject = gameObject;
+        CoreModel = characterGene.normalRoot;
+        CacheTrans = MainObject.transform;
+        MainObject.name = "SelfPlayer";
+
+        characterRoot.parent = transform;
+        characterRoot.localPosition = Vector3.zero;
+        characterRoot.localEulerAngles = Vector3.zero;
+
+        MainObject.layer = LayerMask.NameToLayer("Player");
+        NGUITools.SetChildLayer(MainObject.transform, LayerMask.NameToLayer("Player"));
+        MainObject.tag = "Player";
+        APP.SetChildTag(MainObject.transform, "Player");
+
+        IID = info.iid;
+        IsInitial = true;
+
+        components.attr = new Nordarix.AttributeInfo(this);
+        components.attr.SetPlayerAttribValue(info);
+        ModelReadyInit();
+        if (components.aiMgr == null)
+        {
+            components.aiMgr = new AImgr(this);
+        }
+
+        SkillManager.CreateShadow(CoreModel, 1f, (GameObject go) =>
+        {
+            shadow = go.transform;
+        });
+
+        if (PlayerManager.Instance != null)
+        {
+            PlayerManager.Instance.PlayerController = this;
+            PlayerManager.Instance.Recipients[IID] = this;
+            PlayerManager.Instance.AddHeadHudText(GUID);
+            PlayerManager.Instance.InitialHudtext(this);
+        }
+
+        IsLeaveHide = false;
+
+        if (GUIManager.headsDisplay)
+        {
+            mHeadInfoIndex = GUIManager.headsDisplay.AddHeadInfo(CoreModel, (int)ObType, info.name, info.camp);
+        }
+
+        UpdateEduShow();
+        if (PlayerManager.Instance != null)
+        {
+            PlayerManager.Instance.AddWaitingEquip(this);
+            PlayerManager.Instance.AddWaitingState(this);
+        }
+        characterGene.characterRoot.SetActive(true);
+        ObState = ObjectState.Standing;
+    }
+
+    //复活：tp 1原地复活(使用道具) 0回城复活
+    public void SendRespawnMessage(int tp, int useitm)
+    {
+        NetSocket.Request.c2s_respawn msg = new NetSocket.Request.c2s_respawn();
+        msg.tp = (uint)tp;
+        msg.useitm = (uint)useitm;
+        NetworkManager.ClientHandle.Send(msg);
+    }
+
+    void Update()
+    {
+        if (!IsCompInitialed_get)
+        {
+            return;
+        }
+        if (ObState == ObjectState.Run || ObState == ObjectState.Attack)
+        {
+            if (Time.time > raycastPosTime)
+            {
+                BaseController bc = GetReadyBc();
+                if (bc != null && bc.IsCompInitialed_get)
+                {
+                    bc.CacheTrans.position = TerrainWorldManager.RaycastPos(bc.CacheTrans.position);
+                }
+                raycastPosTime = Time.time + 0.1f;
+            }
+        }
+        //技能动作结束后回到站立
+        if (ObState == ObjectState.Attack && (AnimState == null || !AnimState.IsInAttacking()))
+        {
+            ObState = ObjectState.Standing;
+        }
+
+        cross_process();
+
+        if (components != null)
+        {
+            if (components.aiMgr != null)
+            {
+                components.aiMgr.process();
+            }
+            if (components.attr != null && components.attr.mBaseAttrib != null && components.attr.mBaseAttrib._selfStates.Count != 0)
+            {
+                UpdateStates();
+            }
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace XLua
+{
+    public delegate bool __Gen_Hotfix_Delegate139();
+}

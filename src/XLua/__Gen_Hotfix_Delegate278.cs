@@ -1,0 +1,4 @@
+namespace XLua
+{
+    public delegate void __Gen_Hotfix_Delegate278(object p0, string p1, string p2, string p3);
+}

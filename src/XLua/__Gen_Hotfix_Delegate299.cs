@@ -1,0 +1,4 @@
+namespace XLua
+{
+    public delegate ConfirmDialogUpdate __Gen_Hotfix_Delegate299();
+}

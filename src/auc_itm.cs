@@ -1,0 +1,4 @@
+// 拍卖中的道具
+public class auc_itm
+{
+}

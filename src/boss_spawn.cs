@@ -1,0 +1,18 @@
+// 世界 BOSS：怪物与复活时间
+public class boss_spawn
+{
+    public uint mid;
+    public uint respawntm;
+
+    public void read(NetSocket.Request.BitsArray buff)
+    {
+        mid = buff.read_uint(16);
+        respawntm = buff.read_uint(32);
+    }
+
+    public void write(NetSocket.Request.BitsArray bita)
+    {
+        bita.write_uint(mid, 16);
+        bita.write_uint(respawntm, 32);
+    }
+}

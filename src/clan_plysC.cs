@@ -1,0 +1,4 @@
+// 帮派成员
+public class clan_plysC
+{
+}

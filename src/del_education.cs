@@ -1,0 +1,4 @@
+// 删除的培养外观
+public class del_education
+{
+}

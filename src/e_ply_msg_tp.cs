@@ -1,0 +1,7 @@
+// c2s_ply_msg / s2c_ply_msg 的 tp
+public enum e_ply_msg_tp
+{
+    e_ply_add_time = 44,    // 购买副本时间
+    e_ply_richman = 50,     // 大富翁（掷骰子）
+    e_ply_info = 60,        // 查询对方信息
+}

@@ -1,0 +1,18 @@
+// VIP 等级奖励的领取状态
+public class fbvip_awd
+{
+    public uint lvl;
+    public uint get_state;
+
+    public void read(NetSocket.Request.BitsArray buff)
+    {
+        lvl = buff.read_uint(8);
+        get_state = buff.read_uint(8);
+    }
+
+    public void write(NetSocket.Request.BitsArray bita)
+    {
+        bita.write_uint(lvl, 8);
+        bita.write_uint(get_state, 8);
+    }
+}

@@ -1,0 +1,41 @@
+// 好友/仇人/黑名单中的一人
+public class msg_buddy
+{
+    public uint fcid;
+    public string name;
+    public uint carr;
+    public int sex;
+    public uint camp;
+    public int lvl;
+    public uint carrlvl;
+    public uint combpt;
+    public int online;
+    public uint type;
+    public bool isAddfriend;
+
+    public void read(NetSocket.Request.BitsArray buff)
+    {
+        fcid = buff.read_uint(32);
+        name = buff.read_str();
+        carr = buff.read_uint(8);
+        sex = buff.read_int(8);
+        camp = buff.read_uint(8);
+        lvl = buff.read_int(16);
+        carrlvl = buff.read_uint(8);
+        combpt = buff.read_uint(32);
+        online = buff.read_int(8);
+    }
+
+    public void write(NetSocket.Request.BitsArray bita)
+    {
+        bita.write_uint(fcid, 32);
+        bita.write_str(name);
+        bita.write_uint(carr, 8);
+        bita.write_int(sex, 8);
+        bita.write_uint(camp, 8);
+        bita.write_int(lvl, 16);
+        bita.write_uint(carrlvl, 8);
+        bita.write_uint(combpt, 32);
+        bita.write_int(online, 8);
+    }
+}

@@ -1,0 +1,18 @@
+// 一种道具及数量
+public class msg_itm
+{
+    public uint id;
+    public uint cnt;
+
+    public void read(NetSocket.Request.BitsArray buff)
+    {
+        id = buff.read_uint(16);
+        cnt = buff.read_uint(16);
+    }
+
+    public void write(NetSocket.Request.BitsArray bita)
+    {
+        bita.write_uint(id, 16);
+        bita.write_uint(cnt, 16);
+    }
+}

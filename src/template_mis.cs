@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using Cross;
+using UnityEngine;
+
+/// <summary>
+/// 任务面板的一组任务: 标题和这一类的任务列表
+/// </summary>
+public class template_mis : MonoBehaviour
+{
+    public new UILabel name;
+    public UILabel content;
+
+    public int misType;
+
+    /// <summary>
+    /// 列出content里类型为type的任务
+    /// </summary>
+    public void UpdateMis(List<Variant> data, int type, int rmisType = 0)
+    {
+        misType = type;
+        System.Text.StringBuilder sb = new System.Text.StringBuilder();
+        if (data != null)
+        {
+            for (int i = 0; i < data.Count; i++)
+            {
+                if (data[i] == null || !data[i].ContainsKey("type") || data[i]["type"]._int != type)
+                {
+                    continue;
+                }
+                if (sb.Length > 0)
+                {
+                    sb.Append("\n");
+                }
+                sb.Append(data[i].ContainsKey("text") ? data[i]["text"]._str : data[i]["misid"]._str);
+            }
+        }
+        content.text = sb.ToString();
+    }
+}

@@ -1,0 +1,4 @@
+// 排行榜
+public class top
+{
+}

@@ -1,0 +1,4 @@
+// 元宝排行活动
+public class ybract
+{
+}

@@ -1,0 +1,145 @@
+// The start program: plays Unity's part for the game. It registers the scenes, loads the first one,
+// runs the frame loop and takes the host's input as typed commands on standard input.
+using System;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    public const string FirstScene = "UpdateStep";
+
+    public static int Main(string[] args)
+    {
+        int frames = -1;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--frames" && i + 1 < args.Length)
+            {
+                frames = int.Parse(args[++i]);
+            }
+        }
+        Scenes.Register();
+        GameServer.StandInServer server = new GameServer.StandInServer(Scenes.Server);
+        server.Start();
+        SceneManager.LoadScene(FirstScene);
+        if (frames >= 0)
+        {
+            Run(frames);
+            server.Stop();
+            return 0;
+        }
+        string line;
+        while (Engine.Running && (line = Console.ReadLine()) != null)
+        {
+            if (!Command(line.Trim()))
+            {
+                break;
+            }
+        }
+        server.Stop();
+        return 0;
+    }
+
+    public static void Run(int frames)
+    {
+        for (int i = 0; i < frames && Engine.Running; i++)
+        {
+            Engine.Step();
+        }
+    }
+
+    // Runs one typed command; returns false on quit.
+    public static bool Command(string line)
+    {
+        if (line.Length == 0)
+        {
+            return true;
+        }
+        string[] parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        switch (parts[0])
+        {
+            case "quit":
+                return false;
+            case "frames":
+                Run(parts.Length > 1 ? int.Parse(parts[1]) : 1);
+                break;
+            case "key":
+                Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1]));
+                Engine.Step();
+                break;
+            case "click":
+                Find(parts[1])?.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                Engine.Step();
+                break;
+            case "type":
+                {
+                    GameObject go = Find(parts[1]);
+                    UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+                    if (input != null)
+                    {
+                        input.value = parts.Length > 2 ? parts[2] : string.Empty;
+                    }
+                    else
+                    {
+                        Console.WriteLine("no UIInput at " + parts[1]);
+                    }
+                    break;
+                }
+            case "tree":
+                {
+                    StringBuilder sb = new StringBuilder();
+                    if (parts.Length > 1)
+                    {
+                        GameObject go = Find(parts[1]);
+                        if (go != null)
+                        {
+                            Tree(go.transform, 0, sb);
+                        }
+                    }
+                    else
+                    {
+                        foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
+                        {
+                            Tree(root.transform, 0, sb);
+                        }
+                    }
+                    Console.Write(sb.ToString());
+                    break;
+                }
+            default:
+                Console.WriteLine("commands: click <path>, type <path> <text>, key <KeyCode>, frames <n>, tree [path], quit");
+                break;
+        }
+        return true;
+    }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null)
+        {
+            Console.WriteLine("not found: " + path);
+        }
+        return go;
+    }
+
+    static void Tree(Transform t, int depth, StringBuilder sb)
+    {
+        sb.Append(' ', depth * 2).Append(t.name);
+        if (!t.gameObject.activeSelf)
+        {
+            sb.Append(" (inactive)");
+        }
+        UILabel label = t.GetComponent<UILabel>();
+        if (label != null && !string.IsNullOrEmpty(label.text))
+        {
+            sb.Append(" \"").Append(label.text).Append('"');
+        }
+        sb.Append('\n');
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Tree(t.GetChild(i), depth + 1, sb);
+        }
+    }
+}

@@ -1,0 +1,248 @@
+// The scenes the game loads by name. Each builder creates that scene's root objects from the game's
+// own classes with the settings the scene would hold.
+using System;
+using AssetBundles;
+using Audio;
+using GameServer;
+using UnityEngine;
+
+public static class Scenes
+{
+    public const string CharBuildLevel = "CharBuild";
+    public const string MapLevel = "MapLevel";
+
+    // The servers the scenes point at (the stand-in server's settings).
+    public static ServerSettings Server;
+
+    public static void Register()
+    {
+        if (Server == null)
+        {
+            Server = ServerSettings.FromEnvironment(System.IO.Path.GetDirectoryName(Application.dataPath));
+        }
+        Engine.RegisterScene("UpdateStep", BuildUpdateStep);
+        Engine.RegisterScene("LoginStep", BuildLoginStep);
+        Engine.RegisterScene(CharBuildLevel, BuildCharBuild);
+        Engine.RegisterScene(MapLevel, BuildMapLevel);
+    }
+
+    // A root made inactive, so that the fields a scene sets are in place before Awake.
+    static GameObject Root(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    // A button: its OnClick runs the handler, with UIButton.current set to it.
+    static GameObject Button(GameObject parent, string name, EventDelegate.Callback handler)
+    {
+        Transform t = parent.transform.Find(name);
+        GameObject go = t != null ? t.gameObject : Child(parent, name);
+        UIButton b = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
+        EventDelegate.Set(b.onClick, handler);
+        if (go.GetComponentInChildren<UILabel>() == null)
+        {
+            Child(go, "Label").AddComponent<UILabel>();
+        }
+        return go;
+    }
+
+    static void LoadingPad()
+    {
+        GameObject pad = new GameObject("LoadingPad");
+        pad.AddComponent<Loading>();
+        pad.SetActive(false);
+    }
+
+    static void BuildUpdateStep()
+    {
+        LoadingPad();
+
+        GameObject preload = Root("PreloadObjectManager");
+        preload.AddComponent<ObjectCacheManager>();
+        preload.AddComponent<AssetBundleManagerNew>();
+        preload.AddComponent<PreloadObjectManager>();
+        preload.SetActive(true);
+
+        GameObject dialog = Root("ConfirmDialogUpdate");
+        ConfirmDialogUpdate confirm = dialog.AddComponent<ConfirmDialogUpdate>();
+        dialog.SetActive(true);
+        Button(dialog, "btn_confirm", confirm.OnConfirm);
+        Button(dialog, "btn_cancel", confirm.OnCancel);
+
+        GameObject hotfix = Root("HotfixManager");
+        hotfix.AddComponent<HotfixManager>();
+        hotfix.SetActive(true);
+
+        GameObject update = Root("UpdateStep");
+        UpdateManager um = update.AddComponent<UpdateManager>();
+        um.assetPaths = new string[] { Server.HttpUrl + "update/" };
+        um.anounceMentUrl = Server.HttpUrl + "announcement";
+        um.nextLevel = "LoginStep";
+        update.SetActive(true);
+    }
+
+    static void BuildLoginStep()
+    {
+        LoadingPad();
+
+        GameObject mc = Root("ManagerControl");
+        mc.AddComponent<AudioManager>();
+        mc.AddComponent<ParticleManager>();
+        mc.AddComponent<MovieUgui>();
+        mc.AddComponent<CutSceneManager>();
+        mc.AddComponent<LuaPanelManager>();
+        mc.AddComponent<PreLoadUIManager>();
+        mc.AddComponent<GameManager>();
+        SystemManager sm = mc.AddComponent<SystemManager>();
+        if (sm._loading != null && sm._loading != Loading.Instance)
+        {
+            UnityEngine.Object.DestroyImmediate(sm._loading.gameObject);
+        }
+        sm._loading = Loading.Instance;
+        if (sm.m_database != null)
+        {
+            UnityEngine.Object.DestroyImmediate(sm.m_database.gameObject);
+        }
+        GameObject database = DatabasePrefab();
+        sm.m_database = database.GetComponent<DataBase>();
+        sm.Login_url = Server.HttpUrl + "login";
+        sm.Reg_url = Server.HttpUrl + "reg";
+        sm.Sdk_login_url = Server.HttpUrl + "login";
+        sm.Securitykey = Server.SecurityKey;
+        sm.Securitytype = Server.SecurityType;
+        sm.isLoginSDK = false;
+        SetField(sm, "m_charCreateLevel", CharBuildLevel);
+        SetField(sm, "m_charChoseLevel", CharBuildLevel);
+        SetField(sm, "m_mapLevel", MapLevel);
+        SetField(sm, "m_siginLevel", "LoginStep");
+        mc.AddComponent<LoadConfigManager>();
+        mc.AddComponent<MapManager>();
+        mc.AddComponent<MonsterManager>();
+        mc.AddComponent<NpcManager>();
+        mc.AddComponent<PlayerManager>();
+        mc.AddComponent<DropItemManager>();
+        mc.SetActive(true);
+        UnityEngine.Object.Destroy(database);
+
+        GameObject ui = Root("LoginPanel");
+        LoginPanel lp = ui.AddComponent<LoginPanel>();
+        lp.ButtonLable = new UILabel[] { Child(Child(lp.notice, "btn_notice_1"), "Label").AddComponent<UILabel>() };
+        lp.title = new string[0];
+        lp.content = new string[0];
+        lp.toggleParent.AddComponent<UIGrid>();
+        lp.btnParent.AddComponent<UIGrid>();
+        Child(lp.tips, "Label").AddComponent<UILabel>();
+        Child(lp.toggle_tmp.gameObject, "Label").AddComponent<UILabel>();
+        Child(lp.btn_lastLogin.gameObject, "Label").AddComponent<UILabel>();
+        Child(lp.btn_tuijian.gameObject, "Label").AddComponent<UILabel>();
+        lp._username.transform.parent = lp.login.transform;
+        lp._password.transform.parent = lp.login.transform;
+        lp.btn_Login.transform.parent = lp.login.transform;
+        lp._reg_username.transform.parent = lp.reg.transform;
+        lp._reg_password.transform.parent = lp.reg.transform;
+        lp._reg_rpassword.transform.parent = lp.reg.transform;
+        Button(lp.login, "btn_Login", lp.DoLogin);
+        Button(lp.reg, "btn_reg", lp.OnClickReg);
+        Button(lp.btn_tmp.transform.parent.gameObject, lp.btn_tmp.name, lp.OnClickServers);
+        lp.btn_tmp.gameObject.SetActive(false);
+        Button(lp.waitPanel, "btn_quick", lp.OnClickQuickLogin);
+        Button(lp.waitPanel, "btn_select", lp.OnClickSelectServer);
+        Button(lp.notice, "btn_close", lp.OnClickCloseNotice);
+        lp.server.SetActive(false);
+        lp.reg.SetActive(false);
+        lp.waitPanel.SetActive(false);
+        lp.notice.SetActive(false);
+        lp.tips.SetActive(false);
+        lp.diaglog.SetActive(false);
+        ui.SetActive(true);
+    }
+
+    static void BuildCharBuild()
+    {
+        GameObject mgr = Root("CharbuilderManager");
+        CharbuilderManager cm = mgr.AddComponent<CharbuilderManager>();
+        mgr.SetActive(true);
+
+        GameObject binds = Root("charbuildBinds");
+        binds.AddComponent<CharBuildSceneBinds>();
+        binds.SetActive(true);
+
+        GameObject root = Root("CharacterBuilder");
+        CharacterBuilder cb = root.AddComponent<CharacterBuilder>();
+        cb.mChar_c_blk = new UILabel[] { Child(root, "mChar_c_blk_1").AddComponent<UILabel>(), Child(root, "mChar_c_blk_2").AddComponent<UILabel>(), Child(root, "mChar_c_blk_3").AddComponent<UILabel>() };
+        cb.Carrdesc = new GameObject[] { Child(root, "Carrdesc_1"), Child(root, "Carrdesc_2"), Child(root, "Carrdesc_3"), Child(root, "Carrdesc_4") };
+        cb.mChar_c_1.AddComponent<UIToggle>();
+        cb.mChar_c_2.AddComponent<UIToggle>();
+        cb.mChar_c_3.AddComponent<UIToggle>();
+        cb.playerName.transform.parent = cb.mCharBuilderPanel.transform;
+        Button(cb.mCharBuilderPanel, "btn_creat", cb.OnClickCreat);
+        Button(cb.mCharBuilderPanel, "btn_random", cb.OnClickRandomName);
+        Button(cb.mCharChoosePanel, "btn_enter", cm.OnClickEnterGame);
+        Button(cb.mCharChoosePanel, "btn_new", cb.OnClickCreatChar);
+        Button(cb.mCharChoosePanel, "btn_del", cb.OnClickDel);
+        Button(cb.delTip.gameObject, "btn_sure", cb.OnClickSureDel);
+        Button(root, "btn_back", cb.OnClickBack);
+        root.SetActive(true);
+    }
+
+    static void BuildMapLevel()
+    {
+        GameObject world = Root("WorldManager");
+        world.AddComponent<WorldManager>();
+        world.SetActive(true);
+
+        GameObject remote = Root("RemotePlayerManager");
+        remote.AddComponent<RemotePlayerManager>();
+        remote.SetActive(true);
+
+        GameObject cam = Root("FreeLookCam");
+        cam.AddComponent<FreeLookCam>();
+        cam.SetActive(true);
+
+        GameObject player = Root("PlayController");
+        player.AddComponent<PlayController>();
+        player.SetActive(true);
+    }
+
+    // The "database" prefab: each table field is a TextAsset named after the field (on desktop the
+    // tables are read from StreamingAssets/DataBase by that name).
+    static GameObject DatabasePrefab()
+    {
+        GameObject go = Root("database");
+        DataBase db = go.AddComponent<DataBase>();
+        foreach (System.Reflection.FieldInfo f in typeof(DataBase).GetFields())
+        {
+            if (f.FieldType != typeof(TextAsset))
+            {
+                continue;
+            }
+            string txt = System.IO.Path.Combine(Application.streamingAssetsPath, "DataBase", f.Name + ".txt");
+            TextAsset asset = new TextAsset(System.IO.File.Exists(txt) ? System.IO.File.ReadAllText(txt) : string.Empty);
+            asset.name = f.Name;
+            f.SetValue(db, asset);
+        }
+        db.skilldata = new SkillsData();
+        db.cameraCurveData = new CameraCurveData();
+        return go;
+    }
+
+    // A [SerializeField] private string the scene sets.
+    static void SetField(object target, string name, object value)
+    {
+        System.Reflection.FieldInfo f = target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+        if (f == null)
+        {
+            throw new MissingFieldException(target.GetType().Name, name);
+        }
+        f.SetValue(target, value);
+    }
+}

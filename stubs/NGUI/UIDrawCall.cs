@@ -1,0 +1,6 @@
+// Stand-in for NGUI: UIDrawCall, the batch a panel draws its widgets with (named by the Lua bindings only).
+using UnityEngine;
+
+public class UIDrawCall : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+// Stand-in for NGUI: UILabel, a widget showing a text.
+public class UILabel : UIWidget
+{
+	private string mText = string.Empty;
+
+	public string text
+	{
+		get { return mText; }
+		set { mText = value ?? string.Empty; }
+	}
+}

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using NetSocket;
+using NetSocket.Request;
+using UnityEngine;
+using Xunit;
+
+public class NetworkTests
+{
+    // 把一条消息写成的帧交给读帧器，得到（编号, 帧体）
+    static PkgReader.Frame OneFrame(byte[] data, uint type_base, uint rpc_base)
+    {
+        List<PkgReader.Frame> frames = new PkgReader(type_base, rpc_base).Push(data, 0, data.Length);
+        Assert.Single(frames);
+        return frames[0];
+    }
+
+    [Fact]
+    public void TypePackageRequestReadsBackFieldByField()
+    {
+        c2s_creat_char req = new c2s_creat_char();
+        req.name = "名字abc";
+        req.carr = 3;
+        req.sex = 1;
+        req.camp = 2;
+
+        PkgReader.Frame f = OneFrame(req.writebyte(), PkgReader.C2S_TYPE_BASE, PkgReader.C2S_RPC_BASE);
+        Assert.Equal(20005u, f.id);
+        Dictionary<string, object> d = (Dictionary<string, object>)Package.ins.unpack_type_package(new BitsArray(f.body));
+        Assert.Equal("名字abc", d["name"]);
+        Assert.Equal(3u, d["carr"]);
+        Assert.Equal(1u, d["sex"]);
+        Assert.Equal(2u, d["camp"]);
+    }
+
+    [Fact]
+    public void RpcRequestReadsBackFieldByField()
+    {
+        c2s_cast_target_skill req = new c2s_cast_target_skill();
+        req.start_tm = 0xFFFFFFFF;
+        req.to_iid = 4095;
+        req.sid = 17;
+        req.x = 16383;
+        req.y = 0;
+
+        PkgReader.Frame f = OneFrame(req.writebyte(), PkgReader.C2S_TYPE_BASE, PkgReader.C2S_RPC_BASE);
+        Assert.Equal(60004u, f.id);
+        BitsArray b = new BitsArray(f.body);
+        Assert.Equal(0xFFFFFFFFu, b.read_uint(32));
+        Assert.Equal(4095u, b.read_uint(12));
+        Assert.Equal(17u, b.read_uint(12));
+        Assert.Equal(16383u, b.read_uint(14));
+        Assert.Equal(0u, b.read_uint(14));
+    }
+
+    [Fact]
+    public void BitsArrayEdges()
+    {
+        BitsArray w = new BitsArray();
+        w.write_uint(1, 1);
+        w.write_uint(0xDEADBEEF, 32);
+        w.write_int(-5, 7);
+        w.write_int(int.MinValue, 32);
+        w.write_str("");
+        w.write_str("中文é");
+        w.write_bool(true);
+
+        BitsArray r = new BitsArray(w.byte_ary, 0, (int)w.get_byte_size());
+        Assert.Equal(1u, r.read_uint(1));
+        Assert.Equal(0xDEADBEEFu, r.read_uint(32));
+        Assert.Equal(-5, r.read_int(7));
+        Assert.Equal(int.MinValue, r.read_int(32));
+        Assert.Equal("", r.read_str());
+        Assert.Equal("中文é", r.read_str());
+        Assert.True(r.read_bool());
+        // 只剩补齐的位：可选字段读不到，强读越界抛异常而不是给出垃圾值
+        Assert.True(r.read_bits_available() < 8);
+        Assert.Throws<EndOfStreamException>(() => r.read_uint(8));
+        Assert.Throws<ArgumentOutOfRangeException>(() => r.read_uint(33));
+    }
+
+    [Fact]
+    public void ReplyDecodesAndTruncatedReplyIsSkipped()
+    {
+        s2c_add_state msg = new s2c_add_state();
+        msg.iid = 77;
+        msg.states = new List<msg_state_par>();
+        msg_state_par st = new msg_state_par();
+        st.id = 9;
+        st.end_tm = 123456;
+        msg.states.Add(st);
+
+        PkgReader.Frame f = OneFrame(msg.writebyte(), PkgReader.S2C_TYPE_BASE, PkgReader.S2C_RPC_BASE);
+        s2c_add_state back = (s2c_add_state)MsgManager.Decode(f);
+        Assert.Equal(77u, back.iid);
+        Assert.Equal(9u, back.states[0].id);
+        Assert.Equal(123456u, back.states[0].end_tm);
+
+        f.body = new byte[] { f.body[0] };
+        Assert.Null(MsgManager.Decode(f));
+    }
+
+    [Fact]
+    public void CryptIsSymmetricAndKeyed()
+    {
+        byte[] plain = System.Text.Encoding.UTF8.GetBytes("hello frame");
+        Crypt a = new Crypt();
+        Crypt b = new Crypt();
+        Assert.True(a.Init(1, null, new byte[] { 1, 2, 3 }));
+        Assert.True(b.Init(1, null, new byte[] { 1, 2, 3 }));
+        byte[] data = (byte[])plain.Clone();
+        a.Encode(data, 0, data.Length);
+        Assert.NotEqual(plain, data);
+        b.Encode(data, 0, data.Length);
+        Assert.Equal(plain, data);
+        Assert.False(new Crypt().Init(1, null, new byte[0]));
+        Assert.False(new Crypt().Init(7, null, new byte[] { 1 }));
+    }
+
+    [Fact]
+    public void ReplyOverLoopbackReachesHandlerOnNextFrameAndUnknownIdIsSkipped()
+    {
+        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        int port = ((IPEndPoint)server.LocalEndpoint).Port;
+        List<s2c_team_change> got = new List<s2c_team_change>();
+        Action<s2c_team_change> handler = m => got.Add(m);
+        MsgManager.AddListener(handler);
+        NetworkManager.ClientHandle.encrypt = null;
+        NetworkManager.ClientHandle.decrypt = null;
+        try
+        {
+            NetworkManager.ClientHandle.Connect("127.0.0.1", port, "tkn", 5);
+            using (TcpClient peer = server.AcceptTcpClient())
+            {
+                NetworkStream s = peer.GetStream();
+                // 先读出登录请求
+                byte[] head = new byte[4];
+                Assert.Equal(4, s.Read(head, 0, 4));
+                Assert.True((head[0] & 0x80) != 0);
+
+                s2c_team_change msg = new s2c_team_change();
+                msg.cid = 42;
+                msg.teamid = 7;
+                byte[] unknown = { 0x00, 0x04, 199, 0x55 };      // rpc 帧，编号 50199 没有消息类
+                byte[] reply = msg.writebyte();
+                s.Write(unknown, 0, unknown.Length);
+                s.Write(reply, 0, reply.Length);
+
+                for (int i = 0; i < 200 && got.Count == 0; ++i)
+                {
+                    System.Threading.Thread.Sleep(10);
+                    Engine.Step();
+                }
+                Assert.Single(got);
+                Assert.Equal(42u, got[0].cid);
+                Assert.Equal(7u, got[0].teamid);
+                Assert.True(NetworkManager.ClientHandle.IsConnected);
+            }
+        }
+        finally
+        {
+            MsgManager.RemoveListener(handler);
+            NetworkManager.ClientHandle.Disconnect();
+            server.Stop();
+        }
+    }
+}

@@ -1,0 +1,213 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Cross;
+using UnityEngine;
+using Xunit;
+
+public class WorldTests
+{
+    // 5x5格子(格子1米)，walls为不可走的格子
+    private static MapManager NewMap(int w, int h, params int[] walls)
+    {
+        MapManager map = new GameObject("MapManager").AddComponent<MapManager>();
+        mapInfo info = new mapInfo();
+        info.param.width = (ushort)w;
+        info.param.height = (ushort)h;
+        info.param.tile_size = 100;
+        for (int i = 0; i < w * h; i++)
+        {
+            info.gridData.Add(0);
+        }
+        for (int i = 0; i + 1 < walls.Length; i += 2)
+        {
+            info.gridData[walls[i + 1] * w + walls[i]] = 1 << 12;
+        }
+        map._mapInfo = info;
+        map._initCollide();
+        return map;
+    }
+
+    // 美术资源不在仓库里：直接给出模型节点并标记为加载完成
+    private static T Ready<T>(T bc) where T : BaseController
+    {
+        bc.MainObject = bc.gameObject;
+        bc.CacheTrans = bc.transform;
+        bc.CoreModel = new GameObject("model");
+        bc.CoreModel.transform.parent = bc.transform;
+        bc.shadow = null;
+        foreach (string f in new[] { "IsInitial", "isModelSpawnedOver" })
+        {
+            typeof(BaseController).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bc, true);
+        }
+        return bc;
+    }
+
+    private class RecordAct : BaseAI
+    {
+        private List<string> log;
+        private string name;
+
+        public RecordAct(List<string> l, string n)
+        {
+            log = l;
+            name = n;
+        }
+
+        public override bool process()
+        {
+            log.Add(name);
+            return true;
+        }
+    }
+
+    [Fact]
+    public void PathGoesAroundTheWallAndAWalledOffTargetHasNoPath()
+    {
+        MapManager map = NewMap(5, 5, 2, 0, 2, 1, 2, 2, 2, 3);
+        List<MapNode> path = map.findPath(new Point(0, 0), new Point(4, 0));
+
+        Assert.NotNull(path);
+        Assert.Equal(4, path[0].x);
+        Assert.Equal(0, path[path.Count - 1].x);
+        Assert.All(path, n => Assert.True(map.IsWalkAble(n.x, n.y)));
+        Assert.Contains(path, n => n.x == 2 && n.y == 4);
+
+        MapManager closed = NewMap(5, 5, 2, 0, 2, 1, 2, 2, 2, 3, 2, 4);
+        Assert.Null(closed.findPath(new Point(0, 0), new Point(4, 0)));
+    }
+
+    [Fact]
+    public void MoveToPointWalksTheFoundPathToTheTarget()
+    {
+        NewMap(5, 5, 2, 0, 2, 1, 2, 2, 2, 3);
+        MovCharacterController bc = Ready(new GameObject("walker").AddComponent<MovCharacterController>());
+        bc.components.locomotor = bc.MainObject.AddComponent<Locomotor>();
+        bc.components.locomotor.SetEntityScript(bc);
+        bc.CacheTrans.position = new Vector3(0.5f, 0f, 0.5f);
+        AImgr ai = new AImgr(bc);
+
+        ai.MoveToPt(4, 0, 0);
+        bool crossedWall = false;
+        for (int i = 0; i < 600 && bc.components.locomotor.IsMoving; i++)
+        {
+            Engine.Step();
+            Vector3 p = bc.CacheTrans.position;
+            if (p.x > 2f && p.x < 3f && p.z < 3.5f)
+            {
+                crossedWall = true;
+            }
+        }
+
+        Assert.False(crossedWall);
+        Assert.Equal(4f, bc.CacheTrans.position.x, 2);
+        Assert.Equal(0f, bc.CacheTrans.position.z, 2);
+        Assert.Equal(ObjectState.Standing, bc.ObState);
+    }
+
+    [Fact]
+    public void ActsRunLastPushedFirst()
+    {
+        List<string> log = new List<string>();
+        AImgr ai = new AImgr(Ready(new GameObject("p").AddComponent<MovCharacterController>()));
+        ai.doAct(new RecordAct(log, "mission"));
+        ai.doAct(new RecordAct(log, "move"));
+
+        ai.process();
+        ai.process();
+        ai.process();
+
+        Assert.Equal(new[] { "move", "mission" }, log.ToArray());
+    }
+
+    [Fact]
+    public void MonsterTakesDamageDiesAndLeavesThroughMonsterManager()
+    {
+        new GameObject("PlayerManager").AddComponent<PlayerManager>();
+        new GameObject("HeadTextEffectManager").AddComponent<HeadTextEffectManager>();
+        MonsterManager mm = new GameObject("MonsterManager").AddComponent<MonsterManager>();
+        MonsterController mc = Ready(new GameObject("monster_7").AddComponent<MonsterController>());
+        mc.IID = 7;
+        mc.ObType = ObjectType.Monster;
+        MonsterInfo info = new MonsterInfo();
+        info.iid = 7;
+        info.mid = 2002;
+        info.hp = 100;
+        info.max_hp = 100;
+        mc._info = info;
+        mc.components.attr = new Nordarix.AttributeInfo(mc);
+        mc.components.attr.SetMonsterTemplate(null, info);
+        mm.MonsterInfos[7] = info;
+        mm.MonsterControllers[7] = mc;
+
+        msg_hpchange hit = new msg_hpchange();
+        hit.frm_iid = 99;
+        hit.hpadd = -130;
+        mm.UpdateHpChange(7, hit);
+        Assert.Equal(0, mc.components.health.currenthp);
+        Assert.False(mc.isDead());
+
+        msg_hpchange kill = new msg_hpchange();
+        kill.frm_iid = 99;
+        kill.hpadd = 0;
+        kill.die = true;
+        mm.UpdateHpChange(7, kill);
+        Assert.True(mc.isDead());
+        Assert.Equal(ObjectState.Death, mc.ObState);
+
+        mm.Dispose();
+        Assert.Empty(mm.MonsterControllers);
+        Assert.True(mc.isRemoved);
+    }
+
+    [Fact]
+    public void NearestDropInRangeIsTheOneToPick()
+    {
+        DropItemManager dm = new GameObject("DropItemManager").AddComponent<DropItemManager>();
+        MovCharacterController bc = Ready(new GameObject("picker").AddComponent<MovCharacterController>());
+        bc.CacheTrans.position = new Vector3(10f, 0f, 10f);
+        uint[] ids = { 1, 2, 3 };
+        float[] xs = { 13f, 11f, 30f };
+        for (int i = 0; i < ids.Length; i++)
+        {
+            dropItem item = new dropItem();
+            item.dpid = ids[i];
+            item.x = (uint)xs[i];
+            item.y = 10;
+            item.startTime = long.MaxValue / 4;
+            DropItemController dc = new GameObject("dp_" + ids[i]).AddComponent<DropItemController>();
+            dc.dpitem = item;
+            dm._dropItems[item.dpid] = dc;
+        }
+        AImgr ai = new AImgr(bc);
+
+        Assert.Equal(2u, ai.GetNearItemDrop().dpid);
+        dm._dropItems.Remove(2);
+        Assert.Equal(1u, ai.GetNearItemDrop().dpid);
+        dm._dropItems.Remove(1);
+        Assert.Null(ai.GetNearItemDrop());
+    }
+
+    [Fact]
+    public void AppTimerRunsOnceLoopsAndStopsWhenCleared()
+    {
+        APP.Timer timer = new APP.Timer();
+        int once = 0, loop = 0;
+        timer.doOnce(100, () => once++);
+        TimerHandler h = timer.doLoop(100, () => loop++);
+        float end = Time.time + 0.35f;
+        while (Time.time < end)
+        {
+            Engine.Step();
+            timer.Tick();
+        }
+        timer.clearTimer(h);
+        for (int i = 0; i < 20; i++)
+        {
+            Engine.Step();
+            timer.Tick();
+        }
+
+        Assert.Equal(1, once);
+        Assert.Equal(3, loop);
+    }
+}

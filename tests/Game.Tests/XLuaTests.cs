@@ -1,0 +1,108 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using XLua;
+using Xunit;
+using LuaAPI = XLua.LuaDLL.Lua;
+
+public class XLuaTests
+{
+    [Fact]
+    public void HotfixFetchedFromTheServerRunsAndPatchesAHotfixPoint()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+
+        HttpListener server = new HttpListener();
+        server.Prefixes.Add("http://localhost:" + port + "/");
+        server.Start();
+        Thread serving = new Thread(() =>
+        {
+            try
+            {
+                while (server.IsListening)
+                {
+                    HttpListenerContext ctx = server.GetContext();
+                    byte[] body = new byte[0];
+                    if (ctx.Request.Url.AbsolutePath == "/hotfix/7.txt")
+                    {
+                        body = Encoding.UTF8.GetBytes("hotfix_version = 7\nxlua.hotfix(CS.NineContent, 'ReturnChaperIndex', function(chaper) return 'patched' .. chaper end)");
+                    }
+                    else
+                    {
+                        ctx.Response.StatusCode = 404;
+                    }
+                    ctx.Response.OutputStream.Write(body, 0, body.Length);
+                    ctx.Response.Close();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        });
+        serving.IsBackground = true;
+        serving.Start();
+
+        GameObject go = new GameObject("HotfixManager");
+        HotfixManager manager = go.AddComponent<HotfixManager>();
+        manager.SetConfig("http://localhost:" + port + "/", "hotfix", 7);
+        bool done = false;
+        manager.StartCoroutine(manager.DownLoadHotfixFile(() => done = true));
+        for (int i = 0; i < 400 && !done; i++)
+        {
+            Engine.Step();
+            Thread.Sleep(5);
+        }
+        server.Stop();
+        UnityEngine.Object.DestroyImmediate(go);
+
+        Assert.True(done);
+        Assert.Equal(7L, LuaBindingManager.luaenv.DoString("return hotfix_version")[0]);
+        try
+        {
+            Assert.Equal("patched3", NineContent.ReturnChaperIndex(3));
+        }
+        finally
+        {
+            LuaBindingManager.luaenv.DoString("xlua.hotfix(CS.NineContent, 'ReturnChaperIndex', nil)");
+        }
+        Assert.Equal("san", NineContent.ReturnChaperIndex(3));
+    }
+
+    static DelegateBridge Bridge(LuaEnv env, string function)
+    {
+        env.DoString("f = " + function);
+        LuaAPI.xlua_getglobal(env.L, "f");
+        return new DelegateBridge(LuaAPI.luaL_ref(env.L), env);
+    }
+
+    [Fact]
+    public void DelegateBridgeCallsTheLuaFunctionWithItsArgumentsAndReturnsItsResult()
+    {
+        LuaEnv env = new LuaEnv();
+        DelegateBridge bridge = Bridge(env, "function(self, carr, camp) return carr * 10 + camp + #self.name end");
+        GameObject go = new GameObject("self");
+
+        Assert.Equal(38u, bridge.SystemUInt32(go, 3, 4u));
+        Assert.Equal(0, LuaAPI.lua_gettop(env.L));
+        env.Dispose();
+    }
+
+    [Fact]
+    public void LuaErrorComesBackAsAnException()
+    {
+        LuaEnv env = new LuaEnv();
+        DelegateBridge bridge = Bridge(env, "function(self, carr, camp) error('no camp ' .. camp) end");
+
+        LuaException e = Assert.Throws<LuaException>(() => bridge.SystemUInt32(null, 1, 5u));
+        Assert.Contains("no camp 5", e.Message);
+        Assert.Equal(0, LuaAPI.lua_gettop(env.L));
+        Assert.Throws<LuaException>(() => env.DoString("return 1 +"));
+        env.Dispose();
+    }
+}
