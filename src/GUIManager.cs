@@ -70,7 +70,11 @@ public class GUIManager : MonoBehaviour
     {
         _instance = this;
         _addReceivers();
-        if (UIToolTipManager.Instance == null && GetComponentInChildren<UIToolTipManager>(true) == null)
+        if (UIToolTipManager.Instance != null)
+        {
+            FillToolTips(UIToolTipManager.Instance);
+        }
+        else if (GetComponentInChildren<UIToolTipManager>(true) == null)
         {
             CreateToolTips(transform);
         }
@@ -110,7 +114,20 @@ public class GUIManager : MonoBehaviour
         GameObject go = new GameObject("UIToolTipManager");
         go.transform.parent = parent;
         UIToolTipManager tips = go.AddComponent<UIToolTipManager>();
-        Transform root = go.transform;
+        FillToolTips(tips);
+        return tips;
+    }
+
+    /// <summary>
+    /// 给提示层换上完整的提示(带自己的控件); 已经完整时不动
+    /// </summary>
+    public static void FillToolTips(UIToolTipManager tips)
+    {
+        if (tips.ToolPopTip != null && tips.ToolPopTip.msgLabel != null)
+        {
+            return;
+        }
+        Transform root = tips.transform;
         tips.useRndItem = _addTip<UIToolUseRndTitem>(tips.useRndItem, root, "useRndItem");
         tips.ToolTipEquip = _addTip<UIToolTipBase>(tips.ToolTipEquip, root, "ToolTipEquip");
         tips.ToolTipSkill = _addTip<UIToolSkilltip>(tips.ToolTipSkill, root, "ToolTipSkill");
@@ -144,7 +161,6 @@ public class GUIManager : MonoBehaviour
         tips.ToolItemOri = _addTip<ItemOrigion>(tips.ToolItemOri, root, "ToolItemOri");
         tips.ToolRichManTip = _addTip<RichManTip>(tips.ToolRichManTip, root, "ToolRichManTip");
         tips.ToolQuickTip = _addTip<ToolQuickTip>(tips.ToolQuickTip, root, "ToolQuickTip");
-        return tips;
     }
 
     private void OnDestroy()

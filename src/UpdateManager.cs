@@ -127,13 +127,15 @@ public class UpdateManager : MonoBehaviour
 
     void Update()
     {
-        if (_downloadMgr != null)
+        // the manager drops itself (OnDownloadComplete) when its last file is done
+        DownloadFilesManager mgr = _downloadMgr;
+        if (mgr != null)
         {
-            _downloadMgr.Update();
-            if (_downloadMgr.startDownloading && _downloadMgr.totalFileCounrt > 0)
+            mgr.Update();
+            if (_downloadMgr == mgr && mgr.startDownloading && mgr.totalFileCounrt > 0)
             {
-                ShowTip("正在更新资源 " + _downloadMgr.downLoadedFileCount + "/" + _downloadMgr.totalFileCounrt);
-                SetProgress((float)_downloadMgr.downLoadedFileCount / _downloadMgr.totalFileCounrt);
+                ShowTip("正在更新资源 " + mgr.downLoadedFileCount + "/" + mgr.totalFileCounrt);
+                SetProgress((float)mgr.downLoadedFileCount / mgr.totalFileCounrt);
             }
         }
     }

@@ -29,6 +29,8 @@ public static class Program
             server.Stop();
             return 0;
         }
+        // the first frame loads the first scene, so that input meets it
+        Frame();
         string line;
         while (Engine.Running && (line = Console.ReadLine()) != null)
         {
@@ -41,11 +43,23 @@ public static class Program
         return 0;
     }
 
+    // Runs frames at the game's frame rate (Engine.FrameTime each), so that the network has its time.
     public static void Run(int frames)
     {
         for (int i = 0; i < frames && Engine.Running; i++)
         {
-            Engine.Step();
+            Frame();
+        }
+    }
+
+    static void Frame()
+    {
+        System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew();
+        Engine.Step();
+        int rest = (int)(Engine.FrameTime * 1000f) - (int)sw.ElapsedMilliseconds;
+        if (rest > 0)
+        {
+            System.Threading.Thread.Sleep(rest);
         }
     }
 
@@ -66,11 +80,11 @@ public static class Program
                 break;
             case "key":
                 Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1]));
-                Engine.Step();
+                Frame();
                 break;
             case "click":
                 Find(parts[1])?.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                Engine.Step();
+                Frame();
                 break;
             case "type":
                 {

@@ -135,7 +135,10 @@ public static class Scenes
 
         GameObject ui = Root("LoginPanel");
         LoginPanel lp = ui.AddComponent<LoginPanel>();
-        lp.ButtonLable = new UILabel[] { Child(Child(lp.notice, "btn_notice_1"), "Label").AddComponent<UILabel>() };
+        // the announcement tabs are named by their number (ClickAnounceButton parses it)
+        GameObject tab = Child(lp.notice, "1");
+        UIEventListener.Get(tab).onClick = lp.ClickAnounceButton;
+        lp.ButtonLable = new UILabel[] { Child(tab, "Label").AddComponent<UILabel>() };
         lp.title = new string[0];
         lp.content = new string[0];
         lp.toggleParent.AddComponent<UIGrid>();

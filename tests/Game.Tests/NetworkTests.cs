@@ -168,4 +168,31 @@ public class NetworkTests
             server.Stop();
         }
     }
+
+    // 条件列表：每条 {name, min, max, equal}（配置里是字符串），全部满足才通过；没有角色不通过
+    [Fact]
+    public void AttchkNeedsEveryCondition()
+    {
+        Cross.Variant lvl = new Cross.Variant();
+        lvl["name"] = "level";
+        lvl["min"] = "10";
+        lvl["max"] = "40";
+        Cross.Variant carr = new Cross.Variant();
+        carr["name"] = "carr";
+        carr["equal"] = "2";
+        Cross.Variant list = new Cross.Variant();
+        list.pushBack(lvl);
+        list.pushBack(carr);
+        Cross.RoleInfo info = new Cross.RoleInfo();
+        info.level = 40;
+        info.carr = 2;
+
+        Assert.True(checks.is_attchk(list, info));
+        info.level = 41;
+        Assert.False(checks.is_attchk(list, info));
+        info.level = 10;
+        info.carr = 3;
+        Assert.False(checks.is_attchk(list, info));
+        Assert.False(checks.is_attchk(lvl, null));
+    }
 }

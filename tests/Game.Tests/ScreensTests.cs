@@ -25,6 +25,7 @@ public class ScreensTests
             GUIManager.CreateToolTips(null);
             Engine.Step();
         }
+        GUIManager.FillToolTips(UIToolTipManager.Instance);
         return UIToolTipManager.Instance;
     }
 

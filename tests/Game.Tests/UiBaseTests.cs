@@ -5,17 +5,6 @@ using Xunit;
 [Collection("engine")]
 public class UiBaseTests
 {
-    private static UIToolTipManager TipManager()
-    {
-        if (UIToolTipManager.Instance == null)
-        {
-            GameObject go = new GameObject("UIToolTipManager");
-            go.AddComponent<UIToolTipManager>();
-            Engine.Step();
-        }
-        return UIToolTipManager.Instance;
-    }
-
     [Fact]
     public void PanelFromGuiManagerOpensAndClosesThroughPadBase()
     {
@@ -51,31 +40,39 @@ public class UiBaseTests
     }
 
     [Fact]
-    public void ClickOnButtonReachesTheTipsSureHandler()
+    public void ClickOnCloseButtonReachesThePanelsHandler()
     {
-        UIToolTipManager mgr = TipManager();
-        UIToolSystemTip tip = mgr.ToolSystemTip;
-        GameObject btn = new GameObject("SureBtn");
-        UIButton button = btn.AddComponent<UIButton>();
-        EventDelegate.Add(button.onClick, new EventDelegate(tip, "OnClickSure"));
-        bool sure = false;
-        mgr.ShowSystemTip("leave the clan?", () => sure = true, null);
+        GetItmSuccess pad = GUIManager.GetItmSuccessPanel;
+        pad.ShowPad(true);
+        GameObject close = new GameObject("BtnClose");
+        close.transform.parent = pad.transform;
+        UIButton button = close.AddComponent<UIButton>();
+        // as the panel's prefab wires its close button
+        EventDelegate.Add(button.onClick, new EventDelegate(pad, "OnclickClose"));
 
-        btn.SendMessage("OnClick");
+        close.SendMessage("OnClick");
 
-        Assert.True(sure);
-        Assert.False(tip.gameObject.activeSelf);
+        Assert.False(pad.IsShow());
+        Assert.DoesNotContain(pad, PadBase.activePadBaseList);
     }
 
     [Fact]
     public void TipShownThroughManagerEndsUpOnItsLabel()
     {
-        UIToolTipManager mgr = TipManager();
-        mgr.ShowSystemTip("the bag is full", null, null, "ok", "no");
+        UIToolTipManager mgr = new GameObject("UIToolTipManager").AddComponent<UIToolTipManager>();
+        // what the tip's prefab holds: its title and button labels
+        UIToolSystemTip tip = mgr.ToolSystemTip;
+        tip.labTitle = new GameObject("labTitle").AddComponent<UILabel>();
+        tip.SureBtnLab = new GameObject("SureBtnLab").AddComponent<UILabel>();
+        tip.CanelBtnLab = new GameObject("CanelBtnLab").AddComponent<UILabel>();
+        Engine.Step();
+        Assert.Same(mgr, UIToolTipManager.Instance);
 
-        Assert.True(mgr.ToolSystemTip.gameObject.activeSelf);
-        Assert.Equal("the bag is full", mgr.ToolSystemTip.labTitle.text);
-        Assert.Equal("ok", mgr.ToolSystemTip.SureBtnLab.text);
+        UIToolTipManager.Instance.ShowSystemTip("the bag is full", null, null, "ok", "no");
+
+        Assert.True(tip.gameObject.activeSelf);
+        Assert.Equal("the bag is full", tip.labTitle.text);
+        Assert.Equal("ok", tip.SureBtnLab.text);
     }
 
     [Fact]

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using Mogo.Util;
 
 namespace Welrovo.Util
 {
@@ -11,122 +9,21 @@ namespace Welrovo.Util
     /// </summary>
     public class FrameTimerHeap
     {
-        private class TimerData
-        {
-            public uint id;
-            public ulong nextTick;
-            public int interval;
-            public Action handler;
-        }
-
-        private static uint m_nextTimerId = 0;
-        private static readonly List<TimerData> m_heap = new List<TimerData>();
-        private static readonly Dictionary<uint, TimerData> m_timers = new Dictionary<uint, TimerData>();
-
-        private static ulong now()
-        {
-            return (ulong)(UnityEngine.Time.time * 1000f);
-        }
+        private static readonly TimerHeap.Heap m_timerHeap = new TimerHeap.Heap(() => (ulong)(UnityEngine.Time.time * 1000f), "FrameTimerHeap");
 
         public static uint AddTimer(uint start, int interval, Action handler)
         {
-            TimerData data = new TimerData();
-            data.id = ++m_nextTimerId;
-            data.nextTick = now() + start;
-            data.interval = interval;
-            data.handler = handler;
-            m_timers[data.id] = data;
-            push(data);
-            return data.id;
+            return m_timerHeap.AddTimer(start, interval, handler);
         }
 
         public static void DelTimer(uint timerId)
         {
-            m_timers.Remove(timerId);
+            m_timerHeap.DelTimer(timerId);
         }
 
         public static void Tick()
         {
-            ulong tick = now();
-            while (m_heap.Count > 0 && m_heap[0].nextTick <= tick)
-            {
-                TimerData data = pop();
-                if (!m_timers.ContainsKey(data.id))
-                {
-                    continue;
-                }
-                if (data.interval > 0)
-                {
-                    data.nextTick += (ulong)data.interval;
-                    push(data);
-                }
-                else
-                {
-                    m_timers.Remove(data.id);
-                }
-                try
-                {
-                    data.handler();
-                }
-                catch (Exception ex)
-                {
-                    LoggerHelper.Except(ex, "FrameTimerHeap timer " + data.id);
-                }
-            }
-        }
-
-        private static bool earlier(TimerData a, TimerData b)
-        {
-            return a.nextTick < b.nextTick || (a.nextTick == b.nextTick && a.id < b.id);
-        }
-
-        private static void push(TimerData data)
-        {
-            m_heap.Add(data);
-            int hole = m_heap.Count - 1;
-            while (hole > 0)
-            {
-                int parent = (hole - 1) / 2;
-                if (!earlier(data, m_heap[parent]))
-                {
-                    break;
-                }
-                m_heap[hole] = m_heap[parent];
-                hole = parent;
-            }
-            m_heap[hole] = data;
-        }
-
-        private static TimerData pop()
-        {
-            TimerData top = m_heap[0];
-            TimerData last = m_heap[m_heap.Count - 1];
-            m_heap.RemoveAt(m_heap.Count - 1);
-            int count = m_heap.Count;
-            if (count > 0)
-            {
-                int hole = 0;
-                while (true)
-                {
-                    int child = hole * 2 + 1;
-                    if (child >= count)
-                    {
-                        break;
-                    }
-                    if (child + 1 < count && earlier(m_heap[child + 1], m_heap[child]))
-                    {
-                        child++;
-                    }
-                    if (!earlier(m_heap[child], last))
-                    {
-                        break;
-                    }
-                    m_heap[hole] = m_heap[child];
-                    hole = child;
-                }
-                m_heap[hole] = last;
-            }
-            return top;
+            m_timerHeap.Tick();
         }
     }
 }
