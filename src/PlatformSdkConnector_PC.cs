@@ -1,3 +1,4 @@
+// Stand-in for the platform sign-in/payment SDK: no platform account; every payment answers "not paid".
 using Mogo.Util;
 
 /// <summary>

@@ -1,3 +1,4 @@
+// Stand-in for the YunVa voice SDK: there is no voice service; it only records the role that logs in.
 using Mogo.Util;
 
 /// <summary>

@@ -176,13 +176,28 @@ public static class Scenes
         mgr.SetActive(true);
 
         GameObject binds = Root("charbuildBinds");
-        binds.AddComponent<CharBuildSceneBinds>();
+        CharBuildSceneBinds sb = binds.AddComponent<CharBuildSceneBinds>();
+        // the showcase models play their animators; the camera boxes are cameras the main camera copies
+        sb.MainCamera.AddComponent<Camera>();
+        for (int carr = 1; carr <= 4; carr++)
+        {
+            for (int sex = 1; sex <= 2; sex++)
+            {
+                ((GameObject)typeof(CharBuildSceneBinds).GetField("char_" + carr + "_" + sex).GetValue(sb)).AddComponent<Animator>();
+                ((Transform)typeof(CharBuildSceneBinds).GetField("cameraboxinitial_" + carr + "_" + sex).GetValue(sb)).gameObject.AddComponent<Camera>();
+            }
+        }
         binds.SetActive(true);
 
         GameObject root = Root("CharacterBuilder");
         CharacterBuilder cb = root.AddComponent<CharacterBuilder>();
         cb.mChar_c_blk = new UILabel[] { Child(root, "mChar_c_blk_1").AddComponent<UILabel>(), Child(root, "mChar_c_blk_2").AddComponent<UILabel>(), Child(root, "mChar_c_blk_3").AddComponent<UILabel>() };
         cb.Carrdesc = new GameObject[] { Child(root, "Carrdesc_1"), Child(root, "Carrdesc_2"), Child(root, "Carrdesc_3"), Child(root, "Carrdesc_4") };
+        // the role heads share the char scene's reference atlas (replaced by the downloaded one)
+        UIAtlas heads = Child(root, "CharBuilder_Atlas").AddComponent<UIAtlas>();
+        cb.mChar_c_1_head.atlas = heads;
+        cb.mChar_c_2_head.atlas = heads;
+        cb.mChar_c_3_head.atlas = heads;
         cb.mChar_c_1.AddComponent<UIToggle>();
         cb.mChar_c_2.AddComponent<UIToggle>();
         cb.mChar_c_3.AddComponent<UIToggle>();
