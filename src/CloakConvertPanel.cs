@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Cross;
 using UnityEngine;
 
 /// <summary>
@@ -21,6 +23,20 @@ public class CloakConvertPanel : PadBase
             if (page == 1 && CloakExchange.GetComponent<Cloakexchange>() == null)
             {
                 CloakExchange.AddComponent<Cloakexchange>();
+            }
+            if (page == 1)
+            {
+                //披风兑换配置: 兑换成的披风 itemid, 配方 recipe, 消耗 cost_itm
+                List<Variant> infos = LoadConfigManager.clientGeneralConfig.GetCloakConvertInfo();
+                if (infos != null && infos.Count > 0)
+                {
+                    Variant data = new Variant();
+                    data["isCloakConvert"] = true;
+                    data["itemid"] = infos[0]["itemid"];
+                    data["recipe"] = infos[0]["recipe"];
+                    data["recipeObj"] = infos[0];
+                    CloakExchange.GetComponent<Cloakexchange>().SetConvrtInfo(data);
+                }
             }
         }
     }

@@ -15,7 +15,7 @@ public class ComposePanel : PadBase
     public List<msg_modcnts> curCost;
 
     /// <summary>
-    /// 用配方合成: recipe 配方id, cost 消耗的物品, cnt 合成数量
+    /// 用配方合成: recipe 配方id, cost 消耗的物品, cnt 合成数量; 向服务器发出合成请求
     /// </summary>
     public void itm_merge(uint recipe, Variant eqp, List<msg_modcnts> cost, Variant extra, int cnt)
     {
@@ -38,6 +38,11 @@ public class ComposePanel : PadBase
             }
         }
         costLabel.text = sb.ToString();
+
+        NetSocket.Request.c2s_itm_merge msg = new NetSocket.Request.c2s_itm_merge();
+        msg.recipe = recipe;
+        msg.cost_itms = cost;
+        NetworkManager.ClientHandle.Send(msg);
     }
 
     public void OnClickClose()

@@ -41,6 +41,8 @@ public class GUIManager : MonoBehaviour
     private static PlayCrapsPanel _padPlayCraps;
     private static Pad_SceneName _padSceneName;
     private static Pad_Shop _padShop;
+    private static Pad_Vip _padVip;
+    private static FirstRecharge _firstRecharge;
     private static PlayerShopPanel _playerShopPanel;
     private static RoleInfoPanel _roleInfoPanel;
     private static GUIScriptEnter _scriptEnter;
@@ -98,6 +100,7 @@ public class GUIManager : MonoBehaviour
         //换掉加组件时补上的空节点, 让提示带上自己的控件
         if (old != null)
         {
+            old.gameObject.SetActive(false);
             Destroy(old.gameObject);
         }
         GameObject go = new GameObject(name);
@@ -113,8 +116,10 @@ public class GUIManager : MonoBehaviour
     {
         GameObject go = new GameObject("UIToolTipManager");
         go.transform.parent = parent;
+        go.SetActive(false);
         UIToolTipManager tips = go.AddComponent<UIToolTipManager>();
         FillToolTips(tips);
+        go.SetActive(true);
         return tips;
     }
 
@@ -207,10 +212,8 @@ public class GUIManager : MonoBehaviour
     {
         if (panel is MarryPanel)
         {
-            GameObject ask = new GameObject("AskMarry");
-            ask.transform.parent = panel.transform;
-            ask.SetActive(false);
-            ask.AddComponent<AskMarry>();
+            //第2页: 收到的求婚
+            ((MarryPanel)panel).GetMarryPage.AddComponent<AskMarry>();
         }
         else if (panel is Pad_GiftBag)
         {
@@ -220,11 +223,163 @@ public class GUIManager : MonoBehaviour
             gift.ActiveChilds = _children<LuaInterface.ActiveChild>(panel.transform, "ActiveChild", 10);
             gift.GetBackChilds = _children<LuaInterface.GetBackChild>(panel.transform, "GetBackChild", 6);
             gift.questionChildren = _children<LuaInterface.QuestionChildCtr>(panel.transform, "QuestionChild", 5);
+            //页签5个, 红点6个; 签到宝箱6个(按钮下 背景/天数标签); 活跃度宝箱5个
+            gift.Toggles = _objects(panel.transform, "Toggle", 5);
+            gift.TipsRed = _objects(panel.transform, "TipsRed", 6);
+            gift.LoginItems = _children<UIButton>(panel.transform, "LoginItem", 6);
+            for (int i = 0; i < gift.LoginItems.Length; i++)
+            {
+                //宝箱以序号命名, 点击领取累计签到奖励
+                GameObject box = gift.LoginItems[i].gameObject;
+                box.name = i.ToString();
+                EventDelegate.Add(gift.LoginItems[i].onClick, () => gift.onClkRadioBtn(box));
+                _children<UILabel>(_objects(box.transform, "bg", 1)[0].transform, "day", 1);
+            }
+            //左侧页签同组, 切换时换页
+            gift.QuestionToggle.name = "Q&A";
+            foreach (UIToggle tog in new UIToggle[] { gift.Login, gift.Active, gift.GetBack, gift.ActiveItem, gift.QuestionToggle })
+            {
+                tog.group = 311;
+                EventDelegate.Add(tog.onChange, gift.LeftOptionValueChanged);
+            }
+            gift.BoxEffect = _objects(panel.transform, "BoxEffect", 6);
+            gift.dayCount = _children<UILabel>(panel.transform, "dayCount", 6);
+            gift.BingYBtn = _children<UIButton>(panel.transform, "BingYBtn", 5);
+            gift.ActiveBoxItem = _children<GuiBagItem>(panel.transform, "ActiveBoxItem", 5);
+            foreach (GuiBagItem item in gift.ActiveBoxItem)
+            {
+                item.gameObject.AddComponent<BoxCollider>();
+            }
+            gift.ActiveEarned = Array.ConvertAll(_children<UISprite>(panel.transform, "ActiveEarned", 5), e => e.gameObject);
+            gift.ActiveEarnedEffect = _objects(panel.transform, "ActiveEarnedEffect", 5);
+            gift.OffLineItems = _children<GuiBagItem>(panel.transform, "OffLineItem", 4);
+            gift.bagitems = _children<GuiBagItem>(panel.transform, "QuestionItem", 4);
+        }
+        else if (panel is PlayCrapsPanel)
+        {
+            PlayCrapsPanel craps = (PlayCrapsPanel)panel;
+            //奖励预览4个, 各关的奖励标签; 棋盘格子预制件
+            craps.Tips = _children<GuiBagItem>(panel.transform, "Tip", 4);
+            craps.getLables = _objects(panel.transform, "getLable", 3);
+            craps._eachpoint.SetActive(false);
+            eachpoint tile = craps._eachpoint.AddComponent<eachpoint>();
+            tile.chineseIcon.TextureName = string.Empty;
+            tile.chineseIcon.gameObject.AddComponent<UITexture>();
+            craps.CurGateSp.TextureName = string.Empty;
+            craps.CurGateSp.gameObject.AddComponent<UITexture>();
+        }
+        else if (panel is TaskPanel)
+        {
+            TaskPanel task = (TaskPanel)panel;
+            //页签: 主线, 支线, 日常(按名字末尾的序号选中)
+            UIToggle[] tabs = _children<UIToggle>(task.toggleCont.transform, "btn_toggle_", 3);
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                tabs[i].name = "btn_toggle_" + (i + 1);
+                tabs[i].group = 321;
+                EventDelegate.Add(tabs[i].onChange, new EventDelegate(task, "ToggleTab"));
+            }
+            //任务列表和一组任务的模板
+            task.misParent.AddComponent<UIPanel>();
+            task.misParent.AddComponent<UITable>();
+            Destroy(task.Template_mis);
+            task.Template_mis = _children<template_mis>(panel.transform, "Template_mis", 1)[0].gameObject;
+            task.Template_mis.SetActive(false);
         }
         else if (panel is TeamScript)
         {
             ((TeamScript)panel)._teamMemberArr = _children<teamprefab>(panel.transform, "teamMember", 5);
         }
+        else if (panel is FriendPanel)
+        {
+            FriendPanel friend = (FriendPanel)panel;
+            //按钮下 背景/文字
+            foreach (GameObject btn in new GameObject[] { friend.DeleteBtn, friend.BackBtn, friend.DeleteAllBtn })
+            {
+                _objects(btn.transform, "Background", 1);
+                _children<UILabel>(btn.transform, "Label", 1);
+            }
+            //红点: 好友申请(两处), 邮件
+            friend.RedPoint = _objects(panel.transform, "RedPoint", 3);
+            friend.listParent.AddComponent<UITable>();
+            //好友列表项的模板
+            friend._friend = _children<template_firend>(panel.transform, "template_firend", 1)[0];
+            friend._friend.gameObject.SetActive(false);
+        }
+        else if (panel is mailPanel && ((mailPanel)panel).RedPoint == null)
+        {
+            mailPanel mail = (mailPanel)panel;
+            //红点: 好友申请, 邮件
+            mail.RedPoint = _objects(panel.transform, "RedPoint", 2);
+            //邮件列表和列表项的模板
+            mail.mailParant.AddComponent<UITable>();
+            Destroy(mail.tmail.gameObject);
+            mail.tmail = _children<template_mail>(panel.transform, "template_mail", 1)[0];
+            mail.tmail.gameObject.AddComponent<UIToggle>();
+            mail.tmail.gameObject.SetActive(false);
+            //附件格子
+            Destroy(mail.templateBg.gameObject);
+            mail.templateBg = _children<GuiBagItem>(panel.transform, "templateBg", 1)[0];
+            mail.creatckbag();
+            mail.templateBg.gameObject.SetActive(false);
+        }
+        else if (panel is MainGUIPanel)
+        {
+            //技能栏: 普攻, 技能1-3, 披风技能, 轻功技能; 怒气技能, 飞出的新技能
+            GameObject bar = new GameObject("SkillBar");
+            bar.transform.parent = panel.transform;
+            PlayerSkillUseController skillBar = bar.AddComponent<PlayerSkillUseController>();
+            skillBar.skillbutton0 = _skillBtn(bar.transform, "skillbutton0", 0);
+            skillBar.skillbutton1 = _skillBtn(bar.transform, "skillbutton1", 1);
+            skillBar.skillbutton2 = _skillBtn(bar.transform, "skillbutton2", 2);
+            skillBar.skillbutton3 = _skillBtn(bar.transform, "skillbutton3", 3);
+            skillBar.skillbutton4 = _skillBtn(bar.transform, "skillbutton4", 4);
+            skillBar.skillbutton5 = _skillBtn(bar.transform, "skillbutton5", 5);
+            skillBar.angrybutton = _skillBtn(bar.transform, "angrybutton", 6);
+            skillBar.FlySKillbtn = _skillBtn(bar.transform, "FlySKillbtn", 7);
+            skillBar.FlySKillbtn.skillGo.SetActive(false);
+            skillBar.skills = new List<SkillCoolDownCom>();
+        }
+        else if (panel is ClanPanel)
+        {
+            //贡献页
+            ((ClanPanel)panel).GongXianPage.AddComponent<ClanGongXian>();
+        }
+    }
+
+    /// <summary>
+    /// 技能栏上的一个技能位: 按钮(图标, 锁, 锁底, 锁文字, 可解锁动画)
+    /// </summary>
+    private static SkillBtnContainer _skillBtn(Transform parent, string name, int pos)
+    {
+        SkillBtnContainer btn = new SkillBtnContainer();
+        btn.skillPos = pos;
+        btn.skillGo = new GameObject(name);
+        btn.skillGo.transform.parent = parent;
+        btn.skillbtn = btn.skillGo.AddComponent<SkillBtn>();
+        btn.skillicon = _children<UISprite>(btn.skillGo.transform, "skillicon", 1)[0];
+        btn.skillLock = _objects(btn.skillGo.transform, "skillLock", 1)[0];
+        btn.lockbg = _children<UISprite>(btn.skillGo.transform, "lockbg", 1)[0];
+        btn.locklable = _children<UILabel>(btn.skillLock.transform, "locklable", 1)[0];
+        new GameObject("Sprite").transform.parent = btn.locklable.transform;
+        btn.canunlockAnimation = _children<UISprite>(btn.skillGo.transform, "canunlockAnimation", 1)[0];
+        btn.canunlockAnimation.gameObject.AddComponent<UISpriteAnimation>();
+        btn.canunlockAnimation.gameObject.SetActive(false);
+        return btn;
+    }
+
+    /// <summary>
+    /// 面板预设里的一组节点
+    /// </summary>
+    private static GameObject[] _objects(Transform parent, string name, int count)
+    {
+        GameObject[] arr = new GameObject[count];
+        for (int i = 0; i < count; i++)
+        {
+            arr[i] = new GameObject(name + i);
+            arr[i].transform.parent = parent;
+        }
+        return arr;
     }
 
     /// <summary>
@@ -271,6 +426,8 @@ public class GUIManager : MonoBehaviour
     public static PlayCrapsPanel PadPlayCraps { get { return _getPanel(ref _padPlayCraps); } }
     public static Pad_SceneName PadSceneName { get { return _getPanel(ref _padSceneName); } }
     public static Pad_Shop PadShop { get { return _getPanel(ref _padShop); } }
+    public static Pad_Vip PadVip { get { return _getPanel(ref _padVip); } }
+    public static FirstRecharge FirstRecharge { get { return _getPanel(ref _firstRecharge); } }
     public static PlayerShopPanel PlayerShopPanel { get { return _getPanel(ref _playerShopPanel); } }
     public static RoleInfoPanel RoleInfoPanel { get { return _getPanel(ref _roleInfoPanel); } }
     public static GUIScriptEnter ScriptEnter { get { return _getPanel(ref _scriptEnter); } }

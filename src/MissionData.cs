@@ -49,6 +49,18 @@ public class MissionData
         mis["goal"] = get_mission_goal(conf, 0);
         Variant d = data != null ? data : new Variant();
         d.setToDct();
+        //刚接的任务: 杀怪进度从0开始
+        if (!d.ContainsKey("km") && mis["goal"].ContainsKey("kilmon"))
+        {
+            d["km"] = new Variant();
+            foreach (Variant k in mis["goal"]["kilmon"]._arr)
+            {
+                Variant p = new Variant();
+                p["monid"] = k["monid"]._uint;
+                p["cnt"] = 0u;
+                d["km"].pushBack(p);
+            }
+        }
         mis["data"] = d;
         misacept[(int)misid] = mis;
         return mis;

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using Cross;
 
 /// <summary>
-/// 任务配置（mis.cxml）：&lt;mis id name camp&gt;&lt;accept .../&gt;&lt;goals .../&gt;&lt;awards npc .../&gt;&lt;/mis&gt;，
+/// 任务配置（mis.cxml）：&lt;mis id name camp&gt;&lt;accept .../&gt;&lt;goal .../&gt;&lt;awards npc .../&gt;&lt;/mis&gt;，
 /// 悬赏奖励 &lt;appawd id&gt;、日常任务 &lt;dmis id&gt; 和日常奖励 &lt;dmis_awd&gt;
 /// </summary>
 public class SvrMissionConfig : DataConfigBase
 {
-    private static readonly string[] _singleNodes = new string[] { "accept", "goals", "awards" };
+    private static readonly string[] _singleNodes = new string[] { "accept", "goal", "awards" };
 
     private Dictionary<uint, List<Variant>> _missions = new Dictionary<uint, List<Variant>>();
 

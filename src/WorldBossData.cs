@@ -38,5 +38,10 @@ public class WorldBossData
         {
             _bossInfo[data.bosses[i].mid] = data.bosses[i];
         }
+        //本地图的boss墓碑按新的复活时间立起或撤掉
+        if (BossGraveManager.Instance != null)
+        {
+            BossGraveManager.Instance.GetCurMapBossGraveData();
+        }
     }
 }

@@ -13,8 +13,9 @@ public class template_mail : MonoBehaviour
     public uint id;
     public uint glbmail;
 
-    public void OnClickMail()
+    //点击: 在邮件界面选中这封邮件
+    private void OnClick()
     {
-        GameDataManager.mailData.get_mail(id, glbmail);
+        GUIManager.MailPanel.SelectMail(id, glbmail);
     }
 }

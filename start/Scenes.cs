@@ -222,6 +222,10 @@ public static class Scenes
         remote.AddComponent<RemotePlayerManager>();
         remote.SetActive(true);
 
+        GameObject graves = Root("BossGraveManager");
+        graves.AddComponent<BossGraveManager>();
+        graves.SetActive(true);
+
         GameObject cam = Root("FreeLookCam");
         cam.AddComponent<FreeLookCam>();
         cam.SetActive(true);

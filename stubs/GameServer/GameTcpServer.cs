@@ -1,4 +1,4 @@
-// Stand-in for the game's TCP game server: the client's own framing, cipher and codec; answers login, character create/delete/select and map entering from its state.
+// Stand-in for the game's TCP game server: the client's own framing, cipher and codec; answers login, character create/delete/select and map entering from its state, and hands the in-game requests to GameRequests.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -13,12 +13,14 @@ namespace GameServer
     {
         readonly ServerSettings m_Settings;
         readonly ServerState m_State;
+        readonly GameRequests m_Requests;
         TcpListener m_Listener;
 
         public GameTcpServer(ServerSettings settings, ServerState state)
         {
             m_Settings = settings;
             m_State = state;
+            m_Requests = new GameRequests(settings, state);
         }
 
         public void Start()
@@ -77,6 +79,8 @@ namespace GameServer
             readonly Crypt m_Decrypt;
             readonly Crypt m_Encrypt;
             ServerState.Account m_Account;
+            // the character in the game
+            ServerState.Role m_Role;
 
             public Session(GameTcpServer server, TcpClient client)
             {
@@ -114,17 +118,40 @@ namespace GameServer
                 {
                     Console.Error.WriteLine("GameServer: session ended: " + e.Message);
                 }
+                Leave();
                 m_Client.Close();
             }
 
             void Send(Protocol_base msg)
             {
                 byte[] data = msg.writebyte();
-                if (m_Encrypt != null)
+                lock (m_Encrypt ?? (object)this)
                 {
-                    m_Encrypt.Encode(data, 0, data.Length);
+                    if (m_Encrypt != null)
+                    {
+                        m_Encrypt.Encode(data, 0, data.Length);
+                    }
+                    try
+                    {
+                        m_Stream.Write(data, 0, data.Length);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine("GameServer: send failed: " + e.Message);
+                    }
                 }
-                m_Stream.Write(data, 0, data.Length);
+            }
+
+            // The character leaves the game: out of its team and off the online list.
+            void Leave()
+            {
+                if (m_Role == null)
+                {
+                    return;
+                }
+                m_Server.m_Requests.Handle(m_Role, c2s_leave_team.t_msg_type, null);
+                m_Server.m_State.SetOnline(m_Role.cid, null);
+                m_Role = null;
             }
 
             static object Get(Dictionary<string, object> d, string key)
@@ -164,10 +191,15 @@ namespace GameServer
                     case c2s_select_char.t_msg_type:
                         SelectChar(Convert.ToInt32(Get(d, "cid") ?? 0u));
                         break;
-                    case c2s_end_change_map.t_msg_type:
+                    case c2s_ask_worldcount.t_msg_type:
+                    case c2s_ask_rpc_desc.t_msg_type:
+                        // asked right after login; the client reads no reply to these
                         break;
                     default:
-                        Console.WriteLine("GameServer: request " + f.id + " (" + f.body.Length + " bytes) not answered");
+                        if (m_Role == null || !m_Server.m_Requests.Handle(m_Role, f.id, d))
+                        {
+                            Console.WriteLine("GameServer: request " + f.id + " (" + f.body.Length + " bytes) not answered");
+                        }
                         break;
                 }
             }
@@ -199,6 +231,9 @@ namespace GameServer
                     return;
                 }
                 c.last = ServerState.Now;
+                Leave();
+                m_Role = m_Server.m_State.RoleOf((uint)c.cid);
+                m_Server.m_State.SetOnline((uint)c.cid, Send);
                 s2c_ret_map_change ret = new s2c_ret_map_change();
                 ret.mapid = place[0];
                 ret.iid = (uint)c.cid;

@@ -24,6 +24,8 @@ namespace GameServer
         public uint StartMap = 1;
         public uint StartX = 50;
         public uint StartY = 50;
+        // bag slots a character has
+        public int BagSize = 60;
         // the account the server starts with
         public string Account = "test";
         public string Password = "test";

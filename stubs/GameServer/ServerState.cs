@@ -1,6 +1,8 @@
-// Stand-in for the game's servers: the accounts, login tokens and characters they hold (in memory).
+// Stand-in for the game's servers: the accounts, login tokens and characters they hold, and what each character has in the game (in memory).
 using System;
 using System.Collections.Generic;
+using NetSocket;
+using NetSocket.Request;
 
 namespace GameServer
 {
@@ -17,10 +19,57 @@ namespace GameServer
             public Dictionary<int, uint[]> places = new Dictionary<int, uint[]>();
         }
 
+        // A character's game data: bag, mail, buddies, missions, team and level.
+        public class Role
+        {
+            public CharInfo info;
+            public List<EquipInfo> bag = new List<EquipInfo>();
+            public List<mails> mails = new List<mails>();
+            // buddy type (1 friend, 2 enemy, 3 blacklist) -> cids
+            public Dictionary<uint, List<uint>> buddies = new Dictionary<uint, List<uint>>();
+            public List<uint> accepted = new List<uint>();
+            public List<uint> fined = new List<uint>();
+            public uint team;
+            // the team leaders who invited this character
+            public List<uint> invitedBy = new List<uint>();
+            public uint level;
+            // level template id -> times entered
+            public Dictionary<uint, uint> lvlCnts = new Dictionary<uint, uint>();
+
+            public uint cid { get { return (uint)info.cid; } }
+        }
+
+        public class Team
+        {
+            public uint tid;
+            public uint leader;
+            public List<uint> members = new List<uint>();
+            // characters asking to join
+            public List<uint> reqs = new List<uint>();
+            public bool published;
+            public uint ltpid;
+            public uint ldiff;
+            public string info;
+        }
+
+        public class Level
+        {
+            public uint llid;
+            public uint ltpid;
+            public uint diff;
+            public uint end_tm;
+        }
+
         readonly object m_Lock = new object();
         readonly Dictionary<string, Account> m_Accounts = new Dictionary<string, Account>();
+        readonly Dictionary<uint, Role> m_Roles = new Dictionary<uint, Role>();
+        readonly Dictionary<uint, Action<Protocol_base>> m_Online = new Dictionary<uint, Action<Protocol_base>>();
         uint m_NextUid = 1000;
         int m_NextCid = 1;
+        uint m_NextId = 1;
+
+        public readonly Dictionary<uint, Team> Teams = new Dictionary<uint, Team>();
+        public readonly Dictionary<uint, Level> Levels = new Dictionary<uint, Level>();
 
         public object Lock { get { return m_Lock; } }
 
@@ -102,6 +151,7 @@ namespace GameServer
                 c.last = Now;
                 a.chars.Add(c);
                 a.places[c.cid] = new uint[] { map, x, y };
+                m_Roles[(uint)c.cid] = new Role { info = c };
                 return c;
             }
         }
@@ -111,7 +161,12 @@ namespace GameServer
             lock (m_Lock)
             {
                 a.places.Remove(cid);
-                return a.chars.RemoveAll(c => c.cid == cid) > 0;
+                if (a.chars.RemoveAll(c => c.cid == cid) == 0)
+                {
+                    return false;
+                }
+                m_Roles.Remove((uint)cid);
+                return true;
             }
         }
 
@@ -129,6 +184,115 @@ namespace GameServer
             {
                 return new List<CharInfo>(a.chars);
             }
+        }
+
+        public Account OwnerOf(int cid)
+        {
+            lock (m_Lock)
+            {
+                foreach (Account a in m_Accounts.Values)
+                {
+                    if (a.chars.Exists(c => c.cid == cid))
+                    {
+                        return a;
+                    }
+                }
+                return null;
+            }
+        }
+
+        public Role RoleOf(uint cid)
+        {
+            lock (m_Lock)
+            {
+                Role r;
+                return m_Roles.TryGetValue(cid, out r) ? r : null;
+            }
+        }
+
+        // A new id for items, mails, teams and level instances.
+        public uint NewId()
+        {
+            lock (m_Lock)
+            {
+                return m_NextId++;
+            }
+        }
+
+        // The character is in the game and gets its messages through send; null takes it out.
+        public void SetOnline(uint cid, Action<Protocol_base> send)
+        {
+            lock (m_Lock)
+            {
+                if (send == null)
+                {
+                    m_Online.Remove(cid);
+                }
+                else
+                {
+                    m_Online[cid] = send;
+                }
+            }
+        }
+
+        public bool IsOnline(uint cid)
+        {
+            lock (m_Lock)
+            {
+                return m_Online.ContainsKey(cid);
+            }
+        }
+
+        public List<uint> Online()
+        {
+            lock (m_Lock)
+            {
+                return new List<uint>(m_Online.Keys);
+            }
+        }
+
+        // Sends to the character when it is in the game.
+        public void SendTo(uint cid, Protocol_base msg)
+        {
+            Action<Protocol_base> send;
+            lock (m_Lock)
+            {
+                m_Online.TryGetValue(cid, out send);
+            }
+            if (send != null)
+            {
+                send(msg);
+            }
+        }
+
+        // A mail into the character's box; it is told at once when in the game.
+        public mails AddMail(uint cid, string title, string msg, uint frmcid, List<msg_itm> itms)
+        {
+            Role r = RoleOf(cid);
+            if (r == null)
+            {
+                return null;
+            }
+            mails m = new mails();
+            m.id = NewId();
+            m.title = title;
+            m.msg = msg;
+            m.frmcid = frmcid;
+            m.tm = Now;
+            if (itms != null && itms.Count > 0)
+            {
+                m.itms_cnt = (uint)itms.Count;
+                m.itm = new mails.itmC();
+                m.itm.itm = itms;
+            }
+            lock (m_Lock)
+            {
+                r.mails.Add(m);
+            }
+            s2c_got_new_mail got = new s2c_got_new_mail();
+            got.mail = m;
+            SendTo(cid, got);
+            return m;
         }
     }
 }

@@ -1,0 +1,673 @@
+// Stand-in for the game's TCP game server: the in-game requests (team, buddies, mail, bag, missions, levels, chat, ...), each answered from the server's state with the reply the request implies.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using NetSocket;
+using NetSocket.Request;
+
+namespace GameServer
+{
+    public class GameRequests
+    {
+        readonly ServerSettings m_Settings;
+        readonly ServerState m_State;
+        // mission line -> mission ids in order (config/mis.cxml)
+        readonly SortedDictionary<uint, List<uint>> m_MisLines = new SortedDictionary<uint, List<uint>>();
+        // level template id -> [time limit in minutes, map id] (config/level.cxml)
+        readonly Dictionary<uint, uint[]> m_LevelConf = new Dictionary<uint, uint[]>();
+
+        public GameRequests(ServerSettings settings, ServerState state)
+        {
+            m_Settings = settings;
+            m_State = state;
+            XmlDocument mis = Config("mis");
+            if (mis != null)
+            {
+                foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("mis"))
+                {
+                    uint line = Attr(e, "line");
+                    if (!m_MisLines.ContainsKey(line))
+                    {
+                        m_MisLines[line] = new List<uint>();
+                    }
+                    m_MisLines[line].Add(Attr(e, "id"));
+                }
+            }
+            XmlDocument lvl = Config("level");
+            if (lvl != null)
+            {
+                foreach (XmlElement e in lvl.DocumentElement.GetElementsByTagName("level"))
+                {
+                    XmlElement map = e.GetElementsByTagName("map").Count > 0 ? (XmlElement)e.GetElementsByTagName("map")[0] : null;
+                    m_LevelConf[Attr(e, "tpid")] = new uint[] { Attr(e, "tm"), map != null ? Attr(map, "id") : 0u };
+                }
+            }
+        }
+
+        XmlDocument Config(string name)
+        {
+            string file = Path.Combine(m_Settings.ConfigDir ?? ".", name + ".cxml");
+            if (!File.Exists(file))
+            {
+                return null;
+            }
+            XmlDocument doc = new XmlDocument();
+            doc.Load(file);
+            return doc;
+        }
+
+        static uint Attr(XmlElement e, string name)
+        {
+            uint v;
+            return uint.TryParse(e.GetAttribute(name), out v) ? v : 0u;
+        }
+
+        static uint U(Dictionary<string, object> d, string key)
+        {
+            object v;
+            return d != null && d.TryGetValue(key, out v) && v != null ? Convert.ToUInt32(v) : 0u;
+        }
+
+        static bool B(Dictionary<string, object> d, string key)
+        {
+            object v;
+            return d != null && d.TryGetValue(key, out v) && v != null && Convert.ToBoolean(v);
+        }
+
+        static string S(Dictionary<string, object> d, string key)
+        {
+            object v;
+            return d != null && d.TryGetValue(key, out v) && v != null ? v.ToString() : string.Empty;
+        }
+
+        // Answers one request of the character in the game; false when the request is not one of these.
+        public bool Handle(ServerState.Role r, uint id, Dictionary<string, object> d)
+        {
+            lock (m_State.Lock)
+            {
+                switch (id)
+                {
+                    case c2s_get_ply_auc_list.t_msg_type:
+                    case c2s_end_change_map.t_msg_type:
+                    case c2s_stop.t_msg_type:
+                        // nothing to answer: the client reads no reply to these
+                        return true;
+                    case c2s_create_team.t_msg_type: create_team(r, d); return true;
+                    case c2s_invite_join_team.t_msg_type: invite_join_team(r, d); return true;
+                    case c2s_cofirm_invite_join_team.t_msg_type: cofirm_invite_join_team(r, d); return true;
+                    case c2s_join_team_req.t_msg_type: join_team_req(r, d); return true;
+                    case c2s_cofirm_join_team_req.t_msg_type: cofirm_join_team_req(r, d); return true;
+                    case c2s_leave_team.t_msg_type: leave_team(r, r.cid, false); return true;
+                    case c2s_kick_team_member.t_msg_type: kick_team_member(r, d); return true;
+                    case c2s_dismiss_team.t_msg_type: dismiss_team(r); return true;
+                    case c2s_publish_team.t_msg_type: publish_team(r, d); return true;
+                    case c2s_get_pubed_team.t_msg_type: get_pubed_team(r, d); return true;
+                    case c2s_add_buddy.t_msg_type: add_buddy(r, d); return true;
+                    case c2s_rmv_buddy.t_msg_type: rmv_buddy(r, d); return true;
+                    case c2s_get_buddy.t_msg_type: get_buddy(r, d); return true;
+                    case c2s_get_buddy_ol.t_msg_type: get_buddy_ol(r, d); return true;
+                    case c2s_get_mail_list.t_msg_type: get_mail_list(r, d); return true;
+                    case c2s_get_mail.t_msg_type: get_mail(r, d); return true;
+                    case c2s_del_mail.t_msg_type: del_mail(r, d); return true;
+                    case c2s_get_mail_item.t_msg_type: get_mail_item(r, d); return true;
+                    case c2s_get_items.t_msg_type: get_items(r); return true;
+                    case c2s_sell_item.t_msg_type: sell_item(r, d); return true;
+                    case c2s_accept_mis.t_msg_type: accept_mis(r, d); return true;
+                    case c2s_comit_mis.t_msg_type: comit_mis(r, d); return true;
+                    case c2s_abord_mis.t_msg_type: abord_mis(r, d); return true;
+                    case c2s_get_mis_line_state.t_msg_type: get_mis_line_state(r, d); return true;
+                    case c2s_get_fined_mis_state.t_msg_type: get_fined_mis_state(r); return true;
+                    case c2s_create_lvl.t_msg_type: create_lvl(r, d); return true;
+                    case c2s_enter_lvl.t_msg_type: enter_lvl(r, d); return true;
+                    case c2s_leave_lvl.t_msg_type: leave_lvl(r); return true;
+                    case c2s_get_lvl_info.t_msg_type: get_lvl_info(r); return true;
+                    case c2s_chat_msg.t_msg_type: chat_msg(r, d); return true;
+                    case c2s_get_worldboss_info.t_msg_type: m_State.SendTo(r.cid, new s2c_get_worldboss_info_res { bosses = new List<boss_spawn>() }); return true;
+                    case c2s_get_cards.t_msg_type: m_State.SendTo(r.cid, new s2c_get_cards_res()); return true;
+                    case c2s_get_ract.t_msg_type: m_State.SendTo(r.cid, new s2c_get_ract_res()); return true;
+                    case c2s_get_clanter_info.t_msg_type: m_State.SendTo(r.cid, new s2c_clanter_res { clteid = U(d, "clteid") }); return true;
+                }
+                return false;
+            }
+        }
+
+        // ---- team ----
+
+        ServerState.Team TeamOf(ServerState.Role r)
+        {
+            ServerState.Team t;
+            return r.team != 0 && m_State.Teams.TryGetValue(r.team, out t) ? t : null;
+        }
+
+        static s2c_player_join_team JoinInfo(ServerState.Role m)
+        {
+            return new s2c_player_join_team { cid = m.cid, name = m.info.name, carr = m.info.carr, sex = m.info.sex, camp = m.info.camp, level = m.info.lvl };
+        }
+
+        void SendTeam(ServerState.Team t, Protocol_base msg)
+        {
+            foreach (uint cid in t.members)
+            {
+                m_State.SendTo(cid, msg);
+            }
+        }
+
+        // tp 1: a new team led by the requester; tp 2: the leader changes what the team is for
+        void create_team(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint tp = U(d, "tp");
+            s2c_create_team_res res = new s2c_create_team_res { tp = tp, cid = U(d, "cid"), sid = U(d, "sid") };
+            ServerState.Team mine = TeamOf(r);
+            if (tp == 2 && mine != null && mine.leader == r.cid)
+            {
+                mine.ltpid = U(d, "ltpid");
+                mine.ldiff = U(d, "ldiff");
+                res.res = true;
+                res.tid = mine.tid;
+            }
+            if (tp == 1 && mine == null)
+            {
+                ServerState.Team t = new ServerState.Team { tid = m_State.NewId(), leader = r.cid, ltpid = U(d, "ltpid"), ldiff = U(d, "ldiff") };
+                t.members.Add(r.cid);
+                m_State.Teams[t.tid] = t;
+                r.team = t.tid;
+                res.res = true;
+                res.tid = t.tid;
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        void invite_join_team(ServerState.Role r, Dictionary<string, object> d)
+        {
+            ServerState.Role target = m_State.RoleOf(U(d, "cid"));
+            if (TeamOf(r) == null || target == null || target.team != 0 || !m_State.IsOnline(target.cid))
+            {
+                return;
+            }
+            if (!target.invitedBy.Contains(r.cid))
+            {
+                target.invitedBy.Add(r.cid);
+            }
+            m_State.SendTo(target.cid, new s2c_invite_join_team { cid = r.cid, name = r.info.name });
+        }
+
+        void cofirm_invite_join_team(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint inviter = U(d, "cid");
+            if (!r.invitedBy.Remove(inviter) || !B(d, "cofirmed"))
+            {
+                return;
+            }
+            ServerState.Role leader = m_State.RoleOf(inviter);
+            ServerState.Team t = leader != null ? TeamOf(leader) : null;
+            if (t != null && r.team == 0)
+            {
+                Join(t, r);
+            }
+        }
+
+        // The new member learns the team and its members; the others learn the new member.
+        void Join(ServerState.Team t, ServerState.Role r)
+        {
+            SendTeam(t, JoinInfo(r));
+            t.members.Add(r.cid);
+            r.team = t.tid;
+            m_State.SendTo(r.cid, new s2c_team_change { cid = r.cid, teamid = t.tid });
+            foreach (uint cid in t.members)
+            {
+                ServerState.Role m = m_State.RoleOf(cid);
+                if (m != null)
+                {
+                    m_State.SendTo(r.cid, JoinInfo(m));
+                }
+            }
+        }
+
+        void join_team_req(ServerState.Role r, Dictionary<string, object> d)
+        {
+            ServerState.Team t;
+            if (r.team != 0 || !m_State.Teams.TryGetValue(U(d, "team_id"), out t))
+            {
+                return;
+            }
+            if (!t.reqs.Contains(r.cid))
+            {
+                t.reqs.Add(r.cid);
+            }
+            m_State.SendTo(t.leader, new s2c_join_team_req { cid = r.cid, name = r.info.name, carr = r.info.carr, sex = r.info.sex, camp = r.info.camp, level = r.info.lvl });
+        }
+
+        void cofirm_join_team_req(ServerState.Role r, Dictionary<string, object> d)
+        {
+            ServerState.Team t = TeamOf(r);
+            uint cid = U(d, "cid");
+            if (t == null || t.leader != r.cid || !t.reqs.Remove(cid) || !B(d, "approved"))
+            {
+                return;
+            }
+            ServerState.Role m = m_State.RoleOf(cid);
+            if (m != null && m.team == 0)
+            {
+                Join(t, m);
+            }
+        }
+
+        // Everyone in the team (the leaver too) learns who left; the team passes to the next member or ends.
+        void leave_team(ServerState.Role r, uint cid, bool kick)
+        {
+            ServerState.Team t = TeamOf(r);
+            ServerState.Role m = m_State.RoleOf(cid);
+            if (t == null || m == null || !t.members.Contains(cid))
+            {
+                return;
+            }
+            SendTeam(t, new s2c_leave_team { cid = cid, kick = kick });
+            t.members.Remove(cid);
+            m.team = 0;
+            if (t.members.Count == 0)
+            {
+                m_State.Teams.Remove(t.tid);
+            }
+            else if (t.leader == cid)
+            {
+                t.leader = t.members[0];
+            }
+        }
+
+        void kick_team_member(ServerState.Role r, Dictionary<string, object> d)
+        {
+            ServerState.Team t = TeamOf(r);
+            uint cid = U(d, "cid");
+            if (t != null && t.leader == r.cid && cid != r.cid)
+            {
+                leave_team(r, cid, true);
+            }
+        }
+
+        void dismiss_team(ServerState.Role r)
+        {
+            ServerState.Team t = TeamOf(r);
+            if (t == null || t.leader != r.cid)
+            {
+                return;
+            }
+            foreach (uint cid in t.members.ToArray())
+            {
+                if (cid != r.cid)
+                {
+                    leave_team(r, cid, false);
+                }
+            }
+            leave_team(r, r.cid, false);
+        }
+
+        void publish_team(ServerState.Role r, Dictionary<string, object> d)
+        {
+            ServerState.Team t = TeamOf(r);
+            s2c_publish_team_res res = new s2c_publish_team_res();
+            if (t != null && t.leader == r.cid)
+            {
+                t.published = U(d, "pub") != 0;
+                t.ltpid = U(d, "ltpid");
+                t.ldiff = U(d, "ldiff");
+                t.info = S(d, "teaminfo");
+                res.res = 1;
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        // The published teams from idx_begim to idx_end.
+        void get_pubed_team(ServerState.Role r, Dictionary<string, object> d)
+        {
+            List<ServerState.Team> pubed = new List<ServerState.Team>();
+            foreach (ServerState.Team t in m_State.Teams.Values)
+            {
+                if (t.published)
+                {
+                    pubed.Add(t);
+                }
+            }
+            uint begin = U(d, "idx_begim");
+            uint end = Math.Min(U(d, "idx_end"), (uint)pubed.Count);
+            s2c_get_pubed_team_res res = new s2c_get_pubed_team_res { total_cnt = (uint)pubed.Count, idx_begin = begin, teaminfo = new List<team_info>() };
+            for (uint i = begin; i < end; i++)
+            {
+                ServerState.Team t = pubed[(int)i];
+                ServerState.Role l = m_State.RoleOf(t.leader);
+                if (l != null)
+                {
+                    res.teaminfo.Add(new team_info { tid = t.tid, ltpid = t.ltpid, ldiff = t.ldiff, curcnt = (uint)t.members.Count, camp = l.info.camp, lname = l.info.name, lcarr = l.info.carr, lsex = l.info.sex, llevel = l.info.lvl });
+                }
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        // ---- buddies ----
+
+        List<uint> Buddies(ServerState.Role r, uint type)
+        {
+            List<uint> l;
+            if (!r.buddies.TryGetValue(type, out l))
+            {
+                l = new List<uint>();
+                r.buddies[type] = l;
+            }
+            return l;
+        }
+
+        msg_buddy BuddyInfo(ServerState.Role b, uint type)
+        {
+            return new msg_buddy { fcid = b.cid, name = b.info.name, carr = b.info.carr, sex = b.info.sex, camp = b.info.camp, lvl = b.info.lvl, carrlvl = b.info.clvl, online = m_State.IsOnline(b.cid) ? 1 : 0, type = type };
+        }
+
+        // type 1-3 adds to that list (a new friend is told); type 4 asks for players to befriend
+        void add_buddy(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint type = U(d, "type");
+            s2c_add_buddy_res res = new s2c_add_buddy_res { type = type, plys = new List<msg_buddy>() };
+            if (type == AddFriendType.PLAYER_WITH_BEEN_COMMEND_FRIEND)
+            {
+                foreach (uint cid in m_State.Online())
+                {
+                    ServerState.Role p = m_State.RoleOf(cid);
+                    if (p != null && cid != r.cid && !Buddies(r, AddFriendType.PLAYER_TYPE_FRIEND).Contains(cid))
+                    {
+                        res.plys.Add(BuddyInfo(p, type));
+                    }
+                }
+                m_State.SendTo(r.cid, res);
+                return;
+            }
+            ServerState.Role b = m_State.RoleOf(U(d, "cid"));
+            if (b == null || b == r || type < 1 || type > 3 || Buddies(r, type).Contains(b.cid))
+            {
+                return;
+            }
+            Buddies(r, type).Add(b.cid);
+            res.buddy = BuddyInfo(b, type);
+            m_State.SendTo(r.cid, res);
+            if (type == AddFriendType.PLAYER_TYPE_FRIEND)
+            {
+                m_State.SendTo(b.cid, new s2c_become_buddy { cid = r.cid });
+            }
+        }
+
+        void rmv_buddy(ServerState.Role r, Dictionary<string, object> d)
+        {
+            Buddies(r, U(d, "type")).Remove(U(d, "cid"));
+        }
+
+        void get_buddy(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint type = U(d, "type");
+            s2c_get_buddy_res res = new s2c_get_buddy_res { type = type, buddy = new List<msg_buddy>() };
+            foreach (uint cid in Buddies(r, type))
+            {
+                ServerState.Role b = m_State.RoleOf(cid);
+                if (b != null)
+                {
+                    res.buddy.Add(BuddyInfo(b, type));
+                }
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        void get_buddy_ol(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint type = U(d, "type");
+            s2c_get_buddy_ol_res res = new s2c_get_buddy_ol_res { type = type, buddy = new List<buddy_ol>() };
+            foreach (uint cid in Buddies(r, type))
+            {
+                res.buddy.Add(new buddy_ol { fcid = cid, online = m_State.IsOnline(cid) });
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        // ---- mail ----
+
+        mails Mail(ServerState.Role r, uint id)
+        {
+            return r.mails.Find(m => m.id == id);
+        }
+
+        // The personal mails from sidx to eidx (there are no mails to the whole server).
+        void get_mail_list(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint glbmail = U(d, "glbmail");
+            s2c_get_mail_list res = new s2c_get_mail_list { glbmail = glbmail, mails = new List<mails>() };
+            if (glbmail == 0)
+            {
+                uint end = Math.Min(U(d, "eidx"), (uint)r.mails.Count);
+                for (uint i = U(d, "sidx"); i < end; i++)
+                {
+                    res.mails.Add(r.mails[(int)i]);
+                }
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        // The mail's content; it is read from now on.
+        void get_mail(ServerState.Role r, Dictionary<string, object> d)
+        {
+            mails m = Mail(r, U(d, "id"));
+            if (m == null)
+            {
+                return;
+            }
+            m.flag |= 1;
+            ServerState.Role from = m_State.RoleOf(m.frmcid);
+            s2c_get_mail res = new s2c_get_mail { id = m.id, glbmail = m.glbmail, title = m.title, msg = m.msg, frmcid = m.frmcid, frmnm = from != null ? from.info.name : string.Empty, flag = m.flag, tm = m.tm };
+            if (m.itm != null)
+            {
+                res.itm = new s2c_get_mail.itmC { bndyb = m.itm.bndyb, gld = m.itm.gld, itm = new List<s2c_get_mail.itmCC>(), eqp = new List<s2c_get_mail.eqpC>() };
+                if (m.itm.itm != null)
+                {
+                    foreach (msg_itm i in m.itm.itm)
+                    {
+                        res.itm.itm.Add(new s2c_get_mail.itmCC { id = i.id, cnt = i.cnt });
+                    }
+                }
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        void del_mail(ServerState.Role r, Dictionary<string, object> d)
+        {
+            mails m = Mail(r, U(d, "id"));
+            if (m != null)
+            {
+                r.mails.Remove(m);
+                m_State.SendTo(r.cid, new s2c_del_mail_res { id = m.id });
+            }
+        }
+
+        // The attached items go into the bag (the refreshed bag follows).
+        void get_mail_item(ServerState.Role r, Dictionary<string, object> d)
+        {
+            mails m = Mail(r, U(d, "id"));
+            if (m == null || m.itm == null)
+            {
+                return;
+            }
+            if (m.itm.itm != null)
+            {
+                foreach (msg_itm i in m.itm.itm)
+                {
+                    r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = i.id, cnt = i.cnt });
+                }
+            }
+            m.itm = null;
+            m.itms_cnt = 0;
+            m_State.SendTo(r.cid, new s2c_get_mail_item_res { id = m.id });
+            get_items(r);
+        }
+
+        // ---- bag ----
+
+        void get_items(ServerState.Role r)
+        {
+            m_State.SendTo(r.cid, new s2c_get_items_res { itm = new List<EquipInfo>(r.bag), eqp = new List<EquipInfo>(), maxi = (uint)m_Settings.BagSize });
+        }
+
+        void sell_item(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint id = U(d, "id");
+            if (r.bag.RemoveAll(i => i.id == id) > 0)
+            {
+                get_items(r);
+            }
+        }
+
+        // ---- missions ----
+
+        void accept_mis(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint misid = U(d, "misid");
+            bool known = false;
+            foreach (List<uint> line in m_MisLines.Values)
+            {
+                known |= line.Contains(misid);
+            }
+            bool ok = known && !r.accepted.Contains(misid) && !r.fined.Contains(misid);
+            if (ok)
+            {
+                r.accepted.Add(misid);
+            }
+            m_State.SendTo(r.cid, new s2c_accept_mis_res { res = ok ? 1 : 0, misid = misid });
+        }
+
+        void comit_mis(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint misid = U(d, "misid");
+            bool ok = r.accepted.Remove(misid);
+            if (ok)
+            {
+                r.fined.Add(misid);
+            }
+            m_State.SendTo(r.cid, new s2c_comit_mis_res { res = ok ? 1 : 0, misid = misid });
+        }
+
+        void abord_mis(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint misid = U(d, "misid");
+            if (r.accepted.Remove(misid))
+            {
+                m_State.SendTo(r.cid, new s2c_abord_mis_res { misid = misid });
+            }
+        }
+
+        // The next mission not yet finished on the line (line 0: on every line).
+        void get_mis_line_state(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint want = U(d, "line");
+            s2c_get_mis_line_state_res res = new s2c_get_mis_line_state_res { misids = new List<uint>() };
+            foreach (KeyValuePair<uint, List<uint>> line in m_MisLines)
+            {
+                if (want != 0 && line.Key != want)
+                {
+                    continue;
+                }
+                uint next = line.Value.Find(id => !r.fined.Contains(id));
+                if (next != 0)
+                {
+                    res.misids.Add(next);
+                }
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        void get_fined_mis_state(ServerState.Role r)
+        {
+            m_State.SendTo(r.cid, new s2c_get_fined_mis_state_res { fined = new List<uint>(r.fined), fintars = new List<uint>() });
+        }
+
+        // ---- levels ----
+
+        void create_lvl(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint ltpid = U(d, "ltpid");
+            uint[] conf;
+            if (r.level != 0 || !m_LevelConf.TryGetValue(ltpid, out conf))
+            {
+                return;
+            }
+            ServerState.Level l = new ServerState.Level { llid = m_State.NewId(), ltpid = ltpid, diff = U(d, "diff_lvl"), end_tm = ServerState.Now + conf[0] * 60 };
+            m_State.Levels[l.llid] = l;
+            EnterLevel(r, l);
+        }
+
+        void enter_lvl(ServerState.Role r, Dictionary<string, object> d)
+        {
+            ServerState.Level l;
+            if (r.level == 0 && m_State.Levels.TryGetValue(U(d, "llid"), out l))
+            {
+                EnterLevel(r, l);
+            }
+        }
+
+        // The character is in the level and goes to its map.
+        void EnterLevel(ServerState.Role r, ServerState.Level l)
+        {
+            r.level = l.llid;
+            uint n;
+            r.lvlCnts.TryGetValue(l.ltpid, out n);
+            r.lvlCnts[l.ltpid] = n + 1;
+            m_State.SendTo(r.cid, new s2c_enter_lvl_res { llid = l.llid, ltpid = l.ltpid, diff_lvl = l.diff, end_tm = l.end_tm, sidept = new List<msg_level_sidept>() });
+            uint map = m_LevelConf[l.ltpid][1];
+            if (map != 0)
+            {
+                m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = map, iid = r.cid, x = m_Settings.StartX, y = m_Settings.StartY, gpid = 1, dpitms = new List<s2c_item_droped>() });
+            }
+        }
+
+        // Out of the level, back to where the character was.
+        void leave_lvl(ServerState.Role r)
+        {
+            if (r.level == 0)
+            {
+                return;
+            }
+            r.level = 0;
+            m_State.SendTo(r.cid, new s2c_leave_lvl());
+            ServerState.Account a = m_State.OwnerOf(r.info.cid);
+            uint[] place;
+            if (a != null && a.places.TryGetValue(r.info.cid, out place))
+            {
+                m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = place[0], iid = r.cid, x = place[1], y = place[2], gpid = 1, dpitms = new List<s2c_item_droped>() });
+            }
+        }
+
+        void get_lvl_info(ServerState.Role r)
+        {
+            s2c_get_lvl_info_res res = new s2c_get_lvl_info_res { lvls = new List<msg_lvl_cnt>() };
+            foreach (KeyValuePair<uint, uint> c in r.lvlCnts)
+            {
+                res.lvls.Add(new msg_lvl_cnt { ltpid = c.Key, diff_lvl = 1, cnt = c.Value });
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        // ---- chat ----
+
+        // A private message (cid set) goes to that character and back to the sender; any other to everyone in the game.
+        void chat_msg(ServerState.Role r, Dictionary<string, object> d)
+        {
+            s2c_chat_msg msg = new s2c_chat_msg { tp = U(d, "tp"), cid = r.cid, name = r.info.name, msg = S(d, "msg") };
+            uint to = U(d, "cid");
+            if (to != 0)
+            {
+                m_State.SendTo(to, msg);
+                if (to != r.cid)
+                {
+                    m_State.SendTo(r.cid, msg);
+                }
+                return;
+            }
+            foreach (uint cid in m_State.Online())
+            {
+                m_State.SendTo(cid, msg);
+            }
+        }
+    }
+}
