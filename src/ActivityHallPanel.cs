@@ -14,6 +14,8 @@ public class ActivityHallPanel : PadBase
     public UILabel actTime;
     public UILabel actDesc;
     public UILabel actListLabel;
+    //活动列表: 每项放在以序号命名的格子里
+    public UIGrid actGrid;
 
     //当前选中的活动
     public int ActIndex;
@@ -26,6 +28,7 @@ public class ActivityHallPanel : PadBase
 
     //今天的活动
     public List<Variant> _actDatas;
+    private List<ActivityPrefab> _actItems = new List<ActivityPrefab>();
 
     public override void ShowPad(bool isShow)
     {
@@ -97,6 +100,65 @@ public class ActivityHallPanel : PadBase
             sb.Append(SystemManager.database.GetLanguagePark("activity_view_xml", "a_" + _actDatas[i]["id"]._str));
         }
         actListLabel.text = sb.ToString();
+
+        long now = NetSocket.Connection.cur_server_tm / 1000;
+        DateTime dt = APP.Instance.timer.ConvertIntDateTime(now);
+        for (int i = 0; i < _actDatas.Count; i++)
+        {
+            Variant act = _actDatas[i];
+            act["isopen"] = _isOpen(act["act_tmchk"][0], dt, now);
+            ActivityPrefab item = _actItem(i);
+            item.transform.parent.gameObject.SetActive(true);
+            item.SetInfo(SystemManager.database.GetLanguagePark("activity_view_xml", "a_" + act["id"]._str), _timeStr(act), act["icon"]._str, string.Empty, act);
+        }
+        for (int i = _actDatas.Count; i < _actItems.Count; i++)
+        {
+            _actItems[i].transform.parent.gameObject.SetActive(false);
+        }
+        actGrid.Reposition();
+    }
+
+    /// <summary>
+    /// 第index个活动的列表项, 没有时建一个: 点击时选中这个活动
+    /// </summary>
+    private ActivityPrefab _actItem(int index)
+    {
+        if (index < _actItems.Count)
+        {
+            return _actItems[index];
+        }
+        GameObject cell = new GameObject(index.ToString());
+        cell.transform.parent = actGrid.transform;
+        GameObject go = new GameObject("ActivityPrefab");
+        go.transform.parent = cell.transform;
+        ActivityPrefab item = go.AddComponent<ActivityPrefab>();
+        EventDelegate.Add(go.AddComponent<UIButton>().onClick, item.OnClickAct);
+        _actItems.Add(item);
+        return item;
+    }
+
+    /// <summary>
+    /// 活动今天的开放状态: 0 未开始, 1 进行中, 2 已结束
+    /// </summary>
+    private int _isOpen(Variant tm, DateTime dt, long now)
+    {
+        long begin = APP.Instance.timer.createByYMDHMS(dt.Year, dt.Month, dt.Day, tm["dtb"]["h"]._int, tm["dtb"]["min"]._int, 0, 0);
+        long end = APP.Instance.timer.createByYMDHMS(dt.Year, dt.Month, dt.Day, tm["dte"]["h"]._int, tm["dte"]["min"]._int, 0, 0);
+        if (now < begin)
+        {
+            return 0;
+        }
+        return now <= end ? 1 : 2;
+    }
+
+    private string _timeStr(Variant act)
+    {
+        if (!act.ContainsKey("act_tmchk"))
+        {
+            return string.Empty;
+        }
+        Variant tm = act["act_tmchk"][0];
+        return tm["dtb"]["h"]._int.ToString("00") + ":" + tm["dtb"]["min"]._int.ToString("00") + "-" + tm["dte"]["h"]._int.ToString("00") + ":" + tm["dte"]["min"]._int.ToString("00");
     }
 
     /// <summary>
@@ -110,15 +172,7 @@ public class ActivityHallPanel : PadBase
         }
         actName.text = SystemManager.database.GetLanguagePark("activity_view_xml", "a_" + currAct["id"]._str);
         actDesc.text = SystemManager.database.GetLanguagePark("activity_view_xml", "d_" + currAct["id"]._str);
-        if (currAct.ContainsKey("act_tmchk"))
-        {
-            Variant tm = currAct["act_tmchk"][0];
-            actTime.text = tm["dtb"]["h"]._int.ToString("00") + ":" + tm["dtb"]["min"]._int.ToString("00") + "-" + tm["dte"]["h"]._int.ToString("00") + ":" + tm["dte"]["min"]._int.ToString("00");
-        }
-        else
-        {
-            actTime.text = string.Empty;
-        }
+        actTime.text = _timeStr(currAct);
     }
 
     public void OnClickClose()

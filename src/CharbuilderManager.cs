@@ -115,9 +115,31 @@ public class CharbuilderManager : MonoBehaviour
             AsyncOperation async = SceneManager.LoadSceneAsync(level);
             yield return async;
         }
+        SetSelectedRole();
         SystemManager.instance.DoJoinGame();
         _entering = false;
         Destroy(gameObject);
+    }
+
+    /// <summary>
+    /// 选中的角色即进入世界的自己：名字、职业、性别、阵营与等级
+    /// </summary>
+    private static void SetSelectedRole()
+    {
+        SystemManager sm = SystemManager.instance;
+        if (sm.selectIndex >= sm.mCharList.Count)
+        {
+            return;
+        }
+        CharInfo c = sm.mCharList[(int)sm.selectIndex];
+        Cross.RoleInfo p = PlayerManager.characterInfo;
+        p.cid = (uint)c.cid;
+        p.name = c.name;
+        p.carr = c.carr;
+        p.carrlvl = c.clvl;
+        p.sex = c.sex;
+        p.camp = c.camp;
+        p.level = c.lvl;
     }
 
     /// <summary>

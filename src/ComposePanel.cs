@@ -45,6 +45,23 @@ public class ComposePanel : PadBase
         NetworkManager.ClientHandle.Send(msg);
     }
 
+    /// <summary>
+    /// 合成结果: 披风兑换一次合成一件, 还有要兑换的就接着合成下一件
+    /// </summary>
+    public void OnItmMergeRes(NetSocket.Request.s2c_itm_merge_res msg)
+    {
+        if (msg.res != 1)
+        {
+            PlayerManager.bagPacks.cur_recipe = -1;
+            return;
+        }
+        CloakConvertPanel cloak = GUIManager.CloakConvertPanel;
+        if (cloak.gameObject.activeSelf && cloak.CloakExchange.activeSelf && PlayerManager.bagPacks.cur_recipe == (int)msg.recipe)
+        {
+            cloak.CloakExchange.GetComponent<Cloakexchange>().SendMSG();
+        }
+    }
+
     public void OnClickClose()
     {
         PlayerManager.bagPacks.cur_recipe = -1;

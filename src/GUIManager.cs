@@ -93,6 +93,7 @@ public class GUIManager : MonoBehaviour
         }
         _receiversAdded = true;
         NetSocket.MsgManager.AddListener<s2c_enter_lvl_res>(msg => CopyGuidePanel.OnEnterLevel(msg));
+        NetSocket.MsgManager.AddListener<s2c_itm_merge_res>(msg => ComposePanel.OnItmMergeRes(msg));
     }
 
     private static T _addTip<T>(T old, Transform parent, string name) where T : Component
@@ -255,6 +256,68 @@ public class GUIManager : MonoBehaviour
             gift.OffLineItems = _children<GuiBagItem>(panel.transform, "OffLineItem", 4);
             gift.bagitems = _children<GuiBagItem>(panel.transform, "QuestionItem", 4);
         }
+        else if (panel is Pad_FestivalActive)
+        {
+            Pad_FestivalActive fes = (Pad_FestivalActive)panel;
+            //关闭按钮, 左侧8个页签(各带红点), 6页内容(第2页带4张可拖的卡片)
+            _node(_node(_node(panel.transform, "LeftUp"), "Title"), "Close");
+            fes.LeftButton = _children<UISprite>(fes.leftBtnGrid.transform, "LeftButton", 8);
+            fes.LeftButtonRed = new GameObject[8];
+            for (int i = 0; i < 8; i++)
+            {
+                fes.LeftButtonRed[i] = _objects(fes.LeftButton[i].transform, "Red", 1)[0];
+            }
+            fes.Contents = _objects(panel.transform, "Content", 6);
+            Transform cards = _node(fes.Contents[1].transform, "CardsContent");
+            foreach (string card in new string[] { "01", "02", "03", "04" })
+            {
+                _node(cards, card);
+            }
+            //连续登录7天: 标题, 4个奖励格子(Item/01:GuiBagItem ...), 领取按钮(带文字)
+            fes.Content1_Obj = _objects(fes.Contents[0].transform, "Day", 7);
+            fes.Content1_GetBtn = new UIButton[7];
+            for (int i = 0; i < 7; i++)
+            {
+                Transform day = fes.Content1_Obj[i].transform;
+                _children<UILabel>(day, "Title", 1);
+                Transform items = _node(day, "Item");
+                foreach (string slot in new string[] { "01", "02", "03", "04" })
+                {
+                    _node(items, slot + ":GuiBagItem").gameObject.AddComponent<GuiBagItem>();
+                }
+                fes.Content1_GetBtn[i] = _node(day, "GetBtn").gameObject.AddComponent<UIButton>();
+                _children<UILabel>(fes.Content1_GetBtn[i].transform, "Label", 1);
+            }
+            //在线奖励7档
+            fes.Content2_OnLineLabel = _children<UILabel>(fes.Contents[1].transform, "OnLineLabel", 7);
+            fes.Content2_OnLineTimeLabel = _children<UILabel>(fes.Contents[1].transform, "OnLineTimeLabel", 7);
+            fes.Content2_Items = _children<GuiBagItem>(fes.Contents[1].transform, "OnLineItem", 7);
+            //每日礼包7档, 累计充值/消费/目标战力7档: 标题, 奖励格子(Item下4个), 领取按钮
+            fes.Content3_Obj = _objects(fes.Contents[2].transform, "Gift", 7);
+            fes.Content3_Title = new UILabel[7];
+            fes.Content3_GetBtn = new UIButton[7];
+            fes.Content3_GetBtnLabel = new UILabel[7];
+            fes.Content5_Obj = _objects(fes.Contents[4].transform, "Goal", 7);
+            fes.Content5_Title = new UILabel[7];
+            fes.Content5_GetBtn = new UIButton[7];
+            fes.Content5_YBObj = new GameObject[7];
+            for (int i = 0; i < 7; i++)
+            {
+                Transform gift = fes.Content3_Obj[i].transform;
+                fes.Content3_Title[i] = _children<UILabel>(gift, "Title", 1)[0];
+                _children<GuiBagItem>(_node(gift, "Item"), "Item", 4);
+                fes.Content3_GetBtn[i] = _children<UIButton>(gift, "GetBtn", 1)[0];
+                fes.Content3_GetBtnLabel[i] = _children<UILabel>(fes.Content3_GetBtn[i].transform, "Label", 1)[0];
+                Transform goal = fes.Content5_Obj[i].transform;
+                fes.Content5_Title[i] = _children<UILabel>(goal, "Title", 1)[0];
+                _children<GuiBagItem>(_node(goal, "Item"), "Item", 4);
+                fes.Content5_GetBtn[i] = _children<UIButton>(goal, "GetBtn", 1)[0];
+                _children<UILabel>(fes.Content5_GetBtn[i].transform, "Label", 1);
+                fes.Content5_YBObj[i] = _objects(goal, "YB", 1)[0];
+            }
+            //BOSS来袭的4个奖励格子
+            fes.Content4_Items = _children<GuiBagItem>(fes.Contents[3].transform, "BossItem", 4);
+        }
         else if (panel is PlayCrapsPanel)
         {
             PlayCrapsPanel craps = (PlayCrapsPanel)panel;
@@ -267,6 +330,53 @@ public class GUIManager : MonoBehaviour
             tile.chineseIcon.gameObject.AddComponent<UITexture>();
             craps.CurGateSp.TextureName = string.Empty;
             craps.CurGateSp.gameObject.AddComponent<UITexture>();
+        }
+        else if (panel is BagPad)
+        {
+            BagPad bag = (BagPad)panel;
+            bag.freeWareNPCId = new List<uint>();
+            //页签: 属性, 背包, 出售, 称号
+            bag.toggleAttribut.name = "BtnAttribut";
+            bag.toggleBag.name = "BtnBag";
+            bag.toggleSale.name = "BtnSale";
+            UIToggle title = _children<UIToggle>(panel.transform, "Btnappellation", 1)[0];
+            title.name = "Btnappellation";
+            foreach (UIToggle tog in new UIToggle[] { bag.toggleAttribut, bag.toggleBag, bag.toggleSale, title })
+            {
+                tog.gameObject.AddComponent<UISprite>();
+                tog.group = 201;
+                EventDelegate.Add(tog.onChange, new EventDelegate(bag, "SwitchToggle"));
+            }
+            //物品分类: 全部, 装备, 材料, 道具; 打开时显示全部
+            UIToggle[] kinds = _children<UIToggle>(bag.goBagPanel.transform, "kind", 4);
+            string[] kindNames = { "BtnAll", "BtnEquipment", "BtnMaterial", "BtnGoods" };
+            for (int i = 0; i < kinds.Length; i++)
+            {
+                kinds[i].name = kindNames[i];
+                kinds[i].group = 202;
+                EventDelegate.Add(kinds[i].onChange, new EventDelegate(bag, "SwitchToggleShowItemByType"));
+            }
+            kinds[0].startsActive = true;
+            //背包和仓库的格子
+            bag.templateBg = _part(bag.templateBg);
+            bag.creatBag();
+            bag.creatckbag();
+            bag.templateBg.gameObject.SetActive(false);
+            Destroy(bag.WareItemList.gameObject);
+            bag.WareItemList = bag.tfWareHouseTtems;
+            //属性页: 战力, 血量, 经验 各一行(名字, 数值, 进度条); 详细属性 24行(名字, 数值)
+            for (int i = 0; i < 3; i++)
+            {
+                Transform row = _objects(bag.goAttributePanel.transform, "row", 1)[0].transform;
+                _children<UILabel>(row, "Label", 2);
+                _children<UISlider>(row, "Slider", 1);
+            }
+            for (int i = 0; i < 24; i++)
+            {
+                _children<UILabel>(_objects(bag.goRoleAtt.transform, "row", 1)[0].transform, "Label", 2);
+            }
+            bag._titleShow = _part(bag._titleShow);
+            bag.BagLinkTips = _part(bag.BagLinkTips);
         }
         else if (panel is TaskPanel)
         {
@@ -369,6 +479,16 @@ public class GUIManager : MonoBehaviour
     }
 
     /// <summary>
+    /// 面板预设里按名字找的一个节点
+    /// </summary>
+    private static Transform _node(Transform parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent;
+        return go.transform;
+    }
+
+    /// <summary>
     /// 面板预设里的一组节点
     /// </summary>
     private static GameObject[] _objects(Transform parent, string name, int count)
@@ -380,6 +500,20 @@ public class GUIManager : MonoBehaviour
             arr[i].transform.parent = parent;
         }
         return arr;
+    }
+
+    /// <summary>
+    /// 换掉加组件时补上的空节点: 预设里的这个部件带着自己的控件
+    /// </summary>
+    private static T _part<T>(T old) where T : MonoBehaviour
+    {
+        Transform parent = old.transform.parent;
+        string name = old.name;
+        old.gameObject.SetActive(false);
+        Destroy(old.gameObject);
+        T part = _children<T>(parent, name, 1)[0];
+        part.name = name;
+        return part;
     }
 
     /// <summary>

@@ -116,30 +116,27 @@ public class ItemData
         {
             PlayerManager.bagPacks.OnBuyItemRes(added[i].info.tpid, true);
         }
-        //打开着的背包界面跟着刷新(没打开时下次打开会按背包数据重建)
+        //背包界面的格子跟着刷新(关着时也是: 下次打开时显示的就是现在的背包)
         BagPad pad = GUIManager.BagPanel;
-        if (pad.IsShow())
+        for (int i = 0; i < added.Count; i++)
         {
-            for (int i = 0; i < added.Count; i++)
-            {
-                pad.AddBagItemForBagItemPack(added[i]);
-            }
-            for (int i = 0; i < changed.Count; i++)
-            {
-                pad.UpdateBagItems(changed[i]);
-            }
-            for (int i = 0; i < removed.Count; i++)
-            {
-                pad.RemoveBagItem(removed[i]);
-            }
-            if (data.pkgitmidx != null)
-            {
-                pad.ArrangeBagItems(data.pkgitmidx);
-            }
-            if (data.repoitmidx != null)
-            {
-                pad.repo_set_items(_repo_items);
-            }
+            pad.AddBagItemForBagItemPack(added[i]);
+        }
+        for (int i = 0; i < changed.Count; i++)
+        {
+            pad.UpdateBagItems(changed[i]);
+        }
+        for (int i = 0; i < removed.Count; i++)
+        {
+            pad.RemoveBagItem(removed[i]);
+        }
+        if (data.pkgitmidx != null)
+        {
+            pad.ArrangeBagItems(data.pkgitmidx);
+        }
+        if (data.repoitmidx != null)
+        {
+            pad.repo_set_items(_repo_items);
         }
         if (PlayerManager.Instance != null && PlayerManager.Instance.mission != null)
         {

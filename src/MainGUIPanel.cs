@@ -202,7 +202,7 @@ public class MainGUIPanel : PadBase
             {
                 sb.Append("\n");
             }
-            sb.Append(content[i].ContainsKey("text") ? content[i]["text"]._str : content[i]._str);
+            sb.Append(content[i]["str"]._str);
         }
         taskTrackLabel.text = sb.ToString();
     }

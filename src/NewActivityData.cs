@@ -65,6 +65,7 @@ public class NewActivityData
                 _shopBought[data.shopbuy[i].actid] = data.shopbuy[i].idx;
             }
         }
+        GameDataManager.lguiNewKfActivityData.OnGetAwdInfo();
     }
 
     /// <summary>

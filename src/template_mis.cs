@@ -13,7 +13,7 @@ public class template_mis : MonoBehaviour
     public int misType;
 
     /// <summary>
-    /// 列出content里类型为type的任务
+    /// 列出content(任务追踪)里任务线为type的任务
     /// </summary>
     public void UpdateMis(List<Variant> data, int type, int rmisType = 0)
     {
@@ -23,7 +23,7 @@ public class template_mis : MonoBehaviour
         {
             for (int i = 0; i < data.Count; i++)
             {
-                if (data[i] == null || !data[i].ContainsKey("type") || data[i]["type"]._int != type)
+                if (data[i] == null || !data[i].ContainsKey("linetp") || data[i]["linetp"]._int != type)
                 {
                     continue;
                 }
@@ -31,7 +31,7 @@ public class template_mis : MonoBehaviour
                 {
                     sb.Append("\n");
                 }
-                sb.Append(data[i].ContainsKey("text") ? data[i]["text"]._str : data[i]["misid"]._str);
+                sb.Append(data[i]["str"]._str);
             }
         }
         content.text = sb.ToString();

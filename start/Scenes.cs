@@ -198,9 +198,15 @@ public static class Scenes
         cb.mChar_c_1_head.atlas = heads;
         cb.mChar_c_2_head.atlas = heads;
         cb.mChar_c_3_head.atlas = heads;
-        cb.mChar_c_1.AddComponent<UIToggle>();
-        cb.mChar_c_2.AddComponent<UIToggle>();
-        cb.mChar_c_3.AddComponent<UIToggle>();
+        // the role toggles are named by their index in the list (OnClickChar parses it)
+        GameObject[] roles = { cb.mChar_c_1, cb.mChar_c_2, cb.mChar_c_3 };
+        for (int i = 0; i < roles.Length; i++)
+        {
+            roles[i].name = "char_c_" + i;
+            UIToggle t = roles[i].AddComponent<UIToggle>();
+            t.group = 1;
+            EventDelegate.Set(t.onChange, cb.OnClickChar);
+        }
         cb.playerName.transform.parent = cb.mCharBuilderPanel.transform;
         Button(cb.mCharBuilderPanel, "btn_creat", cb.OnClickCreat);
         Button(cb.mCharBuilderPanel, "btn_random", cb.OnClickRandomName);

@@ -113,6 +113,7 @@ namespace GameServer
                     case c2s_get_mail_item.t_msg_type: get_mail_item(r, d); return true;
                     case c2s_get_items.t_msg_type: get_items(r); return true;
                     case c2s_sell_item.t_msg_type: sell_item(r, d); return true;
+                    case c2s_itm_merge.t_msg_type: itm_merge(r, d); return true;
                     case c2s_accept_mis.t_msg_type: accept_mis(r, d); return true;
                     case c2s_comit_mis.t_msg_type: comit_mis(r, d); return true;
                     case c2s_abord_mis.t_msg_type: abord_mis(r, d); return true;
@@ -514,6 +515,41 @@ namespace GameServer
         {
             uint id = U(d, "id");
             if (r.bag.RemoveAll(i => i.id == id) > 0)
+            {
+                get_items(r);
+            }
+        }
+
+        // merge by a recipe: the cost items leave the bag when it holds them all, the client gets the result and the bag
+        void itm_merge(ServerState.Role r, Dictionary<string, object> d)
+        {
+            object v;
+            IList<object> costs = d != null && d.TryGetValue("cost_itms", out v) ? v as IList<object> : null;
+            bool ok = costs != null && costs.Count > 0;
+            if (ok)
+            {
+                foreach (object o in costs)
+                {
+                    Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
+                    EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
+                    ok &= held != null && held.cnt >= U(c, "cnt");
+                }
+            }
+            if (ok)
+            {
+                foreach (object o in costs)
+                {
+                    Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
+                    EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
+                    held.cnt -= U(c, "cnt");
+                    if (held.cnt == 0)
+                    {
+                        r.bag.Remove(held);
+                    }
+                }
+            }
+            m_State.SendTo(r.cid, new s2c_itm_merge_res { res = ok ? 1 : 0, recipe = U(d, "recipe") });
+            if (ok)
             {
                 get_items(r);
             }
