@@ -122,7 +122,7 @@ public class CopyGuidePanel : PadBase
                 break;
             case CItemType.SevTower:
                 Tower.SetActive(true);
-                _towerGuide._scriptTowerOpen(data, _curClientConf);
+                _towerGuide._scriptTowerOpen(data, GUIManager.pad_CopyMap.GetTowerFloorData(data.ltpid));
                 break;
             case CItemType.SevFight:
                 _fightGuide.OnOpenCampWarInfo();

@@ -80,6 +80,15 @@ public class GUIManager : MonoBehaviour
         {
             CreateToolTips(transform);
         }
+        //返回键: 关闭打开着的面板, 没有时询问是否离开游戏
+        if (GetComponent<exit_control>() == null)
+        {
+            exit_control exit = gameObject.AddComponent<exit_control>();
+            exit.toolbox = _part(exit.toolbox);
+            EventDelegate.Add(_children<UIButton>(exit.toolbox.transform, "btnSure", 1)[0].onClick, new EventDelegate(exit.toolbox, "OnClickSure"));
+            EventDelegate.Add(_children<UIButton>(exit.toolbox.transform, "btnCancel", 1)[0].onClick, new EventDelegate(exit.toolbox, "OnClickCancel"));
+            exit.toolbox.gameObject.SetActive(false);
+        }
     }
 
     /// <summary>
@@ -317,6 +326,32 @@ public class GUIManager : MonoBehaviour
             }
             //BOSS来袭的4个奖励格子
             fes.Content4_Items = _children<GuiBagItem>(fes.Contents[3].transform, "BossItem", 4);
+        }
+        else if (panel is Pad_CopyMap)
+        {
+            Pad_CopyMap copyMap = (Pad_CopyMap)panel;
+            //爬塔: 9层(每层 台阶/特效/站位/层名), 4个掉落格子
+            NineContent nine = copyMap.NineContentObj.AddComponent<NineContent>();
+            for (int i = 0; i < 9; i++)
+            {
+                Transform floor = _node(nine.FatherPos, "Floor" + i);
+                _node(floor, "Step");
+                _node(floor, "Effect");
+                _node(floor, "ModelPos");
+                _children<UILabel>(floor, "Name", 1);
+            }
+            _children<GuiBagItem>(nine.ItemList, "DropItem", 4);
+            nine.IndexLevel.TextureName = string.Empty;
+            nine.IndexLevel.gameObject.AddComponent<UITexture>();
+            //扫荡: 列表(格子, 可拖动)和一行的模板(隔行底纹在第一个子节点)
+            SweepPanel sweep = copyMap.SweepPanelObj.AddComponent<SweepPanel>();
+            sweep.ChilidList.gameObject.AddComponent<UIGrid>();
+            sweep.ChilidList.gameObject.AddComponent<UIScrollView>();
+            sweep.sweepChild.SetActive(false);
+            _children<UISprite>(sweep.sweepChild.transform, "Bg", 1);
+            SweepPrefab row = sweep.sweepChild.AddComponent<SweepPrefab>();
+            row.DayIndex.TextureName = string.Empty;
+            row.DayIndex.gameObject.AddComponent<UITexture>();
         }
         else if (panel is PlayCrapsPanel)
         {

@@ -78,6 +78,12 @@ public class Locomotor : MonoBehaviour
         _onArrive = null;
         if (_bc != null && _bc.ObState == ObjectState.Run)
         {
+            //主角停下时告诉服务器停在哪里(米, 地图平面上的x/z)
+            BaseController bc = _bc.GetReadyBc();
+            if (_bc.ObType == ObjectType.MajorCharacter && bc != null && bc.CacheTrans != null)
+            {
+                _bc.SendStopMsg(new Vector3(bc.CacheTrans.position.x, bc.CacheTrans.position.z, 0f));
+            }
             _bc.ObState = ObjectState.Standing;
             if (_bc.AnimState != null)
             {

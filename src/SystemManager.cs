@@ -865,6 +865,10 @@ public class SystemManager : MonoBehaviour
             GameDataManager.cardData.initCardData();
 
             GameDataManager.levelData.get_ply_lvlinfo();
+            if (UIToolTipManager.Instance != null)
+            {
+                UIToolTipManager.Instance.GetTodayActivityData();
+            }
 
             if (BossGraveManager.Instance != null)
             {

@@ -21,6 +21,8 @@ namespace Cross
         public GameObject awardWindow;
         public UILabel awardLabel;
         public UISprite[] Stars;
+        //关卡卡片的格子
+        public UIGrid cardGrid;
 
         //单人副本页签
         public int _singleRadioIdx = 0;
@@ -36,6 +38,7 @@ namespace Cross
 
         private NineContent __nineContent;
         private SweepPanel __sweepPanel;
+        private List<TemCardCtr> _cards = new List<TemCardCtr>();
 
         public NineContent _NineContent
         {
@@ -94,6 +97,62 @@ namespace Cross
                 }
                 RefreshSingleLvlInfo((uint)(SelectIndex + 1));
             }
+            int select = SelectIndex;
+            for (int i = 0; i < _cardCount; i++)
+            {
+                TemCardCtr card = _card(i);
+                card.gameObject.SetActive(true);
+                card.InitCard(_cardData(lvls[i], i == select), i, page, 0);
+            }
+            for (int i = _cardCount; i < _cards.Count; i++)
+            {
+                _cards[i].gameObject.SetActive(false);
+            }
+            cardGrid.Reposition();
+        }
+
+        /// <summary>
+        /// 第index张关卡卡片, 没有时建一张(3颗星): 点击时选中这一关
+        /// </summary>
+        private TemCardCtr _card(int index)
+        {
+            if (index < _cards.Count)
+            {
+                return _cards[index];
+            }
+            GameObject go = new GameObject(index.ToString());
+            go.transform.parent = cardGrid.transform;
+            TemCardCtr card = go.AddComponent<TemCardCtr>();
+            card.Stars = new UISprite[3];
+            for (int i = 0; i < card.Stars.Length; i++)
+            {
+                GameObject star = new GameObject("Star" + i);
+                star.transform.parent = go.transform;
+                card.Stars[i] = star.AddComponent<UISprite>();
+            }
+            EventDelegate.Add(go.AddComponent<UIButton>().onClick, card.ClickMessage);
+            _cards.Add(card);
+            return card;
+        }
+
+        /// <summary>
+        /// 卡片数据: 等级不够是 lock, 今天没有次数了是 pass, 否则 open
+        /// </summary>
+        private Variant _cardData(Variant lvl, bool select)
+        {
+            uint ltpid = lvl.ContainsKey("ltpid") ? lvl["ltpid"]._uint : lvl["id"]._uint;
+            Variant conf = LoadConfigManager.svrLevelConfig.get_level_data(ltpid);
+            int needlvl = conf != null ? conf["diff_lvl"]._arr[0]["attchk"][0]["min"]._int : 0;
+            string state = "open";
+            if (PlayerManager.characterInfo.level < needlvl)
+            {
+                state = "lock";
+            }
+            else if (GameDataManager.levelData.get_lvl_residue_cnt(ltpid) <= 0)
+            {
+                state = "pass";
+            }
+            return APP.createGroup("needlvl", needlvl, "state", state, "select", select);
         }
 
         private List<Variant> _getPageLvls(int page)
@@ -212,13 +271,144 @@ namespace Cross
         }
 
         /// <summary>
-        /// 打开扫荡界面: 剩余免费次数和可购买次数
+        /// 打开爬塔页: 当前层所在章的各层, 当前层的掉落, 剩余次数
+        /// </summary>
+        public void OnClickTower()
+        {
+            NineContentObj.SetActive(true);
+            List<Variant> all = _towerFloors();
+            int cur = _curFloor(all);
+            if (cur < 0)
+            {
+                return;
+            }
+            int chapter = all[cur]["chapter"]._int;
+            List<Variant> floors = new List<Variant>();
+            for (int i = 0; i < all.Count; i++)
+            {
+                if (all[i]["chapter"]._int == chapter)
+                {
+                    all[i]["select"] = i == cur;
+                    floors.Add(all[i]);
+                }
+            }
+            curLtpid = all[cur]["tpid"]._uint;
+            _NineContent.SetChapter(chapter);
+            _NineContent.SetTowerTileInfo(floors);
+            _NineContent.SetCurFloor(all[cur]["index"]._str, floors.Count.ToString());
+            _NineContent.SetResetCnt(GameDataManager.levelData.get_lvl_residue_cnt(curLtpid).ToString());
+            _NineContent.SetRestBuyCnt(GameDataManager.levelData.GetCanBuyCnt(curLtpid).ToString());
+        }
+
+        /// <summary>
+        /// 塔的各层(试炼副本), 按章和层排好
+        /// </summary>
+        private List<Variant> _towerFloors()
+        {
+            List<Variant> floors = new List<Variant>();
+            Variant conf = LoadConfigManager.svrLevelConfig.conf;
+            if (conf == null || !conf.ContainsKey("levelmis"))
+            {
+                return floors;
+            }
+            foreach (Variant mis in conf["levelmis"]._arr)
+            {
+                floors.Add(GetTowerFloorData(mis["ltpid"]._uint));
+            }
+            floors.Sort((a, b) => a["chapter"]._int != b["chapter"]._int ? a["chapter"]._int.CompareTo(b["chapter"]._int) : a["index"]._int.CompareTo(b["index"]._int));
+            return floors;
+        }
+
+        /// <summary>
+        /// 当前层: 第一个还没进过的层, 都进过了就是最后一层
+        /// </summary>
+        private int _curFloor(List<Variant> floors)
+        {
+            for (int i = 0; i < floors.Count; i++)
+            {
+                if (!GameDataManager.levelData.has_enter_lvl(floors[i]["tpid"]._int))
+                {
+                    return i;
+                }
+            }
+            return floors.Count - 1;
+        }
+
+        /// <summary>
+        /// 副本对应的塔层: tpid, 第几层 index, 第几章 chapter, 层名 lvlname; 不是塔层时为null
+        /// </summary>
+        public Variant GetTowerFloorData(uint ltpid)
+        {
+            Variant mis = LoadConfigManager.svrLevelConfig.get_levelmis_data(ltpid);
+            if (mis == null)
+            {
+                return null;
+            }
+            return APP.createGroup("tpid", ltpid, "index", mis["floor"]._int, "chapter", mis["chapter"]._int, "lvlname", SystemManager.database.GetLanguagePark("levelName", ltpid.ToString()));
+        }
+
+        /// <summary>
+        /// 打开扫荡界面: 剩余次数, 每章一行(这章通关了, 或已过的层数)
+        /// </summary>
+        public void OnClickSweep()
+        {
+            List<Variant> chapters = LoadConfigManager.clientGeneralConfig.GetChapterConf();
+            if (chapters == null)
+            {
+                return;
+            }
+            List<Variant> all = _towerFloors();
+            int cur = _curFloor(all);
+            List<Variant> rows = new List<Variant>();
+            foreach (Variant c in chapters)
+            {
+                int chapter = c["id"]._int;
+                int maxfloor = 0;
+                bool pass = true;
+                foreach (Variant f in all)
+                {
+                    if (f["chapter"]._int == chapter)
+                    {
+                        maxfloor++;
+                        pass &= GameDataManager.levelData.has_enter_lvl(f["tpid"]._int);
+                    }
+                }
+                Variant row = APP.createGroup("cahpter", chapter, "pass", pass && maxfloor > 0, "maxfloor", maxfloor, "awdID_b", c["awdID_b"]._int, "awdID_g", c["awdID_g"]._int);
+                row["cur"] = cur >= 0 && all[cur]["chapter"]._int == chapter;
+                if (row["cur"]._bool)
+                {
+                    row["floor"] = all[cur]["index"]._int;
+                }
+                rows.Add(row);
+            }
+            nineSweepPanel.gameObject.SetActive(true);
+            uint ltpid = cur >= 0 ? all[cur]["tpid"]._uint : curLtpid;
+            nineSweepPanel.SetUIinfo(GameDataManager.levelData.get_lvl_residue_cnt(ltpid), GameDataManager.levelData.GetCanBuyCnt(ltpid));
+            nineSweepPanel.SetData(rows);
+            foreach (SweepPrefab row in nineSweepPanel.ChilidList.GetComponentsInChildren<SweepPrefab>(true))
+            {
+                SweepPrefab r = row;
+                r.gameObject.SetActive(true);
+                UIEventListener.Get(r.sweepBtn).onClick = o => r.sweep();
+            }
+        }
+
+        /// <summary>
+        /// 扫荡一章: 剩余免费次数和可购买次数; 有次数时向服务器发出扫荡
         /// </summary>
         public void buycntAndSweep(int chapter)
         {
             uint ltpid = _towerLvlData != null ? _towerLvlData["tpid"]._uint : curLtpid;
+            int cnt = GameDataManager.levelData.get_lvl_residue_cnt(ltpid);
             nineSweepPanel.gameObject.SetActive(true);
-            nineSweepPanel.SetUIinfo(GameDataManager.levelData.get_lvl_residue_cnt(ltpid), GameDataManager.levelData.GetCanBuyCnt(ltpid));
+            nineSweepPanel.SetUIinfo(cnt, GameDataManager.levelData.GetCanBuyCnt(ltpid));
+            if (cnt > 0)
+            {
+                NetSocket.Request.c2s_ply_msg msg = new NetSocket.Request.c2s_ply_msg();
+                msg.tp = (uint)e_ply_msg_tp.e_ply_tower_sweep;
+                msg.id = (uint)chapter;
+                NetworkManager.ClientHandle.Send(msg);
+            }
         }
 
         /// <summary>

@@ -240,7 +240,108 @@ public class ActivityJobsTests
             IDictionary<string, object> cost = (IDictionary<string, object>)((IList<object>)merge["cost_itms"])[0];
             Assert.Equal(31u, cost["id"]);
             Assert.Equal(2u, cost["cnt"]);
+
+            //合成成功: 接着合成第2件
+            s2c_itm_merge_res done = new s2c_itm_merge_res();
+            done.res = 1;
+            done.recipe = 301;
+            TestWorld.Receive(done);
+            Assert.Equal(301u, server.Request(c2s_itm_merge.t_msg_type)["recipe"]);
             GUIManager.CloakConvertPanel.ShowPad(false);
         }
+    }
+
+    [Fact]
+    public void ActivityHallListsTodaysActivitiesAndClickingOneShowsItWithItsJoinButton()
+    {
+        TestWorld.Database();
+        ActivityHallPanel hall = GUIManager.ActivityHallPanel;
+        hall.ShowPad(true, 1);
+        //全天开放的活动在第0格, 正在进行: 能参加
+        hall.actGrid.transform.Find("0").GetChild(0).gameObject.SendMessage("OnClick");
+        Assert.True(hall.JoinIn.activeSelf);
+        Assert.Equal("江湖泡点", hall.actName.text);
+        Assert.Equal("00:00-23:59", hall.actTime.text);
+        hall.ShowPad(false);
+    }
+
+    [Fact]
+    public void FestivalLoginGiftShowsTheDayThatCanBeFetchedAndItsButtonAsksForTheAward()
+    {
+        TestWorld.Database();
+        GameDataManager.Dispos();
+        Pad_FestivalActive fes = GUIManager.FestivalPanel;
+        using (TestWorld.Server server = new TestWorld.Server())
+        {
+            fes.ShowPad(true);
+            s2c_get_ract_res res = new s2c_get_ract_res();
+            awdacts login = new awdacts();
+            login.actid = 21;
+            first_mode day1 = new first_mode();
+            day1.tid = 1;
+            day1.canGet = true;
+            login.awds = new List<first_mode> { day1 };
+            res.awdacts = new List<awdacts> { login };
+            TestWorld.Receive(res);
+            Assert.True(fes.Content1_Obj[0].activeSelf);
+            Assert.Equal("登录有礼", fes.Content1_Obj[0].GetComponentInChildren<UILabel>().text);
+            Assert.True(fes.Content1_GetBtn[0].isEnabled);
+
+            fes.Content1_GetBtn[0].SendMessage("OnClick");
+            Dictionary<string, object> fetch = server.Request(c2s_get_ract_awd.t_msg_type);
+            Assert.Equal(21u, fetch["actid"]);
+            fes.ShowPad(false);
+        }
+    }
+
+    [Fact]
+    public void CopyMapShowsTheNextTowerFloorAndSweepingTheChapterAsksTheServer()
+    {
+        TestWorld.Database();
+        GameDataManager.Dispos();
+        Cross.Pad_CopyMap copyMap = GUIManager.pad_CopyMap;
+        using (TestWorld.Server server = new TestWorld.Server())
+        {
+            //第1层进过了: 当前是第2层
+            s2c_get_lvl_info_res info = new s2c_get_lvl_info_res();
+            msg_lvl_cnt first = new msg_lvl_cnt();
+            first.ltpid = 1;
+            first.cnt = 1;
+            info.lvls = new List<msg_lvl_cnt> { first };
+            TestWorld.Receive(info);
+            copyMap.ShowPad(true);
+            Assert.Equal(2, copyMap.cardGrid.GetComponentsInChildren<TemCardCtr>().Length);
+
+            copyMap.OnClickTower();
+            Assert.Equal("2/2层", copyMap._NineContent.CarAnnMax.text);
+            Assert.Equal("九重天·二层", copyMap._NineContent.FatherPos.GetChild(1).GetChild(3).GetComponent<UILabel>().text);
+
+            copyMap.OnClickSweep();
+            SweepPrefab row = copyMap.nineSweepPanel.ChilidList.GetComponentInChildren<SweepPrefab>();
+            Assert.Equal("可扫荡到第1层", row.desc.text);
+            row.sweepBtn.SendMessage("OnClick");
+            Dictionary<string, object> sweep = server.Request(c2s_ply_msg.t_msg_type);
+            Assert.Equal((uint)e_ply_msg_tp.e_ply_tower_sweep, sweep["tp"]);
+            Assert.Equal(1u, sweep["id"]);
+            copyMap.ShowPad(false);
+        }
+    }
+
+    [Fact]
+    public void EnteringATowerFloorShowsItsFloorInTheTowerGuide()
+    {
+        TestWorld.Database();
+        GameDataManager.Dispos();
+        s2c_enter_lvl_res enter = new s2c_enter_lvl_res();
+        enter.ltpid = 3;
+        enter.diff_lvl = 1;
+        enter.end_tm = Now + 600;
+        TestWorld.Receive(enter);
+        TowerGuide tower = GUIManager.CopyGuidePanel._towerGuide;
+        Assert.True(tower.gameObject.activeSelf);
+        Assert.Equal("第2层", tower.curFloor.text);
+        Assert.Equal("九重天·二层", tower.titleName.text);
+        GUIManager.CopyGuidePanel.ShowPad(false);
+        GameDataManager.Dispos();
     }
 }

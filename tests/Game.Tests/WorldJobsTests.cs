@@ -222,6 +222,17 @@ public class WorldJobsTests
                 Try(err, "task show", () => { foreach (var t in GUIManager.TaskPanel.GetComponentsInChildren<UILabel>(true)) err.WriteLine("  label " + t.name + "=" + t.text); });
                 Try(err, "team open", () => GUIManager.Teampanel.ShowPad(true));
                 Try(err, "team step", () => Engine.Step());
+                Try(err, "team create", () => GUIManager.Teampanel.creatTeam());
+                Try(err, "team frame", () => { var f = server.Next(); err.WriteLine("SENT " + f.id); });
+                Try(err, "rpm", () => { if (RemotePlayerManager.Instance == null) new GameObject("rpm").AddComponent<RemotePlayerManager>(); });
+                Try(err, "team res", () => { PlayerManager.characterInfo.cid = 7; s2c_create_team_res c = new s2c_create_team_res(); c.tp = 1; c.tid = 55; c.cid = 7; TestWorld.Receive(c); });
+                Try(err, "team state", () => err.WriteLine("show " + GUIManager.Teampanel.IsShow() + " has " + GameDataManager.teamData.selfHasTeam + " tid " + GameDataManager.teamData.team_id));
+                Try(err, "team refresh", () => { var f = typeof(TeamScript).GetField("_selfTeamMates", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance); var l = (System.Collections.IList)f.GetValue(GUIManager.Teampanel); err.WriteLine("mates " + (l == null ? -1 : l.Count)); err.WriteLine("page " + typeof(TeamScript).GetField("_CurPageIndex", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(GUIManager.Teampanel)); });
+                Try(err, "team show", () => { foreach (var t in GUIManager.Teampanel._teamMemberArr) err.WriteLine("member " + t.gameObject.activeSelf + " " + string.Join(",", Array.ConvertAll(t.GetComponentsInChildren<UILabel>(true), l => l.name + "=" + l.text))); });
+                Try(err, "team leave", () => GUIManager.Teampanel.leaveTeam());
+                Try(err, "team sure", () => UIToolTipManager.Instance.ToolDialogTip.btnSure.SendMessage("OnClick"));
+                Try(err, "team frame", () => { var f = server.Next(); err.WriteLine("SENT " + f.id); });
+                Try(err, "esc", () => { err.WriteLine("open " + PadBase.activePadBaseList.Count); Engine.PressKey(KeyCode.Escape); Engine.Step(); Engine.Step(); err.WriteLine("open " + PadBase.activePadBaseList.Count); Engine.PressKey(KeyCode.Escape); Engine.Step(); Engine.Step(); err.WriteLine("open " + PadBase.activePadBaseList.Count + " exit " + exit_control.instance + " box " + (exit_control.instance != null ? exit_control.instance.toolbox.gameObject.activeSelf + exit_control.instance.toolbox.labTitle.text : "")); });
                 Try(err, "map open", () => GUIManager.MapPanel.ShowPad(true));
             }
         }
