@@ -132,6 +132,8 @@ public class ActivityHallPanel : PadBase
         GameObject go = new GameObject("ActivityPrefab");
         go.transform.parent = cell.transform;
         ActivityPrefab item = go.AddComponent<ActivityPrefab>();
+        item.isAttend = new GameObject("isAttend").AddComponent<TextureManager>();
+        item.isAttend.transform.parent = go.transform;
         EventDelegate.Add(go.AddComponent<UIButton>().onClick, item.OnClickAct);
         _actItems.Add(item);
         return item;

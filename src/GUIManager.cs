@@ -84,7 +84,7 @@ public class GUIManager : MonoBehaviour
         if (GetComponent<exit_control>() == null)
         {
             exit_control exit = gameObject.AddComponent<exit_control>();
-            exit.toolbox = _part(exit.toolbox);
+            exit.toolbox = _part<UIToolBoxTip>(exit.transform, "toolbox");
             EventDelegate.Add(_children<UIButton>(exit.toolbox.transform, "btnSure", 1)[0].onClick, new EventDelegate(exit.toolbox, "OnClickSure"));
             EventDelegate.Add(_children<UIButton>(exit.toolbox.transform, "btnCancel", 1)[0].onClick, new EventDelegate(exit.toolbox, "OnClickCancel"));
             exit.toolbox.gameObject.SetActive(false);
@@ -107,7 +107,7 @@ public class GUIManager : MonoBehaviour
 
     private static T _addTip<T>(T old, Transform parent, string name) where T : Component
     {
-        //换掉加组件时补上的空节点, 让提示带上自己的控件
+        //已有的提示换成带着自己控件的
         if (old != null)
         {
             old.gameObject.SetActive(false);
@@ -176,6 +176,12 @@ public class GUIManager : MonoBehaviour
         tips.ToolItemOri = _addTip<ItemOrigion>(tips.ToolItemOri, root, "ToolItemOri");
         tips.ToolRichManTip = _addTip<RichManTip>(tips.ToolRichManTip, root, "ToolRichManTip");
         tips.ToolQuickTip = _addTip<ToolQuickTip>(tips.ToolQuickTip, root, "ToolQuickTip");
+        //提示里的物品格子和模型
+        tips.ToolTipEquip.uiItem = _part<GuiBagItem>(tips.ToolTipEquip.transform, "uiItem");
+        tips.ToolTipItem.uiItem = _part<GuiBagItem>(tips.ToolTipItem.transform, "uiItem");
+        tips.ToolRightBottonTip.GUI_Bagitem = _part<GuiBagItem>(tips.ToolRightBottonTip.transform, "GUI_Bagitem");
+        tips.ToolItemOri.ShowItem = _part<GuiBagItem>(tips.ToolItemOri.transform, "ShowItem");
+        tips.ToolEquipShow.modelParent = _part<GuiModelBag>(tips.ToolEquipShow.transform, "modelParent");
     }
 
     private void OnDestroy()
@@ -223,7 +229,8 @@ public class GUIManager : MonoBehaviour
         if (panel is MarryPanel)
         {
             //第2页: 收到的求婚
-            ((MarryPanel)panel).GetMarryPage.AddComponent<AskMarry>();
+            AskMarry ask = ((MarryPanel)panel).GetMarryPage.AddComponent<AskMarry>();
+            ask.RingItem = _part<GuiBagItem>(ask.transform, "RingItem");
         }
         else if (panel is Pad_GiftBag)
         {
@@ -332,6 +339,7 @@ public class GUIManager : MonoBehaviour
             Pad_CopyMap copyMap = (Pad_CopyMap)panel;
             //爬塔: 9层(每层 台阶/特效/站位/层名), 4个掉落格子
             NineContent nine = copyMap.NineContentObj.AddComponent<NineContent>();
+            nine.ModelTrans = _part<GuiModelBag>(nine.transform, "ModelTrans");
             for (int i = 0; i < 9; i++)
             {
                 Transform floor = _node(nine.FatherPos, "Floor" + i);
@@ -341,6 +349,7 @@ public class GUIManager : MonoBehaviour
                 _children<UILabel>(floor, "Name", 1);
             }
             _children<GuiBagItem>(nine.ItemList, "DropItem", 4);
+            nine.IndexLevel = _part<TextureManager>(nine.transform, "IndexLevel");
             nine.IndexLevel.TextureName = string.Empty;
             nine.IndexLevel.gameObject.AddComponent<UITexture>();
             //扫荡: 列表(格子, 可拖动)和一行的模板(隔行底纹在第一个子节点)
@@ -350,6 +359,7 @@ public class GUIManager : MonoBehaviour
             sweep.sweepChild.SetActive(false);
             _children<UISprite>(sweep.sweepChild.transform, "Bg", 1);
             SweepPrefab row = sweep.sweepChild.AddComponent<SweepPrefab>();
+            row.DayIndex = _part<TextureManager>(row.transform, "DayIndex");
             row.DayIndex.TextureName = string.Empty;
             row.DayIndex.gameObject.AddComponent<UITexture>();
         }
@@ -361,10 +371,16 @@ public class GUIManager : MonoBehaviour
             craps.getLables = _objects(panel.transform, "getLable", 3);
             craps._eachpoint.SetActive(false);
             eachpoint tile = craps._eachpoint.AddComponent<eachpoint>();
+            tile._bagitem = _part<GuiBagItem>(tile.transform, "_bagitem");
+            tile.chineseIcon = _part<TextureManager>(tile.transform, "chineseIcon");
             tile.chineseIcon.TextureName = string.Empty;
             tile.chineseIcon.gameObject.AddComponent<UITexture>();
+            craps.CurGateSp = _part<TextureManager>(panel.transform, "CurGateSp");
             craps.CurGateSp.TextureName = string.Empty;
             craps.CurGateSp.gameObject.AddComponent<UITexture>();
+            //角色模型, 购买次数页
+            craps.RoleBag = _part<GuiModelBag>(panel.transform, "RoleBag");
+            craps.BuyPage = _part<BuyTimesPanel>(panel.transform, "BuyPage");
         }
         else if (panel is BagPad)
         {
@@ -393,7 +409,7 @@ public class GUIManager : MonoBehaviour
             }
             kinds[0].startsActive = true;
             //背包和仓库的格子
-            bag.templateBg = _part(bag.templateBg);
+            bag.templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
             bag.creatBag();
             bag.creatckbag();
             bag.templateBg.gameObject.SetActive(false);
@@ -410,8 +426,11 @@ public class GUIManager : MonoBehaviour
             {
                 _children<UILabel>(_objects(bag.goRoleAtt.transform, "row", 1)[0].transform, "Label", 2);
             }
-            bag._titleShow = _part(bag._titleShow);
-            bag.BagLinkTips = _part(bag.BagLinkTips);
+            //人物和宝宝的模型
+            bag.modelParent = _part<GuiModelBag>(panel.transform, "modelParent");
+            bag.BaobaoParent = _part<GuiModelBag>(panel.transform, "BaobaoParent");
+            bag._titleShow = _part<TitleShow>(panel.transform, "_titleShow");
+            bag.BagLinkTips = _part<BagLinkTips>(panel.transform, "BagLinkTips");
         }
         else if (panel is TaskPanel)
         {
@@ -430,6 +449,8 @@ public class GUIManager : MonoBehaviour
             Destroy(task.Template_mis);
             task.Template_mis = _children<template_mis>(panel.transform, "Template_mis", 1)[0].gameObject;
             task.Template_mis.SetActive(false);
+            //任务奖励格子的模板
+            task.templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
         }
         else if (panel is TeamScript)
         {
@@ -458,12 +479,10 @@ public class GUIManager : MonoBehaviour
             mail.RedPoint = _objects(panel.transform, "RedPoint", 2);
             //邮件列表和列表项的模板
             mail.mailParant.AddComponent<UITable>();
-            Destroy(mail.tmail.gameObject);
             mail.tmail = _children<template_mail>(panel.transform, "template_mail", 1)[0];
             mail.tmail.gameObject.AddComponent<UIToggle>();
             mail.tmail.gameObject.SetActive(false);
             //附件格子
-            Destroy(mail.templateBg.gameObject);
             mail.templateBg = _children<GuiBagItem>(panel.transform, "templateBg", 1)[0];
             mail.creatckbag();
             mail.templateBg.gameObject.SetActive(false);
@@ -489,6 +508,28 @@ public class GUIManager : MonoBehaviour
         {
             //贡献页
             ((ClanPanel)panel).GongXianPage.AddComponent<ClanGongXian>();
+        }
+        else if (panel is CloakConvertPanel)
+        {
+            //披风兑换页: 兑换成的披风格子
+            Cloakexchange exchange = ((CloakConvertPanel)panel).CloakExchange.AddComponent<Cloakexchange>();
+            exchange.guibagitem = _part<GuiBagItem>(exchange.transform, "guibagitem");
+        }
+        else if (panel is CopyEndPanel)
+        {
+            //奖励格子的模板
+            ((CopyEndPanel)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+        }
+        else if (panel is Pad_Vip)
+        {
+            //特权奖励格子的模板
+            ((Pad_Vip)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+        }
+        else if (panel is CopyGuidePanel)
+        {
+            //修炼副本: 经验道具格子
+            PracticeGuide practice = ((CopyGuidePanel)panel).Practice.AddComponent<PracticeGuide>();
+            practice.guibagitem = _part<GuiBagItem>(practice.transform, "guibagitem");
         }
     }
 
@@ -538,14 +579,10 @@ public class GUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 换掉加组件时补上的空节点: 预设里的这个部件带着自己的控件
+    /// 预设里带着自己控件的一个部件, 按字段名命名
     /// </summary>
-    private static T _part<T>(T old) where T : MonoBehaviour
+    private static T _part<T>(Transform parent, string name) where T : MonoBehaviour
     {
-        Transform parent = old.transform.parent;
-        string name = old.name;
-        old.gameObject.SetActive(false);
-        Destroy(old.gameObject);
         T part = _children<T>(parent, name, 1)[0];
         part.name = name;
         return part;

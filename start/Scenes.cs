@@ -101,7 +101,9 @@ public static class Scenes
         mc.AddComponent<CutSceneManager>();
         mc.AddComponent<LuaPanelManager>();
         mc.AddComponent<PreLoadUIManager>();
-        mc.AddComponent<GameManager>();
+        GameManager gm = mc.AddComponent<GameManager>();
+        // the terrain of the maps
+        SetField(gm, "_terrainWorldManager", mc.AddComponent<TerrainWorldManager>());
         SystemManager sm = mc.AddComponent<SystemManager>();
         if (sm._loading != null && sm._loading != Loading.Instance)
         {
@@ -191,6 +193,8 @@ public static class Scenes
 
         GameObject root = Root("CharacterBuilder");
         CharacterBuilder cb = root.AddComponent<CharacterBuilder>();
+        // the showcase the chosen role stands in
+        cb.standCharParent = Child(root, "standCharParent").AddComponent<CharBuilderModelBag>();
         cb.mChar_c_blk = new UILabel[] { Child(root, "mChar_c_blk_1").AddComponent<UILabel>(), Child(root, "mChar_c_blk_2").AddComponent<UILabel>(), Child(root, "mChar_c_blk_3").AddComponent<UILabel>() };
         cb.Carrdesc = new GameObject[] { Child(root, "Carrdesc_1"), Child(root, "Carrdesc_2"), Child(root, "Carrdesc_3"), Child(root, "Carrdesc_4") };
         // the role heads share the char scene's reference atlas (replaced by the downloaded one)
@@ -232,8 +236,12 @@ public static class Scenes
         graves.AddComponent<BossGraveManager>();
         graves.SetActive(true);
 
+        // the camera rig: the pivot, kept clear of walls, carries the main camera
         GameObject cam = Root("FreeLookCam");
-        cam.AddComponent<FreeLookCam>();
+        GameObject pivot = Child(cam, "Pivot");
+        Child(pivot, "MainCamera").AddComponent<Camera>();
+        FreeLookCam rig = cam.AddComponent<FreeLookCam>();
+        rig.protectWall = pivot.AddComponent<ProtectCameraFromWallClip>();
         cam.SetActive(true);
 
         GameObject player = Root("PlayController");

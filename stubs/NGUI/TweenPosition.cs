@@ -1,6 +1,7 @@
 // Stand-in for NGUI: TweenPosition, moves its transform's local position from `from` to `to`.
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Tween/Tween Position")]
 public class TweenPosition : UITweener
 {
 	public Vector3 from;

@@ -1,6 +1,7 @@
 // Stand-in for NGUI: TweenScale, scales its transform from `from` to `to`; with updateTable it repositions the table above it.
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Tween/Tween Scale")]
 public class TweenScale : UITweener
 {
 	public Vector3 from = Vector3.one;

@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Interaction/Button")]
 public class UIButton : UIButtonColor
 {
 	public static UIButton current;

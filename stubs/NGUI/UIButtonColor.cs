@@ -1,6 +1,7 @@
 // Stand-in for NGUI: UIButtonColor, the base of buttons keeping their state (normal, hover, pressed, disabled).
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Interaction/Button Color")]
 public class UIButtonColor : MonoBehaviour
 {
 	public enum State

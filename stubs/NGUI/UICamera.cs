@@ -1,6 +1,7 @@
 // Stand-in for NGUI: UICamera, the camera that turns screen input into UI events; Raycast finds the UI collider under a screen point.
 using UnityEngine;
 
+[AddComponentMenu("NGUI/UI/NGUI Event System (UICamera)")]
 public class UICamera : MonoBehaviour
 {
 	public static Camera currentCamera;

@@ -1,6 +1,7 @@
 // Stand-in for NGUI: UIEventListener, per-GameObject delegates called when the object receives OnClick/OnPress/OnDrag/... messages.
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Internal/Event Listener")]
 public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);

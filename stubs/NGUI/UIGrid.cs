@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Interaction/Grid")]
 public class UIGrid : MonoBehaviour
 {
 	public enum Arrangement

@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[AddComponentMenu("NGUI/UI/Input Field")]
 public class UIInput : MonoBehaviour
 {
 	public static UIInput current;

@@ -1,6 +1,7 @@
 // Stand-in for NGUI: UIPanel, the clipping container of widgets (depth, clip region, offset).
 using UnityEngine;
 
+[AddComponentMenu("NGUI/UI/NGUI Panel")]
 public class UIPanel : MonoBehaviour
 {
 	private int mDepth;

@@ -1,6 +1,7 @@
 // Stand-in for NGUI: UIPlayTween, plays the tweens of its target (and the target's children) of one tween group.
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Interaction/Play Tween")]
 public class UIPlayTween : MonoBehaviour
 {
 	// a property, so that the engine stand-in leaves it empty (empty means this GameObject)

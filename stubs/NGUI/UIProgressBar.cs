@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Interaction/NGUI Progress Bar")]
 public class UIProgressBar : MonoBehaviour
 {
 	public static UIProgressBar current;

@@ -1,6 +1,7 @@
 // Stand-in for NGUI: UIScrollView, moves its content under the clip region of its panel; SetDragAmount(0..1, 0..1) scrolls from the top-left to the bottom-right.
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Interaction/Scroll View")]
 public class UIScrollView : MonoBehaviour
 {
 	public void SetDragAmount(float x, float y, bool updateScrollbars)

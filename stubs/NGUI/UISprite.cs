@@ -1,6 +1,7 @@
 // Stand-in for NGUI: UISprite, a widget drawing one sprite of an atlas.
 using UnityEngine;
 
+[AddComponentMenu("NGUI/UI/NGUI Sprite")]
 public class UISprite : UIWidget
 {
 	private UIAtlas mAtlas;

@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Interaction/Table")]
 public class UITable : MonoBehaviour
 {
 	public int columns;

@@ -1,6 +1,7 @@
 // Stand-in for NGUI: UITexture, a widget drawing a whole texture.
 using UnityEngine;
 
+[AddComponentMenu("NGUI/UI/NGUI Texture")]
 public class UITexture : UIWidget
 {
 	private Texture mTexture;

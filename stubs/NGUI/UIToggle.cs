@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Interaction/Toggle")]
 public class UIToggle : MonoBehaviour
 {
 	public static List<UIToggle> list = new List<UIToggle>();

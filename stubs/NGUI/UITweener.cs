@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[AddComponentMenu("NGUI/Tween/Tweener")]
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Style

@@ -1,6 +1,7 @@
 // Stand-in for NGUI: UIWidget, the base of every drawn element (color, alpha, size, depth).
 using UnityEngine;
 
+[AddComponentMenu("NGUI/UI/NGUI Widget")]
 public class UIWidget : MonoBehaviour
 {
 	protected Color mColor = new Color(1f, 1f, 1f, 1f);

@@ -353,8 +353,15 @@ namespace UnityEngine
 
         // ---- serialized-field placeholders ----
 
-        // Null public or [SerializeField] fields typed GameObject, Transform or a component get a blank child
-        // named after the field, carrying that component; one level deep.
+        // Null public or [SerializeField] fields typed GameObject, Transform or an engine or plug-in (NGUI)
+        // component get a blank child named after the field, carrying that component; one level deep.
+        // Fields of the game's own component types stay as they are: the host sets those a scene would set.
+        static bool IsPluginComponent(Type t)
+        {
+            AddComponentMenu menu = (AddComponentMenu)Attribute.GetCustomAttribute(t, typeof(AddComponentMenu), true);
+            return menu != null && menu.componentMenu.StartsWith("NGUI/");
+        }
+
         internal static void FillPlaceholders(Component c)
         {
             if (s_FillDepth > 0) return;
@@ -371,6 +378,7 @@ namespace UnityEngine
                         Type ft = f.FieldType;
                         if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
                         if (ft.IsAbstract || ft.IsGenericTypeDefinition || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) continue;
+                        if (ft.Assembly != engine && !IsPluginComponent(ft)) continue;
                         if ((Object)f.GetValue(c) != null) continue;
                         GameObject child = new GameObject(f.Name);
                         child.transform.SetParentRaw(c.transform);

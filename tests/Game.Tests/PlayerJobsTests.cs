@@ -154,10 +154,10 @@ public class PlayerJobsTests
         {
             pc = new GameObject("PlayController").AddComponent<PlayController>();
         }
-        if (pc.CacheTrans == null)
+        if (!pc.IsCompInitialed_get)
         {
             pc.Spawn(PlayerManager.characterInfo);
-            for (int i = 0; i < 100 && pc.CacheTrans == null; i++)
+            for (int i = 0; i < 100 && !pc.IsCompInitialed_get; i++)
             {
                 Engine.Step();
             }

@@ -60,6 +60,8 @@ public class UiBaseTests
     public void TipShownThroughManagerEndsUpOnItsLabel()
     {
         UIToolTipManager mgr = new GameObject("UIToolTipManager").AddComponent<UIToolTipManager>();
+        // the tips the manager's prefab holds
+        GUIManager.FillToolTips(mgr);
         // what the tip's prefab holds: its title and button labels
         UIToolSystemTip tip = mgr.ToolSystemTip;
         tip.labTitle = new GameObject("labTitle").AddComponent<UILabel>();
