@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 [AddComponentMenu("NGUI/Interaction/Grid")]
-public class UIGrid : MonoBehaviour
+public class UIGrid : UIWidgetContainer
 {
 	public enum Arrangement
 	{
@@ -19,47 +19,7 @@ public class UIGrid : MonoBehaviour
 
 	public float cellHeight = 200f;
 
-	public bool hideInactive = true;
-
-	public bool repositionNow
-	{
-		set
-		{
-			if (value)
-			{
-				enabled = true;
-			}
-		}
-	}
-
-	private List<Transform> GetChildList()
-	{
-		Transform myTrans = transform;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < myTrans.childCount; ++i)
-		{
-			Transform t = myTrans.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf)
-			{
-				list.Add(t);
-			}
-		}
-		return list;
-	}
-
-	private void Start()
-	{
-		Reposition();
-		enabled = false;
-	}
-
-	private void Update()
-	{
-		Reposition();
-		enabled = false;
-	}
-
-	public void Reposition()
+	public override void Reposition()
 	{
 		List<Transform> list = GetChildList();
 		int x = 0;

@@ -3,51 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 [AddComponentMenu("NGUI/Interaction/Table")]
-public class UITable : MonoBehaviour
+public class UITable : UIWidgetContainer
 {
 	public int columns;
 
 	public Vector2 padding = Vector2.zero;
-
-	public bool hideInactive = true;
-
-	public bool repositionNow
-	{
-		set
-		{
-			if (value)
-			{
-				enabled = true;
-			}
-		}
-	}
-
-	private List<Transform> GetChildList()
-	{
-		Transform myTrans = transform;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < myTrans.childCount; ++i)
-		{
-			Transform t = myTrans.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf)
-			{
-				list.Add(t);
-			}
-		}
-		return list;
-	}
-
-	private void Start()
-	{
-		Reposition();
-		enabled = false;
-	}
-
-	private void Update()
-	{
-		Reposition();
-		enabled = false;
-	}
 
 	private static Vector2 CellSize(Transform t)
 	{
@@ -62,7 +22,7 @@ public class UITable : MonoBehaviour
 		return new Vector2(w, h);
 	}
 
-	public void Reposition()
+	public override void Reposition()
 	{
 		List<Transform> children = GetChildList();
 		int cols = columns > 0 ? columns : children.Count;
