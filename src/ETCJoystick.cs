@@ -18,6 +18,32 @@ public class ETCJoystick : MonoBehaviour
     public float thumbRadius = 60f;
     public Vector2 thumbPos = new Vector2(150f, 150f);
 
+    //摇杆方向(x右, y前); 没有触摸时由键盘模拟: WASD / 方向键
+    public Vector2 axisValue
+    {
+        get
+        {
+            Vector2 axis = Vector2.zero;
+            if (Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow))
+            {
+                axis.x -= 1f;
+            }
+            if (Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow))
+            {
+                axis.x += 1f;
+            }
+            if (Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.DownArrow))
+            {
+                axis.y -= 1f;
+            }
+            if (Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.UpArrow))
+            {
+                axis.y += 1f;
+            }
+            return axis;
+        }
+    }
+
     void Awake()
     {
         _instance = this;

@@ -503,6 +503,24 @@ public class GUIManager : MonoBehaviour
             skillBar.FlySKillbtn = _skillBtn(bar.transform, "FlySKillbtn", 7);
             skillBar.FlySKillbtn.skillGo.SetActive(false);
             skillBar.skills = new List<SkillCoolDownCom>();
+            //挂机按钮(图标随挂机状态换); 没有队伍时的组队按钮打开组队面板
+            MainGUIPanel main = (MainGUIPanel)panel;
+            EventDelegate.Add(main.autoGameSprite.gameObject.AddComponent<UIButton>().onClick, main.OnClickAutoGame);
+            UIEventListener.Get(main.teamBtn).onClick = (go) => Teampanel.ShowPad(true, 1);
+        }
+        else if (panel is NewServerActive)
+        {
+            //页签: 冲榜, 限量领奖, 排行, 阵营排行, 超值礼包(显示方式 1, 2, 3, 4, 9), 各带一页
+            NewServerActive kf = (NewServerActive)panel;
+            int[] modes = { 1, 2, 3, 4, 9 };
+            kf.Contents = _objects(panel.transform, "Content", modes.Length);
+            GameObject[] tabs = _objects(panel.transform, "Tab", modes.Length);
+            for (int i = 0; i < modes.Length; i++)
+            {
+                int mode = modes[i];
+                int tab = i + 1;
+                UIEventListener.Get(tabs[i]).onClick = (go) => kf.OnClickTab(mode, tab);
+            }
         }
         else if (panel is ClanPanel)
         {

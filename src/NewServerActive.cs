@@ -53,6 +53,20 @@ public class NewServerActive : PadBase
     }
 
     /// <summary>
+    /// 页签: 选中它的页, 取开放着的这种显示方式的开服活动(活动的 sort 即显示方式)的数据
+    /// </summary>
+    public void OnClickTab(int mode, int tab)
+    {
+        SetCurrentType(mode, tab, 0);
+        List<kf_info> acts = GameDataManager.lguiNewKfActivityData.activityConfArr;
+        kf_info act = acts == null ? null : acts.Find(k => k.sort == mode);
+        if (act != null)
+        {
+            GameDataManager.lguiNewKfActivityData.SendTitleMessage((uint)mode, act.type, act.id);
+        }
+    }
+
+    /// <summary>
     /// 冲榜活动: 自己的名次和榜值
     /// </summary>
     public void InitDayContent1(third_mode info)

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using Cross;
 using UnityEngine;
 
@@ -132,6 +133,25 @@ public class PlayController : MovCharacterController
         NetworkManager.ClientHandle.Send(msg);
     }
 
+    //摇杆推动时朝镜头看向的方向走: 每帧把目标点放在前方1米, 由 Locomotor 移动
+    private void JoystickMove(Vector2 axis)
+    {
+        if (!isJoyStick)
+        {
+            isJoyStick = true;
+            components.locomotor.isRocker = true;
+            components.aiMgr.stop();
+        }
+        Vector3 dir = new Vector3(axis.x, 0f, axis.y).normalized;
+        if (FreeLookCam.Instance != null)
+        {
+            dir = Quaternion.Euler(0f, FreeLookCam.Instance.transform.eulerAngles.y, 0f) * dir;
+        }
+        List<Vector3> path = new List<Vector3>();
+        path.Add(GetReadyBc().CacheTrans.position + dir);
+        components.locomotor.MoveTo(path, null);
+    }
+
     void Update()
     {
         if (!IsCompInitialed_get)
@@ -157,6 +177,23 @@ public class PlayController : MovCharacterController
         }
 
         cross_process();
+
+        //摇杆移动主角, 松开时停下(Locomotor.Stop 告诉服务器停在哪里)
+        Vector2 axis = Vector2.zero;
+        if (ETCJoystick.Instance != null && ETCJoystick.Instance.gameObject.activeInHierarchy)
+        {
+            axis = ETCJoystick.Instance.axisValue;
+        }
+        if (axis != Vector2.zero && IsValid())
+        {
+            JoystickMove(axis);
+        }
+        else if (isJoyStick)
+        {
+            isJoyStick = false;
+            components.locomotor.isRocker = false;
+            components.locomotor.Stop();
+        }
 
         if (components != null)
         {

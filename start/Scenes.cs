@@ -226,6 +226,8 @@ public static class Scenes
     {
         GameObject world = Root("WorldManager");
         world.AddComponent<WorldManager>();
+        // the joystick at the bottom left (keys WASD / arrows push it)
+        Child(world, "Joystick").AddComponent<ETCJoystick>();
         world.SetActive(true);
 
         GameObject remote = Root("RemotePlayerManager");

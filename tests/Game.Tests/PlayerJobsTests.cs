@@ -147,7 +147,7 @@ public class PlayerJobsTests
     }
 
     // 主角: 进入地图时按角色信息生成(SystemManager 里 PlayController._Spawn)
-    static PlayController Player(float x, float z)
+    internal static PlayController Player(float x, float z)
     {
         PlayController pc = PlayController.Instance;
         if (pc == null)

@@ -148,4 +148,94 @@ public class WorldJobsTests
             panel.OnClickClose();
         }
     }
+
+    [Fact]
+    public void JoystickWalksThePlayerAndLettingGoTellsTheServerWhereItStopped()
+    {
+        World();
+        PlayController pc = PlayerJobsTests.Player(10f, 10f);
+        GameObject stick = new GameObject("Joystick");
+        stick.AddComponent<ETCJoystick>();
+        using (TestWorld.Server server = new TestWorld.Server())
+        {
+            Engine.PressKey(KeyCode.W);
+            Engine.Step();
+            Assert.Equal(ObjectState.Run, pc.ObState);
+            Engine.Step();
+            Assert.Equal(ObjectState.Standing, pc.ObState);
+
+            PkgReader.Frame f = server.Next();
+            while (f.id != c2s_stop.t_msg_type)
+            {
+                f = server.Next();
+            }
+            // 停下的位置(厘米): 是主角现在的位置, 离开了起点
+            BitsArray stop = new BitsArray(f.body);
+            uint x = stop.read_uint(32);
+            uint y = stop.read_uint(32);
+            Assert.Equal((uint)(pc.CacheTrans.position.x * 100f), x);
+            Assert.Equal((uint)(pc.CacheTrans.position.z * 100f), y);
+            Assert.True(Vector2.Distance(new Vector2(x, y), new Vector2(1000f, 1000f)) > 10f);
+        }
+        UnityEngine.Object.Destroy(stick);
+        Engine.Step();
+    }
+
+    [Fact]
+    public void AutoFightButtonStartsFightingMonstersAndAClickAgainStops()
+    {
+        World();
+        PlayController pc = PlayerJobsTests.Player(10f, 10f);
+        MainGUIPanel main = GUIManager.MainGUIPanel;
+        main.ShowPad(true);
+
+        main.autoGameSprite.gameObject.SendMessage("OnClick");
+        Assert.IsType<AIActKillMon>(pc.components.aiMgr.CurAct);
+        Assert.Equal("zd_qx", main.autoGameSprite.spriteName);
+
+        main.autoGameSprite.gameObject.SendMessage("OnClick");
+        Assert.Null(pc.components.aiMgr.CurAct);
+        Assert.Equal("zd_zd", main.autoGameSprite.spriteName);
+    }
+
+    [Fact]
+    public void TeamButtonOnTheMainScreenOpensTheTeamPanelWhichAsksForPublishedTeams()
+    {
+        World();
+        using (TestWorld.Server server = new TestWorld.Server())
+        {
+            GUIManager.MainGUIPanel.ShowPad(true);
+            GUIManager.MainGUIPanel.teamBtn.SendMessage("OnClick");
+            Assert.True(GUIManager.Teampanel.IsShow());
+            Assert.Equal(10u, server.Request(c2s_get_pubed_team.t_msg_type)["idx_end"]);
+            GUIManager.Teampanel.close();
+        }
+    }
+
+    [Fact]
+    public void NewServerTabShowsItsPageAndTheOpenActivitysAwardStates()
+    {
+        World();
+        NewServerActive kf = GUIManager.NewServerActive;
+        using (TestWorld.Server server = new TestWorld.Server())
+        {
+            kf.ShowPad(true);
+            kf.transform.Find("Tab0").gameObject.SendMessage("OnClick");
+            Assert.True(kf.Contents[0].activeSelf);
+            Assert.False(kf.Contents[2].activeSelf);
+            Assert.Equal(1u, server.Request(c2s_get_ract.t_msg_type)["actid"]);
+
+            first_mode awd = new first_mode();
+            awd.canGet = true;
+            awd.left_cnt = 3;
+            awdacts act = new awdacts();
+            act.actid = 1;
+            act.awds = new List<first_mode> { awd };
+            s2c_get_ract_res res = new s2c_get_ract_res();
+            res.awdacts = new List<awdacts> { act };
+            TestWorld.Receive(res);
+            Assert.Equal("! 3", kf.rankLabel.text);
+            kf.OnClickClose();
+        }
+    }
 }
