@@ -1875,7 +1875,7 @@ public class BagPad : PadBase
 
     public void OnClickBtnSale()
     {
-        UIToolTipManager.Instance.ShowDialogTip(SystemManager.database.GetLanguagePark("newpanel", "bagpad37"), saleItem, null);
+        UIToolTipManager.Instance.ShowDialogTip(SystemManager.database.GetLanguagePark("newpanel", "bagpad37"), saleItem);
     }
 
     void saleItem()

@@ -1434,7 +1434,7 @@ public class Pad_GiftBag : PadBase
         int takePer = canGetAward(idx);
         if (takePer != 1)
         {
-            UIToolTipManager.Instance.ShowTextTip(DebugTrace.Printf(SystemManager.database.GetLanguagePark("lan_panel", "giftbag9"), new string[] { awardDt["scnt"]._str }), tip, true);
+            UIToolTipManager.Instance.ShowTextTip(DebugTrace.Printf(SystemManager.database.GetLanguagePark("lan_panel", "giftbag9"), new string[] { awardDt["scnt"]._str }), tip);
         }
 
     }

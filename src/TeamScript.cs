@@ -392,7 +392,7 @@ public class TeamScript : PadBase
     public void OnClickChangeTeamType()
     {
         var _data = SystemManager.database.GetLanguagePark("lan_panel", "team1") + SystemManager.database.GetLanguagePark("zuduifuben", "zuduifuben_" + CopyTpid) + "？";
-        UIToolTipManager.Instance.ShowDialogTip(_data, _yesChanger, null);
+        UIToolTipManager.Instance.ShowDialogTip(_data, _yesChanger);
     }
     private void _yesChanger()
     {
@@ -1146,7 +1146,7 @@ public class TeamScript : PadBase
     public void leaveTeam()
     {
         var _data = SystemManager.database.GetLanguagePark("lan_panel", "team11");
-        UIToolTipManager.Instance.ShowDialogTip(_data, _yesLeave, null);
+        UIToolTipManager.Instance.ShowDialogTip(_data, _yesLeave);
 
     }
     public void _yesLeave()
