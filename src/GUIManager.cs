@@ -182,6 +182,8 @@ public class GUIManager : MonoBehaviour
         tips.ToolRightBottonTip.GUI_Bagitem = _part<GuiBagItem>(tips.ToolRightBottonTip.transform, "GUI_Bagitem");
         tips.ToolItemOri.ShowItem = _part<GuiBagItem>(tips.ToolItemOri.transform, "ShowItem");
         tips.ToolEquipShow.modelParent = _part<GuiModelBag>(tips.ToolEquipShow.transform, "modelParent");
+        //活动提示图标: 打开活动大厅
+        _button(tips.TipSprite.transform.parent, tips.TipSprite.name, tips.OpenActivity);
     }
 
     private void OnDestroy()
@@ -507,6 +509,27 @@ public class GUIManager : MonoBehaviour
             MainGUIPanel main = (MainGUIPanel)panel;
             EventDelegate.Add(main.autoGameSprite.gameObject.AddComponent<UIButton>().onClick, main.OnClickAutoGame);
             UIEventListener.Get(main.teamBtn).onClick = (go) => Teampanel.ShowPad(true, 1);
+            //功能按钮: 各自打开一个界面
+            Transform btns = _node(panel.transform, "FunctionBtns");
+            _button(btns, "btn_bag", () => BagPanel.ShowPad(true, 1));
+            _button(btns, "btn_skill", () => SkillPanel.OpenShowPad(true, 1));
+            _button(btns, "btn_task", () => TaskPanel.ShowPad(true));
+            _button(btns, "btn_mail", () => MailPanel.ShowPad(true));
+            _button(btns, "btn_friend", () => FriendPanel.ShowPad(true));
+            _button(btns, "btn_setting", () => SystemPanel.ShowPad(true));
+            _button(btns, "btn_clan", () => ClanPanel.ShowPad(true));
+            _button(btns, "btn_marry", () => MarryPanel.ShowPad(true, 1));
+            _button(btns, "btn_shop", () => { PadShop.SetCurrentToggle(0); PadShop.ShowPad(true); });
+            _button(btns, "btn_vip", () => PadVip.ShowPad(true));
+            _button(btns, "btn_firstrecharge", () => FirstRecharge.ShowPad(true));
+            _button(btns, "btn_welfare", () => PadGiftBad.openPanel(true, 0));
+            _button(btns, "btn_festival", () => FestivalPanel.ShowPad(true));
+            _button(btns, "btn_newserver", () => NewServerActive.ShowPad(true));
+            _button(btns, "btn_activity", () => UIToolTipManager.Instance.OpenActivity());
+            _button(btns, "btn_copymap", () => { pad_CopyMap.ShowPad(true); pad_CopyMap.reflushPageData(0); });
+            _button(btns, "btn_crossboss", () => crossServiceHall.ShowPad(true));
+            _button(btns, "btn_dice", () => PadPlayCraps.ShowPad(true));
+            _button(btns, "btn_map", () => MapPanel.ShowPad(true));
         }
         else if (panel is NewServerActive)
         {
@@ -570,6 +593,18 @@ public class GUIManager : MonoBehaviour
         btn.canunlockAnimation.gameObject.AddComponent<UISpriteAnimation>();
         btn.canunlockAnimation.gameObject.SetActive(false);
         return btn;
+    }
+
+    /// <summary>
+    /// 预设里的一个按钮: 点击时调用它的处理
+    /// </summary>
+    private static GameObject _button(Transform parent, string name, EventDelegate.Callback handler)
+    {
+        Transform t = parent.Find(name);
+        GameObject go = t != null ? t.gameObject : _node(parent, name).gameObject;
+        UIButton btn = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
+        EventDelegate.Add(btn.onClick, handler);
+        return go;
     }
 
     /// <summary>

@@ -12,21 +12,33 @@ public static class Program
     public static int Main(string[] args)
     {
         int frames = -1;
+        bool ownServer = true;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--frames" && i + 1 < args.Length)
             {
                 frames = int.Parse(args[++i]);
             }
+            else if (args[i] == "--no-server")
+            {
+                // join a stand-in server that is already running
+                ownServer = false;
+            }
         }
         Scenes.Register();
         GameServer.StandInServer server = new GameServer.StandInServer(Scenes.Server);
-        server.Start();
+        if (ownServer)
+        {
+            server.Start();
+        }
         SceneManager.LoadScene(FirstScene);
         if (frames >= 0)
         {
             Run(frames);
-            server.Stop();
+            if (ownServer)
+            {
+                server.Stop();
+            }
             return 0;
         }
         // the first frame loads the first scene, so that input meets it
@@ -39,7 +51,10 @@ public static class Program
                 break;
             }
         }
-        server.Stop();
+        if (ownServer)
+        {
+            server.Stop();
+        }
         return 0;
     }
 
@@ -83,9 +98,18 @@ public static class Program
                 Frame();
                 break;
             case "click":
-                Find(parts[1])?.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                Frame();
-                break;
+                {
+                    // a tap, as NGUI's UICamera gives it: press, release, click
+                    GameObject go = Find(parts[1]);
+                    if (go != null)
+                    {
+                        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                    }
+                    Frame();
+                    break;
+                }
             case "type":
                 {
                     GameObject go = Find(parts[1]);

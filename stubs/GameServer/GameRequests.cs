@@ -8,7 +8,7 @@ using NetSocket.Request;
 
 namespace GameServer
 {
-    public class GameRequests
+    public partial class GameRequests
     {
         readonly ServerSettings m_Settings;
         readonly ServerState m_State;
@@ -129,9 +129,48 @@ namespace GameServer
                     case c2s_get_ract.t_msg_type: m_State.SendTo(r.cid, new s2c_get_ract_res()); return true;
                     case c2s_get_clanter_info.t_msg_type: m_State.SendTo(r.cid, new s2c_clanter_res { clteid = U(d, "clteid") }); return true;
                 }
-                return false;
+                // the requests of each part of the game, in that part's file
+                bool handled = false;
+                HandleWorld(r, id, d, ref handled);
+                HandleFight(r, id, d, ref handled);
+                HandleBag(r, id, d, ref handled);
+                HandleSocial(r, id, d, ref handled);
+                HandleClanMarry(r, id, d, ref handled);
+                HandleWelfare(r, id, d, ref handled);
+                HandleDungeon(r, id, d, ref handled);
+                return handled;
             }
         }
+
+        // The character has entered the world: each part sends what the character holds in it.
+        public void Enter(ServerState.Role r)
+        {
+            lock (m_State.Lock)
+            {
+                EnterWorld(r);
+                EnterFight(r);
+                EnterBag(r);
+                EnterSocial(r);
+                EnterClanMarry(r);
+                EnterWelfare(r);
+                EnterDungeon(r);
+            }
+        }
+
+        partial void HandleWorld(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled);
+        partial void HandleFight(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled);
+        partial void HandleBag(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled);
+        partial void HandleSocial(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled);
+        partial void HandleClanMarry(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled);
+        partial void HandleWelfare(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled);
+        partial void HandleDungeon(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled);
+        partial void EnterWorld(ServerState.Role r);
+        partial void EnterFight(ServerState.Role r);
+        partial void EnterBag(ServerState.Role r);
+        partial void EnterSocial(ServerState.Role r);
+        partial void EnterClanMarry(ServerState.Role r);
+        partial void EnterWelfare(ServerState.Role r);
+        partial void EnterDungeon(ServerState.Role r);
 
         // ---- team ----
 

@@ -242,6 +242,7 @@ namespace GameServer
                 ret.gpid = 1;
                 ret.dpitms = new List<s2c_item_droped>();
                 Send(ret);
+                m_Server.m_Requests.Enter(m_Role);
             }
         }
     }

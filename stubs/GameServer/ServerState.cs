@@ -6,7 +6,7 @@ using NetSocket.Request;
 
 namespace GameServer
 {
-    public class ServerState
+    public partial class ServerState
     {
         public class Account
         {
@@ -20,7 +20,7 @@ namespace GameServer
         }
 
         // A character's game data: bag, mail, buddies, missions, team and level.
-        public class Role
+        public partial class Role
         {
             public CharInfo info;
             public List<EquipInfo> bag = new List<EquipInfo>();
