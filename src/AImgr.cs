@@ -256,6 +256,24 @@ public class AImgr
         }
     }
 
+    public void onAcceptMis(uint misid, bool suc)
+    {
+        BaseAI act = CurAct;
+        if (act != null)
+        {
+            act.onAcceptMis(misid, suc);
+        }
+    }
+
+    public void onCommitMis(uint misid, bool suc)
+    {
+        BaseAI act = CurAct;
+        if (act != null)
+        {
+            act.onCommitMis(misid, suc);
+        }
+    }
+
     //拾取掉落
     public void PickDropItm(uint dpid)
     {

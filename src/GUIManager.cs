@@ -453,6 +453,25 @@ public class GUIManager : MonoBehaviour
             task.Template_mis.SetActive(false);
             //任务奖励格子的模板
             task.templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+            //前往, 刷新星级, 关闭
+            _button(task.btn_go.transform.parent, task.btn_go.name, task.OnClickGoTo);
+            EventDelegate.Add(task.btn_reFresh.onClick, task.OnClickRfreshStar);
+            _button(panel.transform, "btn_close", task.OnClickClose);
+        }
+        else if (panel is NpcPanel)
+        {
+            //接任务/交任务, 关闭
+            NpcPanel npc = (NpcPanel)panel;
+            _button(npc.btnMission.transform.parent, npc.btnMission.name, npc.OnClickMission);
+            _button(panel.transform, "btn_close", npc.OnClickClose);
+        }
+        else if (panel is MapPanel)
+        {
+            //换线, 关闭; 分线列表由面板按当前地图填
+            MapPanel map = (MapPanel)panel;
+            map.lineGrid.AddComponent<UIGrid>();
+            _button(panel.transform, "btn_changeline", map.OnClickChangeLine);
+            _button(panel.transform, "btn_close", map.OnClickClose);
         }
         else if (panel is TeamScript)
         {
@@ -509,6 +528,16 @@ public class GUIManager : MonoBehaviour
             MainGUIPanel main = (MainGUIPanel)panel;
             EventDelegate.Add(main.autoGameSprite.gameObject.AddComponent<UIButton>().onClick, main.OnClickAutoGame);
             UIEventListener.Get(main.teamBtn).onClick = (go) => Teampanel.ShowPad(true, 1);
+            //任务追踪: 点击时执行其中第一个链接(自动做任务)
+            UIEventListener.Get(main.taskTrackLabel.gameObject).onClick = (go) =>
+            {
+                string track = main.taskTrackLabel.text;
+                int start = track.IndexOf("[url=");
+                if (start >= 0)
+                {
+                    UrlTrigger.Linkfun(track.Substring(start + 5, track.IndexOf("]", start) - start - 5));
+                }
+            };
             //功能按钮: 各自打开一个界面
             Transform btns = _node(panel.transform, "FunctionBtns");
             _button(btns, "btn_bag", () => BagPanel.ShowPad(true, 1));

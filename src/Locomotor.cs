@@ -18,6 +18,9 @@ public class Locomotor : MonoBehaviour
     private BaseController _bc;
     private List<Vector3> _path = new List<Vector3>();
     private Action _onArrive;
+    //主角所在的地图格子
+    private int _gridX = -1;
+    private int _gridY = -1;
 
     public void SetEntityScript(BaseController bc)
     {
@@ -138,5 +141,33 @@ public class Locomotor : MonoBehaviour
         }
         trans.LookAt(target);
         trans.position = pos + dir.normalized * step;
+        CheckGrid(trans.position);
+    }
+
+    //主角走进新的格子: 在传送点或跨越点上停下, 服务器据停下的位置换地图或让主角跳过去
+    private void CheckGrid(Vector3 pos)
+    {
+        MapManager map = MapManager.Instance;
+        if (_bc.ObType != ObjectType.MajorCharacter || map == null || map._mapInfo == null)
+        {
+            return;
+        }
+        Point grid = map.getGPosByPPos((int)(pos.x * 100), (int)(pos.z * 100));
+        if (grid.x == _gridX && grid.y == _gridY)
+        {
+            return;
+        }
+        _gridX = grid.x;
+        _gridY = grid.y;
+        LinkInfo link = map.get_map_link(_gridX, _gridY);
+        if (link != null)
+        {
+            map._change_map_id = (int)link.goto_pos;
+            Stop();
+        }
+        else if (map.GetMapCrossPoint(_gridX, _gridY) != null)
+        {
+            Stop();
+        }
     }
 }

@@ -63,6 +63,7 @@ public class MissionData
         }
         mis["data"] = d;
         misacept[(int)misid] = mis;
+        mis["isComplete"] = is_mis_complete(misid);
         return mis;
     }
 
@@ -132,6 +133,11 @@ public class MissionData
         }
         Variant goals = mis["goal"];
         Variant data = mis["data"];
+        //对话目标: 在那个npc处交付时才达成
+        if (goals.ContainsKey("talknpc") && goals["talknpc"]._int > 0)
+        {
+            return false;
+        }
         if (goals.ContainsKey("kilmon"))
         {
             for (int i = 0; i < goals["kilmon"].Count; i++)
@@ -154,12 +160,12 @@ public class MissionData
                 }
             }
         }
-        if (goals.ContainsKey("colm"))
+        if (goals.ContainsKey("colmon"))
         {
-            for (int i = 0; i < goals["colm"].Count; i++)
+            for (int i = 0; i < goals["colmon"].Count; i++)
             {
                 Variant colm = data.ContainsKey("colm") ? data["colm"][i] : null;
-                if (colm == null || colm["cnt"]._int < goals["colm"][i]["cnt"]._int)
+                if (colm == null || colm["cnt"]._int < goals["colmon"][i]["cnt"]._int)
                 {
                     return false;
                 }
@@ -336,6 +342,10 @@ public class MissionData
 
     public void OnAcceptMisRes(s2c_accept_mis_res data)
     {
+        if (PlayController.Instance != null)
+        {
+            PlayController.Instance.components.aiMgr.onAcceptMis(data.misid, data.res == 1);
+        }
         if (data.res != 1)
         {
             return;
@@ -357,6 +367,10 @@ public class MissionData
             _finished.Add(data.misid);
         }
         _refresh(0);
+        if (PlayController.Instance != null)
+        {
+            PlayController.Instance.components.aiMgr.onCommitMis(data.misid, true);
+        }
     }
 
     public void OnAbordMisRes(s2c_abord_mis_res data)
@@ -383,6 +397,7 @@ public class MissionData
         {
             mis["data"]["colm"] = _progToVariant(data.colm, "id");
         }
+        mis["isComplete"] = is_mis_complete(data.misid);
         _refresh(data.misid);
     }
 

@@ -178,6 +178,12 @@ public class PlayController : MovCharacterController
 
         cross_process();
 
+        //走近时生成等待中的NPC
+        if (NpcManager.Instance != null)
+        {
+            NpcManager.Instance.CheckSapwnNpc();
+        }
+
         //摇杆移动主角, 松开时停下(Locomotor.Stop 告诉服务器停在哪里)
         Vector2 axis = Vector2.zero;
         if (ETCJoystick.Instance != null && ETCJoystick.Instance.gameObject.activeInHierarchy)

@@ -161,7 +161,13 @@ public class SvrGeneralConfig : DataConfigBase
         ret.setToIntkeyDct();
         foreach (Variant v in g._arr)
         {
-            ret[v["id"]._int] = v;
+            //起跳点(格子坐标), 带着这条配置
+            Point p = new Point(v["st_x"]._int, v["st_y"]._int);
+            foreach (KeyValuePair<string, Variant> kv in v._udct)
+            {
+                p[kv.Key] = kv.Value;
+            }
+            ret[v["id"]._int] = p;
         }
         return ret;
     }

@@ -65,6 +65,7 @@ public class SvrMapConfig : DataConfigBase
         info.param.width = (ushort)map["width"]._uint;
         info.param.height = (ushort)map["height"]._uint;
         info.param.tile_size = (ushort)map["tile_size"]._uint;
+        info.param.lines = map["lines"]._int;
         if (map.ContainsKey("grid"))
         {
             string[] cells = map["grid"][0]._str.Split(new char[] { ',', ' ', '\n', '\r', '\t' }, StringSplitOptions.RemoveEmptyEntries);

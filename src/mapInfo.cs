@@ -16,5 +16,6 @@ public class mapInfo
         public ushort width;        //宽
         public ushort height;
         public ushort tile_size;    //格子大小
+        public int lines;           //分线数
     }
 }

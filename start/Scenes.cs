@@ -249,6 +249,8 @@ public static class Scenes
         GameObject player = Root("PlayController");
         player.AddComponent<PlayController>();
         player.SetActive(true);
+        // the rig follows the player
+        rig.SetTarget(player.transform);
     }
 
     // The "database" prefab: each table field is a TextAsset named after the field (on desktop the

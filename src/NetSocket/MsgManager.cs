@@ -176,6 +176,11 @@ namespace NetSocket
                 if (MapManager.Instance != null)
                     MapManager.Instance.AddMapsTempObj(msg);
             });
+            AddListener<s2c_trig_eff>(msg =>
+            {
+                if (PlayerManager.Instance != null)
+                    PlayerManager.Instance.SetPlayerCrossCollision((int)msg.tp, (int)msg.iid, msg.cross);
+            });
 
             AddListener<s2c_monster_enter_zone>(msg =>
             {

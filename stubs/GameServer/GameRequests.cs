@@ -26,7 +26,7 @@ namespace GameServer
             {
                 foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("mis"))
                 {
-                    uint line = Attr(e, "line");
+                    uint line = Attr(e, "misline");
                     if (!m_MisLines.ContainsKey(line))
                     {
                         m_MisLines[line] = new List<uint>();
@@ -89,8 +89,6 @@ namespace GameServer
                 switch (id)
                 {
                     case c2s_get_ply_auc_list.t_msg_type:
-                    case c2s_end_change_map.t_msg_type:
-                    case c2s_stop.t_msg_type:
                         // nothing to answer: the client reads no reply to these
                         return true;
                     case c2s_create_team.t_msg_type: create_team(r, d); return true;

@@ -167,6 +167,19 @@ namespace GameServer
                 {
                     d = Package.ins.unpack_type_package(new BitsArray(f.body)) as Dictionary<string, object>;
                 }
+                else
+                {
+                    // an rpc request: the fields its message class reads from the frame
+                    Protocol_base msg = MsgManager.Decode(f);
+                    if (msg != null)
+                    {
+                        d = new Dictionary<string, object>();
+                        foreach (System.Reflection.FieldInfo fi in msg.GetType().GetFields())
+                        {
+                            d[fi.Name] = fi.GetValue(msg);
+                        }
+                    }
+                }
                 switch (f.id)
                 {
                     case c2s_ask_login.t_msg_type:

@@ -20,10 +20,10 @@ namespace GameServer
         // the one game server in the list
         public int ServerId = 1;
         public string ServerName = "Loopback";
-        // the map a new character starts on and where
+        // the map a new character starts on and where (centimetres: 100 to a map grid)
         public uint StartMap = 1;
-        public uint StartX = 50;
-        public uint StartY = 50;
+        public uint StartX = 3200;
+        public uint StartY = 3200;
         // bag slots a character has
         public int BagSize = 60;
         // the account the server starts with

@@ -1,0 +1,218 @@
+// Stand-in for the game's TCP game server: the world requests: where the character stops (map links begin a map change, cross points make it jump or fly), the end of a map change, the line change.
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using Cross;
+using NetSocket.Request;
+
+namespace GameServer
+{
+    public partial class GameRequests
+    {
+        // mission id -> its element (config/mis.cxml)
+        Dictionary<uint, XmlElement> m_Mis;
+        // map id -> its element (config/maps.cxml)
+        Dictionary<uint, XmlElement> m_Maps;
+        // the cross points (config/general.cxml crossCollision)
+        List<XmlElement> m_Crosses;
+
+        partial void HandleWorld(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
+        {
+            switch (id)
+            {
+                case c2s_stop.t_msg_type: stop(r, d); handled = true; break;
+                case c2s_end_change_map.t_msg_type: end_change_map(r); handled = true; break;
+                case c2s_change_line.t_msg_type: change_line(r, d); handled = true; break;
+                case c2s_collect_area_itm.t_msg_type: collect_area_itm(r, d); handled = true; break;
+            }
+        }
+
+        // The character is in the world on the map and at the place its account holds.
+        partial void EnterWorld(ServerState.Role r)
+        {
+            ServerState.Account a = m_State.OwnerOf(r.info.cid);
+            uint[] place;
+            if (a != null && a.places.TryGetValue(r.info.cid, out place))
+            {
+                r.mapid = place[0];
+                r.x = place[1];
+                r.y = place[2];
+                r.line = 1;
+            }
+        }
+
+        XmlElement MapConf(uint mapid)
+        {
+            if (m_Maps == null)
+            {
+                m_Maps = new Dictionary<uint, XmlElement>();
+                m_Crosses = new List<XmlElement>();
+                XmlDocument maps = Config("maps");
+                if (maps != null)
+                {
+                    foreach (XmlElement e in maps.DocumentElement.GetElementsByTagName("map"))
+                    {
+                        m_Maps[Attr(e, "id")] = e;
+                    }
+                }
+                XmlDocument general = Config("general");
+                if (general != null)
+                {
+                    foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("crossCollision"))
+                    {
+                        m_Crosses.Add(e);
+                    }
+                }
+            }
+            XmlElement map;
+            return m_Maps.TryGetValue(mapid, out map) ? map : null;
+        }
+
+        // Where the character stops: on a map link the change to the link's map begins; on a cross point it jumps (or flies) to the point's end.
+        void stop(ServerState.Role r, Dictionary<string, object> d)
+        {
+            r.x = U(d, "x");
+            r.y = U(d, "y");
+            XmlElement map = MapConf(r.mapid);
+            uint tile = map != null ? Attr(map, "tile_size") : 0u;
+            if (tile == 0 || r.changeTo != null)
+            {
+                return;
+            }
+            int gx = (int)(r.x / tile);
+            int gy = (int)(r.y / tile);
+            foreach (XmlElement link in map.GetElementsByTagName("link"))
+            {
+                if (Math.Abs((int)Attr(link, "x") - gx) < 2 && Math.Abs((int)Attr(link, "y") - gy) < 2)
+                {
+                    uint to = Attr(link, "goto_pos");
+                    uint[] at = Arrival(to, r.mapid);
+                    r.changeTo = new uint[] { to, at[0], at[1], 1 };
+                    m_State.SendTo(r.cid, new s2c_begin_change_map_res());
+                    return;
+                }
+            }
+            foreach (XmlElement c in m_Crosses)
+            {
+                if (Attr(c, "map") == r.mapid && Math.Abs((int)Attr(c, "st_x") - gx) < 2 && Math.Abs((int)Attr(c, "st_y") - gy) < 2)
+                {
+                    cross to = new cross { cross_id = Attr(c, "id"), tm = Attr(c, "tm"), to_x = (int)Attr(c, "to_x"), to_y = (int)Attr(c, "to_y") };
+                    r.x = (uint)to.to_x * tile;
+                    r.y = (uint)to.to_y * tile;
+                    m_State.SendTo(r.cid, new s2c_trig_eff { tp = 1, iid = r.cid, cross = to });
+                    return;
+                }
+            }
+        }
+
+        // On the target map: three grids from its link back to the map the character comes from (else the map's middle), in centimetres.
+        uint[] Arrival(uint mapid, uint from)
+        {
+            XmlElement map = MapConf(mapid);
+            if (map == null)
+            {
+                return new uint[] { m_Settings.StartX, m_Settings.StartY };
+            }
+            uint tile = Attr(map, "tile_size");
+            uint w = Attr(map, "width");
+            foreach (XmlElement link in map.GetElementsByTagName("link"))
+            {
+                if (Attr(link, "goto_pos") == from)
+                {
+                    uint x = Attr(link, "x");
+                    x = x < w / 2 ? x + 3 : x - 3;
+                    return new uint[] { x * tile, Attr(link, "y") * tile };
+                }
+            }
+            return new uint[] { w / 2 * tile, Attr(map, "height") / 2 * tile };
+        }
+
+        // The client has let go of the old map: the character is on the new map (or line).
+        void end_change_map(ServerState.Role r)
+        {
+            uint[] to = r.changeTo;
+            if (to == null)
+            {
+                return;
+            }
+            r.changeTo = null;
+            r.mapid = to[0];
+            r.x = to[1];
+            r.y = to[2];
+            r.line = to[3];
+            ServerState.Account a = m_State.OwnerOf(r.info.cid);
+            if (a != null)
+            {
+                a.places[r.info.cid] = new uint[] { r.mapid, r.x, r.y };
+            }
+            m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = r.mapid, iid = r.cid, x = r.x, y = r.y, gpid = r.line, dpitms = new List<s2c_item_droped>() });
+        }
+
+        // Line idx (from 0) of the map the character is on: the change to it begins, the character keeps its place.
+        void change_line(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint idx = U(d, "idx");
+            XmlElement map = MapConf(r.mapid);
+            if (map == null || idx >= Attr(map, "lines") || idx + 1 == r.line || r.changeTo != null)
+            {
+                return;
+            }
+            r.changeTo = new uint[] { r.mapid, r.x, r.y, idx + 1 };
+            m_State.SendTo(r.cid, new s2c_begin_change_map_res());
+        }
+    
+        // One item from a collect area of the map the character is on: each accepted mission collecting there counts it.
+        void collect_area_itm(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint area = U(d, "area_id");
+            if (m_Mis == null)
+            {
+                m_Mis = new Dictionary<uint, XmlElement>();
+                XmlDocument mis = Config("mis");
+                if (mis != null)
+                {
+                    foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("mis"))
+                    {
+                        m_Mis[Attr(e, "id")] = e;
+                    }
+                }
+            }
+            foreach (uint misid in r.accepted)
+            {
+                XmlElement conf;
+                if (!m_Mis.TryGetValue(misid, out conf))
+                {
+                    continue;
+                }
+                XmlNodeList goals = conf.GetElementsByTagName("colmon");
+                uint[] cnts;
+                if (!r.colm.TryGetValue(misid, out cnts))
+                {
+                    cnts = new uint[goals.Count];
+                    r.colm[misid] = cnts;
+                }
+                bool counted = false;
+                for (int i = 0; i < goals.Count; i++)
+                {
+                    foreach (XmlElement c in ((XmlElement)goals[i]).GetElementsByTagName("collect"))
+                    {
+                        if (!counted && Attr(c, "mpid") == r.mapid && Attr(c, "areaid") == area && cnts[i] < Attr((XmlElement)goals[i], "cnt"))
+                        {
+                            cnts[i]++;
+                            counted = true;
+                        }
+                    }
+                }
+                if (counted)
+                {
+                    s2c_mis_data_modify res = new s2c_mis_data_modify { misid = misid, km = new List<msg_mis_prog>(), colm = new List<msg_mis_prog>() };
+                    for (int i = 0; i < cnts.Length; i++)
+                    {
+                        res.colm.Add(new msg_mis_prog { id = (uint)i, cnt = cnts[i] });
+                    }
+                    m_State.SendTo(r.cid, res);
+                }
+            }
+        }
+    }
+}
