@@ -26,7 +26,7 @@ public class NpcPanel : PadBase
         curMisid = misid;
         curType = type;
         ShowPad(true);
-        npcName.text = SystemManager.database.GetLanguagePark("npcname", npcid.ToString());
+        npcName.text = SystemManager.database.GetLanguagePark("npcName", npcid.ToString());
         dialog.text = SystemManager.database.GetLanguagePark("misdesc", misid.ToString());
         btnFun.SetActive(false);
         btnMission.SetActive(true);
@@ -49,7 +49,7 @@ public class NpcPanel : PadBase
         curMisid = 0;
         curType = "fun";
         ShowPad(true);
-        npcName.text = SystemManager.database.GetLanguagePark("npcname", npcid.ToString());
+        npcName.text = SystemManager.database.GetLanguagePark("npcName", npcid.ToString());
         Variant fun = LoadConfigManager.clientGeneralConfig.GetNpcFunData(npcid);
         dialog.text = SystemManager.database.GetLanguagePark("npctalk", npcid.ToString());
         btnMission.SetActive(false);

@@ -71,6 +71,12 @@ public class PlayController : MovCharacterController
         Transform characterRoot = characterGene.characterRoot.transform;
         MainObject = gameObject;
         CoreModel = characterGene.normalRoot;
+        //角色预设的模型带着 Animator 和蒙皮(美术资源缺失时是空白占位)
+        if (CoreModel.GetComponent<Animator>() == null)
+        {
+            CoreModel.AddComponent<Animator>();
+            CoreModel.AddComponent<SkinnedMeshRenderer>();
+        }
         CacheTrans = MainObject.transform;
         MainObject.name = "SelfPlayer";
 
@@ -88,6 +94,7 @@ public class PlayController : MovCharacterController
 
         components.attr = new Nordarix.AttributeInfo(this);
         components.attr.SetPlayerAttribValue(info);
+        characterGene.characterRoot.SetActive(true);
         ModelReadyInit();
         if (components.aiMgr == null)
         {
@@ -120,7 +127,6 @@ public class PlayController : MovCharacterController
             PlayerManager.Instance.AddWaitingEquip(this);
             PlayerManager.Instance.AddWaitingState(this);
         }
-        characterGene.characterRoot.SetActive(true);
         ObState = ObjectState.Standing;
     }
 

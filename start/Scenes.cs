@@ -238,6 +238,11 @@ public static class Scenes
         graves.AddComponent<BossGraveManager>();
         graves.SetActive(true);
 
+        // the head texts (names, hp) of the characters in the map
+        GameObject heads = Root("HeadTextEffectManager");
+        heads.AddComponent<HeadTextEffectManager>();
+        heads.SetActive(true);
+
         // the camera rig: the pivot, kept clear of walls, carries the main camera
         GameObject cam = Root("FreeLookCam");
         GameObject pivot = Child(cam, "Pivot");

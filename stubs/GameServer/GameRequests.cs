@@ -619,6 +619,11 @@ namespace GameServer
                 r.fined.Add(misid);
             }
             m_State.SendTo(r.cid, new s2c_comit_mis_res { res = ok ? 1 : 0, misid = misid });
+            if (ok)
+            {
+                // the next missions of the lines
+                get_mis_line_state(r, null);
+            }
         }
 
         void abord_mis(ServerState.Role r, Dictionary<string, object> d)
