@@ -12,5 +12,5 @@ public enum ObjectState
     Knockdown = 6,  //击倒
     Stun = 7,       //眩晕
     Push = 8,       //击退
-    Standing = 9,   //站立（不可操作）
+    Standing = Idel, //站立: 与待机同一状态
 }

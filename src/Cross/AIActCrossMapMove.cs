@@ -10,6 +10,19 @@ namespace Cross
             _par = par;
         }
 
+        // 走向传送点时所在的地图
+        protected uint _linkMap;
+
+        // 经传送点换了地图: 走向传送点的子行为结束
+        public override void _checkEnviroment()
+        {
+            if (_linkMap != 0 && MapManager.Instance.currentId != _linkMap)
+            {
+                _linkMap = 0;
+                _stopCurAct();
+            }
+        }
+
         protected uint targetMap()
         {
             if (_par.ContainsKey("npcid"))
@@ -69,6 +82,7 @@ namespace Cross
                 LinkInfo link = map._mapInfo.Link[i];
                 if (link.goto_pos == next)
                 {
+                    _linkMap = map.currentId;
                     pushSubAct(new AIActMoveTo(APP.createGroup("x", link.x, "y", link.y)));
                     return false;
                 }
