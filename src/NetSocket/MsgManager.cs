@@ -176,6 +176,11 @@ namespace NetSocket
                 if (MapManager.Instance != null)
                     MapManager.Instance.AddMapsTempObj(msg);
             });
+            AddListener<s2c_line_change>(msg =>
+            {
+                if (MapManager.Instance != null)
+                    MapManager.Instance.currentGpid = msg.gpid;
+            });
             AddListener<s2c_trig_eff>(msg =>
             {
                 if (PlayerManager.Instance != null)

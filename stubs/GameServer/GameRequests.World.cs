@@ -136,6 +136,10 @@ namespace GameServer
                 return;
             }
             r.changeTo = null;
+            if (to[0] == r.mapid && to[3] != r.line)
+            {
+                m_State.SendTo(r.cid, new s2c_line_change { gpid = to[3] });
+            }
             r.mapid = to[0];
             r.x = to[1];
             r.y = to[2];

@@ -1,0 +1,36 @@
+namespace NetSocket.Request
+{
+    // 换线：所在地图的新线路（gpid）
+    [MessagePortalAttribute(50004)]
+    public class s2c_line_change : Protocol_base
+    {
+        public const ushort t_msg_type = (ushort)50004;
+
+        public uint gpid;
+
+        public s2c_line_change()
+        {
+            msg_type_ = 50004;
+        }
+
+        public override byte[] writebyte()
+        {
+            base.writebyte();
+            BitsArray bita = new BitsArray();
+            bita.write_uint(gpid, 32);
+            byte[] body = new byte[bita.get_byte_size() + 1];
+            body[0] = 4;
+            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+            ms.WriteBytes(body);
+            return ms.OutByte();
+        }
+
+        public override Iclient_requst readbyte(BitsArray buff)
+        {
+            base.readbyte(buff);
+            gpid = buff.read_uint(32);
+            return this;
+        }
+    }
+}
