@@ -414,6 +414,15 @@ public class GUIManager : MonoBehaviour
             bag.templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
             bag.creatBag();
             bag.creatckbag();
+            //格子按序号命名
+            for (int i = 0; i < bag.gbisBagItem.Length; i++)
+            {
+                bag.gbisBagItem[i].name = i.ToString();
+            }
+            for (int i = 0; i < bag.gbisWareItem.Length; i++)
+            {
+                bag.gbisWareItem[i].name = i.ToString();
+            }
             bag.templateBg.gameObject.SetActive(false);
             Destroy(bag.WareItemList.gameObject);
             bag.WareItemList = bag.tfWareHouseTtems;
@@ -433,6 +442,8 @@ public class GUIManager : MonoBehaviour
             bag.BaobaoParent = _part<GuiModelBag>(panel.transform, "BaobaoParent");
             bag._titleShow = _part<TitleShow>(panel.transform, "_titleShow");
             bag.BagLinkTips = _part<BagLinkTips>(panel.transform, "BagLinkTips");
+            //属性页只随页签显示
+            bag.goAttributePanel.SetActive(false);
         }
         else if (panel is TaskPanel)
         {

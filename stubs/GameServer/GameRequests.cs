@@ -112,7 +112,6 @@ namespace GameServer
                     case c2s_del_mail.t_msg_type: del_mail(r, d); return true;
                     case c2s_get_mail_item.t_msg_type: get_mail_item(r, d); return true;
                     case c2s_get_items.t_msg_type: get_items(r); return true;
-                    case c2s_sell_item.t_msg_type: sell_item(r, d); return true;
                     case c2s_itm_merge.t_msg_type: itm_merge(r, d); return true;
                     case c2s_accept_mis.t_msg_type: accept_mis(r, d); return true;
                     case c2s_comit_mis.t_msg_type: comit_mis(r, d); return true;
@@ -548,15 +547,6 @@ namespace GameServer
         void get_items(ServerState.Role r)
         {
             m_State.SendTo(r.cid, new s2c_get_items_res { itm = new List<EquipInfo>(r.bag), eqp = new List<EquipInfo>(), maxi = (uint)m_Settings.BagSize });
-        }
-
-        void sell_item(ServerState.Role r, Dictionary<string, object> d)
-        {
-            uint id = U(d, "id");
-            if (r.bag.RemoveAll(i => i.id == id) > 0)
-            {
-                get_items(r);
-            }
         }
 
         // merge by a recipe: the cost items leave the bag when it holds them all, the client gets the result and the bag

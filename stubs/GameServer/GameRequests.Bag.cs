@@ -1,0 +1,295 @@
+// Stand-in for the game's TCP game server: the bag, money, warehouse and achievement requests, answered from the character's state.
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using Cross;
+using NetSocket;
+using NetSocket.Request;
+
+namespace GameServer
+{
+    public partial class GameRequests
+    {
+        // item template id -> its <conf> (config/items.cxml)
+        Dictionary<uint, XmlElement> m_ItemConf;
+
+        // s2c_item_change written the way the client reads it: the item lists, the money, where the items are (tp 1: warehouse)
+        class ItemChange : s2c_item_change
+        {
+            public override byte[] writebyte()
+            {
+                ms = new MsgStream();
+                BitsArray b = new BitsArray();
+                Idx(b, pkgitmidx);
+                Idx(b, repoitmidx);
+                b.write_bool(false);
+                b.write_bool(true);
+                b.write_int(gold, 32);
+                b.write_bool(true);
+                b.write_int(yb, 32);
+                b.write_bool(false);
+                b.write_bool(false);
+                b.write_bool(true);
+                b.write_int(bndyb, 32);
+                b.write_bool(false);
+                b.write_bool(false);
+                b.write_bool(false);
+                b.write_bool(tp != 0);
+                if (tp != 0)
+                {
+                    b.write_uint(tp, 2);
+                }
+                b.write_bool(false);
+                b.write_bool(false);
+                b.write_bool(add != null);
+                if (add != null)
+                {
+                    b.write_uint((uint)add.Count, 10);
+                    foreach (EquipInfo e in add)
+                    {
+                        b.write_uint(e.id, 32);
+                        b.write_uint(e.tpid, 16);
+                        b.write_bool(e.bnd);
+                        b.write_bool(true);
+                        b.write_uint(e.cnt, 10);
+                        for (int i = 0; i < 8; i++)
+                        {
+                            b.write_bool(false);
+                        }
+                    }
+                }
+                b.write_bool(modcnts != null);
+                if (modcnts != null)
+                {
+                    b.write_uint((uint)modcnts.Count, 10);
+                    foreach (modcnts m in modcnts)
+                    {
+                        b.write_uint(m.id, 32);
+                        b.write_uint(m.cnt, 16);
+                    }
+                }
+                b.write_bool(false);
+                b.write_bool(rmvids != null);
+                if (rmvids != null)
+                {
+                    b.write_uint((uint)rmvids.Count, 10);
+                    foreach (uint id in rmvids)
+                    {
+                        b.write_uint(id, 32);
+                    }
+                }
+                b.write_bool(false);
+                byte[] body = new byte[b.get_byte_size() + 1];
+                body[0] = (byte)(t_msg_type % 1000);
+                Array.Copy(b.byte_ary, 0, body, 1, body.Length - 1);
+                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+                ms.WriteBytes(body);
+                return ms.OutByte();
+            }
+
+            static void Idx(BitsArray b, List<itmidx> idx)
+            {
+                b.write_bool(idx != null);
+                if (idx == null)
+                {
+                    return;
+                }
+                b.write_uint((uint)idx.Count, 10);
+                foreach (itmidx i in idx)
+                {
+                    b.write_int(i.itemid, 32);
+                    b.write_int(i.itemidx, 10);
+                }
+            }
+        }
+
+        partial void HandleBag(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
+        {
+            handled = true;
+            switch (id)
+            {
+                case c2s_sell_item.t_msg_type: SellItem(r, U(d, "id")); break;
+                case c2s_sort_pkg.t_msg_type: SortPkg(r, U(d, "tp")); break;
+                case c2s_use_item.t_msg_type: UseItem(r, U(d, "id"), U(d, "cnt")); break;
+                case c2s_repo_get_items.t_msg_type: m_State.SendTo(r.cid, new s2c_repo_get_items_res { itm = new List<EquipInfo>(r.repo), maxi = r.repoMax }); break;
+                case c2s_trans_repo_itm.t_msg_type: TransRepo(r, U(d, "id"), U(d, "tp")); break;
+                case c2s_set_cur_archive.t_msg_type: SetCurArchive(r, U(d, "id"), B(d, "on")); break;
+                default: handled = false; break;
+            }
+        }
+
+        // A new character gets the items, money and achievements of config/general.cxml <newrole>; then it learns its money and achievements.
+        partial void EnterBag(ServerState.Role r)
+        {
+            XmlDocument general = Config("general");
+            if (!r.started && general != null)
+            {
+                r.started = true;
+                foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("newrole"))
+                {
+                    r.gold += (int)Attr(e, "gold");
+                    r.yb += (int)Attr(e, "yb");
+                    r.bndyb += (int)Attr(e, "bndyb");
+                    foreach (XmlElement i in e.GetElementsByTagName("itm"))
+                    {
+                        r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = Attr(i, "id"), cnt = Attr(i, "cnt") });
+                    }
+                }
+                foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("achive"))
+                {
+                    if (e.HasAttribute("auto_get"))
+                    {
+                        r.achives.Add(new msg_achives { id = Attr(e, "id") });
+                    }
+                }
+            }
+            SendChange(r, new ItemChange());
+            m_State.SendTo(r.cid, new s2c_get_archives_res { achives = new List<msg_achives>(r.achives), acts = new List<uint>(r.acts) });
+        }
+
+        // The <conf> of an item template, null when there is none.
+        XmlElement ItemConf(uint tpid)
+        {
+            if (m_ItemConf == null)
+            {
+                m_ItemConf = new Dictionary<uint, XmlElement>();
+                XmlDocument items = Config("items");
+                if (items != null)
+                {
+                    foreach (XmlElement e in items.DocumentElement.GetElementsByTagName("item"))
+                    {
+                        m_ItemConf[Attr(e, "id")] = e["conf"];
+                    }
+                }
+            }
+            XmlElement conf;
+            return m_ItemConf.TryGetValue(tpid, out conf) ? conf : null;
+        }
+
+        // The change goes to the character with its money as it is now.
+        void SendChange(ServerState.Role r, ItemChange c)
+        {
+            c.gold = r.gold;
+            c.yb = r.yb;
+            c.bndyb = r.bndyb;
+            m_State.SendTo(r.cid, c);
+        }
+
+        // Items into the bag: a stack grows when the bag holds one of a template that is not worn (no pos); the client is told.
+        public void AddItem(ServerState.Role r, uint tpid, uint cnt)
+        {
+            XmlElement conf = ItemConf(tpid);
+            EquipInfo held = conf != null && !conf.HasAttribute("pos") ? r.bag.Find(i => i.tpid == tpid) : null;
+            ItemChange c = new ItemChange();
+            if (held != null)
+            {
+                held.cnt += cnt;
+                c.modcnts = new List<modcnts> { new modcnts { id = held.id, cnt = held.cnt } };
+            }
+            else
+            {
+                EquipInfo e = new EquipInfo { id = m_State.NewId(), tpid = tpid, cnt = cnt };
+                r.bag.Add(e);
+                c.add = new List<EquipInfo> { e };
+            }
+            SendChange(r, c);
+        }
+
+        // The item leaves the bag for its sell price (conf sellprice) per piece.
+        void SellItem(ServerState.Role r, uint id)
+        {
+            EquipInfo held = r.bag.Find(i => i.id == id);
+            if (held == null)
+            {
+                return;
+            }
+            XmlElement conf = ItemConf(held.tpid);
+            r.gold += (int)(conf != null ? Attr(conf, "sellprice") : 0u) * (int)Math.Max(held.cnt, 1u);
+            r.bag.Remove(held);
+            SendChange(r, new ItemChange { rmvids = new List<uint> { id } });
+        }
+
+        // tp 0 the bag, 2 the warehouse: ordered by template, then by id; the client gets the new places.
+        void SortPkg(ServerState.Role r, uint tp)
+        {
+            List<EquipInfo> pkg = tp == 2 ? r.repo : r.bag;
+            pkg.Sort((a, b) => a.tpid != b.tpid ? a.tpid.CompareTo(b.tpid) : a.id.CompareTo(b.id));
+            List<itmidx> idx = new List<itmidx>();
+            for (int i = 0; i < pkg.Count; i++)
+            {
+                idx.Add(new itmidx { itemid = (int)pkg[i].id, itemidx = i });
+            }
+            ItemChange c = new ItemChange();
+            if (tp == 2)
+            {
+                c.repoitmidx = idx;
+            }
+            else
+            {
+                c.pkgitmidx = idx;
+            }
+            SendChange(r, c);
+        }
+
+        // Uses cnt of a held item that is not worn (no pos): its <modatt> gold/yb/bndyb go to the money, the count goes down.
+        void UseItem(ServerState.Role r, uint id, uint cnt)
+        {
+            EquipInfo held = r.bag.Find(i => i.id == id);
+            XmlElement conf = held != null ? ItemConf(held.tpid) : null;
+            cnt = Math.Max(cnt, 1u);
+            if (conf == null || conf.HasAttribute("pos") || held.cnt < cnt)
+            {
+                return;
+            }
+            XmlElement mod = conf["modatt"];
+            if (mod != null)
+            {
+                r.gold += (int)(Attr(mod, "gold") * cnt);
+                r.yb += (int)(Attr(mod, "yb") * cnt);
+                r.bndyb += (int)(Attr(mod, "bndyb") * cnt);
+            }
+            held.cnt -= cnt;
+            ItemChange c = new ItemChange();
+            if (held.cnt == 0)
+            {
+                r.bag.Remove(held);
+                c.rmvids = new List<uint> { id };
+            }
+            else
+            {
+                c.modcnts = new List<modcnts> { new modcnts { id = id, cnt = held.cnt } };
+            }
+            SendChange(r, c);
+        }
+
+        // tp 1: from the bag into the warehouse, 0: back into the bag; res 1 when there was the item and room for it.
+        void TransRepo(ServerState.Role r, uint id, uint tp)
+        {
+            List<EquipInfo> from = tp == 1 ? r.bag : r.repo;
+            List<EquipInfo> to = tp == 1 ? r.repo : r.bag;
+            int room = tp == 1 ? (int)r.repoMax : m_Settings.BagSize;
+            EquipInfo held = from.Find(i => i.id == id);
+            bool ok = held != null && to.Count < room;
+            if (ok)
+            {
+                from.Remove(held);
+                to.Add(held);
+            }
+            m_State.SendTo(r.cid, new s2c_trans_repo_itm_res { res = ok ? 1 : 0, id = id, tp = tp });
+        }
+
+        // Wears (on) an achievement's title the character has reached, or takes it off.
+        void SetCurArchive(ServerState.Role r, uint id, bool on)
+        {
+            if (on && (!r.achives.Exists(a => a.id == id) || r.acts.Contains(id)) || !on && !r.acts.Remove(id))
+            {
+                return;
+            }
+            if (on)
+            {
+                r.acts.Add(id);
+            }
+            m_State.SendTo(r.cid, new s2c_cur_archive_change { cid = r.cid, id = id, on = on });
+        }
+    }
+}

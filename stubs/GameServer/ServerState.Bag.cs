@@ -1,0 +1,23 @@
+// Stand-in for the game's servers: what a character holds besides its bag items (money, warehouse, achievements).
+using System.Collections.Generic;
+using Cross;
+
+namespace GameServer
+{
+    public partial class ServerState
+    {
+        public partial class Role
+        {
+            // the starting items and money were given
+            public bool started;
+            public int gold;
+            public int yb;
+            public int bndyb;
+            public List<EquipInfo> repo = new List<EquipInfo>();
+            public uint repoMax = 24;
+            // achievements reached, and the titles worn
+            public List<msg_achives> achives = new List<msg_achives>();
+            public List<uint> acts = new List<uint>();
+        }
+    }
+}
