@@ -444,6 +444,62 @@ public class GUIManager : MonoBehaviour
             bag.BagLinkTips = _part<BagLinkTips>(panel.transform, "BagLinkTips");
             //属性页只随页签显示
             bag.goAttributePanel.SetActive(false);
+            //关闭; 转职页签, 转职和购买道具
+            _button(panel.transform, "btnClose", bag.OnClickClose);
+            UIEventListener.Get(bag.toggleTrans.gameObject).onClick = (go) => bag.OnClickTrans();
+            bag.transBtn.transform.parent = bag.goTransPanel.transform;
+            bag.transBtnGr.transform.parent = bag.goTransPanel.transform;
+            _button(bag.goTransPanel.transform, bag.transBtn.name, bag.TransferButton);
+            _button(bag.goTransPanel.transform, "btnBuy", bag.ClickBuyitem);
+            //背包页: 整理, 摆摊, 商会, 仓库(可用时和不可用时的按钮)
+            _button(bag.goBagPanel.transform, "btnArrange", bag.OnClickBtnArrange);
+            _button(bag.goBagPanel.transform, "btnMarket", bag.OnClickMarket);
+            _button(bag.goBagPanel.transform, "btnShop", bag.OnClickShop);
+            bag.btnStore.transform.parent = bag.goBagPanel.transform;
+            bag.btnNoStore.transform.parent = bag.goBagPanel.transform;
+            _button(bag.goBagPanel.transform, bag.btnStore.name, () => { bag.OnClickStore(); bag.InitWareHouse(); });
+            _button(bag.goBagPanel.transform, bag.btnNoStore.name, bag.OnClickStore);
+            //出售页: 出售, 一键放入(白色/蓝色以下的装备)
+            _button(bag.goSalePanel.transform, "btnSale", bag.OnClickBtnSale);
+            _button(bag.goSalePanel.transform, "btnPut", bag.OnClickBtnPut);
+            UIToggle[] puts = _children<UIToggle>(bag.goSalePanel.transform, "PutEquip", 2);
+            puts[0].name = "PutEquipW";
+            puts[1].name = "PutEquipR";
+            foreach (UIToggle tog in puts)
+            {
+                tog.group = 203;
+                EventDelegate.Add(tog.onChange, bag.SwitchTogglePutEquip);
+            }
+            //仓库: 一键取回, 整理
+            _button(bag.Warehouse.transform, "btnOneKeyGet", bag.OnClickOneKeyGet);
+            _button(bag.Warehouse.transform, "btnWareSort", bag.WareSort);
+            //称号页: 全部属性页的打开/关闭, 佩戴, 卸下
+            foreach (GameObject go in new GameObject[] { bag.WearBtn, bag.TakeOfBtn, bag.AllAttPage })
+            {
+                go.transform.parent = bag.Appellation.transform;
+            }
+            _button(bag.Appellation.transform, "btnAllAtt", bag.OnClickOpenAllAttPage);
+            _button(bag.AllAttPage.transform, "btnClose", bag.OnClickCloseAllAttPage);
+            _button(bag.Appellation.transform, bag.WearBtn.name, bag.onClkTitleBtn);
+            _button(bag.Appellation.transform, bag.TakeOfBtn.name, bag.onGetDownTitle);
+            //称号列表(非持续性, 持续性)和列表项的模板: 点击选中该称号
+            foreach (TweenScale list in new TweenScale[] { bag._uitable, bag._uitable2 })
+            {
+                list.gameObject.AddComponent<UIGrid>();
+                list.gameObject.AddComponent<UIScrollView>();
+            }
+            bag.TitlePrefab.AddComponent<UIToggle>().group = 204;
+            bag.TitlePrefab.AddComponent<TitleItem>();
+            EventDelegate.Add(bag.TitlePrefab.AddComponent<UIButton>().onClick, () => UIButton.current.GetComponent<TitleItem>().OnClickTitleSprite());
+            bag.TitlePrefab.transform.parent = _node(panel.transform, "templates");
+            bag.TitlePrefab.transform.parent.gameObject.SetActive(false);
+            //称号属性, 全部称号的属性
+            _children<UILabel>(bag.AchiveAttList, "att", 6);
+            _children<UILabel>(bag.AchiveAllAttList, "att", 6);
+            //金钱栏的充值按钮
+            _button(bag._titleShow.transform, "btnAddGold", bag._titleShow.OnCLickAddGold);
+            _button(bag._titleShow.transform, "btnAddYB", bag._titleShow.OnCLickAddYB);
+            _button(bag._titleShow.transform, "btnAddBndYB", bag._titleShow.OnCLickAddBndYB);
         }
         else if (panel is TaskPanel)
         {

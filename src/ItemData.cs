@@ -159,6 +159,9 @@ public class ItemData
         {
             role.bndyb = data.bndyb;
         }
+        //主界面和背包的金钱跟着变
+        GUIManager.MainGUIPanel.UpdateRoleValue();
+        GUIManager.BagPanel._titleShow.UpdateMoney();
     }
 
     void _modRepoCnt(uint id, uint cnt)

@@ -137,7 +137,7 @@ namespace GameServer
                 }
                 foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("achive"))
                 {
-                    if (e.HasAttribute("auto_get"))
+                    if (e["auto_get"] != null)
                     {
                         r.achives.Add(new msg_achives { id = Attr(e, "id") });
                     }
