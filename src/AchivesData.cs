@@ -73,6 +73,7 @@ public class AchivesData
         {
             PlayerManager.Instance.initAchives(data.acts);
         }
+        GUIManager.BagPanel.AddAchives(_achives);
     }
 
     /// <summary>
@@ -88,13 +89,16 @@ public class AchivesData
         {
             return;
         }
+        //头顶称号和背包的称号页跟着变
         if (data.on)
         {
             PlayerManager.Instance.AddAchive(data.id);
+            GUIManager.BagPanel.ActiveAchive(data.id);
         }
         else
         {
             PlayerManager.Instance.RemoveAchive(data.id);
+            GUIManager.BagPanel.DeactiveAchive(data.id);
         }
     }
 }

@@ -159,6 +159,11 @@ namespace Cross
                         {
                             return ret;
                         }
+                        //没有该键时按位置取值(属性表 att[0] 即第一个属性的值)
+                        if (idx >= 0 && idx < _strDct.Count)
+                        {
+                            return new List<Variant>(_strDct.Values)[idx];
+                        }
                         return null;
                 }
                 return null;

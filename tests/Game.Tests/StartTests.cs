@@ -124,8 +124,9 @@ public class StartTests
             server.State.AddMail(PlayerManager.characterInfo.cid, "gift", "welcome", 0, new System.Collections.Generic.List<msg_itm> { new msg_itm { id = 101, cnt = 2 } });
             Assert.True(StepUntil(() => GameDataManager.teamData.team_id != 0 && GameDataManager.mailData._mail_list.Count == 1));
             Assert.True(GameDataManager.teamData.isLeader);
+            int held = server.State.RoleOf(PlayerManager.characterInfo.cid).bag.Count;
             GameDataManager.mailData.get_mail_item(GameDataManager.mailData._mail_list[0].id);
-            Assert.True(StepUntil(() => PlayerManager.characterInfo.name == "hero" && server.State.RoleOf(PlayerManager.characterInfo.cid).bag.Count == 1));
+            Assert.True(StepUntil(() => PlayerManager.characterInfo.name == "hero" && server.State.RoleOf(PlayerManager.characterInfo.cid).bag.Count == held + 1));
         }
         finally
         {
