@@ -578,7 +578,7 @@ public class GUIManager : MonoBehaviour
             UIEventListener.Get(main.teamBtn).onClick = (go) => Teampanel.ShowPad(true, 1);
             //功能按钮: 各自打开一个界面
             Transform btns = _node(panel.transform, "FunctionBtns");
-            _button(btns, "btn_bag", () => BagPanel.ShowPad(true, 1));
+            _button(btns, "btn_bag", () => { BagPanel.SetTransShow(); BagPanel.ShowPad(true, 1); });
             _button(btns, "btn_skill", () => SkillPanel.OpenShowPad(true, 1));
             _button(btns, "btn_task", () => TaskPanel.ShowPad(true));
             _button(btns, "btn_mail", () => MailPanel.ShowPad(true));

@@ -307,6 +307,8 @@ public class ItemData
     {
         if (data.res != 1)
         {
+            //失败时服务器给的是错误码
+            UIToolTipManager.Instance.ShowPopTipMessage(SystemManager.database.GetSystemErrorMsg(data.res), PopTipMsgType.SYSMSG_TYPE_MIDMSG);
             return;
         }
         BagItem moved = null;

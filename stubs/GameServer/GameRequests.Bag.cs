@@ -262,20 +262,20 @@ namespace GameServer
             SendChange(r, c);
         }
 
-        // tp 1: from the bag into the warehouse, 0: back into the bag; res 1 when there was the item and room for it.
+        // tp 1: from the bag into the warehouse, 0: back into the bag; res 1, or the error code (SystemErrorCodeAsset) when the item is not there or there is no room.
         void TransRepo(ServerState.Role r, uint id, uint tp)
         {
             List<EquipInfo> from = tp == 1 ? r.bag : r.repo;
             List<EquipInfo> to = tp == 1 ? r.repo : r.bag;
             int room = tp == 1 ? (int)r.repoMax : m_Settings.BagSize;
             EquipInfo held = from.Find(i => i.id == id);
-            bool ok = held != null && to.Count < room;
-            if (ok)
+            int res = held == null ? -1 : to.Count >= room ? (tp == 1 ? -1101 : -1102) : 1;
+            if (res == 1)
             {
                 from.Remove(held);
                 to.Add(held);
             }
-            m_State.SendTo(r.cid, new s2c_trans_repo_itm_res { res = ok ? 1 : 0, id = id, tp = tp });
+            m_State.SendTo(r.cid, new s2c_trans_repo_itm_res { res = res, id = id, tp = tp });
         }
 
         // Wears (on) an achievement's title the character has reached, or takes it off.

@@ -220,8 +220,11 @@ public class BagTests
             w.role.repoMax = 0;
             d["id"] = w.role.bag[0].id;
             w.server.Handle(w.role, c2s_trans_repo_itm.t_msg_type, d);
+            MsgManager.Dispatch();
             Assert.Equal(4, w.role.bag.Count);
             Assert.Empty(w.role.repo);
+            // 服务器的错误码经错误码表显示
+            Assert.Equal("仓库已满", UIToolTipManager.Instance.ToolPopTip.msgLabel.text);
         }
     }
 }
