@@ -111,10 +111,15 @@ public class ItemData
         }
         _modMoney(data);
 
-        //买到的物品
+        //买到的物品; 获得物品的飘字
         for (int i = 0; i < added.Count; i++)
         {
             PlayerManager.bagPacks.OnBuyItemRes(added[i].info.tpid, true);
+            if (UIToolTipManager.Instance != null)
+            {
+                string name = SystemManager.database.GetLanguagePark("itemname", added[i].info.tpid.ToString());
+                UIToolTipManager.Instance.ShowPopTipMessage(name + "," + added[i].GetBaseItemTempValue("qual")._int + "," + added[i].info.cnt, PopTipMsgType.SYSMSG_TYPE_MIDMSG, 5);
+            }
         }
         //背包界面的格子跟着刷新(关着时也是: 下次打开时显示的就是现在的背包)
         BagPad pad = GUIManager.BagPanel;

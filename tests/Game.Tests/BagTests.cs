@@ -204,6 +204,12 @@ public class BagTests
             Assert.Equal(1100, w.role.gold);
             Assert.Equal("1100", GUIManager.MainGUIPanel.goldLabel.text);
             Assert.Equal(1u, PlayerManager.bagPacks.GetItemDataBytpid(104).info.cnt);
+
+            // 得到背包里没有的物品: 新的格子和飘字
+            w.server.AddItem(w.role, 102, 3);
+            MsgManager.Dispatch();
+            Assert.Equal(3u, PlayerManager.bagPacks.GetItemDataBytpid(102).info.cnt);
+            Assert.Equal("[ffffff]回气丹[-] x3", UIToolTipManager.Instance.ToolPopTip.msgLabel.text);
         }
     }
 
