@@ -490,6 +490,11 @@ public class GUIManager : MonoBehaviour
                 list.gameObject.AddComponent<UIGrid>();
                 list.gameObject.AddComponent<UIScrollView>();
             }
+            //两组称号的标题: 点击展开该组
+            bag.Com.gameObject.AddComponent<UISprite>();
+            bag.Special.gameObject.AddComponent<UISprite>();
+            _button(panel.transform, bag.Com.name, bag.OnClickTable);
+            _button(panel.transform, bag.Special.name, bag.OnClickTable2);
             bag.TitlePrefab.AddComponent<UIToggle>().group = 204;
             bag.TitlePrefab.AddComponent<TitleItem>();
             EventDelegate.Add(bag.TitlePrefab.AddComponent<UIButton>().onClick, () => UIButton.current.GetComponent<TitleItem>().OnClickTitleSprite());

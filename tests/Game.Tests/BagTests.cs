@@ -169,6 +169,9 @@ public class BagTests
             w.Forward(c2s_set_cur_archive.t_msg_type);
             Assert.Empty(w.role.acts);
             Assert.DoesNotContain("初入江湖", Titles());
+            // 另一组称号
+            Click("GUIManager/BagPad/Special");
+            Assert.Equal(1, GUIManager.BagPanel._uitable2.transform.childCount);
             PlayerManager.characterInfo.camp = 0;
         }
     }
