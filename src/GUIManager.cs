@@ -182,8 +182,9 @@ public class GUIManager : MonoBehaviour
         tips.ToolRightBottonTip.GUI_Bagitem = _part<GuiBagItem>(tips.ToolRightBottonTip.transform, "GUI_Bagitem");
         tips.ToolItemOri.ShowItem = _part<GuiBagItem>(tips.ToolItemOri.transform, "ShowItem");
         tips.ToolEquipShow.modelParent = _part<GuiModelBag>(tips.ToolEquipShow.transform, "modelParent");
-        //装备提示: 看装备的模型
+        //装备提示: 看装备的模型; 物品提示: 使用一个
         _button(tips.ToolTipEquip.transform, "btnModel", () => tips.ToolEquipShow.ShowModel(tips.ToolTipEquip.curItem.info.tpid));
+        _button(tips.ToolTipItem.transform, "btnUse", () => GameDataManager.itemData.UseItem((int)tips.ToolTipItem.curItem.info.tpid));
         //活动提示图标: 打开活动大厅
         _button(tips.TipSprite.transform.parent, tips.TipSprite.name, tips.OpenActivity);
     }
