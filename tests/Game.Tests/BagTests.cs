@@ -35,7 +35,11 @@ public class BagTests
                 byte[] data = msg.writebyte();
                 foreach (PkgReader.Frame f in new PkgReader(PkgReader.S2C_TYPE_BASE, PkgReader.S2C_RPC_BASE).Push(data, 0, data.Length))
                 {
-                    MsgManager.Post(MsgManager.Decode(f));
+                    Protocol_base m = MsgManager.Decode(f);
+                    if (m != null)
+                    {
+                        MsgManager.Post(m);
+                    }
                 }
             });
             server = new GameRequests(s, state);
