@@ -182,6 +182,9 @@ public class GUIManager : MonoBehaviour
         tips.ToolRightBottonTip.GUI_Bagitem = _part<GuiBagItem>(tips.ToolRightBottonTip.transform, "GUI_Bagitem");
         tips.ToolItemOri.ShowItem = _part<GuiBagItem>(tips.ToolItemOri.transform, "ShowItem");
         tips.ToolEquipShow.modelParent = _part<GuiModelBag>(tips.ToolEquipShow.transform, "modelParent");
+        //系统提示的确定/取消按钮(按钮上是它们的文字)
+        tips.ToolSystemTip.SureBtnLab.transform.parent = _button(tips.ToolSystemTip.transform, "btnSure", tips.ToolSystemTip.OnClickSure).transform;
+        tips.ToolSystemTip.CanelBtnLab.transform.parent = _button(tips.ToolSystemTip.transform, "btnCancel", tips.ToolSystemTip.OnClickCancel).transform;
         //活动提示图标: 打开活动大厅
         _button(tips.TipSprite.transform.parent, tips.TipSprite.name, tips.OpenActivity);
     }
@@ -565,6 +568,19 @@ public class GUIManager : MonoBehaviour
         {
             //特权奖励格子的模板
             ((Pad_Vip)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+        }
+        else if (panel is SystemPanel)
+        {
+            SystemPanel system = (SystemPanel)panel;
+            //画质档位 0-3 同组, 同屏人数滑条, 关闭
+            system.SettingLevelToggles = _children<UIToggle>(panel.transform, "SettingLevel", 4);
+            foreach (UIToggle tog in system.SettingLevelToggles)
+            {
+                tog.group = 331;
+                EventDelegate.Add(tog.onChange, system.OnToggleSettingLevel);
+            }
+            EventDelegate.Add(system.showPlayerNum.onChange, system.OnPlayerNumChange);
+            _button(panel.transform, "btn_close", system.OnClickClose);
         }
         else if (panel is CopyGuidePanel)
         {

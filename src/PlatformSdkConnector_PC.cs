@@ -8,12 +8,14 @@ public class PlatformSdkConnector_PC : PlatformSdkConnector
 {
     public override void Login(LoginCallback cbSucc, LoginCallback cbFail)
     {
+        LoggerHelper.Info("sdk login without platform sdk");
         base.Login(cbSucc, cbFail);
         OnLogin(false, string.Empty);
     }
 
     public override void Logout()
     {
+        LoggerHelper.Info("sdk logout without platform sdk");
         OnLogout();
         OnLogout(string.Empty);
     }
@@ -22,6 +24,11 @@ public class PlatformSdkConnector_PC : PlatformSdkConnector
     {
         LoggerHelper.Info("pay request without platform sdk: " + payJson);
         OnPayResultFailed("{\"res_code\":\"-1\",\"desc\":\"not paid\"}");
+    }
+
+    public override void UpdateRoleInfo(string roleJson)
+    {
+        LoggerHelper.Info("sdk role report: " + roleJson);
     }
 
     public override void SDKEventPoint(string eventType)

@@ -63,6 +63,24 @@ public class SystemPanel : PadBase
     {
         int maxNum = (int)(showPlayerNum.value * 50);
         showPlayerLabel.text = maxNum.ToString();
+        GameDataManager.systemData.set_cache_data("ShowPlayerNum", maxNum.ToString());
+        GameManager.Instance.OnMaxSettingShowChange(maxNum);
+    }
+
+    /// <summary>
+    /// 选中一个画质档位
+    /// </summary>
+    public void OnToggleSettingLevel()
+    {
+        if (!UIToggle.current.value)
+        {
+            return;
+        }
+        int level = System.Array.IndexOf(SettingLevelToggles, UIToggle.current);
+        if (level >= 0 && level != settingLevel)
+        {
+            GameManager.Instance.setSettingLevel(level, (int)(showPlayerNum.value * 50));
+        }
     }
 
     public void OnClickClose()

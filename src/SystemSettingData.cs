@@ -45,5 +45,6 @@ public class SystemSettingData
         QualityLevel = config.GraphicLevel;
         ShowParticleLevel = config.GraphicLevel;
         ShowWpnSpcEff = Convert.ToInt32(config.ShowWpnSpcEff) == 1;
+        Mogo.Util.LoggerHelper.Info("graphic level " + GraphicLevel + " applied");
     }
 }

@@ -58,6 +58,9 @@ public static class Program
         return 0;
     }
 
+    // real seconds a frame takes (the game's frame rate unless the fps command sets another)
+    static float FrameSeconds = Engine.FrameTime;
+
     // Runs frames at the game's frame rate (Engine.FrameTime each), so that the network has its time.
     public static void Run(int frames)
     {
@@ -71,7 +74,7 @@ public static class Program
     {
         System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew();
         Engine.Step();
-        int rest = (int)(Engine.FrameTime * 1000f) - (int)sw.ElapsedMilliseconds;
+        int rest = (int)(FrameSeconds * 1000f) - (int)sw.ElapsedMilliseconds;
         if (rest > 0)
         {
             System.Threading.Thread.Sleep(rest);
@@ -106,6 +109,22 @@ public static class Program
                         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
                         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                    }
+                    Frame();
+                    break;
+                }
+            case "fps":
+                // a slow machine: from now on the host runs this many frames a second
+                FrameSeconds = 1f / float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+                break;
+            case "slide":
+                {
+                    // drags a slider to a value from 0 to 1
+                    GameObject go = Find(parts[1]);
+                    UISlider slider = go != null ? go.GetComponent<UISlider>() : null;
+                    if (slider != null && parts.Length > 2)
+                    {
+                        slider.value = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
                     }
                     Frame();
                     break;
@@ -146,7 +165,7 @@ public static class Program
                     break;
                 }
             default:
-                Console.WriteLine("commands: click <path>, type <path> <text>, key <KeyCode>, frames <n>, tree [path], quit");
+                Console.WriteLine("commands: click <path>, type <path> <text>, slide <path> <0..1>, fps <n>, key <KeyCode>, frames <n>, tree [path], quit");
                 break;
         }
         return true;

@@ -86,6 +86,7 @@ public static class Scenes
         UpdateManager um = update.AddComponent<UpdateManager>();
         um.assetPaths = new string[] { Server.HttpUrl + "update/" };
         um.anounceMentUrl = Server.HttpUrl + "announcement";
+        um.apkUrl = Server.ApkUrl;
         um.nextLevel = "LoginStep";
         update.SetActive(true);
     }

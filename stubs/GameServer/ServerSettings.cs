@@ -32,6 +32,8 @@ namespace GameServer
         // folders the web service serves: the update files and the server config files
         public string UpdateDir;
         public string ConfigDir;
+        // where the client (APK) is downloaded from; when set, the update step hands it to the platform instead of updating
+        public string ApkUrl;
 
         public string HttpUrl { get { return "http://" + Host + ":" + HttpPort + "/"; } }
 
@@ -50,6 +52,7 @@ namespace GameServer
             s.Password = Str("GAME_PASSWORD", s.Password);
             s.UpdateDir = Str("GAME_UPDATE_DIR", s.UpdateDir);
             s.ConfigDir = Str("GAME_CONFIG_DIR", s.ConfigDir);
+            s.ApkUrl = Str("GAME_APK_URL", s.ApkUrl);
             return s;
         }
 

@@ -10,7 +10,7 @@ namespace UnityEngine
 
         public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
 
-        public void Call(string methodName, params object[] args) { Debug.Log("AndroidJavaObject " + m_ClassName + "." + methodName + " (no Java VM)"); }
+        public void Call(string methodName, params object[] args) { Debug.Log("AndroidJavaObject " + m_ClassName + "." + methodName + "(" + string.Join(", ", args) + ") (no Java VM)"); }
         public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default(T); }
 
         public T GetStatic<T>(string fieldName)
