@@ -55,6 +55,17 @@ public static class Scenes
         return go;
     }
 
+    // A toggle of a group: a click turns it on and runs the handler, with UIToggle.current set to it.
+    static UIToggle Toggle(GameObject parent, string name, int group, EventDelegate.Callback handler)
+    {
+        Transform t = parent.transform.Find(name);
+        GameObject go = t != null ? t.gameObject : Child(parent, name);
+        UIToggle tog = go.GetComponent<UIToggle>() ?? go.AddComponent<UIToggle>();
+        tog.group = group;
+        EventDelegate.Set(tog.onChange, handler);
+        return tog;
+    }
+
     static void LoadingPad()
     {
         GameObject pad = new GameObject("LoadingPad");
@@ -157,6 +168,9 @@ public static class Scenes
         lp._reg_rpassword.transform.parent = lp.reg.transform;
         Button(lp.login, "btn_Login", lp.DoLogin);
         Button(lp.reg, "btn_reg", lp.OnClickReg);
+        // the login / register tabs over the two forms
+        Toggle(lp.bg, "tog_login", 1, lp.OnToggleLogReg);
+        Toggle(lp.bg, "tog_reg", 1, lp.OnToggleLogReg);
         Button(lp.btn_tmp.transform.parent.gameObject, lp.btn_tmp.name, lp.OnClickServers);
         lp.btn_tmp.gameObject.SetActive(false);
         Button(lp.waitPanel, "btn_quick", lp.OnClickQuickLogin);
