@@ -572,6 +572,31 @@ public class GUIManager : MonoBehaviour
             PracticeGuide practice = ((CopyGuidePanel)panel).Practice.AddComponent<PracticeGuide>();
             practice.guibagitem = _part<GuiBagItem>(practice.transform, "guibagitem");
         }
+        //邮件, 好友, 设置三个界面的侧边页签, 当前界面的页签是选中的样子
+        if (panel is mailPanel || panel is FriendPanel || panel is SystemPanel)
+        {
+            MFSJumpCtr jump = _part<MFSJumpCtr>(panel.transform, "MFSJumpCtr");
+            _button(jump.transform, "mail", jump.JumpToMail);
+            _button(jump.transform, "friend", jump.JumpToFriend);
+            _button(jump.transform, "setting", jump.JumpToSetting);
+            (panel is mailPanel ? jump.mail : panel is FriendPanel ? jump.friend : jump.setting).spriteName = "侧边按钮1";
+        }
+        //设置: 换角色回到选角, 登出回到登录界面
+        if (panel is SystemPanel)
+        {
+            _button(panel.transform, "btn_changerole", () => SystemManager.instance.StartCoroutine(SystemManager.instance.OnClickChangeRole(SystemManager.siginLevel)));
+            _button(panel.transform, "btn_logout", () =>
+            {
+                PlatformSdkManager.Instance.Connector.Logout(() =>
+                {
+                    SystemManager.serverList.Clear();
+                    SystemManager.instance.StartCoroutine(SystemManager.instance.OnClickChangeRole(SystemManager.siginLevel));
+                });
+                SystemManager.Username = "getlist";
+                SystemManager.Password = "getlist";
+                PlatformSdkManager.Instance.OnClickLogout();
+            });
+        }
     }
 
     /// <summary>

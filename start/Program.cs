@@ -110,6 +110,24 @@ public static class Program
                     Frame();
                     break;
                 }
+            case "drag":
+                {
+                    // a drag of the pointer by (dx, dy): the mouse axes with the right button held for the camera,
+                    // and, over an object, NGUI's OnDragStart, OnDrag(delta), OnDragEnd to it
+                    string[] args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    float dx = args.Length > 1 ? float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture) : 0f;
+                    float dy = args.Length > 2 ? float.Parse(args[2], System.Globalization.CultureInfo.InvariantCulture) : 0f;
+                    Engine.Drag(dx, dy);
+                    GameObject go = args.Length > 3 ? Find(args[3]) : null;
+                    if (go != null)
+                    {
+                        go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+                        go.SendMessage("OnDrag", new Vector2(dx, dy), SendMessageOptions.DontRequireReceiver);
+                        go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+                    }
+                    Frame();
+                    break;
+                }
             case "type":
                 {
                     GameObject go = Find(parts[1]);
@@ -146,7 +164,7 @@ public static class Program
                     break;
                 }
             default:
-                Console.WriteLine("commands: click <path>, type <path> <text>, key <KeyCode>, frames <n>, tree [path], quit");
+                Console.WriteLine("commands: click <path>, type <path> <text>, key <KeyCode>, drag <dx> <dy> [path], frames <n>, tree [path], quit");
                 break;
         }
         return true;
@@ -162,6 +180,20 @@ public static class Program
         return go;
     }
 
+    // On a screen: the object or one above it is a widget, a panel, a list or a screen of the game's UI.
+    static bool IsUI(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            if (t.GetComponent<UIWidget>() != null || t.GetComponent<UIPanel>() != null || t.GetComponent<UIGrid>() != null || t.GetComponent<UITable>() != null
+                || t.GetComponent<GUIManager>() != null || t.GetComponent<LoginPanel>() != null)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
     static void Tree(Transform t, int depth, StringBuilder sb)
     {
         sb.Append(' ', depth * 2).Append(t.name);
@@ -173,6 +205,11 @@ public static class Program
         if (label != null && !string.IsNullOrEmpty(label.text))
         {
             sb.Append(" \"").Append(label.text).Append('"');
+        }
+        if (!IsUI(t) && t.position != Vector3.zero)
+        {
+            Vector3 p = t.position;
+            sb.Append(System.FormattableString.Invariant($" @({p.x:0.##}, {p.y:0.##}, {p.z:0.##})"));
         }
         sb.Append('\n');
         for (int i = 0; i < t.childCount; i++)

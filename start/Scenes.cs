@@ -48,7 +48,7 @@ public static class Scenes
         GameObject go = t != null ? t.gameObject : Child(parent, name);
         UIButton b = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
         EventDelegate.Set(b.onClick, handler);
-        if (go.GetComponentInChildren<UILabel>() == null)
+        if (go.GetComponentInChildren<UILabel>(true) == null)
         {
             Child(go, "Label").AddComponent<UILabel>();
         }
@@ -62,7 +62,10 @@ public static class Scenes
         GameObject go = t != null ? t.gameObject : Child(parent, name);
         UIToggle tog = go.GetComponent<UIToggle>() ?? go.AddComponent<UIToggle>();
         tog.group = group;
-        EventDelegate.Set(tog.onChange, handler);
+        if (handler != null)
+        {
+            EventDelegate.Set(tog.onChange, handler);
+        }
         return tog;
     }
 
@@ -175,7 +178,31 @@ public static class Scenes
         lp.btn_tmp.gameObject.SetActive(false);
         Button(lp.waitPanel, "btn_quick", lp.OnClickQuickLogin);
         Button(lp.waitPanel, "btn_select", lp.OnClickSelectServer);
+        Button(lp.waitPanel, "btn_notice", lp.OnClickNotice);
         Button(lp.notice, "btn_close", lp.OnClickCloseNotice);
+        // the server list: a server button picks it, the pages are toggles, the last and the recommended server enter
+        EventDelegate.Add(lp.btn_tmp.onClick, lp.OnClickServer);
+        lp.toggle_tmp.group = 2;
+        EventDelegate.Set(lp.toggle_tmp.onChange, lp.OnClickServerList);
+        foreach (Component c in new Component[] { lp.toggleParent.transform, lp.btnParent.transform, lp.toggle_tmp, lp.btn_tmp, lp.btn_lastLogin, lp.btn_tuijian })
+        {
+            c.transform.parent = lp.server.transform;
+        }
+        Button(lp.server, "btn_lastLogin", lp.OnClickLastLogin);
+        Button(lp.server, "btn_tuijian", lp.OnClickTuijian);
+        Button(lp.server, "btn_close", lp.OnClickServerListClose);
+        Button(ui, "ReturnBtn", lp.OnClickRetrun);
+        Child(lp.diaglog, "Label").AddComponent<UILabel>();
+        Button(lp.diaglog, "btn_ok", lp.OnClickDiaglogOk);
+        // signing out of the platform account brings the login form back
+        PlatformSdkManager.Instance.Connector.Logout(() =>
+        {
+            SystemManager.serverList.Clear();
+            lp.waitPanel.SetActive(false);
+            lp.server.SetActive(false);
+            lp.bg.SetActive(true);
+            lp.login.SetActive(true);
+        });
         lp.server.SetActive(false);
         lp.reg.SetActive(false);
         lp.waitPanel.SetActive(false);
@@ -203,6 +230,7 @@ public static class Scenes
                 ((Transform)typeof(CharBuildSceneBinds).GetField("cameraboxinitial_" + carr + "_" + sex).GetValue(sb)).gameObject.AddComponent<Camera>();
             }
         }
+        sb.standCharCameraInitialBox.gameObject.AddComponent<Camera>();
         binds.SetActive(true);
 
         GameObject root = Root("CharacterBuilder");
@@ -225,6 +253,21 @@ public static class Scenes
             t.group = 1;
             EventDelegate.Set(t.onChange, cb.OnClickChar);
         }
+        // sex (btn_sex0 man, btn_sex1 woman), job and camp toggles, named as their handlers parse them
+        Toggle(cb.sexToggleParent, "btn_sex0", 2, cb.OnToggleSex);
+        Toggle(cb.sexToggleParent, "btn_sex1", 2, cb.OnToggleSex);
+        for (int carr = 1; carr <= 3; carr++)
+        {
+            Toggle(cb.carrToggleParent, "btn_job" + carr, 3, null);
+            Button(cb.carrToggleParent, "btn_job" + carr, cb.OnClickJob);
+        }
+        foreach (string camp in new string[] { "btn_good", "btn_evil", "btn_random" })
+        {
+            Toggle(cb.campToggleParent, camp, 4, cb.OnToggleCamp);
+        }
+        Button(cb.campToggleParent, "btn_randomcamp", cb.OnClickRandomCamp);
+        Button(cb.delTip.gameObject, "btn_cancel", cb.OnClickCancelDel);
+        cb.delTip.gameObject.SetActive(false);
         cb.playerName.transform.parent = cb.mCharBuilderPanel.transform;
         Button(cb.mCharBuilderPanel, "btn_creat", cb.OnClickCreat);
         Button(cb.mCharBuilderPanel, "btn_random", cb.OnClickRandomName);

@@ -28,6 +28,13 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { s_PressedNext.Add(key); }
 
+        // A drag with the right mouse button held: the pointer moves by (dx, dy) within the next frame.
+        public static void Drag(float dx, float dy) { s_DragNext = new Vector2(dx, dy); s_DraggingNext = true; }
+        static Vector2 s_DragNext;
+        static bool s_DraggingNext;
+        internal static Vector2 s_Drag;
+        internal static bool s_Dragging;
+
         // Clears every object, scene, key and clock.
         public static void Reset()
         {
@@ -43,6 +50,7 @@ namespace UnityEngine
             s_SceneLoads.Clear();
             s_PressedNext.Clear();
             s_Pressed.Clear();
+            s_Dragging = s_DraggingNext = false;
             s_ActiveScene = string.Empty;
             Running = true;
             Time.Reset();
@@ -55,6 +63,10 @@ namespace UnityEngine
             s_Pressed.Clear();
             s_Pressed.UnionWith(s_PressedNext);
             s_PressedNext.Clear();
+            s_Drag = s_DragNext;
+            s_Dragging = s_DraggingNext;
+            s_DragNext = Vector2.zero;
+            s_DraggingNext = false;
             LoadPendingScenes();
 
             MonoBehaviour[] all = s_Behaviours.ToArray();

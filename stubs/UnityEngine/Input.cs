@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (keys the host presses; no mouse or touch).
+// Stand-in for the Unity engine: Input (keys the host presses, the right-button mouse drags it makes; no touch).
 namespace UnityEngine
 {
     public static class Input
@@ -8,9 +8,15 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return Engine.s_Pressed.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return Engine.s_Pressed.Contains(key); }
 
-        public static bool GetMouseButton(int button) { return false; }
+        // A drag holds the right button; the mouse axes are the drag's movement in that frame.
+        public static bool GetMouseButton(int button) { return button == 1 && Engine.s_Dragging; }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static float GetAxis(string axisName) { return 0f; }
+        public static float GetAxis(string axisName)
+        {
+            if (axisName == "Mouse X") return Engine.s_Drag.x;
+            if (axisName == "Mouse Y") return Engine.s_Drag.y;
+            return 0f;
+        }
 
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
