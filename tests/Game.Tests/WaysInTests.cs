@@ -1,0 +1,126 @@
+using System;
+using System.IO;
+using GameServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The ways in, run by the host's typed commands: registering, the character toggles, the way back, drag and Escape.
+public class WaysInTests
+{
+    static StandInServer StartServer()
+    {
+        ServerSettings s = ServerSettings.FromEnvironment(Path.GetDirectoryName(Application.dataPath));
+        System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        l.Start();
+        s.HttpPort = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+        System.Net.Sockets.TcpListener l2 = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        l2.Start();
+        s.TcpPort = ((System.Net.IPEndPoint)l2.LocalEndpoint).Port;
+        l.Stop();
+        l2.Stop();
+        StandInServer server = new StandInServer(s);
+        server.Start();
+        Engine.Reset();
+        Scenes.Server = s;
+        Scenes.Register();
+        SystemManager.serverList.Clear();
+        SceneManager.LoadScene("LoginStep");
+        Assert.True(Until(() => LoginPanel.Instance != null && GameManager.AssetbundleNewInitialized));
+        return server;
+    }
+
+    static bool Until(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++)
+        {
+            Program.Run(1);
+        }
+        return done();
+    }
+
+    static void Stop(StandInServer server)
+    {
+        NetworkManager.ClientHandle.Disconnect();
+        server.Stop();
+        Engine.Reset();
+        SystemManager.serverList.Clear();
+    }
+
+    [Fact]
+    public void RegisterASecondAccountOnTheLoginScreen()
+    {
+        StandInServer server = StartServer();
+        try
+        {
+            Program.Command("click LoginPanel/bg/tog_reg");
+            Assert.True(LoginPanel.Instance.reg.activeSelf && !LoginPanel.Instance.login.activeSelf);
+            Program.Command("type LoginPanel/reg/_reg_username second");
+            Program.Command("type LoginPanel/reg/_reg_password pw22");
+            // the repeated password is still empty: nothing is sent
+            Program.Command("click LoginPanel/reg/btn_reg");
+            Program.Run(10);
+            Assert.Null(server.State.ByName("second"));
+            Program.Command("type LoginPanel/reg/_reg_rpassword pw22");
+            Program.Command("click LoginPanel/reg/btn_reg");
+            // registered, then logged in with it: the server list is there
+            Assert.True(Until(() => SystemManager.serverList.Count > 0));
+            Assert.Equal("pw22", server.State.ByName("second").password);
+            Assert.Equal("second", SystemManager.Username);
+        }
+        finally
+        {
+            Stop(server);
+        }
+    }
+
+    [Fact]
+    public void CreateByTheTogglesGoBackThroughSettingsAndDelete()
+    {
+        StandInServer server = StartServer();
+        try
+        {
+            Program.Command("type LoginPanel/login/_username test");
+            Program.Command("type LoginPanel/login/_password " + server.Settings.Password);
+            Program.Command("click LoginPanel/login/btn_Login");
+            Assert.True(Until(() => LoginPanel.Instance.notice.activeSelf || LoginPanel.Instance.waitPanel.activeSelf));
+            Program.Command("click LoginPanel/notice/btn_close");
+            Until(() => Time.realtimeSinceStartup > 1.1f);
+            Program.Command("click LoginPanel/waitPanel/btn_quick");
+            Assert.True(Until(() => GameObject.Find("CharacterBuilder/sexToggleParent/btn_sex1") != null));
+            Program.Run(5);
+            Program.Command("click CharacterBuilder/sexToggleParent/btn_sex1");
+            Program.Command("click CharacterBuilder/carrToggleParent/btn_job2");
+            Program.Command("type CharacterBuilder/mCharBuilderPanel/playerName mage");
+            Program.Command("click CharacterBuilder/mCharBuilderPanel/btn_creat");
+            Assert.True(Until(() => SceneManager.GetActiveScene().name == Scenes.MapLevel && GameObject.Find("GUIManager/MainGUIPanel/FunctionBtns") != null));
+            CharInfo made = server.State.Chars(server.State.ByName("test"))[0];
+            Assert.Equal(2, (int)made.carr);
+            Assert.Equal(1, (int)made.sex);
+
+            // a drag turns the camera rig; Escape closes the open screen
+            float before = GameObject.Find("FreeLookCam").transform.eulerAngles.y;
+            Program.Command("drag 40 0");
+            Program.Run(3);
+            Assert.NotEqual(before, GameObject.Find("FreeLookCam").transform.eulerAngles.y);
+            Program.Command("click GUIManager/MainGUIPanel/FunctionBtns/btn_setting");
+            Assert.True(GUIManager.SystemPanel.gameObject.activeSelf);
+            Program.Command("key Escape");
+            Assert.False(GUIManager.SystemPanel.gameObject.activeSelf);
+
+            // back to the login's wait screen, into the character list, and the character deleted
+            Program.Command("click GUIManager/MainGUIPanel/FunctionBtns/btn_setting");
+            Program.Command("click GUIManager/SystemPanel/btn_changerole");
+            Assert.True(Until(() => LoginPanel.Instance != null && LoginPanel.Instance.waitPanel.activeSelf));
+            Program.Command("click LoginPanel/waitPanel/btn_quick");
+            Assert.True(Until(() => CharacterBuilder.instance != null && CharacterBuilder.instance.mChar_c_1_name.text == "mage"));
+            Program.Command("click CharacterBuilder/mCharChoosePanel/btn_del");
+            Program.Command("click CharacterBuilder/delTip/btn_sure");
+            Assert.True(Until(() => server.State.Chars(server.State.ByName("test")).Count == 0 && CharacterBuilder.instance.mCharBuilderPanel.activeSelf));
+        }
+        finally
+        {
+            Stop(server);
+        }
+    }
+}
