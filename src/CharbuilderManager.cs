@@ -65,7 +65,13 @@ public class CharbuilderManager : MonoBehaviour
                 return;
             }
         }
+        //删了角色：选中列表里的第一个
         sm.selectIndex = 0;
+        if (sm.mCharList.Count > 0)
+        {
+            sm.cid = (uint)sm.mCharList[0].cid;
+            sm.selChaCamp = sm.mCharList[0].camp;
+        }
         CharacterBuilder.instance.ShowCharList(true);
     }
 
