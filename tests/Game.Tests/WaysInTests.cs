@@ -101,7 +101,6 @@ public class WaysInTests
             // a drag turns the camera rig; Escape closes the open screen
             float before = GameObject.Find("FreeLookCam").transform.eulerAngles.y;
             Program.Command("drag 40 0");
-            Program.Run(3);
             Assert.NotEqual(before, GameObject.Find("FreeLookCam").transform.eulerAngles.y);
             Program.Command("click GUIManager/MainGUIPanel/FunctionBtns/btn_setting");
             Assert.True(GUIManager.SystemPanel.gameObject.activeSelf);
