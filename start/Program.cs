@@ -113,6 +113,22 @@ public static class Program
                     Frame();
                     break;
                 }
+            case "fps":
+                // a slow machine: from now on the host runs this many frames a second
+                FrameSeconds = 1f / float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+                break;
+            case "slide":
+                {
+                    // drags a slider to a value from 0 to 1
+                    GameObject go = Find(parts[1]);
+                    UISlider slider = go != null ? go.GetComponent<UISlider>() : null;
+                    if (slider != null && parts.Length > 2)
+                    {
+                        slider.value = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
+                    }
+                    Frame();
+                    break;
+                }
             case "drag":
                 {
                     // a drag of the pointer by (dx, dy): the mouse axes with the right button held for the camera,
@@ -127,22 +143,6 @@ public static class Program
                         go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
                         go.SendMessage("OnDrag", new Vector2(dx, dy), SendMessageOptions.DontRequireReceiver);
                         go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
-                    }
-                    Frame();
-                    break;
-                }
-            case "fps":
-                // a slow machine: from now on the host runs this many frames a second
-                FrameSeconds = 1f / float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
-                break;
-            case "slide":
-                {
-                    // drags a slider to a value from 0 to 1
-                    GameObject go = Find(parts[1]);
-                    UISlider slider = go != null ? go.GetComponent<UISlider>() : null;
-                    if (slider != null && parts.Length > 2)
-                    {
-                        slider.value = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
                     }
                     Frame();
                     break;
