@@ -67,6 +67,9 @@ public class WaysInTests
             Assert.True(Until(() => SystemManager.serverList.Count > 0));
             Assert.Equal("pw22", server.State.ByName("second").password);
             Assert.Equal("second", SystemManager.Username);
+            // signing out brings the login form back
+            Program.Command("click LoginPanel/ReturnBtn");
+            Assert.True(LoginPanel.Instance.login.activeSelf && !LoginPanel.Instance.waitPanel.activeSelf && SystemManager.serverList.Count == 0);
         }
         finally
         {
