@@ -644,6 +644,11 @@ public class GUIManager : MonoBehaviour
             //特权奖励格子的模板
             ((Pad_Vip)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
         }
+        else if (panel is headsDisplay)
+        {
+            //头顶信息层一直显示
+            panel.gameObject.SetActive(true);
+        }
         else if (panel is SystemPanel)
         {
             SystemPanel system = (SystemPanel)panel;

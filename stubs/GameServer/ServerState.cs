@@ -144,6 +144,19 @@ namespace GameServer
                 c.name = name;
                 c.carr = carr;
                 c.sex = sex;
+                // a character created without a camp joins the camp (1 or 2) that has fewer characters
+                if (camp == 0)
+                {
+                    int[] counts = new int[3];
+                    foreach (Role r in m_Roles.Values)
+                    {
+                        if (r.info.camp == 1 || r.info.camp == 2)
+                        {
+                            counts[r.info.camp]++;
+                        }
+                    }
+                    camp = counts[2] < counts[1] ? 2u : 1u;
+                }
                 c.camp = camp;
                 c.lvl = 1;
                 c.clvl = 0;
