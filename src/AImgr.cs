@@ -327,7 +327,6 @@ public class AImgr
     public void SetCrossCollisionData(cross data)
     {
         _crossData = data;
-        _crossing = true;
     }
 
     public void CrossCollisionError()
