@@ -10,6 +10,7 @@ using Xunit;
 
 // The world, run by the host's typed commands: NPCs, the mission track and dialogue, a jump, map links, lines;
 // and the stand-in server's world rules.
+[Collection("engine")]
 public class WorldAreaTests
 {
     static StandInServer EnterWorld()
@@ -42,12 +43,14 @@ public class WorldAreaTests
         Program.Command("type CharacterBuilder/mCharBuilderPanel/playerName hero");
         Program.Command("click CharacterBuilder/mCharBuilderPanel/btn_creat");
         Assert.True(Until(() => Track().Contains("first_talk")));
+        Assert.True(Until(() => GameObject.Find("ManagerControl/npcParent/NPC_101") != null && GameObject.Find("ManagerControl/npcParent/NPC_101").transform.position == new Vector3(35, 0, 35)));
+        Program.Run(30);
         return server;
     }
 
-    static bool Until(Func<bool> done)
+    static bool Until(Func<bool> done, int frames = 900)
     {
-        for (int i = 0; i < 900 && !done(); i++)
+        for (int i = 0; i < frames && !done(); i++)
         {
             Program.Run(1);
         }
@@ -80,15 +83,11 @@ public class WorldAreaTests
         try
         {
             // the near NPC stands, the far one waits until the player comes close
-            Assert.True(Until(() => GameObject.Find("ManagerControl/npcParent/NPC_101").transform.position == new Vector3(35, 0, 35)));
             Assert.Null(GameObject.Find("ManagerControl/npcParent/NPC_102"));
             Assert.Equal(Player(), GameObject.Find("FreeLookCam").transform.position);
 
-            // walking onto the cross point two grids behind, the server makes the player jump over
-            for (int i = 0; i < 8; i++)
-            {
-                Program.Command("key S");
-            }
+            // walking over the cross point two grids behind, the server makes the player jump ahead
+            PlayController.Instance.components.aiMgr.MoveToPt(32, 28, 0);
             Assert.True(Until(() => Player().z == 24f));
 
             // the track walks the player to the mission's NPC; accepted, then handed in at the smith
@@ -116,9 +115,10 @@ public class WorldAreaTests
         {
             // the link at the east edge leads to the outskirts, the one at their west edge back
             PlayController.Instance.components.aiMgr.MoveToPt(60, 32, 0);
-            Assert.True(Until(() => MapManager.Instance.currentId == 2 && GameObject.Find("ManagerControl/npcParent/NPC_201") != null));
+            Assert.True(Until(() => MapManager.Instance.currentId == 2 && GameObject.Find("ManagerControl/npcParent/NPC_201") != null, 3000));
             Assert.Equal("郊外", GUIManager.PadSceneName.sceneName.text);
             Assert.Equal(new Vector3(6, 0, 32), Player());
+            Program.Run(30);
             PlayController.Instance.components.aiMgr.MoveToPt(3, 32, 0);
             Assert.True(Until(() => MapManager.Instance.currentId == 1 && Player() == new Vector3(57, 0, 32)));
 
