@@ -167,6 +167,11 @@ namespace GameServer
                 {
                     d = Package.ins.unpack_type_package(new BitsArray(f.body)) as Dictionary<string, object>;
                 }
+                else
+                {
+                    // an rpc's fields are a bit stream that only its handler knows how to read
+                    d = new Dictionary<string, object> { { "bits", new BitsArray(f.body) } };
+                }
                 switch (f.id)
                 {
                     case c2s_ask_login.t_msg_type:
