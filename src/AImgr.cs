@@ -92,7 +92,12 @@ public class AImgr
     private void attackTarget()
     {
         SkillMgr skillmgr = inst.components.skillmgr;
-        if (skillmgr == null || skillmgr.target == null || !skillmgr.target.IsValid() || skillmgr.target.CacheTrans == null)
+        if (skillmgr != null && skillmgr.target != null && !skillmgr.target.IsValid())
+        {
+            //目标已死: 放开它, 击杀行为随之结束
+            skillmgr.target = null;
+        }
+        if (skillmgr == null || skillmgr.target == null || skillmgr.target.CacheTrans == null)
         {
             return;
         }

@@ -494,6 +494,7 @@ public class GUIManager : MonoBehaviour
             //技能栏: 普攻, 技能1-3, 披风技能, 轻功技能; 怒气技能, 飞出的新技能
             GameObject bar = new GameObject("SkillBar");
             bar.transform.parent = panel.transform;
+            bar.AddComponent<SkillCdController>();
             PlayerSkillUseController skillBar = bar.AddComponent<PlayerSkillUseController>();
             skillBar.skillbutton0 = _skillBtn(bar.transform, "skillbutton0", 0);
             skillBar.skillbutton1 = _skillBtn(bar.transform, "skillbutton1", 1);
@@ -504,7 +505,8 @@ public class GUIManager : MonoBehaviour
             skillBar.angrybutton = _skillBtn(bar.transform, "angrybutton", 6);
             skillBar.FlySKillbtn = _skillBtn(bar.transform, "FlySKillbtn", 7);
             skillBar.FlySKillbtn.skillGo.SetActive(false);
-            skillBar.skills = new List<SkillCoolDownCom>();
+            skillBar.skills = new List<SkillCoolDownCom>(bar.GetComponentsInChildren<SkillCoolDownCom>(true));
+            UIEventListener.Get(skillBar.switchTargetBtn).onClick = (go) => skillBar.OnClickSwitchEnemy();
             //挂机按钮(图标随挂机状态换); 没有队伍时的组队按钮打开组队面板
             MainGUIPanel main = (MainGUIPanel)panel;
             EventDelegate.Add(main.autoGameSprite.gameObject.AddComponent<UIButton>().onClick, main.OnClickAutoGame);
@@ -586,12 +588,17 @@ public class GUIManager : MonoBehaviour
         btn.skillbtn = btn.skillGo.AddComponent<SkillBtn>();
         btn.skillicon = _children<UISprite>(btn.skillGo.transform, "skillicon", 1)[0];
         btn.skillLock = _objects(btn.skillGo.transform, "skillLock", 1)[0];
+        btn.skillLock.AddComponent<UISprite>();
         btn.lockbg = _children<UISprite>(btn.skillGo.transform, "lockbg", 1)[0];
         btn.locklable = _children<UILabel>(btn.skillLock.transform, "locklable", 1)[0];
         new GameObject("Sprite").transform.parent = btn.locklable.transform;
         btn.canunlockAnimation = _children<UISprite>(btn.skillGo.transform, "canunlockAnimation", 1)[0];
         btn.canunlockAnimation.gameObject.AddComponent<UISpriteAnimation>();
         btn.canunlockAnimation.gameObject.SetActive(false);
+        //冷却遮罩和剩余秒数
+        SkillCoolDownCom cd = btn.skillGo.AddComponent<SkillCoolDownCom>();
+        cd.skillPos = pos;
+        cd.cdMask.gameObject.SetActive(false);
         return btn;
     }
 

@@ -80,6 +80,12 @@ public class MainGUIPanel : PadBase
         if (isShow)
         {
             UpdateRoleValue();
+            //技能栏第一次显示时还空着: 放上进入地图时收到的技能
+            PlayerSkillUseController bar = PlayerSkillUseController.Instance;
+            if (bar != null && bar.skillbutton0.skillId == 0)
+            {
+                GameDataManager.skillData.RefreshSkillListAndSkillBtn();
+            }
         }
     }
 

@@ -143,6 +143,11 @@ public class SkillData
     /// </summary>
     public void RefreshSkillListAndSkillBtn()
     {
+        //技能栏先回到没学技能时的样子(锁, 锁文字, 怒气技能), 再放上学会的技能
+        if (PlayerSkillUseController.Instance != null)
+        {
+            PlayerSkillUseController.Instance.InitialNormalSkillLock();
+        }
         if (PlayerManager.Instance != null)
         {
             PlayerManager.Instance.refreshSkillList(_skills, _books);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Cross;
 using NetSocket.Request;
 using UnityEngine;
 
@@ -39,6 +40,11 @@ public class SkillMgr
     //技能按钮
     public bool UseSkill(int skillId)
     {
+        //空的或锁着的技能位没有技能
+        if (skillId <= 0)
+        {
+            return false;
+        }
         return Want_to_Attack(skillId);
     }
 
@@ -101,6 +107,16 @@ public class SkillMgr
         {
             return false;
         }
+        //技能所在的技能位还在冷却
+        List<int> cdSlots = getCdSlots(skillId);
+        SkillCdController cd = SkillCdController.Instance;
+        for (int i = 0; i < cdSlots.Count; i++)
+        {
+            if (cd != null && cd.IsInCd(cdSlots[i]))
+            {
+                return false;
+            }
+        }
         int defaultSkill = (int)LoadConfigManager.clientGeneralConfig.GetCurCarrDefaultNSkill(PlayerManager.characterInfo.carr);
         uint toIid = _target != null ? _target.IID : 0;
         uint startTm = (uint)NetSocket.Connection.cur_server_ms_tm;
@@ -137,7 +153,46 @@ public class SkillMgr
         {
             SkillManager.PlaySkillEffect(inst, skillId);
         }
+        //同一冷却组的技能位开始冷却(技能配置 lv 的 cd, 毫秒)
+        float cdTime = getSkillCd(skillId);
+        for (int i = 0; i < cdSlots.Count; i++)
+        {
+            if (cd != null && cdTime > 0f)
+            {
+                cd.cdEndTime[cdSlots[i]] = Time.time + cdTime;
+            }
+        }
         return true;
+    }
+
+    //主角技能栏上和这个技能同一冷却组的技能位
+    private List<int> getCdSlots(int skillId)
+    {
+        List<int> slots = new List<int>();
+        PlayerSkillUseController bar = PlayerSkillUseController.Instance;
+        SkillTemplate skill = skillId > 0 && SystemManager.database != null ? SystemManager.database.GetSkill(skillId) : null;
+        if (bar == null || skill == null || inst.ObType != ObjectType.MajorCharacter)
+        {
+            return slots;
+        }
+        for (int i = 0; i < 6; i++)
+        {
+            if (bar.GetSkillBtnCdGroupByIndex(i) == skill.cdgroup)
+            {
+                slots.Add(i);
+            }
+        }
+        return slots;
+    }
+
+    private float getSkillCd(int skillId)
+    {
+        Variant conf = LoadConfigManager.svrSkillConfig.get_skill_conf(skillId);
+        if (conf == null || !conf.ContainsKey("lv") || !conf["lv"][0].ContainsKey("cd"))
+        {
+            return 0f;
+        }
+        return conf["lv"][0]["cd"]._float / 1000f;
     }
 
     //其他单位(怪物)释放技能的表现

@@ -174,6 +174,20 @@ public static class Program
         {
             sb.Append(" \"").Append(label.text).Append('"');
         }
+        UISprite sprite = t.GetComponent<UISprite>();
+        if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+        {
+            sb.Append(" [").Append(sprite.spriteName).Append(']');
+        }
+        if (t.GetComponent<BaseController>() != null || t.GetComponent<DropItemController>() != null)
+        {
+            sb.Append(" at (").Append(t.position.x.ToString("0.0")).Append(", ").Append(t.position.z.ToString("0.0")).Append(')');
+        }
+        BaseController bc = t.GetComponent<BaseController>();
+        if (bc != null && bc.components != null && bc.components.health != null && bc.components.health.maxHp > 0)
+        {
+            sb.Append(" hp ").Append(bc.components.health.currenthp).Append('/').Append(bc.components.health.maxHp);
+        }
         sb.Append('\n');
         for (int i = 0; i < t.childCount; i++)
         {

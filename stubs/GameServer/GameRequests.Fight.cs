@@ -210,7 +210,7 @@ namespace GameServer
                 {
                     if (m.mapid == mapid && m.hp > 0)
                     {
-                        msg.monsters.Add(new MonsterInfo { iid = m.iid, mid = m.mid, x = m.x, y = m.y });
+                        msg.monsters.Add(new MonsterInfo { iid = m.iid, mid = m.mid, x = m.x, y = m.y, hp = m.hp, max_hp = m.max_hp });
                     }
                 }
                 m_State.SendTo(r.cid, msg);

@@ -30,6 +30,8 @@ namespace NetSocket.Request
                     bita.write_uint(m.y, 16);
                     bita.write_int(m.face, 4);
                     bita.write_uint(m.lvlsideid, 4);
+                    bita.write_int(m.hp, 32);
+                    bita.write_int(m.max_hp, 32);
                 }
             }
             byte[] body = new byte[bita.get_byte_size() + 1];
@@ -54,6 +56,8 @@ namespace NetSocket.Request
                 m.y = buff.read_uint(16);
                 m.face = buff.read_int(4);
                 m.lvlsideid = buff.read_uint(4);
+                m.hp = buff.read_int(32);
+                m.max_hp = buff.read_int(32);
                 monsters.Add(m);
             }
             return this;
