@@ -82,7 +82,7 @@ public class MainGUIPanel : PadBase
             UpdateRoleValue();
             //技能栏第一次显示时还空着: 放上进入地图时收到的技能
             PlayerSkillUseController bar = PlayerSkillUseController.Instance;
-            if (bar != null && bar.skillbutton0.skillId == 0)
+            if (bar != null && bar.skillbutton0.skillId == 0 && PlayerManager.SkillRefreshed)
             {
                 GameDataManager.skillData.RefreshSkillListAndSkillBtn();
             }
