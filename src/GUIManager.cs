@@ -568,6 +568,25 @@ public class GUIManager : MonoBehaviour
             //特权奖励格子的模板
             ((Pad_Vip)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
         }
+        else if (panel is SkillPanel)
+        {
+            //三页: 技能, 技能栏设置, 天赋; 关闭按钮
+            SkillPanel skill = (SkillPanel)panel;
+            skill.Pages = _objects(panel.transform, "Page", 3);
+            skill.SkillList.parent = skill.Pages[0].transform;
+            //天赋页: 泰坦技能位(图标, 锁), 选中框, 技能名字和说明
+            TaitanSkillPage taitan = skill.Pages[2].AddComponent<TaitanSkillPage>();
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject item = _node(taitan.SkillList, i.ToString()).gameObject;
+                _children<UISprite>(item.transform, "icon", 1);
+                _node(item.transform, "lock");
+                UIEventListener.Get(item).onClick = taitan.OnClickSkill;
+            }
+            taitan.Selects = _objects(taitan.transform, "Select", 3);
+            skill.TaitanPage = taitan;
+            _button(panel.transform, "btn_close", skill.OnClickClose);
+        }
         else if (panel is CopyGuidePanel)
         {
             //修炼副本: 经验道具格子
