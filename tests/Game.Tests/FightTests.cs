@@ -45,11 +45,13 @@ public class FightTests
     public void SkillBarShowsTheLearnedSkillsAndAPressCastsAndStartsTheCooldown()
     {
         TestWorld.Database();
+        GameDataManager.Dispos();
         LoadConfigManager.svrSkillConfig.LoadSkillConfig(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "config/skils.cxml")));
         PlayerManager.characterInfo.carr = 1;
         PlayerManager.characterInfo.camp = 0;
         PlayController pc = PlayerJobsTests.Player(0.5f, 0.5f);
         GUIManager.MainGUIPanel.ShowPad(true);
+        Engine.Step();
         PlayerSkillUseController bar = PlayerSkillUseController.Instance;
         using (TestWorld.Server server = new TestWorld.Server())
         {
@@ -138,5 +140,22 @@ public class FightTests
         req.Handle(role, c2s_pick_dpitem.t_msg_type, pick);
         Assert.Equal(0, Last<s2c_pick_dpitem_res>(got).res);
         Assert.Single(role.bag);
+    }
+
+    [Fact]
+    public void AutoFightLetsGoOfADeadTargetSoTheKillEndsAndTheNextCanStart()
+    {
+        TestWorld.Database();
+        PlayController pc = PlayerJobsTests.Player(2f, 1f);
+        AImgr ai = pc.components.aiMgr;
+        ai.stop();
+        MonsterController dead = new GameObject("dead").AddComponent<MonsterController>();
+        dead.IID = 3999;
+        ai.doAct(new AIActKillTarget(APP.createGroup("iid", 3999u)));
+        pc.components.skillmgr._target = dead;
+        ai.process();
+        Assert.Null(pc.components.skillmgr.target);
+        ai.process();
+        Assert.Null(ai.CurAct);
     }
 }
