@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Xml;
-using NetSocket;
 using NetSocket.Request;
 
 namespace GameServer
