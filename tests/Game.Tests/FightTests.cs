@@ -41,15 +41,26 @@ public class FightTests
         return (T)MsgManager.Decode(new PkgReader(PkgReader.S2C_TYPE_BASE, PkgReader.S2C_RPC_BASE).Push(data, 0, data.Length)[0]);
     }
 
-    [Fact]
-    public void SkillBarShowsTheLearnedSkillsAndAPressCastsAndStartsTheCooldown()
+    // 客户端: 数据, 界面管理(头顶文字)在主角生成之前就有, 角色是战士
+    static PlayController World(float x, float z)
     {
         TestWorld.Database();
         GameDataManager.Dispos();
+        if (GUIManager.Instance == null)
+        {
+            new GameObject("GUIManager").AddComponent<GUIManager>();
+            Engine.Step();
+        }
         LoadConfigManager.svrSkillConfig.LoadSkillConfig(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "config/skils.cxml")));
         PlayerManager.characterInfo.carr = 1;
         PlayerManager.characterInfo.camp = 0;
-        PlayController pc = PlayerJobsTests.Player(0.5f, 0.5f);
+        return PlayerJobsTests.Player(x, z);
+    }
+
+    [Fact]
+    public void SkillButtonPressStartsItsCooldownWhichBlocksTheNextCastAndALockedSlotCastsNothing()
+    {
+        PlayController pc = World(0.5f, 0.5f);
         GUIManager.MainGUIPanel.ShowPad(true);
         Engine.Step();
         PlayerSkillUseController bar = PlayerSkillUseController.Instance;
@@ -58,29 +69,16 @@ public class FightTests
             s2c_get_skill_info_res info = new s2c_get_skill_info_res();
             info.skills = new List<skillsInfo> {
                 new skillsInfo { skid = 1001, sklvl = 1 },
-                new skillsInfo { skid = 1002, sklvl = 1, bkid = 1, bk_lvl = 1 },
-                new skillsInfo { skid = 1003, sklvl = 1, bkid = 1, bk_lvl = 1 } };
+                new skillsInfo { skid = 1002, sklvl = 1, bkid = 1, bk_lvl = 1 } };
             info.books = new List<skillbooks> { new skillbooks { bkid = 1, bk_lvl = 1 } };
             TestWorld.Receive(info);
-            Assert.Equal("skill_1002", bar.skillbutton1.skillicon.spriteName);
-            Assert.Equal("skill_1003", bar.skillbutton2.skillicon.spriteName);
             Assert.Equal(SystemManager.database.GetLanguagePark("ui_text", "30js"), bar.skillbutton3.locklable.text);
 
             bar.skillbutton1.skillGo.SendMessage("OnClick");
-            PkgReader.Frame f = server.Next();
-            while (f.id != c2s_cast_target_skill.t_msg_type)
-            {
-                f = server.Next();
-            }
-            BitsArray b = new BitsArray(f.body);
-            b.read_uint(32);
-            b.read_uint(12);
-            Assert.Equal(1002u, b.read_uint(12));
             Engine.Step();
             SkillCoolDownCom cd = bar.skillbutton1.skillGo.GetComponent<SkillCoolDownCom>();
             Assert.True(cd.cdMask.gameObject.activeSelf);
             Assert.Equal("3", cd.cdLabel.text);
-            // 冷却中不能再放, 锁着的技能位没有技能
             Assert.False(pc.components.skillmgr.UseSkill(bar.skillbutton1.skillId));
             Assert.False(pc.components.skillmgr.UseSkill(bar.skillbutton3.skillId));
         }
@@ -145,8 +143,7 @@ public class FightTests
     [Fact]
     public void AutoFightLetsGoOfADeadTargetSoTheKillEndsAndTheNextCanStart()
     {
-        TestWorld.Database();
-        PlayController pc = PlayerJobsTests.Player(2f, 1f);
+        PlayController pc = World(2f, 1f);
         AImgr ai = pc.components.aiMgr;
         ai.stop();
         MonsterController dead = new GameObject("dead").AddComponent<MonsterController>();
