@@ -119,8 +119,30 @@ public class AImgr
         if (inst.ObState != ObjectState.Attack && Time.time >= _nextAttackTm)
         {
             _nextAttackTm = Time.time + ATTACK_INTERVAL;
-            skillmgr.Want_to_Attack(0);
+            if (!castAutoFightSkill(skillmgr))
+            {
+                skillmgr.Want_to_Attack(0);
+            }
         }
+    }
+
+    //挂机时先放技能栏上已解锁、不在冷却的技能(技能位1-3), 都放不了时普攻
+    private bool castAutoFightSkill(SkillMgr skillmgr)
+    {
+        PlayerSkillUseController bar = PlayerSkillUseController.Instance;
+        if (inst != PlayController.Instance || bar == null || bar.autoFightSkilList == null)
+        {
+            return false;
+        }
+        for (int i = 0; i < bar.autoFightSkilList.Count; i++)
+        {
+            SkillBtnContainer btn = bar.autoFightSkilList[i];
+            if (btn.skillId > 0 && bar.CheckUnlocked(btn.skillPos) && skillmgr.Want_to_Attack(btn.skillId))
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     //自动战斗参数(来自系统设置)
