@@ -147,6 +147,8 @@ public static class Scenes
         mc.AddComponent<NpcManager>();
         mc.AddComponent<PlayerManager>();
         mc.AddComponent<DropItemManager>();
+        // the head texts (hp bars, damage) of the characters and monsters on the map
+        mc.AddComponent<HeadTextEffectManager>();
         mc.SetActive(true);
         UnityEngine.Object.Destroy(database);
 

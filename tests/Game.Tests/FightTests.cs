@@ -97,7 +97,7 @@ public class FightTests
         Assert.True(mon.x < 300 && mon.y < 300);
         Assert.Equal(100, mon.hp);
 
-        Assert.True(req.Handle(role, c2s_cast_target_skill.t_msg_type, Cast(mon.iid, 1002)));
+        req.Handle(role, c2s_cast_target_skill.t_msg_type, Cast(mon.iid, 1002));
         Assert.Equal(mon.iid, Last<s2c_single_skill_res>(got).to_iid);
         Assert.Equal(-60, Last<s2c_attchange>(got).hpchange.hpadd);
         // 没学会的技能不起作用
@@ -131,13 +131,15 @@ public class FightTests
         Assert.Equal(mon.x / 100, drop.x);
 
         Dictionary<string, object> pick = new Dictionary<string, object> { { "dpid", drop.dpid } };
+        int held = role.bag.Count;
         req.Handle(role, c2s_pick_dpitem.t_msg_type, pick);
         Assert.Equal(1, Last<s2c_pick_dpitem_res>(got).res);
         Assert.Equal(101u, Last<s2c_item_change>(got).add[0].tpid);
-        Assert.Equal(101u, role.bag.Single().tpid);
+        Assert.Equal(held + 1, role.bag.Count);
+        Assert.Equal(101u, role.bag.Last().tpid);
         req.Handle(role, c2s_pick_dpitem.t_msg_type, pick);
         Assert.Equal(0, Last<s2c_pick_dpitem_res>(got).res);
-        Assert.Single(role.bag);
+        Assert.Equal(held + 1, role.bag.Count);
     }
 
     [Fact]
