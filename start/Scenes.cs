@@ -147,6 +147,8 @@ public static class Scenes
         mc.AddComponent<NpcManager>();
         mc.AddComponent<PlayerManager>();
         mc.AddComponent<DropItemManager>();
+        // the head texts (hp bars, damage) of the characters and monsters on the map
+        mc.AddComponent<HeadTextEffectManager>();
         mc.SetActive(true);
         UnityEngine.Object.Destroy(database);
 
@@ -295,11 +297,6 @@ public static class Scenes
         GameObject graves = Root("BossGraveManager");
         graves.AddComponent<BossGraveManager>();
         graves.SetActive(true);
-
-        // the head texts (names, hp) of the characters in the map
-        GameObject heads = Root("HeadTextEffectManager");
-        heads.AddComponent<HeadTextEffectManager>();
-        heads.SetActive(true);
 
         // the camera rig: the pivot, kept clear of walls, carries the main camera
         GameObject cam = Root("FreeLookCam");

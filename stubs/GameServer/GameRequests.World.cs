@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using Cross;
+using NetSocket;
 using NetSocket.Request;
 
 namespace GameServer
@@ -12,7 +13,7 @@ namespace GameServer
         // mission id -> its element (config/mis.cxml)
         Dictionary<uint, XmlElement> m_Mis;
         // map id -> its element (config/maps.cxml)
-        Dictionary<uint, XmlElement> m_Maps;
+        Dictionary<uint, XmlElement> m_MapConfs;
         // the cross points (config/general.cxml crossCollision)
         List<XmlElement> m_Crosses;
 
@@ -43,16 +44,16 @@ namespace GameServer
 
         XmlElement MapConf(uint mapid)
         {
-            if (m_Maps == null)
+            if (m_MapConfs == null)
             {
-                m_Maps = new Dictionary<uint, XmlElement>();
+                m_MapConfs = new Dictionary<uint, XmlElement>();
                 m_Crosses = new List<XmlElement>();
                 XmlDocument maps = Config("maps");
                 if (maps != null)
                 {
                     foreach (XmlElement e in maps.DocumentElement.GetElementsByTagName("map"))
                     {
-                        m_Maps[Attr(e, "id")] = e;
+                        m_MapConfs[Attr(e, "id")] = e;
                     }
                 }
                 XmlDocument general = Config("general");
@@ -65,14 +66,16 @@ namespace GameServer
                 }
             }
             XmlElement map;
-            return m_Maps.TryGetValue(mapid, out map) ? map : null;
+            return m_MapConfs.TryGetValue(mapid, out map) ? map : null;
         }
 
         // Where the character stops: on a map link the change to the link's map begins; on a cross point it jumps (or flies) to the point's end.
         void stop(ServerState.Role r, Dictionary<string, object> d)
         {
-            r.x = U(d, "x");
-            r.y = U(d, "y");
+            c2s_stop msg = new c2s_stop();
+            msg.readbyte((BitsArray)d["bits"]);
+            r.x = msg.x;
+            r.y = msg.y;
             XmlElement map = MapConf(r.mapid);
             uint tile = map != null ? Attr(map, "tile_size") : 0u;
             if (tile == 0 || r.changeTo != null)
@@ -169,22 +172,10 @@ namespace GameServer
         void collect_area_itm(ServerState.Role r, Dictionary<string, object> d)
         {
             uint area = U(d, "area_id");
-            if (m_Mis == null)
-            {
-                m_Mis = new Dictionary<uint, XmlElement>();
-                XmlDocument mis = Config("mis");
-                if (mis != null)
-                {
-                    foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("mis"))
-                    {
-                        m_Mis[Attr(e, "id")] = e;
-                    }
-                }
-            }
             foreach (uint misid in r.accepted)
             {
-                XmlElement conf;
-                if (!m_Mis.TryGetValue(misid, out conf))
+                XmlElement conf = MisConf(misid);
+                if (conf == null)
                 {
                     continue;
                 }
@@ -214,6 +205,60 @@ namespace GameServer
                     {
                         res.colm.Add(new msg_mis_prog { id = (uint)i, cnt = cnts[i] });
                     }
+                    m_State.SendTo(r.cid, res);
+                }
+            }
+        }
+    
+        XmlElement MisConf(uint misid)
+        {
+            if (m_Mis == null)
+            {
+                m_Mis = new Dictionary<uint, XmlElement>();
+                XmlDocument mis = Config("mis");
+                if (mis != null)
+                {
+                    foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("mis"))
+                    {
+                        m_Mis[Attr(e, "id")] = e;
+                    }
+                }
+            }
+            XmlElement conf;
+            return m_Mis.TryGetValue(misid, out conf) ? conf : null;
+        }
+
+        // A monster the character killed: each accepted mission killing that kind counts it, up to its count.
+        void KillMis(ServerState.Role r, uint monid)
+        {
+            foreach (uint misid in r.accepted)
+            {
+                XmlElement conf = MisConf(misid);
+                XmlNodeList goals = conf != null ? conf.GetElementsByTagName("kilmon") : null;
+                if (goals == null || goals.Count == 0)
+                {
+                    continue;
+                }
+                uint[] cnts;
+                if (!r.km.TryGetValue(misid, out cnts))
+                {
+                    cnts = new uint[goals.Count];
+                    r.km[misid] = cnts;
+                }
+                bool counted = false;
+                s2c_mis_data_modify res = new s2c_mis_data_modify { misid = misid, km = new List<msg_mis_prog>(), colm = new List<msg_mis_prog>() };
+                for (int i = 0; i < goals.Count; i++)
+                {
+                    XmlElement g = (XmlElement)goals[i];
+                    if (Attr(g, "monid") == monid && cnts[i] < Attr(g, "cnt"))
+                    {
+                        cnts[i]++;
+                        counted = true;
+                    }
+                    res.km.Add(new msg_mis_prog { id = Attr(g, "monid"), cnt = cnts[i] });
+                }
+                if (counted)
+                {
                     m_State.SendTo(r.cid, res);
                 }
             }

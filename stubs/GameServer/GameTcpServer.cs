@@ -169,16 +169,8 @@ namespace GameServer
                 }
                 else
                 {
-                    // an rpc request: the fields its message class reads from the frame
-                    Protocol_base msg = MsgManager.Decode(f);
-                    if (msg != null)
-                    {
-                        d = new Dictionary<string, object>();
-                        foreach (System.Reflection.FieldInfo fi in msg.GetType().GetFields())
-                        {
-                            d[fi.Name] = fi.GetValue(msg);
-                        }
-                    }
+                    // an rpc's fields are a bit stream that only its handler knows how to read
+                    d = new Dictionary<string, object> { { "bits", new BitsArray(f.body) } };
                 }
                 switch (f.id)
                 {

@@ -16,6 +16,8 @@ namespace GameServer
             public uint[] changeTo;
             // mission id -> collected count per colmon goal
             public Dictionary<uint, uint[]> colm = new Dictionary<uint, uint[]>();
+            // mission id -> killed count per kilmon goal
+            public Dictionary<uint, uint[]> km = new Dictionary<uint, uint[]>();
         }
     }
 }

@@ -142,18 +142,31 @@ public class WorldAreaTests
     sealed class Alone
     {
         public GameRequests server;
+        public ServerState state = new ServerState();
         public ServerState.Role role;
         public List<Protocol_base> sent = new List<Protocol_base>();
 
         public Alone()
         {
             ServerSettings s = ServerSettings.FromEnvironment(Path.GetDirectoryName(Application.dataPath));
-            ServerState state = new ServerState();
             role = state.RoleOf((uint)state.CreateChar(state.Register("w", "w"), "hero", 1, 1, 0, 1, 3200, 3200).cid);
             state.SetOnline(role.cid, msg => sent.Add(msg));
             server = new GameRequests(s, state);
             server.Enter(role);
             sent.Clear();
+        }
+
+        // an rpc request, as the client's frame carries it
+        public void Rpc(Protocol_base msg)
+        {
+            byte[] data = msg.writebyte();
+            PkgReader.Frame f = new PkgReader(PkgReader.C2S_TYPE_BASE, PkgReader.C2S_RPC_BASE).Push(data, 0, data.Length)[0];
+            server.Handle(role, f.id, new Dictionary<string, object> { { "bits", new BitsArray(f.body) } });
+        }
+
+        public void Stop(uint x, uint y)
+        {
+            Rpc(new c2s_stop { x = x, y = y });
         }
 
         public void Send(ushort id, params object[] kv)
@@ -171,11 +184,11 @@ public class WorldAreaTests
     public void StopOnALinkBeginsTheChangeWhichEndsOnTheLinksMap()
     {
         Alone a = new Alone();
-        a.Send(c2s_stop.t_msg_type, "x", 5700u, "y", 3200u);
+        a.Stop(5700, 3200);
         Assert.Empty(a.sent);
         a.Send(c2s_end_change_map.t_msg_type);
         Assert.Empty(a.sent);
-        a.Send(c2s_stop.t_msg_type, "x", 5950u, "y", 3310u);
+        a.Stop(5950, 3310);
         Assert.IsType<s2c_begin_change_map_res>(Assert.Single(a.sent));
         a.Send(c2s_change_line.t_msg_type, "idx", 1u);
         a.Send(c2s_end_change_map.t_msg_type);
@@ -202,7 +215,7 @@ public class WorldAreaTests
     public void CrossPointsSendTheJumpAndTheLanding()
     {
         Alone a = new Alone();
-        a.Send(c2s_stop.t_msg_type, "x", 3250u, "y", 3050u);
+        a.Stop(3250, 3050);
         s2c_trig_eff jump = Assert.IsType<s2c_trig_eff>(Assert.Single(a.sent));
         Assert.Equal(new int[] { 1, 32, 24 }, new int[] { (int)jump.cross.cross_id, jump.cross.to_x, jump.cross.to_y });
         Assert.Equal(2400u, a.role.y);
@@ -222,5 +235,24 @@ public class WorldAreaTests
         s2c_mis_data_modify mod = Assert.IsType<s2c_mis_data_modify>(Assert.Single(a.sent));
         Assert.Equal(10003u, mod.misid);
         Assert.Equal(1u, Assert.Single(mod.colm).cnt);
+    }
+
+    [Fact]
+    public void KillsOfTheMissionsMonsterCountUpToItsCount()
+    {
+        Alone a = new Alone();
+        a.role.accepted.Add(10002);
+        ServerState.Monster wolf = null;
+        foreach (ServerState.Monster m in a.state.Monsters.Values)
+        {
+            wolf = m.mid == 2002 && m.mapid == 1 ? m : wolf;
+        }
+        for (int i = 0; i < 50 && wolf.hp > 0; i++)
+        {
+            a.Rpc(new c2s_attack { to_iid = wolf.iid });
+        }
+        s2c_mis_data_modify mod = (s2c_mis_data_modify)a.sent.Find(m => m is s2c_mis_data_modify);
+        Assert.Equal(2002u, Assert.Single(mod.km).id);
+        Assert.Equal(1u, mod.km[0].cnt);
     }
 }
