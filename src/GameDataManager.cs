@@ -97,6 +97,16 @@ public class GameDataManager
         MsgManager.AddListener<s2c_team_change>(data => teamData.OnTeamChange(data));
         MsgManager.AddListener<s2c_room_operate_res>(data => teamData.OnRoomOperateRes(data));
         MsgManager.AddListener<s2c_create_team_res>(_onCreateTeamRes);
+        MsgManager.AddListener<s2c_team_info>(_onTeamInfo);
+    }
+
+    //入队或换队长时: 自己队伍的id, 队长和队员
+    static void _onTeamInfo(s2c_team_info data)
+    {
+        teamData.team_id = data.tid;
+        teamData.team_leader = data.leader;
+        teamData.set_teammates(data.plys);
+        teamData.ChangeleaderCallBack();
     }
 
     //c2s_create_team 各个tp的回复
@@ -141,6 +151,7 @@ public class GameDataManager
         MsgManager.AddListener<s2c_get_buddy_res>(data => buddyData.setBuddyList(data));
         MsgManager.AddListener<s2c_become_buddy>(data => buddyData.becomeBuddy(data));
         MsgManager.AddListener<s2c_get_buddy_ol_res>(data => buddyData.getOLBuddy(data));
+        MsgManager.AddListener<s2c_rmv_buddy_res>(data => buddyData.rmvBuddy(data.cid, data.type));
     }
 
     //各数据对象的消息: 转给当前的数据对象

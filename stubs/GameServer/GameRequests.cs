@@ -254,14 +254,7 @@ namespace GameServer
             t.members.Add(r.cid);
             r.team = t.tid;
             m_State.SendTo(r.cid, new s2c_team_change { cid = r.cid, teamid = t.tid });
-            foreach (uint cid in t.members)
-            {
-                ServerState.Role m = m_State.RoleOf(cid);
-                if (m != null)
-                {
-                    m_State.SendTo(r.cid, JoinInfo(m));
-                }
-            }
+            m_State.SendTo(r.cid, TeamInfo(t));
         }
 
         void join_team_req(ServerState.Role r, Dictionary<string, object> d)
@@ -269,6 +262,12 @@ namespace GameServer
             ServerState.Team t;
             if (r.team != 0 || !m_State.Teams.TryGetValue(U(d, "team_id"), out t))
             {
+                return;
+            }
+            ServerState.Role leader = m_State.RoleOf(t.leader);
+            if (leader != null && leader.dirJoin)
+            {
+                Join(t, r);
                 return;
             }
             if (!t.reqs.Contains(r.cid))
@@ -312,6 +311,7 @@ namespace GameServer
             else if (t.leader == cid)
             {
                 t.leader = t.members[0];
+                SendTeam(t, TeamInfo(t));
             }
         }
 
@@ -433,9 +433,21 @@ namespace GameServer
             }
         }
 
+        // Both sides of a friendship lose it; each is told.
         void rmv_buddy(ServerState.Role r, Dictionary<string, object> d)
         {
-            Buddies(r, U(d, "type")).Remove(U(d, "cid"));
+            uint type = U(d, "type");
+            uint cid = U(d, "cid");
+            if (!Buddies(r, type).Remove(cid))
+            {
+                return;
+            }
+            m_State.SendTo(r.cid, new s2c_rmv_buddy_res { cid = cid, type = type });
+            ServerState.Role b = m_State.RoleOf(cid);
+            if (type == AddFriendType.PLAYER_TYPE_FRIEND && b != null && Buddies(b, type).Remove(r.cid))
+            {
+                m_State.SendTo(b.cid, new s2c_rmv_buddy_res { cid = r.cid, type = type });
+            }
         }
 
         void get_buddy(ServerState.Role r, Dictionary<string, object> d)

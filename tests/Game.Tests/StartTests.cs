@@ -119,9 +119,8 @@ public class StartTests
             Assert.True(StepUntil(() => SceneManager.GetActiveScene().name == Scenes.MapLevel && MapManager.Instance != null && MapManager.Instance.currentId == server.Settings.StartMap && !SystemManager.IsChangingMap));
             Assert.Equal("hero", SystemManager.instance.mCharList[0].name);
 
-            // in the world the server answers from its state: a team the player leads, a mail whose items go into the bag
+            // in the world the server answers from its state: a team the player leads, the welcome mail whose items go into the bag
             GameDataManager.teamData.create_teamToLtpid(0, 0, 1, false);
-            server.State.AddMail(PlayerManager.characterInfo.cid, "gift", "welcome", 0, new System.Collections.Generic.List<msg_itm> { new msg_itm { id = 101, cnt = 2 } });
             Assert.True(StepUntil(() => GameDataManager.teamData.team_id != 0 && GameDataManager.mailData._mail_list.Count == 1));
             Assert.True(GameDataManager.teamData.isLeader);
             GameDataManager.mailData.get_mail_item(GameDataManager.mailData._mail_list[0].id);

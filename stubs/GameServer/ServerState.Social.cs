@@ -1,0 +1,35 @@
+// Stand-in for the game's servers: what a character holds in the social part (team settings, the welcome mail).
+using System.Collections.Generic;
+using NetSocket.Request;
+
+namespace GameServer
+{
+    public partial class ServerState
+    {
+        // the mail every new character finds in its box, with its attached item
+        public string WelcomeTitle = "欢迎";
+        public string WelcomeMsg = "欢迎来到江湖, 送上一份见面礼.";
+        public uint WelcomeItem = 101;
+        public uint WelcomeCnt = 2;
+
+        public partial class Role
+        {
+            // the welcome mail was sent
+            public bool welcomed;
+            // the team leader's settings: join requests enter at once, members may invite
+            public bool dirJoin;
+            public bool membInv;
+        }
+
+        // A character's mail box starts with the welcome mail.
+        public void Welcome(Role r)
+        {
+            if (r.welcomed)
+            {
+                return;
+            }
+            r.welcomed = true;
+            AddMail(r.cid, WelcomeTitle, WelcomeMsg, 0, new List<msg_itm> { new msg_itm { id = WelcomeItem, cnt = WelcomeCnt } });
+        }
+    }
+}
