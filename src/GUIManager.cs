@@ -182,6 +182,22 @@ public class GUIManager : MonoBehaviour
         tips.ToolRightBottonTip.GUI_Bagitem = _part<GuiBagItem>(tips.ToolRightBottonTip.transform, "GUI_Bagitem");
         tips.ToolItemOri.ShowItem = _part<GuiBagItem>(tips.ToolItemOri.transform, "ShowItem");
         tips.ToolEquipShow.modelParent = _part<GuiModelBag>(tips.ToolEquipShow.transform, "modelParent");
+        //玩家操作菜单: 每个操作一个按钮
+        UIToolCheckInfoTip check = tips.ToolCheckInfoTip;
+        foreach (UIToolTipManager.TipsEnum op in System.Enum.GetValues(typeof(UIToolTipManager.TipsEnum)))
+        {
+            UIToolTipManager.TipsEnum o = op;
+            _button(check.transform, o.ToString(), () => check.OnClickBtn(o));
+        }
+        //组队提示: 入队申请页和邀请页, 同意/拒绝
+        UIToolTeamTip teamTip = tips.ToolTeamTip;
+        teamTip.JoinPage.SetActive(false);
+        teamTip.InvitePage.SetActive(false);
+        _button(teamTip.JoinPage.transform, "btn_agree", teamTip.OnClickAgree);
+        _button(teamTip.JoinPage.transform, "btn_refuse", teamTip.OnClickRefuse);
+        _button(teamTip.InvitePage.transform, "btn_agree", teamTip.OnClickAgree);
+        _button(teamTip.InvitePage.transform, "btn_refuse", teamTip.OnClickRefuse);
+        teamTip.gameObject.SetActive(true);
         //活动提示图标: 打开活动大厅
         _button(tips.TipSprite.transform.parent, tips.TipSprite.name, tips.OpenActivity);
     }
@@ -456,7 +472,44 @@ public class GUIManager : MonoBehaviour
         }
         else if (panel is TeamScript)
         {
-            ((TeamScript)panel)._teamMemberArr = _children<teamprefab>(panel.transform, "teamMember", 5);
+            TeamScript team = (TeamScript)panel;
+            team._teamMemberArr = _children<teamprefab>(panel.transform, "teamMember", 5);
+            //队员格子: 队长点队员可提升队长/踢出, 踢人按钮
+            foreach (teamprefab member in team._teamMemberArr)
+            {
+                teamprefab m = member;
+                _message(m.kickBtn, m.gameObject, "OnClickKick");
+                _button(panel.transform, m.name, () =>
+                {
+                    if (GameDataManager.teamData.isLeader && m.cid != 0 && m.cid != PlayerManager.characterInfo.cid)
+                    {
+                        UIToolTipManager.Instance.ShowCheckTip(new List<UIToolTipManager.TipsEnum> { UIToolTipManager.TipsEnum.promoteToCap, UIToolTipManager.TipsEnum.kickTeam }, m.nameLabel.text, m.cid, true);
+                    }
+                });
+            }
+            _button(panel.transform, team.CreatTeamBtn.name, team.creatTeam);
+            _button(panel.transform, team.QuitTeamBtn.name, team.leaveTeam);
+            _button(panel.transform, team.recruitBtn.name, team.openSendTeamMsg);
+            _button(panel.transform, team.ExitNoBtn.name, team.OnClickExitNo);
+            _button(panel.transform, team.enterCopyBtn.name, team.OnClickEnterLevel);
+            _button(panel.transform, team.ChangeGoalBtn.name, team.OnClickChangeTeamType);
+            _button(panel.transform, team.applyBtn.name, team.OnClickApplyBtn);
+            team.applyBtn.AddComponent<TweenScale>();
+            _button(panel.transform, "btn_findTeam", team.OnClickFindTeam);
+            _button(panel.transform, "btn_refresh", team.refrsh);
+            _button(panel.transform, "btn_close", team.close);
+            //队伍/副本标签
+            team.toggle1.name = "Title";
+            team.toggle1.group = 110;
+            EventDelegate.Add(team.toggle1.onChange, team.ChangTogNew);
+            team.toggle2.name = "Title1";
+            team.toggle2.group = 110;
+            EventDelegate.Add(team.toggle2.onChange, team.ChangTogNew);
+            //附近队伍列表和列表项的模板: 申请加入
+            team.teamTeamLis.gameObject.AddComponent<UIGrid>();
+            teamTeamItem item = team.teamTeamItem.AddComponent<teamTeamItem>();
+            _message(_node(item.transform, "btn_apply").gameObject, item.gameObject, "OnClickApply");
+            team.teamTeamItem.SetActive(false);
         }
         else if (panel is FriendPanel)
         {
@@ -472,7 +525,39 @@ public class GUIManager : MonoBehaviour
             friend.listParent.AddComponent<UITable>();
             //好友列表项的模板
             friend._friend = _children<template_firend>(panel.transform, "template_firend", 1)[0];
+            _message(friend._friend.gameObject, null, "OnClickOpt");
             friend._friend.gameObject.SetActive(false);
+            //标签: 好友, 仇人, 黑名单, 申请
+            for (int i = 1; i <= 4; i++)
+            {
+                UIToggle tab = _node(panel.transform, "Toggle_" + i).gameObject.AddComponent<UIToggle>();
+                tab.group = 21;
+                tab.startsActive = i == 1;
+                EventDelegate.Add(tab.onChange, friend.OnToggleTab);
+            }
+            _button(panel.transform, friend.btn_add.name, friend.OnClickAddFriend);
+            _button(panel.transform, friend.addAll.name, friend.OnClickAndAllFriend);
+            _button(panel.transform, "btn_change", friend.OnClickChangeALot);
+            _button(panel.transform, "btn_close", friend.OnClickCLose);
+            _button(friend.addfriendPanel.transform, "btn_sure", friend.OnClickSure);
+            _button(friend.addfriendPanel.transform, "btn_cancel", friend.OnClickCancle);
+            _button(panel.transform, friend.DeleteAllBtn.name, friend.DeleteAllFriends);
+            _button(panel.transform, friend.DeleteBtn.name, friend.OnClickDeleteAll);
+            _button(panel.transform, friend.BackBtn.name, friend.OnClickBack);
+            //选中好友/仇人/黑名单时的操作
+            _button(friend.OptPanel.transform, "btn_close", friend.OnClickCloseOPT);
+            _button(friend.FriendOptPanel.transform, "btn_private", friend.OnClickPrivate);
+            _button(friend.FriendOptPanel.transform, "btn_invite", friend.OnClickInvite);
+            _button(friend.FriendOptPanel.transform, "btn_join", friend.OnClickJoin);
+            _button(friend.FriendOptPanel.transform, "btn_view", friend.OnClickView);
+            _button(friend.FriendOptPanel.transform, "btn_copy", friend.OnClickCopy);
+            _button(friend.FriendOptPanel.transform, "btn_del", friend.OnClickDel);
+            _button(friend.FriendOptPanel.transform, "btn_black", friend.OnClickAddBlack);
+            _button(friend.EmemyOptPanel.transform, "btn_add", friend.OnClickAdd);
+            _button(friend.EmemyOptPanel.transform, "btn_black", friend.OnClickAddBlack);
+            _button(friend.EmemyOptPanel.transform, "btn_del", friend.OnClickDelEmemy);
+            _button(friend.BlackOptPanel.transform, "btn_add", friend.OnClickAdd);
+            _button(friend.BlackOptPanel.transform, "btn_del", friend.OnClickDelBlack);
         }
         else if (panel is mailPanel && ((mailPanel)panel).RedPoint == null)
         {
@@ -488,6 +573,17 @@ public class GUIManager : MonoBehaviour
             mail.templateBg = _children<GuiBagItem>(panel.transform, "templateBg", 1)[0];
             mail.creatckbag();
             mail.templateBg.gameObject.SetActive(false);
+            _button(panel.transform, "btn_get", mail.OnClickGet);
+            _button(panel.transform, "btn_del", mail.OnClickDel);
+            _button(panel.transform, "btn_delAll", mail.OnClickDelAll);
+            _button(panel.transform, "btn_oneKey", mail.OnClickOneKey);
+            _button(panel.transform, "btn_close", mail.OnClickClose);
+        }
+        else if (panel is chattingroomPanel)
+        {
+            chattingroomPanel chat = (chattingroomPanel)panel;
+            _button(panel.transform, "btn_send", chat.OnClickSend);
+            _button(panel.transform, "btn_close", chat.OnClickClose);
         }
         else if (panel is MainGUIPanel)
         {
@@ -509,6 +605,15 @@ public class GUIManager : MonoBehaviour
             MainGUIPanel main = (MainGUIPanel)panel;
             EventDelegate.Add(main.autoGameSprite.gameObject.AddComponent<UIButton>().onClick, main.OnClickAutoGame);
             UIEventListener.Get(main.teamBtn).onClick = (go) => Teampanel.ShowPad(true, 1);
+            //有队伍时的队伍列表也打开组队面板; 底部提示: 组队邀请, 入队申请
+            UIEventListener.Get(main.teamContainer).onClick = (go) => Teampanel.ShowPad(true, 1);
+            main.BottomTips = _objects(panel.transform, "BottomTip", 7);
+            foreach (GameObject tip in main.BottomTips)
+            {
+                tip.SetActive(false);
+            }
+            _button(panel.transform, main.BottomTips[(int)MainGuiTipIndex.Team].name, () => { main.ShowBottomTip((int)MainGuiTipIndex.Team, false); GameDataManager.teamData.ShowInviteTip(); });
+            _button(panel.transform, main.BottomTips[(int)MainGuiTipIndex.Apply].name, () => { main.ShowBottomTip((int)MainGuiTipIndex.Apply, false); UIToolTipManager.Instance.ShowMainGuiTeamTip(1, GameDataManager.teamData.get_team_join_reqs()); });
             //功能按钮: 各自打开一个界面
             Transform btns = _node(panel.transform, "FunctionBtns");
             _button(btns, "btn_bag", () => BagPanel.ShowPad(true, 1));
@@ -605,6 +710,17 @@ public class GUIManager : MonoBehaviour
         UIButton btn = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
         EventDelegate.Add(btn.onClick, handler);
         return go;
+    }
+
+    /// <summary>
+    /// 列表项模板里的按钮: 点击时向目标(空时自己)发消息, 复制出的列表项调用自己的
+    /// </summary>
+    private static void _message(GameObject go, GameObject target, string functionName)
+    {
+        UIButtonMessage msg = go.AddComponent<UIButtonMessage>();
+        Destroy(msg.target);
+        msg.target = target ?? go;
+        msg.functionName = functionName;
     }
 
     /// <summary>

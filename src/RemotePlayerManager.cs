@@ -17,6 +17,8 @@ public class RemotePlayerManager : MonoBehaviour
     public Dictionary<uint, RemotePlayerInfo> RemotePlayerInfos = new Dictionary<uint, RemotePlayerInfo>();
     //等待查询结果的回调，按cid存放，回调方处理后自行移除
     public Dictionary<uint, Action<uint, s2c_query_ply_info_res>> backActlist = new Dictionary<uint, Action<uint, s2c_query_ply_info_res>>();
+    //等待按名字查询结果的回调，按名字存放
+    private Dictionary<string, Action<string, uint>> _nameActlist = new Dictionary<string, Action<string, uint>>();
     public List<RemotePlayerInfo> WaitingSpawnPlayer = new List<RemotePlayerInfo>();
     public GameObject remotePlayerParent;
 
@@ -187,6 +189,16 @@ public class RemotePlayerManager : MonoBehaviour
                 break;
             }
         }
+        if (cid == 0 && callback != null)
+        {
+            //视野外的玩家向服务器查询
+            _nameActlist[name] = callback;
+            c2s_get_cid_by_name msg = new c2s_get_cid_by_name();
+            msg.name = name;
+            msg.needdb = needdb;
+            NetworkManager.ClientHandle.Send(msg);
+            return;
+        }
         if (callback != null)
         {
             callback(name, cid);
@@ -212,6 +224,12 @@ public class RemotePlayerManager : MonoBehaviour
 
     public void OnQueryPlyInfoRes(s2c_query_ply_info_res msg)
     {
+        Action<string, uint> nameCallback;
+        if (msg.name != null && _nameActlist.TryGetValue(msg.name, out nameCallback))
+        {
+            _nameActlist.Remove(msg.name);
+            nameCallback(msg.name, msg.cid);
+        }
         Action<uint, s2c_query_ply_info_res> callback;
         if (backActlist.TryGetValue(msg.cid, out callback) && callback != null)
         {

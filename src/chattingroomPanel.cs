@@ -19,6 +19,7 @@ public class chattingroomPanel : PadBase
     //当前频道
     public int curRadio = 0;
     public string privateChatName = string.Empty;
+    public uint privateChatCid;
 
     private Dictionary<uint, List<string>> _msgs = new Dictionary<uint, List<string>>();
 
@@ -44,6 +45,7 @@ public class chattingroomPanel : PadBase
     {
         privateChatName = name;
         privateName.text = name;
+        RemotePlayerManager.Instance.get_player_cid_by_name(name, true, (n, cid) => privateChatCid = cid);
     }
 
     /// <summary>
@@ -91,7 +93,8 @@ public class chattingroomPanel : PadBase
         {
             return;
         }
-        GameDataManager.chatData.chat_msg((uint)curRadio, LuaHelper.ReplaceShieldWorld(msg), 0, false);
+        uint tocid = curRadio == PRIVATE_CHANNEL ? privateChatCid : 0;
+        GameDataManager.chatData.chat_msg((uint)curRadio, LuaHelper.ReplaceShieldWorld(msg), tocid, false);
         input.value = string.Empty;
     }
 

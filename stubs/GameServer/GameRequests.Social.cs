@@ -16,6 +16,7 @@ namespace GameServer
                 case c2s_cancel_invite_join_team.t_msg_type: cancel_invite_join_team(r, d); handled = true; break;
                 case c2s_cancel_join_team_req.t_msg_type: cancel_join_team_req(r, d); handled = true; break;
                 case c2s_query_ply_info.t_msg_type: query_ply_info(r, d); handled = true; break;
+                case c2s_get_cid_by_name.t_msg_type: get_cid_by_name(r, d); handled = true; break;
             }
         }
 
@@ -83,7 +84,25 @@ namespace GameServer
             {
                 return;
             }
-            m_State.SendTo(r.cid, new s2c_query_ply_info_res { cid = p.cid, name = p.info.name, carr = p.info.carr, sex = p.info.sex, camp = p.info.camp, level = p.info.lvl, carrlvl = p.info.clvl, equip = new List<EquipInfo>() });
+            m_State.SendTo(r.cid, PlyInfo(p));
+        }
+
+        s2c_query_ply_info_res PlyInfo(ServerState.Role p)
+        {
+            return new s2c_query_ply_info_res { cid = p.cid, name = p.info.name, carr = p.info.carr, sex = p.info.sex, camp = p.info.camp, level = p.info.lvl, carrlvl = p.info.clvl, equip = new List<EquipInfo>() };
+        }
+
+        // The character of that name (with needdb also one not in the game); cid 0 when there is none.
+        void get_cid_by_name(ServerState.Role r, Dictionary<string, object> d)
+        {
+            string name = S(d, "name");
+            ServerState.Role p = m_State.RoleByName(name);
+            if (p == null || (!B(d, "needdb") && !m_State.IsOnline(p.cid)))
+            {
+                m_State.SendTo(r.cid, new s2c_query_ply_info_res { name = name, equip = new List<EquipInfo>() });
+                return;
+            }
+            m_State.SendTo(r.cid, PlyInfo(p));
         }
     }
 }

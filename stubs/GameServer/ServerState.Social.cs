@@ -21,6 +21,22 @@ namespace GameServer
             public bool membInv;
         }
 
+        // The character of that name, else null.
+        public Role RoleByName(string name)
+        {
+            lock (m_Lock)
+            {
+                foreach (Role r in m_Roles.Values)
+                {
+                    if (r.info.name == name)
+                    {
+                        return r;
+                    }
+                }
+                return null;
+            }
+        }
+
         // A character's mail box starts with the welcome mail.
         public void Welcome(Role r)
         {
