@@ -15,6 +15,7 @@ public class teamprefab : MonoBehaviour
     public uint cid;
     public bool online;
     public int plyState;
+    public bool isClick;
     public team_teammate data;
 
     public void SetData(team_teammate tm)
@@ -28,6 +29,7 @@ public class teamprefab : MonoBehaviour
             levelLabel.text = string.Empty;
             stateLabel.text = string.Empty;
             emptyObj.SetActive(true);
+            kickBtn.SetActive(false);
             return;
         }
         cid = tm.cid;
@@ -35,6 +37,7 @@ public class teamprefab : MonoBehaviour
         nameLabel.text = tm.name;
         levelLabel.text = "Lv." + tm.level;
         emptyObj.SetActive(false);
+        kickBtn.SetActive(isClick && cid != PlayerManager.characterInfo.cid);
     }
 
     /// <summary>
@@ -42,6 +45,7 @@ public class teamprefab : MonoBehaviour
     /// </summary>
     public void SetIsClick(bool isClick)
     {
+        this.isClick = isClick;
         kickBtn.SetActive(isClick && data != null && cid != PlayerManager.characterInfo.cid);
     }
 
