@@ -182,6 +182,9 @@ public class GUIManager : MonoBehaviour
         tips.ToolRightBottonTip.GUI_Bagitem = _part<GuiBagItem>(tips.ToolRightBottonTip.transform, "GUI_Bagitem");
         tips.ToolItemOri.ShowItem = _part<GuiBagItem>(tips.ToolItemOri.transform, "ShowItem");
         tips.ToolEquipShow.modelParent = _part<GuiModelBag>(tips.ToolEquipShow.transform, "modelParent");
+        //系统提示的确定/取消按钮(按钮上是它们的文字)
+        tips.ToolSystemTip.SureBtnLab.transform.parent = _button(tips.ToolSystemTip.transform, "btnSure", tips.ToolSystemTip.OnClickSure).transform;
+        tips.ToolSystemTip.CanelBtnLab.transform.parent = _button(tips.ToolSystemTip.transform, "btnCancel", tips.ToolSystemTip.OnClickCancel).transform;
         //玩家操作菜单: 每个操作一个按钮
         UIToolCheckInfoTip check = tips.ToolCheckInfoTip;
         foreach (UIToolTipManager.TipsEnum op in System.Enum.GetValues(typeof(UIToolTipManager.TipsEnum)))
@@ -671,11 +674,49 @@ public class GUIManager : MonoBehaviour
             //特权奖励格子的模板
             ((Pad_Vip)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
         }
+        else if (panel is SystemPanel)
+        {
+            SystemPanel system = (SystemPanel)panel;
+            //画质档位 0-3 同组, 同屏人数滑条, 关闭
+            system.SettingLevelToggles = _children<UIToggle>(panel.transform, "SettingLevel", 4);
+            foreach (UIToggle tog in system.SettingLevelToggles)
+            {
+                tog.group = 331;
+                EventDelegate.Add(tog.onChange, system.OnToggleSettingLevel);
+            }
+            EventDelegate.Add(system.showPlayerNum.onChange, system.OnPlayerNumChange);
+            _button(panel.transform, "btn_close", system.OnClickClose);
+        }
         else if (panel is CopyGuidePanel)
         {
             //修炼副本: 经验道具格子
             PracticeGuide practice = ((CopyGuidePanel)panel).Practice.AddComponent<PracticeGuide>();
             practice.guibagitem = _part<GuiBagItem>(practice.transform, "guibagitem");
+        }
+        //邮件, 好友, 设置三个界面的侧边页签, 当前界面的页签是选中的样子
+        if (panel is mailPanel || panel is FriendPanel || panel is SystemPanel)
+        {
+            MFSJumpCtr jump = _part<MFSJumpCtr>(panel.transform, "MFSJumpCtr");
+            _button(jump.transform, "mail", jump.JumpToMail);
+            _button(jump.transform, "friend", jump.JumpToFriend);
+            _button(jump.transform, "setting", jump.JumpToSetting);
+            (panel is mailPanel ? jump.mail : panel is FriendPanel ? jump.friend : jump.setting).spriteName = "侧边按钮1";
+        }
+        //设置: 换角色回到选角, 登出回到登录界面
+        if (panel is SystemPanel)
+        {
+            _button(panel.transform, "btn_changerole", () => SystemManager.instance.StartCoroutine(SystemManager.instance.OnClickChangeRole(SystemManager.siginLevel)));
+            _button(panel.transform, "btn_logout", () =>
+            {
+                PlatformSdkManager.Instance.Connector.Logout(() =>
+                {
+                    SystemManager.serverList.Clear();
+                    SystemManager.instance.StartCoroutine(SystemManager.instance.OnClickChangeRole(SystemManager.siginLevel));
+                });
+                SystemManager.Username = "getlist";
+                SystemManager.Password = "getlist";
+                PlatformSdkManager.Instance.OnClickLogout();
+            });
         }
     }
 
