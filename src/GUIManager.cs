@@ -200,7 +200,29 @@ public class GUIManager : MonoBehaviour
         _button(teamTip.JoinPage.transform, "btn_refuse", teamTip.OnClickRefuse);
         _button(teamTip.InvitePage.transform, "btn_agree", teamTip.OnClickAgree);
         _button(teamTip.InvitePage.transform, "btn_refuse", teamTip.OnClickRefuse);
+        teamTip._team_join_reqs.AddComponent<temp_add_join>();
+        teamTip._team_join_reqs.AddComponent<UIToggle>();
+        teamTip._team_join_reqs.SetActive(false);
         teamTip.gameObject.SetActive(true);
+        //多人匹配: 发布的队伍列表, 列表项自己带申请按钮
+        UIToolTeamPanel teamPanel = tips.ToolTeamPanelTip;
+        teamPanel.listPos.gameObject.AddComponent<UIGrid>();
+        teamPanel.listItem.AddComponent<teamItem>();
+        teamPanel.listItem.SetActive(false);
+        _button(teamPanel.transform, "btn_close", teamPanel.OnClickClose);
+        //入队申请列表: 同意/拒绝第一个申请
+        UIToolApplyPanel applyPanel = tips.ToolApplyPanelTip;
+        _button(applyPanel.transform, "btn_agree", () => { if (GameDataManager.teamData.HasApplyTeam()) applyPanel.OnClickAgree(GameDataManager.teamData.get_team_join_reqs()[0].cid); });
+        _button(applyPanel.transform, "btn_refuse", () => { if (GameDataManager.teamData.HasApplyTeam()) applyPanel.OnClickRefuse(GameDataManager.teamData.get_team_join_reqs()[0].cid); });
+        _button(applyPanel.transform, "btn_close", applyPanel.OnClickClose);
+        //邀请在线好友: 每个好友一个按钮
+        UIToolInvitePanel invitePanel = tips.ToolInvitePanelTip;
+        for (int i = 0; i < 5; i++)
+        {
+            int index = i;
+            _button(invitePanel.transform, "friend" + i, () => invitePanel.OnClickInvite(index));
+        }
+        _button(invitePanel.transform, "btn_close", invitePanel.OnClickClose);
         //活动提示图标: 打开活动大厅
         _button(tips.TipSprite.transform.parent, tips.TipSprite.name, tips.OpenActivity);
     }
