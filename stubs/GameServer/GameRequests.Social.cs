@@ -17,6 +17,7 @@ namespace GameServer
                 case c2s_cancel_join_team_req.t_msg_type: cancel_join_team_req(r, d); handled = true; break;
                 case c2s_query_ply_info.t_msg_type: query_ply_info(r, d); handled = true; break;
                 case c2s_get_cid_by_name.t_msg_type: get_cid_by_name(r, d); handled = true; break;
+                case c2s_room_operate.t_msg_type: room_operate(r, d); handled = true; break;
             }
         }
 
@@ -103,6 +104,123 @@ namespace GameServer
                 return;
             }
             m_State.SendTo(r.cid, PlyInfo(p));
+        }
+
+        // ---- rooms ----
+
+        ServerState.Room RoomOf(uint cid)
+        {
+            foreach (ServerState.Room rm in m_State.Rooms.Values)
+            {
+                if (rm.plys.Contains(cid))
+                {
+                    return rm;
+                }
+            }
+            return null;
+        }
+
+        s2c_room_operate_res RoomRes(uint tp, ServerState.Room rm)
+        {
+            return new s2c_room_operate_res { tp = tp, room = rm.room, rid = rm.rid, owner = rm.owner, cnt = (uint)rm.plys.Count, ready = rm.ready.Contains(rm.owner), passwd = !string.IsNullOrEmpty(rm.passwd), bpt = rm.bpt, rooms = new List<team_rooms>(), plys = new List<uint>(rm.plys) };
+        }
+
+        void SendRoom(ServerState.Room rm, Protocol_base msg)
+        {
+            foreach (uint cid in rm.plys)
+            {
+                m_State.SendTo(cid, msg);
+            }
+        }
+
+        // tp 1 the rooms of a kind, 2 one room (by id or by a player in it), 3 create, 4 limits, 5 join, 6 leave, 7 ready
+        void room_operate(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint tp = U(d, "tp");
+            ServerState.Room mine = RoomOf(r.cid);
+            ServerState.Room rm;
+            switch (tp)
+            {
+                case 1:
+                    s2c_room_operate_res list = new s2c_room_operate_res { tp = 1, room = U(d, "room"), rooms = new List<team_rooms>(), plys = new List<uint>() };
+                    foreach (ServerState.Room x in m_State.Rooms.Values)
+                    {
+                        if (x.room == list.room)
+                        {
+                            list.rooms.Add(new team_rooms { room = x.room, rid = x.rid, owner = x.owner, cnt = (uint)x.plys.Count, ready = x.ready.Contains(x.owner), passwd = !string.IsNullOrEmpty(x.passwd), bpt = x.bpt });
+                        }
+                    }
+                    m_State.SendTo(r.cid, list);
+                    break;
+                case 2:
+                    rm = U(d, "rid") != 0 && m_State.Rooms.ContainsKey(U(d, "rid")) ? m_State.Rooms[U(d, "rid")] : RoomOf(U(d, "cid"));
+                    if (rm != null)
+                    {
+                        m_State.SendTo(r.cid, RoomRes(2, rm));
+                    }
+                    break;
+                case 3:
+                    if (mine == null)
+                    {
+                        rm = new ServerState.Room { room = U(d, "room"), rid = m_State.NewId(), owner = r.cid };
+                        rm.plys.Add(r.cid);
+                        m_State.Rooms[rm.rid] = rm;
+                        m_State.SendTo(r.cid, RoomRes(3, rm));
+                    }
+                    break;
+                case 4:
+                    if (mine != null && mine.owner == r.cid)
+                    {
+                        mine.bpt = U(d, "bpt");
+                        mine.passwd = S(d, "passwdkey");
+                        SendRoom(mine, RoomRes(4, mine));
+                    }
+                    break;
+                case 5:
+                    if (mine == null && m_State.Rooms.TryGetValue(U(d, "rid"), out rm) && (string.IsNullOrEmpty(rm.passwd) || rm.passwd == S(d, "passwdkey")))
+                    {
+                        rm.plys.Add(r.cid);
+                        s2c_room_operate_res join = RoomRes(5, rm);
+                        join.cid = r.cid;
+                        SendRoom(rm, join);
+                    }
+                    break;
+                case 6:
+                    if (mine != null)
+                    {
+                        s2c_room_operate_res leave = RoomRes(6, mine);
+                        leave.cid = r.cid;
+                        mine.plys.Remove(r.cid);
+                        mine.ready.Remove(r.cid);
+                        leave.owner = 0;
+                        if (mine.owner == r.cid && mine.plys.Count > 0)
+                        {
+                            mine.owner = mine.plys[0];
+                            leave.owner = mine.owner;
+                        }
+                        m_State.SendTo(r.cid, leave);
+                        SendRoom(mine, leave);
+                        if (mine.plys.Count == 0)
+                        {
+                            m_State.Rooms.Remove(mine.rid);
+                        }
+                    }
+                    break;
+                case 7:
+                    if (mine != null)
+                    {
+                        mine.ready.Remove(r.cid);
+                        if (B(d, "ready"))
+                        {
+                            mine.ready.Add(r.cid);
+                        }
+                        s2c_room_operate_res ready = RoomRes(7, mine);
+                        ready.cid = r.cid;
+                        ready.ready = B(d, "ready");
+                        SendRoom(mine, ready);
+                    }
+                    break;
+            }
         }
     }
 }

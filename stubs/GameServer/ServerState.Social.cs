@@ -12,6 +12,20 @@ namespace GameServer
         public uint WelcomeItem = 101;
         public uint WelcomeCnt = 2;
 
+        // a room players gather in before a multi-player level
+        public class Room
+        {
+            public uint room;
+            public uint rid;
+            public uint owner;
+            public uint bpt;
+            public string passwd;
+            public List<uint> plys = new List<uint>();
+            public List<uint> ready = new List<uint>();
+        }
+
+        public readonly Dictionary<uint, Room> Rooms = new Dictionary<uint, Room>();
+
         public partial class Role
         {
             // the welcome mail was sent

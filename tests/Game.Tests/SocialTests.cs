@@ -203,4 +203,23 @@ public class SocialTests
         Assert.Single(a.role.mails);
         Assert.Equal(state.WelcomeItem, a.role.mails[0].itm.itm[0].id);
     }
+
+    [Fact]
+    public void RoomsKeepTheirPasswordAndPassTheOwnerOn()
+    {
+        ServerState state = new ServerState();
+        GameRequests req = new GameRequests(new ServerSettings(), state);
+        Other a = Join(state, "a");
+        Other b = Join(state, "b");
+        req.Handle(a.role, c2s_room_operate.t_msg_type, Args("tp", 3u, "room", 2u));
+        uint rid = a.Last<s2c_room_operate_res>().rid;
+        req.Handle(a.role, c2s_room_operate.t_msg_type, Args("tp", 4u, "passwdkey", "k"));
+        req.Handle(b.role, c2s_room_operate.t_msg_type, Args("tp", 5u, "rid", rid, "passwdkey", "x"));
+        Assert.Null(b.Last<s2c_room_operate_res>());
+        req.Handle(b.role, c2s_room_operate.t_msg_type, Args("tp", 5u, "rid", rid, "passwdkey", "k"));
+        req.Handle(a.role, c2s_room_operate.t_msg_type, Args("tp", 6u));
+        Assert.Equal(b.role.cid, b.Last<s2c_room_operate_res>().owner);
+        req.Handle(b.role, c2s_room_operate.t_msg_type, Args("tp", 1u, "room", 2u));
+        Assert.Single(b.Last<s2c_room_operate_res>().rooms);
+    }
 }
