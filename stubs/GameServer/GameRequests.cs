@@ -533,7 +533,7 @@ namespace GameServer
             }
         }
 
-        // The attached items go into the bag (the refreshed bag follows).
+        // The attached items go into the bag (the client is told of each).
         void get_mail_item(ServerState.Role r, Dictionary<string, object> d)
         {
             mails m = Mail(r, U(d, "id"));
@@ -545,13 +545,12 @@ namespace GameServer
             {
                 foreach (msg_itm i in m.itm.itm)
                 {
-                    r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = i.id, cnt = i.cnt });
+                    AddItem(r, i.id, i.cnt);
                 }
             }
             m.itm = null;
             m.itms_cnt = 0;
             m_State.SendTo(r.cid, new s2c_get_mail_item_res { id = m.id });
-            get_items(r);
         }
 
         // ---- bag ----

@@ -9,7 +9,7 @@ namespace GameServer
         // the mail every new character finds in its box, with its attached item
         public string WelcomeTitle = "欢迎";
         public string WelcomeMsg = "欢迎来到江湖, 送上一份见面礼.";
-        public uint WelcomeItem = 101;
+        public uint WelcomeItem = 102;
         public uint WelcomeCnt = 2;
 
         // a room players gather in before a multi-player level
