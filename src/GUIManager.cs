@@ -626,6 +626,9 @@ public class GUIManager : MonoBehaviour
             //好友列表项的模板
             friend._friend = _children<template_firend>(panel.transform, "template_firend", 1)[0];
             _message(friend._friend.gameObject, null, "OnClickOpt");
+            //删除多个好友时每项的勾选
+            friend._friend.DeleteSelectTog.AddComponent<UIToggle>();
+            _message(friend._friend.DeleteSelectTog, friend._friend.gameObject, "SelectAct");
             friend._friend.gameObject.SetActive(false);
             //标签: 好友, 仇人, 黑名单, 申请
             for (int i = 1; i <= 4; i++)
