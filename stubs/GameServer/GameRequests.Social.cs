@@ -12,7 +12,7 @@ namespace GameServer
             switch (id)
             {
                 case c2s_change_team_leader.t_msg_type: change_team_leader(r, d); handled = true; break;
-                case c2s_team_setting.t_msg_type: r.dirJoin = B(d, "dir_join"); r.membInv = B(d, "memb_inv"); handled = true; break;
+                case c2s_team_setting.t_msg_type: r.dirJoin = B(d, "dir_join"); handled = true; break;
                 case c2s_cancel_invite_join_team.t_msg_type: cancel_invite_join_team(r, d); handled = true; break;
                 case c2s_cancel_join_team_req.t_msg_type: cancel_join_team_req(r, d); handled = true; break;
                 case c2s_query_ply_info.t_msg_type: query_ply_info(r, d); handled = true; break;

@@ -30,9 +30,8 @@ namespace GameServer
         {
             // the welcome mail was sent
             public bool welcomed;
-            // the team leader's settings: join requests enter at once, members may invite
+            // the team leader's setting: join requests enter at once
             public bool dirJoin;
-            public bool membInv;
         }
 
         // The character of that name, else null.
