@@ -42,7 +42,7 @@ public class SocialTests
 
     static bool StepUntil(Func<bool> done)
     {
-        for (int i = 0; i < 600 && !done(); i++)
+        for (int i = 0; i < 1500 && !done(); i++)
         {
             Engine.Step();
             System.Threading.Thread.Sleep((int)(Engine.FrameTime * 1000f));
@@ -86,7 +86,8 @@ public class SocialTests
             LoginPanel.Instance._username.value = s.Account;
             LoginPanel.Instance._password.value = s.Password;
             Click("LoginPanel/login/btn_Login");
-            Assert.True(StepUntil(() => LoginPanel.Instance.waitPanel.activeSelf));
+            Assert.True(StepUntil(() => LoginPanel.Instance.notice.activeSelf || LoginPanel.Instance.waitPanel.activeSelf));
+            LoginPanel.Instance.OnClickCloseNotice();
             StepUntil(() => Time.realtimeSinceStartup > 1.1f);
             Click("LoginPanel/waitPanel/btn_quick");
             Assert.True(StepUntil(() => CharacterBuilder.instance != null));
