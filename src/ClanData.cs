@@ -92,6 +92,14 @@ public class ClanData
     }
 
     /// <summary>
+    /// 取帮派列表
+    /// </summary>
+    public void GetClanList()
+    {
+        NetworkManager.ClientHandle.Send(new c2s_get_clan_list());
+    }
+
+    /// <summary>
     /// 申请加入帮派
     /// </summary>
     public void JoinClan(uint clanid)
@@ -145,10 +153,27 @@ public class ClanData
 
     //========================== 回复 ==========================
 
+    public void OnGetClanListRes(s2c_get_clan_list_res data)
+    {
+        GUIManager.ClanPanel.SetClanList(data.clans);
+    }
+
     public void OnGetClanInfoRes(s2c_get_clan_info_res data)
     {
         _baseInfo = data.info;
         _members = data.members != null ? data.members : new List<uint>();
+        _refreshPanel();
+    }
+
+    //面板开着时刷新当前页
+    private void _refreshPanel()
+    {
+        ClanPanel panel = GUIManager.ClanPanel;
+        if (panel.gameObject.activeSelf)
+        {
+            //入帮后从列表转到贡献页
+            panel.SetTog(panel.curTogName == "ClanList" && _baseInfo != null ? "ClanGongXian" : panel.curTogName);
+        }
     }
 
     public void OnGetClanSelfInfoRes(s2c_get_clan_selfinfo_res data)
@@ -161,6 +186,7 @@ public class ClanData
         {
             _dayRecord = data.day_record;
         }
+        _refreshPanel();
     }
 
     /// <summary>
@@ -190,6 +216,7 @@ public class ClanData
         {
             _baseInfo.clan_pt += data.clan_pt;
         }
+        _refreshPanel();
     }
 
     /// <summary>
@@ -201,6 +228,7 @@ public class ClanData
         {
             _join_reqs.Add(data.cid);
         }
+        _refreshPanel();
     }
 
     /// <summary>

@@ -230,9 +230,59 @@ public class GUIManager : MonoBehaviour
     {
         if (panel is MarryPanel)
         {
-            //第2页: 收到的求婚
-            AskMarry ask = ((MarryPanel)panel).GetMarryPage.AddComponent<AskMarry>();
+            MarryPanel marry = (MarryPanel)panel;
+            //第2页: 收到的求婚(同意/拒绝)
+            AskMarry ask = marry.GetMarryPage.AddComponent<AskMarry>();
             ask.RingItem = _part<GuiBagItem>(ask.transform, "RingItem");
+            _button(ask.transform, "btn_agree", ask.OnClickAgree);
+            _button(ask.transform, "btn_disagree", ask.OnClickDisagree);
+            //第2页: 求婚(好友列表, 戒指列表, 求婚按钮)
+            GetMarryPage page = marry._getMarryPage;
+            page.targetName = _part<UILabel>(page.transform, "targetName");
+            page.friendList = _node(page.transform, "friendList");
+            page.friendTemp = _part<temp_friend_info>(page.transform, "friendTemp");
+            page.friendTemp.gameObject.SetActive(false);
+            page.ringList = _node(page.transform, "ringList");
+            page.ringTemp = _part<MarryRingitem>(page.transform, "ringTemp");
+            page.ringTemp.Ringitem = _part<GuiBagItem>(page.ringTemp.transform, "Ringitem");
+            page.ringTemp.gameObject.SetActive(false);
+            _button(page.transform, "btn_propose", page.OnClickPropose);
+            //第1页: 配偶, 去求婚, 送花, 记录, 离婚
+            Transform info = marry.MarryInfoPage.transform;
+            marry.mateName = _part<UILabel>(info, "mateName");
+            _button(info, "btn_getmarry", () => marry.ShowPad(true, 2));
+            SendFlowers flowers = _part<SendFlowers>(info, "SendFlowers");
+            flowers.NeedItem = _part<GuiBagItem>(flowers.transform, "NeedItem");
+            EventDelegate.Add(flowers.Autobuy.onChange, flowers.OnClickAutobuy);
+            EventDelegate.Add(flowers.PopupList.onChange, flowers.PopuplistChange);
+            _button(flowers.transform, "btn_add", flowers.OnClickAdd);
+            _button(flowers.transform, "btn_minus", flowers.OnClickMinus);
+            _button(flowers.transform, "btn_max", flowers.OnClickMax);
+            _button(flowers.transform, "btn_send", flowers.OnClickSend);
+            _button(flowers.transform, "btn_close", flowers.OnClickClose);
+            flowers.gameObject.SetActive(false);
+            marry.sendFlowers = flowers;
+            _button(info, "btn_flower", marry.OpenFlowers);
+            MarryLogPage log = _part<MarryLogPage>(info, "MarryLogPage");
+            log.ParentList.gameObject.AddComponent<UIGrid>();
+            _children<UILabel>(log.Temp.transform, "Label", 2);
+            log.Temp.SetActive(false);
+            _button(log.transform, "btn_close", log.Close);
+            log.gameObject.SetActive(false);
+            marry.logPage = log;
+            _button(info, "btn_log", GameDataManager.marryData.GetMarryLog);
+            //离婚方式: 协议, 强制, 对方消失
+            ToDivorce divorce = _part<ToDivorce>(info, "ToDivorce");
+            foreach (string way in new string[] { "agreement", "force", "disappear" })
+            {
+                UIToggle tog = _node(divorce.transform, way).gameObject.AddComponent<UIToggle>();
+                tog.group = 302;
+                EventDelegate.Add(tog.onChange, divorce.ToggleValueChange);
+            }
+            _button(divorce.transform, "btn_divorce", divorce.OnClickDivorce);
+            divorce.gameObject.SetActive(false);
+            marry.toDivorce = divorce;
+            _button(info, "btn_divorce", () => divorce.gameObject.SetActive(true));
         }
         else if (panel is Pad_GiftBag)
         {
@@ -547,8 +597,51 @@ public class GUIManager : MonoBehaviour
         }
         else if (panel is ClanPanel)
         {
-            //贡献页
-            ((ClanPanel)panel).GongXianPage.AddComponent<ClanGongXian>();
+            ClanPanel clan = (ClanPanel)panel;
+            //页签: 列表, 申请, 任务, 贡献, 商店, 记录
+            string[] tabs = { "ClanList", "ClanApply", "ClanTask", "ClanGongXian", "ClanShop", "ClanLog" };
+            clan.Toggles = _children<UIToggle>(panel.transform, "tab", tabs.Length);
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                clan.Toggles[i].name = tabs[i];
+                clan.Toggles[i].group = 331;
+                EventDelegate.Add(clan.Toggles[i].onChange, clan.OnToggleChange);
+            }
+            //列表项的模板
+            clan.clanTemp = _part<clanlist>(panel.transform, "clanTemp");
+            clan.clanTemp.gameObject.SetActive(false);
+            clan.applyTemp = _part<applyListprefab>(panel.transform, "applyTemp");
+            clan.applyTemp.gameObject.SetActive(false);
+            clan.shopTemp = _part<template_clan_shop>(panel.transform, "shopTemp");
+            clan.shopTemp.gameObject.SetActive(false);
+            clan.logTemp = _part<clanLog>(panel.transform, "logTemp");
+            clan.logTemp.gameObject.SetActive(false);
+            //贡献页: 金币/元宝/材料 的加减/最大/输入/捐献, 工资, 升级
+            ClanGongXian gx = clan.GongXianPage.AddComponent<ClanGongXian>();
+            Transform g = gx.transform;
+            _button(g, "btn_mingold", gx.OnClickMinGold);
+            _button(g, "btn_plusgold", gx.OnClickPlusGold);
+            _button(g, "btn_maxgold", gx.OnClickMaxGold);
+            EventDelegate.Add(gx.gold.onChange, gx.OnInputGoldChange);
+            _button(g, "btn_donategold", gx.OnDonationGold);
+            _button(g, "btn_donategoldmax", gx.OnDonationGoldMAx);
+            _button(g, "btn_donategold100", gx.OnDonationGold100);
+            _button(g, "btn_donategold300", gx.OnDonationGold300);
+            _button(g, "btn_donategold500", gx.OnDonationGold500);
+            _button(g, "btn_minyb", gx.OnClickMinYB);
+            _button(g, "btn_plusyb", gx.OnClickPlusYB);
+            _button(g, "btn_maxyb", gx.OnClickMaxYB);
+            EventDelegate.Add(gx.yb.onChange, gx.OnInputYBChange);
+            _button(g, "btn_donateyb", gx.OnDonationYB);
+            _button(g, "btn_donateybmax", gx.OnDonationYBMAx);
+            _button(g, "btn_minmpl", gx.OnClickMinMPL);
+            _button(g, "btn_plusmpl", gx.OnClickPlusMPL);
+            _button(g, "btn_maxmpl", gx.OnClickMaxMPL);
+            EventDelegate.Add(gx.mpl.onChange, gx.OnInputMPLChange);
+            _button(g, "btn_donatempl", gx.OnDonationMPL);
+            _button(g, "btn_get", gx.OnClickGet);
+            _button(g, "btn_upgrade", gx.OnClickUpgrade);
+            clan.GongXianPage.SetActive(false);
         }
         else if (panel is CloakConvertPanel)
         {

@@ -170,6 +170,8 @@ public class GameDataManager
         MsgManager.AddListener<s2c_join_clan_req>(data => clanData.OnJoinClanReq(data));
         MsgManager.AddListener<s2c_pl_join_clan>(data => clanData.OnPlJoinClan(data));
         MsgManager.AddListener<s2c_pl_leave_clan>(data => clanData.OnPlLeaveClan(data));
+        MsgManager.AddListener<s2c_get_clan_list_res>(data => clanData.OnGetClanListRes(data));
+        MsgManager.AddListener<s2c_marry_info>(data => marryData.OnMarryInfo(data));
 
         MsgManager.AddListener<s2c_get_mail_list>(data => mailData.OnGetMailList(data));
         MsgManager.AddListener<s2c_get_mail>(data => mailData.OnGetMail(data));

@@ -2,10 +2,12 @@ using NetSocket;
 using NetSocket.Request;
 
 /// <summary>
-/// 结婚数据: 送花, 离婚
+/// 结婚数据: 送花, 记录, 离婚
 /// </summary>
 public class MarryData
 {
+    public const uint TP_MARRY = 2;
+    public const uint TP_GET_LOG = 3;
     public const uint TP_SEND_FLOWERS = 5;
     public const uint TP_APPLY_DIVORCE = 6;
     public const uint TP_REPLY_DIVORCE = 7;
@@ -26,10 +28,24 @@ public class MarryData
     }
 
     /// <summary>
+    /// 夫妻互动记录
+    /// </summary>
+    public void GetMarryLog()
+    {
+        c2s_marry msg = new c2s_marry();
+        msg.tp = TP_GET_LOG;
+        NetworkManager.ClientHandle.Send(msg);
+    }
+
+    //自己提出了协议离婚
+    private bool _applyDivorce;
+
+    /// <summary>
     /// 协议离婚
     /// </summary>
     public void ApplyDivorce()
     {
+        _applyDivorce = true;
         c2s_marry msg = new c2s_marry();
         msg.tp = TP_APPLY_DIVORCE;
         NetworkManager.ClientHandle.Send(msg);
@@ -55,5 +71,43 @@ public class MarryData
         msg.tp = TP_FORCE_DIVORCE;
         msg.force = force;
         NetworkManager.ClientHandle.Send(msg);
+    }
+
+    /// <summary>
+    /// 婚姻操作的结果: 配偶, 记录; 对方提出离婚时询问
+    /// </summary>
+    public void OnMarryInfo(s2c_marry_info data)
+    {
+        PlayerManager.characterInfo.mate_cid = data.mate_cid;
+        MarryPanel panel = GUIManager.MarryPanel;
+        if (data.tp == TP_MARRY && data.res == 1)
+        {
+            panel.ShowPad(true, 1);
+        }
+        else if (data.tp == TP_GET_LOG || data.tp == TP_SEND_FLOWERS)
+        {
+            if (data.tp == TP_GET_LOG)
+            {
+                panel.logPage.OpenLog();
+            }
+            panel.logPage.SetLog(data.logs);
+        }
+        else if (data.tp == TP_APPLY_DIVORCE && !_applyDivorce)
+        {
+            panel.toDivorce.OpenDivorceSelect();
+        }
+        else if (data.tp == TP_REPLY_DIVORCE || data.tp == TP_FORCE_DIVORCE)
+        {
+            _applyDivorce = false;
+            if (data.res == 1)
+            {
+                panel.toDivorce.DivorForceSucess();
+                panel.CloseMarry();
+            }
+            else
+            {
+                panel.toDivorce.DivorForceDefeated();
+            }
+        }
     }
 }

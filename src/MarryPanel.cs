@@ -2,7 +2,7 @@ using NetSocket.Request;
 using UnityEngine;
 
 /// <summary>
-/// 结婚面板: 1 结婚信息 2 求婚(选择好友/戒指)
+/// 结婚面板: 1 结婚信息(配偶, 送花, 记录, 离婚) 2 求婚(选择好友/戒指)
 /// </summary>
 public class MarryPanel : PadBase
 {
@@ -11,6 +11,10 @@ public class MarryPanel : PadBase
 
     public GameObject MarryInfoPage;
     public GameObject GetMarryPage;
+    public UILabel mateName;
+    public SendFlowers sendFlowers;
+    public MarryLogPage logPage;
+    public ToDivorce toDivorce;
 
     public int curPage = 1;
 
@@ -45,7 +49,36 @@ public class MarryPanel : PadBase
             curPage = page;
             MarryInfoPage.SetActive(page == 1);
             GetMarryPage.SetActive(page == 2);
+            if (page == 1)
+            {
+                //好友列表供求婚页用
+                GameDataManager.buddyData.c2sGetBuddy(1);
+                mateName.text = string.Empty;
+                if (PlayerManager.characterInfo.mate_cid > 0)
+                {
+                    RemotePlayerManager.Instance.GetPlayerInfoByCid(PlayerManager.characterInfo.mate_cid, _setMateName);
+                }
+            }
         }
+    }
+
+    private void _setMateName(uint cid, s2c_query_ply_info_res data)
+    {
+        mateName.text = data.name;
+    }
+
+    /// <summary>
+    /// 送花给配偶: 可选的花(general.cxml marry flower)
+    /// </summary>
+    public void OpenFlowers()
+    {
+        System.Collections.Generic.List<uint> flowers = new System.Collections.Generic.List<uint>();
+        Cross.Variant marry = LoadConfigManager.svrGeneralConfig.GetMarryConf();
+        for (int i = 0; marry != null && i < marry["flower"].Count; i++)
+        {
+            flowers.Add(marry["flower"][i]["tpid"]._uint);
+        }
+        sendFlowers.OpenFlowerPanel(flowers, mateName.text);
     }
 
     /// <summary>

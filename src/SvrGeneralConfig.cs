@@ -79,6 +79,22 @@ public class SvrGeneralConfig : DataConfigBase
     }
 
     /// <summary>
+    /// 结婚: 求婚戒指(ring tpid), 送的花(flower tpid pt)
+    /// </summary>
+    public Variant GetMarryConf()
+    {
+        return first("marry");
+    }
+
+    /// <summary>
+    /// 帮派商店的各项(clan_shop tpid clang daycanbuy clanlvl)
+    /// </summary>
+    public Variant GetClanShop()
+    {
+        return group("clan_shop");
+    }
+
+    /// <summary>
     /// 按购买方案取第 cnt 次购买的元宝价，超出配置的次数按最后一档
     /// </summary>
     public uint get_plan_buy_cnt(uint planid, uint cnt)

@@ -1,0 +1,52 @@
+// Stand-in for the game's servers: what a character has in marriage and clans, the clans, and the character's money.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public partial class ServerState
+    {
+        public partial class Role
+        {
+            // money of a new character
+            public uint gold = 500000;
+            public uint yb = 1000;
+            public uint bndyb;
+            // marriage: the mate, proposals received (proposer cid -> ring), the mate asked for a divorce, the log
+            public uint mate;
+            public Dictionary<uint, uint> proposals = new Dictionary<uint, uint>();
+            public bool divorceAsked;
+            public List<msg_marry_dlglog> marryLog = new List<msg_marry_dlglog>();
+            // clan: the clan, the clans that invited this character, contribution, today's donations and salary
+            public uint clan;
+            public List<uint> clanInvites = new List<uint>();
+            public uint clang;
+            public uint clana;
+            public uint cur_clanagld;
+            public uint cur_clanayb;
+            public bool salary_got;
+            public uint donateDay;
+            // clan shop: item -> bought today
+            public Dictionary<uint, uint> clanBought = new Dictionary<uint, uint>();
+        }
+
+        public class Clan
+        {
+            public uint id;
+            public string name;
+            public uint camp;
+            public uint lvl = 1;
+            public uint clan_pt;
+            public uint gold;
+            public uint leader;
+            public List<uint> members = new List<uint>();
+            public List<uint> reqs = new List<uint>();
+        }
+
+        // the clans of the server; the first character to join one leads it
+        public readonly Dictionary<uint, Clan> Clans = new Dictionary<uint, Clan>
+        {
+            { 1, new Clan { id = 1, name = "青龙门", camp = 1 } },
+            { 2, new Clan { id = 2, name = "白虎门", camp = 2 } },
+        };
+    }
+}
