@@ -238,18 +238,14 @@ public class GUIManager : MonoBehaviour
             _button(ask.transform, "btn_disagree", ask.OnClickDisagree);
             //第2页: 求婚(好友列表, 戒指列表, 求婚按钮)
             GetMarryPage page = marry._getMarryPage;
-            page.targetName = _part<UILabel>(page.transform, "targetName");
-            page.friendList = _node(page.transform, "friendList");
             page.friendTemp = _part<temp_friend_info>(page.transform, "friendTemp");
             page.friendTemp.gameObject.SetActive(false);
-            page.ringList = _node(page.transform, "ringList");
             page.ringTemp = _part<MarryRingitem>(page.transform, "ringTemp");
             page.ringTemp.Ringitem = _part<GuiBagItem>(page.ringTemp.transform, "Ringitem");
             page.ringTemp.gameObject.SetActive(false);
             _button(page.transform, "btn_propose", page.OnClickPropose);
             //第1页: 配偶, 去求婚, 送花, 记录, 离婚
             Transform info = marry.MarryInfoPage.transform;
-            marry.mateName = _part<UILabel>(info, "mateName");
             _button(info, "btn_getmarry", () => marry.ShowPad(true, 2));
             SendFlowers flowers = _part<SendFlowers>(info, "SendFlowers");
             flowers.NeedItem = _part<GuiBagItem>(flowers.transform, "NeedItem");
