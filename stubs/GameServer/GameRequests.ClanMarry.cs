@@ -1,4 +1,4 @@
-// Stand-in for the game's TCP game server: marriage (proposal, flowers, log, divorce), players' info and clans (list, join, approve, invite, donate, salary, shop), answered from the server's state.
+// Stand-in for the game's TCP game server: marriage (proposal, flowers, log, divorce) and clans (list, join, approve, invite, donate, salary, shop), answered from the server's state.
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -40,7 +40,6 @@ namespace GameServer
             switch (id)
             {
                 case c2s_marry.t_msg_type: marry(r, d); handled = true; break;
-                case c2s_query_ply_info.t_msg_type: query_ply_info(r, d); handled = true; break;
                 case c2s_get_clan_list.t_msg_type: get_clan_list(r); handled = true; break;
                 case c2s_join_clan_req.t_msg_type: join_clan_req(r, d); handled = true; break;
                 case c2s_aprov_join_clan.t_msg_type: aprov_join_clan(r, d); handled = true; break;
@@ -157,18 +156,6 @@ namespace GameServer
             }
             SendMoney(r);
             return true;
-        }
-
-        // ---- players ----
-
-        void query_ply_info(ServerState.Role r, Dictionary<string, object> d)
-        {
-            ServerState.Role p = m_State.RoleOf(U(d, "cid"));
-            if (p == null)
-            {
-                return;
-            }
-            m_State.SendTo(r.cid, new s2c_query_ply_info_res { cid = p.cid, name = p.info.name, carr = p.info.carr, sex = p.info.sex, camp = p.info.camp, level = p.info.lvl, carrlvl = p.info.clvl, clanid = p.clan, equip = new List<EquipInfo>() });
         }
 
         // ---- marriage ----
@@ -379,7 +366,7 @@ namespace GameServer
                 {
                     p.clanInvites.Add(r.clan);
                 }
-                SendClan(m_State.Clans[r.clan], p.cid);
+                m_State.SendTo(p.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
                 return;
             }
             if (B(d, "agree") && r.clan == 0 && r.clanInvites.Count > 0)
