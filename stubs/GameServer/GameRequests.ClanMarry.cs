@@ -165,13 +165,13 @@ namespace GameServer
             return new s2c_marry_info { tp = tp, res = res, mate_cid = r.mate, logs = new List<msg_marry_dlglog>(r.marryLog) };
         }
 
-        // both see what one of them did (sex 1 is the husband)
+        // both see what one of them did (sex 1 is the wife)
         void MarryLog(ServerState.Role doer, ServerState.Role mate, uint dlgid, uint addpt, uint addmatept)
         {
-            bool wifedo = doer.info.sex != 1;
+            bool wifedo = doer.info.sex == 1;
             uint tm = ServerState.Now;
-            doer.marryLog.Add(new msg_marry_dlglog { dlgid = dlgid, tm = tm, addpt = addpt, addmatept = addmatept, wifedo = wifedo, mate = new msg_marry_dlglog_mate { iswife = mate.info.sex != 1 } });
-            mate.marryLog.Add(new msg_marry_dlglog { dlgid = dlgid, tm = tm, addpt = addpt, addmatept = addmatept, wifedo = wifedo, mate = new msg_marry_dlglog_mate { iswife = doer.info.sex != 1 } });
+            doer.marryLog.Add(new msg_marry_dlglog { dlgid = dlgid, tm = tm, addpt = addpt, addmatept = addmatept, wifedo = wifedo, mate = new msg_marry_dlglog_mate { iswife = mate.info.sex == 1 } });
+            mate.marryLog.Add(new msg_marry_dlglog { dlgid = dlgid, tm = tm, addpt = addpt, addmatept = addmatept, wifedo = wifedo, mate = new msg_marry_dlglog_mate { iswife = doer.info.sex == 1 } });
         }
 
         void marry(ServerState.Role r, Dictionary<string, object> d)
@@ -183,9 +183,9 @@ namespace GameServer
             {
                 case 1:
                     {
-                        // a proposal with a ring of the config; the ring is paid when the other agrees
+                        // a proposal to an unmarried player of the other sex with a ring of the config; the ring is paid when the other agrees
                         uint ring = U(d, "tpid");
-                        bool ok = p != null && p != r && m_State.IsOnline(p.cid) && r.mate == 0 && p.mate == 0 && GeneralRow("ring", "tpid", ring) != null
+                        bool ok = p != null && p.info.sex != r.info.sex && m_State.IsOnline(p.cid) && r.mate == 0 && p.mate == 0 && GeneralRow("ring", "tpid", ring) != null
                             && (ItemCount(r, ring) > 0 || r.yb >= ItemYb(ring));
                         if (ok)
                         {

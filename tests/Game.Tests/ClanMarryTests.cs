@@ -30,8 +30,8 @@ public class ClanMarryTests
     static GameRequests Server(out ServerState.Role a, out ServerState.Role b, List<Protocol_base> sent)
     {
         ServerState state = new ServerState();
-        CharInfo ca = state.CreateChar(state.Register("aaaa", "aaaa"), "hero", 1, 1, 0, 1, 10, 10);
-        CharInfo cb = state.CreateChar(state.Register("bbbb", "bbbb"), "bella", 2, 2, 0, 1, 10, 10);
+        CharInfo ca = state.CreateChar(state.Register("aaaa", "aaaa"), "hero", 1, 0, 0, 1, 10, 10);
+        CharInfo cb = state.CreateChar(state.Register("bbbb", "bbbb"), "bella", 2, 1, 0, 1, 10, 10);
         a = state.RoleOf((uint)ca.cid);
         b = state.RoleOf((uint)cb.cid);
         state.SetOnline(a.cid, sent.Add);
@@ -50,22 +50,30 @@ public class ClanMarryTests
     }
 
     [Fact]
-    public void ProposalShowsWhoProposesAndAgreeAnswersIt()
+    public void DivorceChosenOnTheInfoPageIsAskedAndItsResultShown()
     {
         World();
+        if (UIToolTipManager.Instance == null)
+        {
+            GUIManager.CreateToolTips(null);
+            Engine.Step();
+        }
+        GUIManager.FillToolTips(UIToolTipManager.Instance);
         using (TestWorld.Server server = new TestWorld.Server())
         {
-            TestWorld.Receive(new s2c_marry_res { id = 46003, cid = 7 });
-            Assert.Equal(7u, server.Request(c2s_query_ply_info.t_msg_type)["cid"]);
-            TestWorld.Receive(new s2c_query_ply_info_res { cid = 7, name = "hero", sex = 1, level = 3, carr = 1 });
-            Transform page = GUIManager.MarryPanel.GetMarryPage.transform;
-            Assert.Equal("hero(男 3级 战士)向你求婚", page.Find("Desc").GetComponent<UILabel>().text);
+            MarryPanel marry = GUIManager.MarryPanel;
+            marry.ShowPad(true, 1);
+            Transform info = marry.MarryInfoPage.transform;
+            info.Find("btn_divorce").gameObject.SendMessage("OnClick");
+            Engine.Step();
+            info.Find("ToDivorce/agreement").gameObject.SendMessage("OnClick");
+            info.Find("ToDivorce/btn_divorce").gameObject.SendMessage("OnClick");
+            UIToolTipManager.Instance.ToolDialogTip.btnSure.SendMessage("OnClick");
+            Assert.Equal(MarryData.TP_APPLY_DIVORCE, server.Request(c2s_marry.t_msg_type)["tp"]);
 
-            page.Find("btn_agree").gameObject.SendMessage("OnClick");
-            Dictionary<string, object> answer = server.Request(c2s_marry.t_msg_type);
-            Assert.Equal(2u, answer["tp"]);
-            Assert.Equal(7u, answer["cid"]);
-            Assert.True((bool)answer["agree"]);
+            TestWorld.Receive(new s2c_marry_info { tp = MarryData.TP_REPLY_DIVORCE, res = 1, logs = new List<msg_marry_dlglog>() });
+            Assert.Equal("离婚成功", UIToolTipManager.Instance.ToolPopTip.msgLabel.text);
+            Assert.False(marry.gameObject.activeSelf);
         }
     }
 

@@ -100,7 +100,7 @@ public class PlayerJobsTests
             s2c_query_ply_info_res who = new s2c_query_ply_info_res();
             who.cid = 9;
             who.name = "bob";
-            who.sex = 1;
+            who.sex = 0;
             who.level = 30;
             TestWorld.Receive(who);
             AskMarry ask = GUIManager.MarryPanel.GetComponentInChildren<AskMarry>();
