@@ -9,32 +9,6 @@ namespace GameServer
 {
     public partial class GameRequests
     {
-        // the money of the character (the client reads only what is sent)
-        class MoneyChange : s2c_item_change
-        {
-            public override byte[] writebyte()
-            {
-                BitsArray bita = new BitsArray();
-                bita.write_bool(false);
-                bita.write_bool(false);
-                bita.write_bool(false);
-                bita.write_bool(true);
-                bita.write_int(gold, 32);
-                bita.write_bool(true);
-                bita.write_int(yb, 32);
-                bita.write_bool(false);
-                bita.write_bool(false);
-                bita.write_bool(true);
-                bita.write_int(bndyb, 32);
-                byte[] body = new byte[bita.get_byte_size() + 1];
-                body[0] = 75;
-                Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-                ms.WriteBytes(body);
-                return ms.OutByte();
-            }
-        }
-
         partial void HandleClanMarry(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
         {
             switch (id)
@@ -59,7 +33,6 @@ namespace GameServer
 
         partial void EnterClanMarry(ServerState.Role r)
         {
-            SendMoney(r);
             if (r.mate != 0)
             {
                 m_State.SendTo(r.cid, MarryInfo(r, 3, 1));
@@ -69,11 +42,6 @@ namespace GameServer
                 SendClan(m_State.Clans[r.clan], r.cid);
                 SendSelfClan(r);
             }
-        }
-
-        void SendMoney(ServerState.Role r)
-        {
-            m_State.SendTo(r.cid, new MoneyChange { gold = (int)r.gold, yb = (int)r.yb, bndyb = (int)r.bndyb });
         }
 
         // rows of general.cxml with this tag
@@ -127,10 +95,10 @@ namespace GameServer
         }
 
         // cnt of the item leave the bag; what the bag lacks is bought with yb when autobuy; false when neither is enough
-        bool UseItem(ServerState.Role r, uint tpid, uint cnt, bool autobuy)
+        bool PayItem(ServerState.Role r, uint tpid, uint cnt, bool autobuy)
         {
             uint held = Math.Min(ItemCount(r, tpid), cnt);
-            uint cost = (cnt - held) * ItemYb(tpid);
+            int cost = (int)((cnt - held) * ItemYb(tpid));
             if (held < cnt && (!autobuy || cost == 0 || r.yb < cost))
             {
                 return false;
@@ -154,7 +122,7 @@ namespace GameServer
             {
                 get_items(r);
             }
-            SendMoney(r);
+            SendChange(r, new ItemChange());
             return true;
         }
 
@@ -203,7 +171,7 @@ namespace GameServer
                             return;
                         }
                         r.proposals.Remove(p.cid);
-                        bool ok = B(d, "agree") && r.mate == 0 && p.mate == 0 && UseItem(p, ring, 1, true);
+                        bool ok = B(d, "agree") && r.mate == 0 && p.mate == 0 && PayItem(p, ring, 1, true);
                         if (ok)
                         {
                             r.mate = p.cid;
@@ -222,7 +190,7 @@ namespace GameServer
                         // flowers to the mate: points from the config for each flower
                         uint cnt = U(d, "cnt");
                         XmlElement flower = GeneralRow("flower", "tpid", U(d, "tpid"));
-                        bool ok = mate != null && p == mate && flower != null && cnt > 0 && UseItem(r, U(d, "tpid"), cnt, B(d, "autobuy"));
+                        bool ok = mate != null && p == mate && flower != null && cnt > 0 && PayItem(r, U(d, "tpid"), cnt, B(d, "autobuy"));
                         if (ok)
                         {
                             uint pt = Attr(flower, "pt") * cnt;
@@ -391,8 +359,8 @@ namespace GameServer
             s2c_clan_donate_res res = new s2c_clan_donate_res { res = ok ? 1 : 0 };
             if (ok)
             {
-                r.gold -= gold;
-                r.yb -= yb;
+                r.gold -= (int)gold;
+                r.yb -= (int)yb;
                 r.cur_clanagld += gold;
                 r.cur_clanayb += yb;
                 res.gold = gold;
@@ -403,12 +371,12 @@ namespace GameServer
                 r.clana += res.clang;
                 c.clan_pt += res.clan_pt;
                 c.gold += gold;
-                SendMoney(r);
+                SendChange(r, new ItemChange());
             }
             m_State.SendTo(r.cid, res);
         }
 
-        // tartp 1: the leader upgrades the clan with its points; tartp 4: today's salary of the clan's level
+        // tartp 1: the leader upgrades the clan with its points; tartp 4: today's salary (money) of the clan's level
         void spend_clan_money(ServerState.Role r, Dictionary<string, object> d)
         {
             ServerState.Clan c;
@@ -429,9 +397,11 @@ namespace GameServer
             }
             if (tartp == 4 && !r.salary_got && lvl != null && lvl.GetElementsByTagName("awd").Count > 0)
             {
+                XmlElement awd = (XmlElement)lvl.GetElementsByTagName("awd")[0];
                 r.salary_got = true;
-                r.bndyb += Attr((XmlElement)lvl.GetElementsByTagName("awd")[0], "bndyb");
-                SendMoney(r);
+                r.gold += (int)Attr(awd, "gold");
+                r.bndyb += (int)Attr(awd, "bndyb");
+                SendChange(r, new ItemChange());
                 SendSelfClan(r);
             }
         }
@@ -456,8 +426,7 @@ namespace GameServer
             }
             r.clang -= cost;
             r.clanBought[tpid] = bought + cnt;
-            r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = tpid, cnt = cnt });
-            get_items(r);
+            AddItem(r, tpid, cnt);
             SendSelfClan(r);
         }
     }

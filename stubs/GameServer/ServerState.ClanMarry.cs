@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: what a character has in marriage and clans, the clans, and the character's money.
+// Stand-in for the game's servers: what a character has in marriage and clans, and the clans.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -7,10 +7,6 @@ namespace GameServer
     {
         public partial class Role
         {
-            // money of a new character
-            public uint gold = 500000;
-            public uint yb = 1000;
-            public uint bndyb;
             // marriage: the mate, proposals received (proposer cid -> ring), the mate asked for a divorce, the log
             public uint mate;
             public Dictionary<uint, uint> proposals = new Dictionary<uint, uint>();

@@ -102,19 +102,22 @@ public class ClanMarryTests
         List<Protocol_base> sent = new List<Protocol_base>();
         ServerState.Role a, b;
         GameRequests server = Server(out a, out b, sent);
-        // 戒指不在配置里: 不转达
+        // 戒指不在配置里, 或买不起: 不转达
         server.Handle(a, c2s_marry.t_msg_type, D("tp", 1u, "cid", b.cid, "tpid", 101u));
+        server.Handle(a, c2s_marry.t_msg_type, D("tp", 1u, "cid", b.cid, "tpid", 46003u));
         Assert.Empty(b.proposals);
+        a.yb = 520;
         server.Handle(a, c2s_marry.t_msg_type, D("tp", 1u, "cid", b.cid, "tpid", 46003u));
         Assert.Equal(a.cid, ((s2c_marry_res)sent.FindLast(m => m is s2c_marry_res)).cid);
         server.Handle(b, c2s_marry.t_msg_type, D("tp", 2u, "cid", a.cid, "agree", false));
         Assert.Equal(0u, a.mate);
 
+        a.yb = 600;
         server.Handle(a, c2s_marry.t_msg_type, D("tp", 1u, "cid", b.cid, "tpid", 46003u));
         server.Handle(b, c2s_marry.t_msg_type, D("tp", 2u, "cid", a.cid, "agree", true));
         Assert.Equal(b.cid, a.mate);
         Assert.Equal(a.cid, b.mate);
-        Assert.Equal(1000u - 520u, a.yb);
+        Assert.Equal(80, a.yb);
     }
 
     [Fact]
@@ -130,9 +133,10 @@ public class ClanMarryTests
         // 没有花又不自动购买: 不送
         server.Handle(a, c2s_marry.t_msg_type, D("tp", 5u, "cid", b.cid, "tpid", 47002u, "cnt", 3u, "autobuy", false));
         Assert.Empty(b.marryLog);
+        a.yb = 100;
         server.Handle(a, c2s_marry.t_msg_type, D("tp", 5u, "cid", b.cid, "tpid", 47002u, "cnt", 3u, "autobuy", true));
         Assert.Equal(30u, b.marryLog[0].addmatept);
-        Assert.Equal(1000u - 30u, a.yb);
+        Assert.Equal(70, a.yb);
 
         server.Handle(a, c2s_marry.t_msg_type, D("tp", 6u));
         server.Handle(b, c2s_marry.t_msg_type, D("tp", 7u, "agree", false));
@@ -170,15 +174,17 @@ public class ClanMarryTests
         ServerState.Role a, b;
         GameRequests server = Server(out a, out b, sent);
         server.Handle(a, c2s_join_clan_req.t_msg_type, D("clanid", 2u));
+        // 俸禄一天一次
+        server.Handle(a, c2s_spend_clan_money.t_msg_type, D("tartp", 4u));
+        server.Handle(a, c2s_spend_clan_money.t_msg_type, D("tartp", 4u));
+        Assert.Equal(100, a.bndyb);
+        Assert.Equal(200000, a.gold);
+
         // 超过身上的金币: 拒绝
-        server.Handle(a, c2s_clan_donate.t_msg_type, D("gold", a.gold + 1, "yb", 0u));
+        server.Handle(a, c2s_clan_donate.t_msg_type, D("gold", 200001u, "yb", 0u));
         Assert.Equal(0, ((s2c_clan_donate_res)sent.FindLast(m => m is s2c_clan_donate_res)).res);
         server.Handle(a, c2s_clan_donate.t_msg_type, D("gold", 100000u, "yb", 0u));
         Assert.Equal(10u, a.clang);
-
-        server.Handle(a, c2s_spend_clan_money.t_msg_type, D("tartp", 4u));
-        server.Handle(a, c2s_spend_clan_money.t_msg_type, D("tartp", 4u));
-        Assert.Equal(100u, a.bndyb);
 
         // 帮贡10: 一级商品买得起一个, 二级商品帮派等级不够
         server.Handle(a, c2s_buy_item.t_msg_type, D("tpid", 48002u, "cnt", 1u, "tp", 4u));

@@ -123,8 +123,9 @@ public class StartTests
             GameDataManager.teamData.create_teamToLtpid(0, 0, 1, false);
             Assert.True(StepUntil(() => GameDataManager.teamData.team_id != 0 && GameDataManager.mailData._mail_list.Count == 1));
             Assert.True(GameDataManager.teamData.isLeader);
+            int held = server.State.RoleOf(PlayerManager.characterInfo.cid).bag.Count;
             GameDataManager.mailData.get_mail_item(GameDataManager.mailData._mail_list[0].id);
-            Assert.True(StepUntil(() => PlayerManager.characterInfo.name == "hero" && server.State.RoleOf(PlayerManager.characterInfo.cid).bag.Count == 1));
+            Assert.True(StepUntil(() => PlayerManager.characterInfo.name == "hero" && server.State.RoleOf(PlayerManager.characterInfo.cid).bag.Count == held + 1));
         }
         finally
         {
