@@ -301,6 +301,7 @@ public class GUIManager : MonoBehaviour
             divorce.gameObject.SetActive(false);
             marry.toDivorce = divorce;
             _button(info, "btn_divorce", () => divorce.gameObject.SetActive(true));
+            _button(panel.transform, "btn_close", marry.CloseMarry);
         }
         else if (panel is Pad_GiftBag)
         {
@@ -821,6 +822,7 @@ public class GUIManager : MonoBehaviour
             _button(g, "btn_get", gx.OnClickGet);
             _button(g, "btn_upgrade", gx.OnClickUpgrade);
             clan.GongXianPage.SetActive(false);
+            _button(panel.transform, "btn_close", clan.OnClickClose);
         }
         else if (panel is CloakConvertPanel)
         {
