@@ -67,6 +67,9 @@ public class WaysInTests
             Assert.True(Until(() => SystemManager.serverList.Count > 0));
             Assert.Equal("pw22", server.State.ByName("second").password);
             Assert.Equal("second", SystemManager.Username);
+            // signing out brings the login form back
+            Program.Command("click LoginPanel/ReturnBtn");
+            Assert.True(LoginPanel.Instance.login.activeSelf && !LoginPanel.Instance.waitPanel.activeSelf && SystemManager.serverList.Count == 0);
         }
         finally
         {
@@ -101,7 +104,6 @@ public class WaysInTests
             // a drag turns the camera rig; Escape closes the open screen
             float before = GameObject.Find("FreeLookCam").transform.eulerAngles.y;
             Program.Command("drag 40 0");
-            Program.Run(3);
             Assert.NotEqual(before, GameObject.Find("FreeLookCam").transform.eulerAngles.y);
             Program.Command("click GUIManager/MainGUIPanel/FunctionBtns/btn_setting");
             Assert.True(GUIManager.SystemPanel.gameObject.activeSelf);
