@@ -288,7 +288,7 @@ public class GUIManager : MonoBehaviour
             _button(log.transform, "btn_close", log.Close);
             log.gameObject.SetActive(false);
             marry.logPage = log;
-            _button(info, "btn_log", GameDataManager.marryData.GetMarryLog);
+            _button(info, "btn_log", () => GameDataManager.marryData.GetMarryLog());
             //离婚方式: 协议, 强制, 对方消失
             ToDivorce divorce = _part<ToDivorce>(info, "ToDivorce");
             foreach (string way in new string[] { "agreement", "force", "disappear" })

@@ -35,7 +35,7 @@ namespace GameServer
         {
             if (r.mate != 0)
             {
-                m_State.SendTo(r.cid, MarryInfo(r, 3, 1));
+                m_State.SendTo(r.cid, MarryInfo(r, 0, 1));
             }
             if (r.clan != 0)
             {
