@@ -26,6 +26,16 @@ public class ClanMarryTests
         GameDataManager.Dispos();
     }
 
+    static void Tips()
+    {
+        if (UIToolTipManager.Instance == null)
+        {
+            GUIManager.CreateToolTips(null);
+            Engine.Step();
+        }
+        GUIManager.FillToolTips(UIToolTipManager.Instance);
+    }
+
     // 服务器和两个在游戏中的角色(男, 女), 发给它们的消息记在 sent 里
     static GameRequests Server(out ServerState.Role a, out ServerState.Role b, List<Protocol_base> sent)
     {
@@ -53,12 +63,7 @@ public class ClanMarryTests
     public void DivorceChosenOnTheInfoPageIsAskedAndItsResultShown()
     {
         World();
-        if (UIToolTipManager.Instance == null)
-        {
-            GUIManager.CreateToolTips(null);
-            Engine.Step();
-        }
-        GUIManager.FillToolTips(UIToolTipManager.Instance);
+        Tips();
         using (TestWorld.Server server = new TestWorld.Server())
         {
             MarryPanel marry = GUIManager.MarryPanel;
@@ -81,6 +86,7 @@ public class ClanMarryTests
     public void ClanListIsAskedForAndClickingAClanAsksToJoinIt()
     {
         World();
+        Tips();
         using (TestWorld.Server server = new TestWorld.Server())
         {
             ClanPanel clan = GUIManager.ClanPanel;
@@ -92,6 +98,12 @@ public class ClanMarryTests
 
             row.gameObject.SendMessage("OnClick");
             Assert.Equal(2u, server.Request(c2s_join_clan_req.t_msg_type)["clanid"]);
+
+            // 入帮后到贡献页; 金币不到100万时捐100万: 提示
+            TestWorld.Receive(new s2c_get_clan_info_res { info = new Cross.clan_base_info { id = 2, name = "白虎门", lvl = 1, camp = 2 }, members = new List<uint>() });
+            Assert.True(clan.GongXianPage.activeSelf);
+            clan.GongXianPage.transform.Find("btn_donategold100").gameObject.SendMessage("OnClick");
+            Assert.Equal("金币不足100万，无法捐献", UIToolTipManager.Instance.ToolPopTip.msgLabel.text);
             clan.ShowPad(false);
         }
     }
