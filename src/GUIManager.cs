@@ -182,6 +182,11 @@ public class GUIManager : MonoBehaviour
         tips.ToolRightBottonTip.GUI_Bagitem = _part<GuiBagItem>(tips.ToolRightBottonTip.transform, "GUI_Bagitem");
         tips.ToolItemOri.ShowItem = _part<GuiBagItem>(tips.ToolItemOri.transform, "ShowItem");
         tips.ToolEquipShow.modelParent = _part<GuiModelBag>(tips.ToolEquipShow.transform, "modelParent");
+        //快捷购买: 减, 加, 购买, 关闭
+        _button(tips.ToolTipShop.transform, "btn_sub", tips.ToolTipShop.OnClickSub);
+        _button(tips.ToolTipShop.transform, "btn_add", tips.ToolTipShop.OnClickAdd);
+        _button(tips.ToolTipShop.transform, "btn_buy", tips.ToolTipShop.OnClickBuy);
+        _button(tips.ToolTipShop.transform, "btn_close", tips.ToolTipShop.OnClickClose);
         //活动提示图标: 打开活动大厅
         _button(tips.TipSprite.transform.parent, tips.TipSprite.name, tips.OpenActivity);
     }
@@ -273,6 +278,47 @@ public class GUIManager : MonoBehaviour
             gift.ActiveEarnedEffect = _objects(panel.transform, "ActiveEarnedEffect", 5);
             gift.OffLineItems = _children<GuiBagItem>(panel.transform, "OffLineItem", 4);
             gift.bagitems = _children<GuiBagItem>(panel.transform, "QuestionItem", 4);
+            //签到日历: 点一天补签; 活跃度宝箱领取
+            for (int i = 0; i < gift.GiftChilds.Length; i++)
+            {
+                int day = i;
+                _button(panel.transform, gift.GiftChilds[i].name, () => gift.onClkPatch(day));
+            }
+            EventDelegate.Callback[] boxes = { gift.GetItem1, gift.GetItem2, gift.GetItem3, gift.GetItem4, gift.GetItem5 };
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                EventDelegate.Add(gift.BingYBtn[i].onClick, boxes[i]);
+            }
+            //离线经验: 免费, 元宝(及确认), 买道具, VIP; 资源找回: 全部/单项
+            Transform offline = gift.OfflineContent.transform;
+            _button(offline, "FreeGetOffLineExp", gift.FreeGetOffLineExp);
+            _button(offline, "MoneyGetOffLineExp", gift.MoneyGetOffLineExp);
+            _button(offline, "MoneyGetOffLineExpSure", gift.MoneyGetOffLineExpSure);
+            _button(offline, "MoneyGetOffLineExpSure10", gift.MoneyGetOffLineExpSure10);
+            _button(offline, "VipBuy", gift.VipBuy);
+            _button(gift.BuyJYJBtn.transform.parent, gift.BuyJYJBtn.name, gift.BuyJYJ);
+            _button(gift.BuyBBBtn.transform.parent, gift.BuyBBBtn.name, gift.BuyBB);
+            _button(gift.GetBackResContent.transform, "FreeGetAll", gift.FreeGetAll);
+            _button(gift.GetBackResContent.transform, "MoneyGetAll", gift.MoneyGetAll);
+            for (int i = 0; i < gift.GetBackChilds.Length; i++)
+            {
+                int row = i;
+                _button(gift.GetBackChilds[i].transform, "FreeGetOne", () => gift.FreeGetOne(row));
+                _button(gift.GetBackChilds[i].transform, "MoneyGetOne", () => gift.MoneyGetOne(row));
+            }
+            //问卷: 每题3个答案(同组), 提交; 兑换码; 帮助; 关闭
+            for (int i = 0; i < gift.questionChildren.Length; i++)
+            {
+                gift.questionChildren[i].answers = _children<UIToggle>(gift.questionChildren[i].transform, "answer", 3);
+                foreach (UIToggle answer in gift.questionChildren[i].answers)
+                {
+                    answer.group = 400 + i;
+                }
+            }
+            EventDelegate.Add(gift.QuestionButton.onClick, gift.QuestionClick);
+            _button(gift.ActiveItemPage.transform, "ExBtn", gift.onExBtnClk);
+            _button(panel.transform, "HelpBtn", gift.OnClickHelpTip);
+            _button(panel.transform, "Closed", gift.Closed);
         }
         else if (panel is Pad_FestivalActive)
         {
@@ -564,7 +610,33 @@ public class GUIManager : MonoBehaviour
         else if (panel is Pad_Vip)
         {
             //特权奖励格子的模板
-            ((Pad_Vip)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+            Pad_Vip vip = (Pad_Vip)panel;
+            vip.templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+            //领取/购买, 续费, 充值, 关闭
+            _button(panel.transform, "btn_buy", vip.OnClickBuy);
+            _button(panel.transform, "btn_continue", vip.ContineBuyVip);
+            _button(panel.transform, "btn_charge", vip.OnClickCharge);
+            _button(panel.transform, "btn_close", () => vip.ShowPad(false));
+        }
+        else if (panel is FirstRecharge)
+        {
+            //领取(没充值过时去充值), 关闭
+            FirstRecharge first = (FirstRecharge)panel;
+            _button(panel.transform, "btn_receive", first.OnClickReceive);
+            _button(panel.transform, "btn_close", first.Close);
+        }
+        else if (panel is Pad_Shop)
+        {
+            //页签: 热卖, 充值, 绑定元宝, 积分; 关闭
+            Pad_Shop shop = (Pad_Shop)panel;
+            shop.Toggles = _children<UIToggle>(panel.transform, "tab", 4);
+            for (int i = 0; i < shop.Toggles.Length; i++)
+            {
+                shop.Toggles[i].name = "tab" + (i + 1);
+                shop.Toggles[i].group = 501;
+                EventDelegate.Add(shop.Toggles[i].onChange, shop.OnClickToggle);
+            }
+            _button(panel.transform, "btn_close", shop.OnClickClose);
         }
         else if (panel is CopyGuidePanel)
         {

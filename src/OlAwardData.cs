@@ -69,5 +69,9 @@ public class OlAwardData
     public void OnGetUndoExpRes(s2c_get_undo_exp_res data)
     {
         _undoData = data.data_lst;
+        if (GUIManager.PadGiftBad != null)
+        {
+            GUIManager.PadGiftBad.UndoExpRes();
+        }
     }
 }

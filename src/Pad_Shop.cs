@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -7,8 +8,10 @@ public class Pad_Shop : PadBase
 {
     public UIToggle[] Toggles;
     public UILabel titleLabel;
-
     public int currentToggle = 1;
+    //当前页的商品(或充值档位)列表, 身上的钱
+    public UIGrid goodsGrid;
+    public UILabel moneyLabel;
 
     public void SetCurrentToggle(int index)
     {
@@ -24,6 +27,7 @@ public class Pad_Shop : PadBase
             }
         }
         titleLabel.text = SystemManager.database.GetLanguagePark("shop", "tab" + index);
+        _showGoods();
     }
 
     public override void ShowPad(bool isShow)
@@ -53,6 +57,7 @@ public class Pad_Shop : PadBase
             {
                 currentToggle = index;
                 titleLabel.text = SystemManager.database.GetLanguagePark("shop", "tab" + index);
+                _showGoods();
             }
         }
     }
@@ -60,5 +65,83 @@ public class Pad_Shop : PadBase
     public void OnClickClose()
     {
         ShowPad(false);
+    }
+
+    private void Update()
+    {
+        if (PlayerManager.characterInfo != null)
+        {
+            moneyLabel.text = PlayerManager.characterInfo.gold + " / " + PlayerManager.characterInfo.yb;
+        }
+    }
+
+    /// <summary>
+    /// 列出当前页: 充值页是各充值档位, 其他页是商城配置里的商品(名字 价格)
+    /// </summary>
+    private void _showGoods()
+    {
+        for (int i = goodsGrid.transform.childCount - 1; i >= 0; i--)
+        {
+            Destroy(goodsGrid.transform.GetChild(i).gameObject);
+        }
+        if (currentToggle == 2)
+        {
+            foreach (Rechargeinfo info in SystemManager.database.Recharges)
+            {
+                Rechargeinfo pay = info;
+                _addRow("recharge" + info.id, info.id + " " + info.area, () => OnClickRecharge(pay));
+            }
+        }
+        else
+        {
+            Cross.Variant conf = LoadConfigManager.svrMarketConfig.conf;
+            if (conf != null && conf.ContainsKey("goods"))
+            {
+                foreach (Cross.Variant goods in conf["goods"]._arr)
+                {
+                    Cross.Variant item = goods;
+                    string price = goods.ContainsKey("gold") ? goods["gold"]._str + " gold" : goods["yb"]._str + " yb";
+                    _addRow("goods" + goods["tpid"]._str, SystemManager.database.GetLanguagePark("itemname", goods["tpid"]._str) + " " + price, () => OnClickGoods(item));
+                }
+            }
+        }
+        goodsGrid.Reposition();
+    }
+
+    private void _addRow(string name, string text, EventDelegate.Callback onClick)
+    {
+        GameObject row = new GameObject(name);
+        row.transform.parent = goodsGrid.transform;
+        GameObject label = new GameObject("Label");
+        label.transform.parent = row.transform;
+        label.AddComponent<UILabel>().text = text;
+        EventDelegate.Add(row.AddComponent<UIButton>().onClick, onClick);
+    }
+
+    /// <summary>
+    /// 选中一件商品: 在购买提示里选数量购买
+    /// </summary>
+    public void OnClickGoods(Cross.Variant goods)
+    {
+        TempShop shop = new TempShop();
+        shop.buyType = "shop";
+        shop.tpid = goods["tpid"]._uint;
+        shop.npcid = 0;
+        shop.mktp = 1;
+        shop.cnt = 1;
+        shop.gift_cid = -1;
+        UIToolTipManager.Instance.ShowShopSecondPad(true, shop);
+    }
+
+    /// <summary>
+    /// 选中一个充值档位: 交给平台下单
+    /// </summary>
+    public void OnClickRecharge(Rechargeinfo info)
+    {
+        Dictionary<string, object> pay = new Dictionary<string, object>();
+        pay["id"] = info.id;
+        pay["area"] = info.area;
+        pay["cid"] = PlayerManager.characterInfo.cid;
+        PlatformSdkManager.Instance.Connector.ExchangeGoods(LitJson.JsonMapper.ToJson(pay));
     }
 }

@@ -24,6 +24,16 @@ public class PlatformSdkConnector_PC : PlatformSdkConnector
         OnPayResultFailed("{\"res_code\":\"-1\",\"desc\":\"not paid\"}");
     }
 
+    /// <summary>
+    /// 下单失败: 把原因显示给玩家
+    /// </summary>
+    public override void OnPayResultFailed(string value)
+    {
+        base.OnPayResultFailed(value);
+        LitJson.JsonData res = LitJson.JsonMapper.ToObject(value);
+        UIToolTipManager.Instance.ShowPopTipMessage(res["desc"].ToString(), PopTipMsgType.SYSMSG_TYPE_MIDMSG, 0, false);
+    }
+
     public override void SDKEventPoint(string eventType)
     {
         LoggerHelper.Debug("sdk event " + eventType);

@@ -93,6 +93,13 @@ public class SvrMissionConfig : DataConfigBase
         {
             return null;
         }
-        return conf["dmis_awd"];
+        //按宝箱编号的表
+        Variant awd = new Variant();
+        awd.setToIntkeyDct();
+        foreach (Variant e in conf["dmis_awd"]._arr)
+        {
+            awd[e["id"]._int] = e;
+        }
+        return awd;
     }
 }

@@ -126,7 +126,6 @@ namespace GameServer
                     case c2s_chat_msg.t_msg_type: chat_msg(r, d); return true;
                     case c2s_get_worldboss_info.t_msg_type: m_State.SendTo(r.cid, new s2c_get_worldboss_info_res { bosses = new List<boss_spawn>() }); return true;
                     case c2s_get_cards.t_msg_type: m_State.SendTo(r.cid, new s2c_get_cards_res()); return true;
-                    case c2s_get_ract.t_msg_type: m_State.SendTo(r.cid, new s2c_get_ract_res()); return true;
                     case c2s_get_clanter_info.t_msg_type: m_State.SendTo(r.cid, new s2c_clanter_res { clteid = U(d, "clteid") }); return true;
                 }
                 // the requests of each part of the game, in that part's file

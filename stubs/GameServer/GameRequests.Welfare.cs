@@ -1,0 +1,445 @@
+// Stand-in for the game server's welfare, shop, VIP, recharge and activity requests, answered from the character's state and the server configs.
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using LuaInterface;
+using NetSocket;
+using NetSocket.Request;
+
+namespace GameServer
+{
+    public partial class GameRequests
+    {
+        partial void HandleWelfare(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
+        {
+            switch (id)
+            {
+                case c2s_buy_item.t_msg_type: buy_item(r, d); break;
+                case c2s_get_award.t_msg_type: get_award(r, d); break;
+                case c2s_get_ol_tm.t_msg_type: get_ol_tm(r); break;
+                case c2s_get_olawd.t_msg_type: get_olawd(r, d); break;
+                case c2s_get_undo_exp.t_msg_type: m_State.SendTo(r.cid, new s2c_get_undo_exp_res { data_lst = new msg_data_lst { can_get_lst = new List<msg_can_get_lst>() } }); break;
+                case c2s_get_dmis.t_msg_type: get_dmis(r, 0); break;
+                case c2s_get_dmis_prize.t_msg_type: get_dmis_prize(r, d); break;
+                case c2s_feed_back.t_msg_type: feed_back(r, d); break;
+                case c2s_get_vip.t_msg_type: SendVip(r); break;
+                case c2s_fetch_card_awd.t_msg_type: fetch_card_awd(r, d); break;
+                case c2s_get_ract.t_msg_type: get_ract(r, d); break;
+                case c2s_get_ract_awd.t_msg_type: get_ract_awd(r, d); break;
+                default: return;
+            }
+            handled = true;
+        }
+
+        partial void EnterWelfare(ServerState.Role r)
+        {
+            // offline since the last time in the game (a new character: since it was made)
+            uint from = r.oflFrom != 0 ? r.oflFrom : r.info.crtm;
+            r.oflTm += ServerState.Now > from ? ServerState.Now - from : 0u;
+            r.oflFrom = 0;
+            SendMoney(r);
+            m_State.SendTo(r.cid, new s2c_feed_back_res { curr = FeedBack(r) });
+        }
+
+        // ---- money and goods ----
+
+        // s2c_item_change carrying the money only, written the way the client reads it
+        class money_change : s2c_item_change
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                // no package, warehouse or temporary warehouse order
+                bita.write_bool(false);
+                bita.write_bool(false);
+                bita.write_bool(false);
+                bita.write_bool(true);
+                bita.write_int(gold, 32);
+                bita.write_bool(true);
+                bita.write_int(yb, 32);
+                byte[] body = new byte[bita.get_byte_size() + 1];
+                body[0] = 75;
+                Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+                ms.WriteBytes(body);
+                return ms.OutByte();
+            }
+        }
+
+        void SendMoney(ServerState.Role r)
+        {
+            m_State.SendTo(r.cid, new money_change { gold = (int)r.gold, yb = (int)r.yb });
+        }
+
+        // items into the bag: a held stack of the same item grows
+        void GiveItem(ServerState.Role r, uint tpid, uint cnt)
+        {
+            EquipInfo held = r.bag.Find(i => i.tpid == tpid);
+            if (held != null)
+            {
+                held.cnt += cnt;
+            }
+            else
+            {
+                r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = tpid, cnt = cnt });
+            }
+        }
+
+        // Buys cnt of an item at a price of gold and yuanbao each: false when the character can't pay.
+        public bool Buy(ServerState.Role r, uint tpid, uint cnt, uint gold, uint yb)
+        {
+            if (cnt == 0 || r.gold < gold * cnt || r.yb < yb * cnt)
+            {
+                return false;
+            }
+            r.gold -= gold * cnt;
+            r.yb -= yb * cnt;
+            GiveItem(r, tpid, cnt);
+            SendMoney(r);
+            get_items(r);
+            return true;
+        }
+
+        // the market's goods (config/market.cxml) at their price
+        void buy_item(ServerState.Role r, Dictionary<string, object> d)
+        {
+            XmlDocument market = Config("market");
+            if (market == null)
+            {
+                return;
+            }
+            foreach (XmlElement e in market.DocumentElement.GetElementsByTagName("goods"))
+            {
+                if (Attr(e, "tpid") == U(d, "tpid"))
+                {
+                    if (!Buy(r, U(d, "tpid"), U(d, "cnt"), Attr(e, "gold"), Attr(e, "yb")))
+                    {
+                        m_State.SendTo(r.cid, new s2c_chat_msg { tp = 6, msg = "not enough money" });
+                    }
+                    return;
+                }
+            }
+        }
+
+        // ---- sign-in ----
+
+        // s2c_award_res written the way the client reads it: tp 1 (sign-in of the month) and tp 16 (signed / fetched)
+        class award_res : s2c_award_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tp, 5);
+                if (tp == 1)
+                {
+                    bita.write_bool(false);
+                    bita.write_bool(true);
+                    bita.write_uint(day_awd.day, 6);
+                    bita.write_uint(0, 6);
+                    bita.write_uint(0, 6);
+                    bita.write_bool(false);
+                    bita.write_bool(false);
+                    bita.write_bool(false);
+                    bita.write_bool(true);
+                    bita.write_uint((uint)signin_awd.signday.Count, 5);
+                    foreach (uint e in signin_awd.signday)
+                        bita.write_uint(e, 5);
+                    bita.write_uint((uint)signin_awd.fetched.Count, 5);
+                    foreach (uint e in signin_awd.fetched)
+                        bita.write_uint(e, 5);
+                    bita.write_bool(false);
+                }
+                else
+                {
+                    bita.write_bool(signday > 0);
+                    if (signday > 0)
+                        bita.write_uint(signday, 5);
+                    bita.write_bool(fetch_scnt > 0);
+                    if (fetch_scnt > 0)
+                        bita.write_uint(fetch_scnt, 5);
+                }
+                byte[] body = new byte[bita.get_byte_size() + 1];
+                body[0] = 100;
+                Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+                ms.WriteBytes(body);
+                return ms.OutByte();
+            }
+        }
+
+        // tp 1: the month's sign-in; tp 16: sign a day (today free, an earlier day for yuanbao) or fetch the box of a sign count
+        void get_award(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint today = (uint)DateTime.Now.Day;
+            if (U(d, "tp") == 1)
+            {
+                award_res info = new award_res { tp = 1, day_awd = new msg_day_awd { day = today }, signin_awd = new msg_signin_awd() };
+                info.signin_awd.signday = new List<uint>(r.signdays);
+                info.signin_awd.fetched = new List<uint>(r.signFetched);
+                m_State.SendTo(r.cid, info);
+                return;
+            }
+            if (U(d, "tp") != 16)
+            {
+                return;
+            }
+            uint day = U(d, "signday");
+            uint scnt = U(d, "fetch_scnt");
+            XmlDocument general = Config("general");
+            if (day > 0 && day <= today && !r.signdays.Contains(day))
+            {
+                XmlElement game = general != null ? (XmlElement)general.DocumentElement.GetElementsByTagName("game")[0] : null;
+                uint cost = day < today && game != null ? Attr(game, "anew_sign_in_yb") : 0u;
+                if (r.yb < cost)
+                {
+                    return;
+                }
+                r.yb -= cost;
+                r.signdays.Add(day);
+                SendMoney(r);
+                m_State.SendTo(r.cid, new award_res { tp = 16, signday = day });
+            }
+            else if (scnt > 0 && r.signdays.Count >= scnt && !r.signFetched.Contains(scnt) && general != null)
+            {
+                foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("signin"))
+                {
+                    if (Attr(e, "scnt") == scnt)
+                    {
+                        r.signFetched.Add(scnt);
+                        GiveItem(r, Attr(e, "tpid"), Attr(e, "cnt"));
+                        get_items(r);
+                        m_State.SendTo(r.cid, new award_res { tp = 16, fetch_scnt = scnt });
+                    }
+                }
+            }
+        }
+
+        // ---- offline exp ----
+
+        // minutes offline (a started minute counts), each worth the configured exp
+        void get_ol_tm(ServerState.Role r)
+        {
+            XmlDocument general = Config("general");
+            XmlElement ofl = general != null ? (XmlElement)general.DocumentElement.GetElementsByTagName("ofl_exp")[0] : null;
+            uint min = (r.oflTm + 59) / 60;
+            s2c_get_ol_tm_res res = new s2c_get_ol_tm_res { ofla_tm = r.oflTm, yb_cost = min, awd = new List<msg_itm>() };
+            res.ol_add_exp = ofl != null ? min * Attr(ofl, "exp") : 0u;
+            res.dan_add_exp = res.ol_add_exp * 2;
+            res.bb_add_exp = res.ol_add_exp * 3;
+            m_State.SendTo(r.cid, res);
+        }
+
+        // tp 1 free, 3 for yuanbao (one a minute): the offline time is used up
+        void get_olawd(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint min = (r.oflTm + 59) / 60;
+            if (r.oflTm == 0 || (U(d, "tp") == 3 && r.yb < min))
+            {
+                return;
+            }
+            if (U(d, "tp") == 3)
+            {
+                r.yb -= min;
+                SendMoney(r);
+            }
+            r.oflTm = 0;
+            get_ol_tm(r);
+        }
+
+        // ---- daily missions ----
+
+        void get_dmis(ServerState.Role r, uint prize)
+        {
+            s2c_dmis_res res = new s2c_dmis_res { id = prize, acp_ids = new List<uint>(), prog = new List<prog>(), fin_ids = new List<uint>(r.dmisFin), got_awd = new List<uint>(r.dmisGot) };
+            XmlDocument mis = Config("mis");
+            if (mis != null)
+            {
+                foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("dmis"))
+                {
+                    if (!r.dmisFin.Contains(Attr(e, "id")))
+                    {
+                        res.acp_ids.Add(Attr(e, "id"));
+                    }
+                }
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        // an activity box opens when the finished daily missions give its points
+        void get_dmis_prize(ServerState.Role r, Dictionary<string, object> d)
+        {
+            XmlDocument mis = Config("mis");
+            uint id = U(d, "id");
+            if (mis == null || r.dmisGot.Contains(id))
+            {
+                return;
+            }
+            uint pt = 0;
+            foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("dmis"))
+            {
+                pt += r.dmisFin.Contains(Attr(e, "id")) ? Attr(e, "pt") : 0u;
+            }
+            foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("dmis_awd"))
+            {
+                if (Attr(e, "id") == id && pt >= Attr(e, "minpt"))
+                {
+                    r.dmisGot.Add(id);
+                    foreach (XmlElement itm in e.GetElementsByTagName("itm"))
+                    {
+                        GiveItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
+                    }
+                    get_items(r);
+                    get_dmis(r, id);
+                }
+            }
+        }
+
+        // ---- questionnaire ----
+
+        // the questionnaire of config/general.cxml <feed_back>: its questions and award
+        curr_feed_back FeedBack(ServerState.Role r)
+        {
+            curr_feed_back curr = new curr_feed_back { isgot = r.fbGot, ques = new List<msg_ques>(), ques_itm = new List<msg_itm>() };
+            XmlDocument general = Config("general");
+            XmlNodeList fb = general != null ? general.DocumentElement.GetElementsByTagName("feed_back") : null;
+            if (fb == null || fb.Count == 0)
+            {
+                return null;
+            }
+            foreach (XmlElement e in ((XmlElement)fb[0]).GetElementsByTagName("ques"))
+            {
+                curr.ques.Add(new msg_ques { id = Attr(e, "id") });
+            }
+            foreach (XmlElement e in ((XmlElement)fb[0]).GetElementsByTagName("itm"))
+            {
+                curr.ques_itm.Add(new msg_itm { id = Attr(e, "id"), cnt = Attr(e, "cnt") });
+            }
+            return curr;
+        }
+
+        // every question answered: the award goes into the bag once
+        void feed_back(ServerState.Role r, Dictionary<string, object> d)
+        {
+            object v;
+            IList<object> ques = d != null && d.TryGetValue("ques", out v) ? v as IList<object> : null;
+            curr_feed_back curr = FeedBack(r);
+            if (curr == null || r.fbGot || ques == null || ques.Count < curr.ques.Count)
+            {
+                return;
+            }
+            List<uint> answers = new List<uint>();
+            foreach (object o in ques)
+            {
+                if (U(new Dictionary<string, object>((IDictionary<string, object>)o), "choice") == 0)
+                {
+                    return;
+                }
+                answers.Add(1);
+            }
+            r.fbGot = true;
+            foreach (msg_itm i in curr.ques_itm)
+            {
+                GiveItem(r, i.id, i.cnt);
+            }
+            get_items(r);
+            curr.isgot = true;
+            m_State.SendTo(r.cid, new s2c_feed_back_res { curr = curr, answers = answers, award_flag = 1 });
+        }
+
+        // ---- vip and recharge ----
+
+        void SendVip(ServerState.Role r)
+        {
+            bool on = r.vip > 0 && r.vipExpire > ServerState.Now;
+            m_State.SendTo(r.cid, new s2c_get_vip_res { info = new vip_info { vip = on ? r.vip : 0u, expire = on ? r.vipExpire : 0u, fbvip_awd = new List<fbvip_awd>() } });
+        }
+
+        // tp 0: the first-recharge gift, only for a character that has paid in
+        void fetch_card_awd(ServerState.Role r, Dictionary<string, object> d)
+        {
+            uint tp = U(d, "tp");
+            bool ok = tp == 0 && r.tcyb > 0 && !r.fstChargeGot;
+            if (ok)
+            {
+                r.fstChargeGot = true;
+            }
+            m_State.SendTo(r.cid, new s2c_fetch_card_awd_res { res = ok ? 1 : 0, tp = tp, ids = new List<uint>() });
+        }
+
+        // ---- running activities (config/general.cxml <ract>) ----
+
+        // an award of an activity can be taken once the character has been in the game tid days
+        awdacts Ract(ServerState.Role r, XmlElement act)
+        {
+            uint days = (ServerState.Now - r.info.crtm) / 86400 + 1;
+            awdacts a = new awdacts { actid = Attr(act, "id"), awds = new List<first_mode>() };
+            List<uint> got;
+            r.ractGot.TryGetValue(a.actid, out got);
+            foreach (XmlElement e in act.GetElementsByTagName("awd"))
+            {
+                first_mode m = new first_mode { tid = Attr(e, "tid"), awdid = Attr(e, "id") };
+                m.selfgot = got != null && got.Contains(m.awdid);
+                m.canGet = !m.selfgot && days >= m.tid;
+                a.awds.Add(m);
+            }
+            return a;
+        }
+
+        // tp 0: all running activities; tp 1: one activity
+        void get_ract(ServerState.Role r, Dictionary<string, object> d)
+        {
+            s2c_get_ract_res res = new s2c_get_ract_res { firstracttm = r.info.crtm, awdacts = new List<awdacts>(), shopbuy = new List<msg_ract_shop>() };
+            XmlDocument general = Config("general");
+            if (general != null)
+            {
+                foreach (XmlElement act in general.DocumentElement.GetElementsByTagName("ract"))
+                {
+                    if (U(d, "tp") == 0 || Attr(act, "id") == U(d, "actid"))
+                    {
+                        res.awdacts.Add(Ract(r, act));
+                    }
+                }
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        // tp 1: take an award of an activity; the activity's state follows
+        void get_ract_awd(ServerState.Role r, Dictionary<string, object> d)
+        {
+            XmlDocument general = Config("general");
+            if (general == null || U(d, "tp") != 1)
+            {
+                return;
+            }
+            foreach (XmlElement act in general.DocumentElement.GetElementsByTagName("ract"))
+            {
+                if (Attr(act, "id") != U(d, "actid"))
+                {
+                    continue;
+                }
+                awdacts a = Ract(r, act);
+                foreach (XmlElement e in act.GetElementsByTagName("awd"))
+                {
+                    first_mode m = a.awds.Find(x => x.awdid == Attr(e, "id"));
+                    if (m.canGet && (U(d, "awdid") == 0 || U(d, "awdid") == m.awdid))
+                    {
+                        if (!r.ractGot.ContainsKey(a.actid))
+                        {
+                            r.ractGot[a.actid] = new List<uint>();
+                        }
+                        r.ractGot[a.actid].Add(m.awdid);
+                        foreach (XmlElement itm in e.GetElementsByTagName("itm"))
+                        {
+                            GiveItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
+                        }
+                        get_items(r);
+                        break;
+                    }
+                }
+                m_State.SendTo(r.cid, new s2c_get_ract_res { firstracttm = r.info.crtm, awdacts = new List<awdacts> { Ract(r, act) }, shopbuy = new List<msg_ract_shop>() });
+            }
+        }
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for the game server's per-character state of welfare, shop, VIP, recharge and the running activities.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public partial class ServerState
+    {
+        public partial class Role
+        {
+            // money the character holds
+            public uint gold = 1000;
+            public uint yb = 100;
+            // yuanbao ever paid in (nothing pays in the stand-in)
+            public uint tcyb;
+            public bool fstChargeGot;
+            // signed days of the month and the fetched sign-in counts
+            public List<uint> signdays = new List<uint>();
+            public List<uint> signFetched = new List<uint>();
+            // daily missions finished, activity boxes fetched
+            public List<uint> dmisFin = new List<uint>();
+            public List<uint> dmisGot = new List<uint>();
+            // offline time not yet taken (seconds), since when the character is offline
+            public uint oflTm;
+            public uint oflFrom;
+            // questionnaire answered
+            public bool fbGot;
+            // vip level and end
+            public uint vip;
+            public uint vipExpire;
+            // activity id -> award ids taken
+            public Dictionary<uint, List<uint>> ractGot = new Dictionary<uint, List<uint>>();
+        }
+    }
+}
