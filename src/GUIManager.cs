@@ -298,6 +298,9 @@ public class GUIManager : MonoBehaviour
             _button(offline, "VipBuy", gift.VipBuy);
             _button(gift.BuyJYJBtn.transform.parent, gift.BuyJYJBtn.name, gift.BuyJYJ);
             _button(gift.BuyBBBtn.transform.parent, gift.BuyBBBtn.name, gift.BuyBB);
+            //左: 离线经验页(取离线时间), 右: 资源找回页
+            _button(panel.transform, gift.LeftButton.name, () => { gift.OfflineRes(); gift.OpenWelfarePanel(Pad_GiftBag.OFFLINE_EXP); });
+            _button(panel.transform, gift.RightButton.name, gift.GetBackRes);
             _button(gift.GetBackResContent.transform, "FreeGetAll", gift.FreeGetAll);
             _button(gift.GetBackResContent.transform, "MoneyGetAll", gift.MoneyGetAll);
             for (int i = 0; i < gift.GetBackChilds.Length; i++)

@@ -114,6 +114,10 @@ public class PlayerFunData
         }
         award_flag = (int)data.award_flag;
         EndTime = (long)data.endtm * 1000;
+        if (GUIManager.PadGiftBad != null && data.curr != null)
+        {
+            GUIManager.PadGiftBad.InitQuestions(data.curr);
+        }
     }
 
     /// <summary>
