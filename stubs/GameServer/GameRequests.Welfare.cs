@@ -405,7 +405,7 @@ namespace GameServer
             m_State.SendTo(r.cid, res);
         }
 
-        // tp 1: take an award of an activity; the activity's state follows
+        // tp 1: take an award of an activity (by the activity and award id, or by the award id alone as optm); the activity's state follows
         void get_ract_awd(ServerState.Role r, Dictionary<string, object> d)
         {
             XmlDocument general = Config("general");
@@ -415,15 +415,12 @@ namespace GameServer
             }
             foreach (XmlElement act in general.DocumentElement.GetElementsByTagName("ract"))
             {
-                if (Attr(act, "id") != U(d, "actid"))
-                {
-                    continue;
-                }
                 awdacts a = Ract(r, act);
                 foreach (XmlElement e in act.GetElementsByTagName("awd"))
                 {
                     first_mode m = a.awds.Find(x => x.awdid == Attr(e, "id"));
-                    if (m.canGet && (U(d, "awdid") == 0 || U(d, "awdid") == m.awdid))
+                    bool asked = (a.actid == U(d, "actid") && (U(d, "awdid") == 0 || U(d, "awdid") == m.awdid)) || m.awdid == U(d, "optm");
+                    if (asked && m.canGet)
                     {
                         if (!r.ractGot.ContainsKey(a.actid))
                         {
@@ -435,10 +432,10 @@ namespace GameServer
                             GiveItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
                         }
                         get_items(r);
-                        break;
+                        m_State.SendTo(r.cid, new s2c_get_ract_res { firstracttm = r.info.crtm, awdacts = new List<awdacts> { Ract(r, act) }, shopbuy = new List<msg_ract_shop>() });
+                        return;
                     }
                 }
-                m_State.SendTo(r.cid, new s2c_get_ract_res { firstracttm = r.info.crtm, awdacts = new List<awdacts> { Ract(r, act) }, shopbuy = new List<msg_ract_shop>() });
             }
         }
     }
