@@ -134,6 +134,7 @@ public class ActivityHallPanel : PadBase
         ActivityPrefab item = go.AddComponent<ActivityPrefab>();
         item.isAttend = new GameObject("isAttend").AddComponent<TextureManager>();
         item.isAttend.transform.parent = go.transform;
+        item.isAttend.TextureName = string.Empty;
         EventDelegate.Add(go.AddComponent<UIButton>().onClick, item.OnClickAct);
         _actItems.Add(item);
         return item;
@@ -175,6 +176,18 @@ public class ActivityHallPanel : PadBase
         actName.text = SystemManager.database.GetLanguagePark("activity_view_xml", "a_" + currAct["id"]._str);
         actDesc.text = SystemManager.database.GetLanguagePark("activity_view_xml", "d_" + currAct["id"]._str);
         actTime.text = _timeStr(currAct);
+    }
+
+    /// <summary>
+    /// 参加选中的活动: 前往活动的地点
+    /// </summary>
+    public void OnClickJoin()
+    {
+        if (currAct == null || !currAct.ContainsKey("map"))
+        {
+            return;
+        }
+        GameDataManager.lguiNewKfActivityData.GotoPos(currAct["map"]._int, currAct["x"]._int, currAct["y"]._int);
     }
 
     public void OnClickClose()

@@ -604,6 +604,26 @@ public class GUIManager : MonoBehaviour
             //披风兑换页: 兑换成的披风格子
             Cloakexchange exchange = ((CloakConvertPanel)panel).CloakExchange.AddComponent<Cloakexchange>();
             exchange.guibagitem = _part<GuiBagItem>(exchange.transform, "guibagitem");
+            //数量减/加/最大, 兑换, 关闭页; 关闭面板
+            _button(exchange.transform, "minus", exchange.minus);
+            _button(exchange.transform, "plus", exchange.plus);
+            _button(exchange.transform, "plusToMax", exchange.plusToMax);
+            _button(exchange.transform, "ExchangeItem", exchange.ExchangeItem);
+            _button(exchange.transform, "Close", exchange.Close);
+            _button(panel.transform, "btn_close", ((CloakConvertPanel)panel).OnClickClose);
+        }
+        else if (panel is Pad_Cloak)
+        {
+            //去披风兑换页, 关闭
+            _button(panel.transform, "btn_exchange", () => CloakConvertPanel.ShowPad(true, 1));
+            _button(panel.transform, "btn_close", ((Pad_Cloak)panel).OnClickClose);
+        }
+        else if (panel is ActivityHallPanel)
+        {
+            //参加选中的活动, 关闭
+            ActivityHallPanel hall = (ActivityHallPanel)panel;
+            _button(panel.transform, hall.JoinIn.name, hall.OnClickJoin);
+            _button(panel.transform, "btn_close", hall.OnClickClose);
         }
         else if (panel is CopyEndPanel)
         {
