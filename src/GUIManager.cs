@@ -403,6 +403,9 @@ public class GUIManager : MonoBehaviour
             nine.IndexLevel = _part<TextureManager>(nine.transform, "IndexLevel");
             nine.IndexLevel.TextureName = string.Empty;
             nine.IndexLevel.gameObject.AddComponent<UITexture>();
+            //披风, 积分商店
+            _button(nine.transform, "btn_cloak", nine.OpenCloak);
+            _button(nine.transform, "btn_scoreshop", nine.OpenScoreShop);
             //扫荡: 列表(格子, 可拖动)和一行的模板(隔行底纹在第一个子节点)
             SweepPanel sweep = copyMap.SweepPanelObj.AddComponent<SweepPanel>();
             sweep.ChilidList.gameObject.AddComponent<UIGrid>();
