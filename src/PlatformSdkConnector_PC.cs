@@ -8,12 +8,14 @@ public class PlatformSdkConnector_PC : PlatformSdkConnector
 {
     public override void Login(LoginCallback cbSucc, LoginCallback cbFail)
     {
+        LoggerHelper.Info("sdk login without platform sdk");
         base.Login(cbSucc, cbFail);
         OnLogin(false, string.Empty);
     }
 
     public override void Logout()
     {
+        LoggerHelper.Info("sdk logout without platform sdk");
         OnLogout();
         OnLogout(string.Empty);
     }
@@ -32,6 +34,11 @@ public class PlatformSdkConnector_PC : PlatformSdkConnector
         base.OnPayResultFailed(value);
         LitJson.JsonData res = LitJson.JsonMapper.ToObject(value);
         UIToolTipManager.Instance.ShowPopTipMessage(res["desc"].ToString(), PopTipMsgType.SYSMSG_TYPE_MIDMSG, 0, false);
+    }
+
+    public override void UpdateRoleInfo(string roleJson)
+    {
+        LoggerHelper.Info("sdk role report: " + roleJson);
     }
 
     public override void SDKEventPoint(string eventType)
