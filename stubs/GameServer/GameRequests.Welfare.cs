@@ -12,6 +12,7 @@ namespace GameServer
     {
         partial void HandleWelfare(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
         {
+            r.seen = ServerState.Now;
             switch (id)
             {
                 case c2s_buy_item.t_msg_type: buy_item(r, d); break;
@@ -33,10 +34,10 @@ namespace GameServer
 
         partial void EnterWelfare(ServerState.Role r)
         {
-            // offline since the last time in the game (a new character: since it was made)
-            uint from = r.oflFrom != 0 ? r.oflFrom : r.info.crtm;
+            // offline since it was last seen in the game (a new character: since it was made)
+            uint from = r.seen != 0 ? r.seen : r.info.crtm;
             r.oflTm += ServerState.Now > from ? ServerState.Now - from : 0u;
-            r.oflFrom = 0;
+            r.seen = ServerState.Now;
             SendMoney(r);
             m_State.SendTo(r.cid, new s2c_feed_back_res { curr = FeedBack(r) });
         }

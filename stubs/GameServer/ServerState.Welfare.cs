@@ -19,9 +19,9 @@ namespace GameServer
             // daily missions finished, activity boxes fetched
             public List<uint> dmisFin = new List<uint>();
             public List<uint> dmisGot = new List<uint>();
-            // offline time not yet taken (seconds), since when the character is offline
+            // offline time not yet taken (seconds); when the character last asked the server something
             public uint oflTm;
-            public uint oflFrom;
+            public uint seen;
             // questionnaire answered
             public bool fbGot;
             // vip level and end
