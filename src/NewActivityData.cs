@@ -43,7 +43,7 @@ public class NewActivityData
     }
 
     /// <summary>
-    /// 活动数据返回 (排行/元宝排行活动的榜单暂由服务器的排行消息给出, 这里只有领奖活动与限购商店)
+    /// 活动数据返回: 领奖活动, 排行/元宝排行活动的名次, 限购商店
     /// </summary>
     public void OnGetRactRes(s2c_get_ract_res data)
     {
@@ -56,6 +56,20 @@ public class NewActivityData
             for (int i = 0; i < data.awdacts.Count; i++)
             {
                 _awdacts[data.awdacts[i].actid] = data.awdacts[i];
+            }
+        }
+        if (data.rankacts != null)
+        {
+            for (int i = 0; i < data.rankacts.Count; i++)
+            {
+                _rankacts[data.rankacts[i].ractid] = data.rankacts[i];
+            }
+        }
+        if (data.ybracts != null)
+        {
+            for (int i = 0; i < data.ybracts.Count; i++)
+            {
+                _ybracts[data.ybracts[i].ractid] = data.ybracts[i];
             }
         }
         if (data.shopbuy != null)

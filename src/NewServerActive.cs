@@ -80,7 +80,8 @@ public class NewServerActive : PadBase
     /// </summary>
     public void InitDay4_1(ybract info)
     {
-        ybRankLabel.text = info == null ? string.Empty : info.ToString();
+        string rank = info.self_idx > 0 ? info.self_idx.ToString() : SystemManager.database.GetLanguagePark("newpanel", "norank");
+        ybRankLabel.text = rank + "  " + info.rnkv;
     }
 
     /// <summary>

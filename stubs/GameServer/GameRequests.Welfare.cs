@@ -96,6 +96,7 @@ namespace GameServer
             }
             r.gold -= gold * cnt;
             r.yb -= yb * cnt;
+            r.ybUsed += yb * cnt;
             GiveItem(r, tpid, cnt);
             SendMoney(r);
             get_items(r);
@@ -388,10 +389,18 @@ namespace GameServer
             return a;
         }
 
-        // tp 0: all running activities; tp 1: one activity
+        // the character's place (from 1) among the characters of the ranking (of one camp when the activity has one), by level or by yuanbao spent
+        uint[] Rank(ServerState.Role r, XmlElement act, bool byYb)
+        {
+            List<ServerState.Role> all = m_State.Roles().FindAll(o => Attr(act, "camp") == 0 || o.info.camp == Attr(act, "camp"));
+            all.Sort((a, b) => byYb ? b.ybUsed.CompareTo(a.ybUsed) : b.info.lvl.CompareTo(a.info.lvl));
+            return new uint[] { (uint)all.IndexOf(r) + 1, byYb ? r.ybUsed : r.info.lvl, (uint)all.Count };
+        }
+
+        // tp 0: all running activities; tp 1: one activity; with the character's places in the rankings (config/general.cxml <act type="rankact|ybract">)
         void get_ract(ServerState.Role r, Dictionary<string, object> d)
         {
-            s2c_get_ract_res res = new s2c_get_ract_res { firstracttm = r.info.crtm, awdacts = new List<awdacts>(), shopbuy = new List<msg_ract_shop>() };
+            s2c_get_ract_res res = new s2c_get_ract_res { firstracttm = r.info.crtm, awdacts = new List<awdacts>(), shopbuy = new List<msg_ract_shop>(), rankacts = new List<third_mode>(), ybracts = new List<ybract>() };
             XmlDocument general = Config("general");
             if (general != null)
             {
@@ -400,6 +409,19 @@ namespace GameServer
                     if (U(d, "tp") == 0 || Attr(act, "id") == U(d, "actid"))
                     {
                         res.awdacts.Add(Ract(r, act));
+                    }
+                }
+                foreach (XmlElement act in general.DocumentElement.GetElementsByTagName("act"))
+                {
+                    if (act.GetAttribute("type") == "rankact" && (Attr(act, "camp") == 0 || Attr(act, "camp") == r.info.camp))
+                    {
+                        uint[] place = Rank(r, act, false);
+                        res.rankacts.Add(new third_mode { ractid = Attr(act, "id"), self_idx = place[0], rnkv = place[1], total_cnt = place[2] });
+                    }
+                    else if (act.GetAttribute("type") == "ybract")
+                    {
+                        uint[] place = Rank(r, act, true);
+                        res.ybracts.Add(new ybract { ractid = Attr(act, "id"), self_idx = place[0], rnkv = place[1] });
                     }
                 }
             }

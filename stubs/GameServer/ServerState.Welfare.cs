@@ -29,6 +29,17 @@ namespace GameServer
             public uint vipExpire;
             // activity id -> award ids taken
             public Dictionary<uint, List<uint>> ractGot = new Dictionary<uint, List<uint>>();
+            // yuanbao spent (the yuanbao ranking)
+            public uint ybUsed;
+        }
+
+        // every character the server holds (the rankings)
+        public List<Role> Roles()
+        {
+            lock (m_Lock)
+            {
+                return new List<Role>(m_Roles.Values);
+            }
         }
     }
 }
