@@ -221,7 +221,7 @@ public class ActivityJobsTests
         s2c_get_items_res bag = new s2c_get_items_res();
         EquipInfo cloth = new EquipInfo();
         cloth.id = 31;
-        cloth.tpid = 202;
+        cloth.tpid = 101;
         cloth.cnt = 4;
         bag.itm = new List<EquipInfo> { cloth };
         bag.maxi = 40;
