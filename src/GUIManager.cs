@@ -623,6 +623,11 @@ public class GUIManager : MonoBehaviour
         }
         else if (panel is Pad_Cloak)
         {
+            //外观一览: 4类外观各一行
+            Pad_Cloak cloak = (Pad_Cloak)panel;
+            cloak.cloakInfo = _part<ToolCloakInfoTips>(panel.transform, "cloakInfo");
+            cloak.cloakInfo.CloakInfoChilds = _children<ToolCloakInfoChildCtr>(cloak.cloakInfo.transform, "CloakInfoChild", 4);
+            cloak.cloakInfo.autoGrid = cloak.cloakInfo.gameObject.AddComponent<UIGridAuto>();
             //去披风兑换页, 关闭
             _button(panel.transform, "btn_exchange", () => CloakConvertPanel.ShowPad(true, 1));
             _button(panel.transform, "btn_close", ((Pad_Cloak)panel).OnClickClose);

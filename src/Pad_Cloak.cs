@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Cross;
 using UnityEngine;
 
 /// <summary>
@@ -6,6 +8,8 @@ using UnityEngine;
 public class Pad_Cloak : PadBase
 {
     public UILabel cloakName;
+    //身上培养的外观: 衣服, 翅膀, 武器, 坐骑
+    public ToolCloakInfoTips cloakInfo;
 
     public override void ShowPad(bool isShow)
     {
@@ -13,6 +17,18 @@ public class Pad_Cloak : PadBase
         if (isShow)
         {
             cloakName.text = SystemManager.database.GetLanguagePark("newpanel", "cloak");
+            RoleInfo role = PlayerManager.characterInfo;
+            List<education> cloth = new List<education>();
+            List<education> weapon = new List<education>();
+            if (role.edu_equip != null)
+            {
+                cloth.Add(role.edu_equip);
+            }
+            if (role.edu_weapon != null)
+            {
+                weapon.Add(role.edu_weapon);
+            }
+            cloakInfo.InitCloakInfos(role.name, cloth, new List<education>(), weapon, new List<education>());
         }
     }
 
