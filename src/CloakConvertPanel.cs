@@ -9,6 +9,8 @@ public class CloakConvertPanel : PadBase
 {
     public GameObject ScoreShop;
     public GameObject CloakExchange;
+    //积分商店的商品列表
+    public UIGrid scoreGrid;
 
     public int curPage = 0;
 
@@ -23,6 +25,10 @@ public class CloakConvertPanel : PadBase
             if (page == 1 && CloakExchange.GetComponent<Cloakexchange>() == null)
             {
                 CloakExchange.AddComponent<Cloakexchange>();
+            }
+            if (page == 0)
+            {
+                _showScoreShop();
             }
             if (page == 1)
             {
@@ -39,6 +45,40 @@ public class CloakConvertPanel : PadBase
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// 积分商店: 积分配置里的每件物品一行(名字 积分), 点击后在兑换页用积分兑换
+    /// </summary>
+    private void _showScoreShop()
+    {
+        for (int i = scoreGrid.transform.childCount - 1; i >= 0; i--)
+        {
+            Destroy(scoreGrid.transform.GetChild(i).gameObject);
+        }
+        Variant shop = LoadConfigManager.clientGeneralConfig.GetpointShop();
+        if (shop == null)
+        {
+            return;
+        }
+        foreach (Variant itm in shop[0]["itm"]._arr)
+        {
+            Variant data = new Variant();
+            data["isLotexptConvert"] = true;
+            data["item_id"] = itm["item_id"];
+            data["lotexpt"] = itm["lotexpt"];
+            GameObject row = new GameObject("item" + itm["item_id"]._str);
+            row.transform.parent = scoreGrid.transform;
+            GameObject label = new GameObject("Label");
+            label.transform.parent = row.transform;
+            label.AddComponent<UILabel>().text = SystemManager.database.GetLanguagePark("itemname", itm["item_id"]._str) + " " + itm["lotexpt"]._str;
+            EventDelegate.Add(row.AddComponent<UIButton>().onClick, () =>
+            {
+                CloakExchange.SetActive(true);
+                CloakExchange.GetComponent<Cloakexchange>().SetConvrtInfo(data);
+            });
+        }
+        scoreGrid.Reposition();
     }
 
     public void OnClickClose()

@@ -103,24 +103,32 @@ namespace GameServer
             return true;
         }
 
-        // the market's goods (config/market.cxml) at their price
+        // tp 0/1: the market's goods (config/market.cxml <goods>) at their price; tp 9: the score shop (<score>) for the character's score
         void buy_item(ServerState.Role r, Dictionary<string, object> d)
         {
             XmlDocument market = Config("market");
-            if (market == null)
+            uint tp = U(d, "tp");
+            if (market == null || (tp > 1 && tp != 9))
             {
                 return;
             }
-            foreach (XmlElement e in market.DocumentElement.GetElementsByTagName("goods"))
+            foreach (XmlElement e in market.DocumentElement.GetElementsByTagName(tp == 9 ? "score" : "goods"))
             {
-                if (Attr(e, "tpid") == U(d, "tpid"))
+                if (Attr(e, "tpid") != U(d, "tpid"))
                 {
-                    if (!Buy(r, U(d, "tpid"), U(d, "cnt"), Attr(e, "gold"), Attr(e, "yb")))
-                    {
-                        m_State.SendTo(r.cid, new s2c_chat_msg { tp = 6, msg = "not enough money" });
-                    }
-                    return;
+                    continue;
                 }
+                uint cnt = U(d, "cnt");
+                bool ok = tp != 9 || (cnt > 0 && r.lotexpt >= Attr(e, "lotexpt") * cnt);
+                if (ok && Buy(r, U(d, "tpid"), cnt, Attr(e, "gold"), Attr(e, "yb")))
+                {
+                    r.lotexpt -= tp == 9 ? Attr(e, "lotexpt") * cnt : 0u;
+                }
+                else
+                {
+                    m_State.SendTo(r.cid, new s2c_chat_msg { tp = 6, msg = "not enough money" });
+                }
+                return;
             }
         }
 

@@ -10,6 +10,8 @@ namespace GameServer
             // money the character holds
             public uint gold = 1000;
             public uint yb = 100;
+            // score (the score shop)
+            public uint lotexpt;
             // yuanbao ever paid in (nothing pays in the stand-in)
             public uint tcyb;
             public bool fstChargeGot;

@@ -53,6 +53,15 @@ public class WelfareTests
         server.Handle(r, c2s_buy_item.t_msg_type, new Dictionary<string, object> { { "tpid", 202u }, { "cnt", 1u } });
         Assert.Equal(400u, r.gold);
         Assert.Null(r.bag.Find(i => i.tpid == 202));
+
+        // 积分商店按积分卖
+        Dictionary<string, object> score = new Dictionary<string, object> { { "tpid", 102u }, { "cnt", 1u }, { "tp", 9u } };
+        server.Handle(r, c2s_buy_item.t_msg_type, score);
+        Assert.Null(r.bag.Find(i => i.tpid == 102));
+        r.lotexpt = 15;
+        server.Handle(r, c2s_buy_item.t_msg_type, score);
+        Assert.Equal(5u, r.lotexpt);
+        Assert.Equal(1u, r.bag.Find(i => i.tpid == 102).cnt);
     }
 
     [Fact]
