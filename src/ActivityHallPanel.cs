@@ -132,9 +132,12 @@ public class ActivityHallPanel : PadBase
         GameObject go = new GameObject("ActivityPrefab");
         go.transform.parent = cell.transform;
         ActivityPrefab item = go.AddComponent<ActivityPrefab>();
-        item.isAttend = new GameObject("isAttend").AddComponent<TextureManager>();
-        item.isAttend.transform.parent = go.transform;
+        GameObject attend = new GameObject("isAttend");
+        attend.SetActive(false);
+        attend.transform.parent = go.transform;
+        item.isAttend = attend.AddComponent<TextureManager>();
         item.isAttend.TextureName = string.Empty;
+        attend.SetActive(true);
         EventDelegate.Add(go.AddComponent<UIButton>().onClick, item.OnClickAct);
         _actItems.Add(item);
         return item;

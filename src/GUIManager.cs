@@ -299,6 +299,17 @@ public class GUIManager : MonoBehaviour
             _button(offline, "MoneyGetOffLineExpSure", gift.MoneyGetOffLineExpSure);
             _button(offline, "MoneyGetOffLineExpSure10", gift.MoneyGetOffLineExpSure10);
             _button(offline, "VipBuy", gift.VipBuy);
+            //领取方式: 免费, 双倍, 十倍(同组), 按选中的方式领取; 说明; 未开放的提示
+            UIToggle[] ways = _children<UIToggle>(offline, "getback", 3);
+            for (int i = 0; i < ways.Length; i++)
+            {
+                ways[i].name = "getback" + (i + 1);
+                ways[i].group = 110;
+                EventDelegate.Add(ways[i].onChange, gift.GetBackValueChanged);
+            }
+            _button(offline, "GetOutlineExp", gift.GetOutlineExp);
+            _button(offline, "ShowGetBackInfo", gift.ShowGetBackInfo);
+            _button(panel.transform, gift.NotOpen.name, gift.NotOpenTips);
             _button(gift.BuyJYJBtn.transform.parent, gift.BuyJYJBtn.name, gift.BuyJYJ);
             _button(gift.BuyBBBtn.transform.parent, gift.BuyBBBtn.name, gift.BuyBB);
             //左: 离线经验页(取离线时间), 右: 资源找回页
