@@ -38,54 +38,10 @@ namespace GameServer
             uint from = r.seen != 0 ? r.seen : r.info.crtm;
             r.oflTm += ServerState.Now > from ? ServerState.Now - from : 0u;
             r.seen = ServerState.Now;
-            SendMoney(r);
             m_State.SendTo(r.cid, new s2c_feed_back_res { curr = FeedBack(r) });
         }
 
         // ---- money and goods ----
-
-        // s2c_item_change carrying the money only, written the way the client reads it
-        class money_change : s2c_item_change
-        {
-            public override byte[] writebyte()
-            {
-                base.writebyte();
-                BitsArray bita = new BitsArray();
-                // no package, warehouse or temporary warehouse order
-                bita.write_bool(false);
-                bita.write_bool(false);
-                bita.write_bool(false);
-                bita.write_bool(true);
-                bita.write_int(gold, 32);
-                bita.write_bool(true);
-                bita.write_int(yb, 32);
-                byte[] body = new byte[bita.get_byte_size() + 1];
-                body[0] = 75;
-                Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-                ms.WriteBytes(body);
-                return ms.OutByte();
-            }
-        }
-
-        void SendMoney(ServerState.Role r)
-        {
-            m_State.SendTo(r.cid, new money_change { gold = (int)r.gold, yb = (int)r.yb });
-        }
-
-        // items into the bag: a held stack of the same item grows
-        void GiveItem(ServerState.Role r, uint tpid, uint cnt)
-        {
-            EquipInfo held = r.bag.Find(i => i.tpid == tpid);
-            if (held != null)
-            {
-                held.cnt += cnt;
-            }
-            else
-            {
-                r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = tpid, cnt = cnt });
-            }
-        }
 
         // Buys cnt of an item at a price of gold and yuanbao each: false when the character can't pay.
         public bool Buy(ServerState.Role r, uint tpid, uint cnt, uint gold, uint yb)
@@ -94,12 +50,10 @@ namespace GameServer
             {
                 return false;
             }
-            r.gold -= gold * cnt;
-            r.yb -= yb * cnt;
+            r.gold -= (int)(gold * cnt);
+            r.yb -= (int)(yb * cnt);
             r.ybUsed += yb * cnt;
-            GiveItem(r, tpid, cnt);
-            SendMoney(r);
-            get_items(r);
+            AddItem(r, tpid, cnt);
             return true;
         }
 
@@ -206,9 +160,9 @@ namespace GameServer
                 {
                     return;
                 }
-                r.yb -= cost;
+                r.yb -= (int)cost;
                 r.signdays.Add(day);
-                SendMoney(r);
+                SendChange(r, new ItemChange());
                 m_State.SendTo(r.cid, new award_res { tp = 16, signday = day });
             }
             else if (scnt > 0 && r.signdays.Count >= scnt && !r.signFetched.Contains(scnt) && general != null)
@@ -218,8 +172,7 @@ namespace GameServer
                     if (Attr(e, "scnt") == scnt)
                     {
                         r.signFetched.Add(scnt);
-                        GiveItem(r, Attr(e, "tpid"), Attr(e, "cnt"));
-                        get_items(r);
+                        AddItem(r, Attr(e, "tpid"), Attr(e, "cnt"));
                         m_State.SendTo(r.cid, new award_res { tp = 16, fetch_scnt = scnt });
                     }
                 }
@@ -251,8 +204,8 @@ namespace GameServer
             }
             if (U(d, "tp") == 3)
             {
-                r.yb -= min;
-                SendMoney(r);
+                r.yb -= (int)min;
+                SendChange(r, new ItemChange());
             }
             r.oflTm = 0;
             get_ol_tm(r);
@@ -298,9 +251,8 @@ namespace GameServer
                     r.dmisGot.Add(id);
                     foreach (XmlElement itm in e.GetElementsByTagName("itm"))
                     {
-                        GiveItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
+                        AddItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
                     }
-                    get_items(r);
                     get_dmis(r, id);
                 }
             }
@@ -351,9 +303,8 @@ namespace GameServer
             r.fbGot = true;
             foreach (msg_itm i in curr.ques_itm)
             {
-                GiveItem(r, i.id, i.cnt);
+                AddItem(r, i.id, i.cnt);
             }
-            get_items(r);
             curr.isgot = true;
             m_State.SendTo(r.cid, new s2c_feed_back_res { curr = curr, answers = answers, award_flag = 1 });
         }
@@ -460,9 +411,8 @@ namespace GameServer
                         r.ractGot[a.actid].Add(m.awdid);
                         foreach (XmlElement itm in e.GetElementsByTagName("itm"))
                         {
-                            GiveItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
+                            AddItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
                         }
-                        get_items(r);
                         m_State.SendTo(r.cid, new s2c_get_ract_res { firstracttm = r.info.crtm, awdacts = new List<awdacts> { Ract(r, act) }, shopbuy = new List<msg_ract_shop>() });
                         return;
                     }

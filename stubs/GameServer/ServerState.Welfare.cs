@@ -7,9 +7,6 @@ namespace GameServer
     {
         public partial class Role
         {
-            // money the character holds
-            public uint gold = 1000;
-            public uint yb = 100;
             // score (the score shop)
             public uint lotexpt;
             // yuanbao ever paid in (nothing pays in the stand-in)

@@ -46,12 +46,13 @@ public class WelfareTests
         List<Protocol_base> sent = new List<Protocol_base>();
         ServerState.Role r;
         GameRequests server = Server(out r, sent);
+        r.gold = 1000;
         server.Handle(r, c2s_buy_item.t_msg_type, new Dictionary<string, object> { { "tpid", 201u }, { "cnt", 2u } });
-        Assert.Equal(400u, r.gold);
+        Assert.Equal(400, r.gold);
         Assert.Equal(2u, r.bag.Find(i => i.tpid == 201).cnt);
 
         server.Handle(r, c2s_buy_item.t_msg_type, new Dictionary<string, object> { { "tpid", 202u }, { "cnt", 1u } });
-        Assert.Equal(400u, r.gold);
+        Assert.Equal(400, r.gold);
         Assert.Null(r.bag.Find(i => i.tpid == 202));
 
         // 积分商店按积分卖
