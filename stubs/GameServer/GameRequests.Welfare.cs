@@ -86,6 +86,58 @@ namespace GameServer
             }
         }
 
+        // ---- compose ----
+
+        // merge by a recipe: the cost items leave the bag when it holds them all and what the recipe makes comes in; the client gets the result and the changes of the bag
+        void itm_merge(ServerState.Role r, Dictionary<string, object> d)
+        {
+            object v;
+            IList<object> costs = d != null && d.TryGetValue("cost_itms", out v) ? v as IList<object> : null;
+            bool ok = costs != null && costs.Count > 0;
+            if (ok)
+            {
+                foreach (object o in costs)
+                {
+                    Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
+                    EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
+                    ok &= held != null && held.cnt >= U(c, "cnt");
+                }
+            }
+            ItemChange change = new ItemChange { modcnts = new List<modcnts>(), rmvids = new List<uint>() };
+            if (ok)
+            {
+                foreach (object o in costs)
+                {
+                    Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
+                    EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
+                    held.cnt -= U(c, "cnt");
+                    if (held.cnt == 0)
+                    {
+                        r.bag.Remove(held);
+                        change.rmvids.Add(held.id);
+                    }
+                    else
+                    {
+                        change.modcnts.Add(new modcnts { id = held.id, cnt = held.cnt });
+                    }
+                }
+            }
+            m_State.SendTo(r.cid, new s2c_itm_merge_res { res = ok ? 1 : 0, recipe = U(d, "recipe") });
+            if (ok)
+            {
+                SendChange(r, change);
+                // what the recipe makes (config/general.cxml <recipe>)
+                XmlDocument general = Config("general");
+                foreach (XmlElement e in general != null ? general.DocumentElement.GetElementsByTagName("recipe") : new XmlDocument().ChildNodes)
+                {
+                    if (Attr(e, "id") == U(d, "recipe"))
+                    {
+                        AddItem(r, Attr(e, "tpid"), Attr(e, "cnt"));
+                    }
+                }
+            }
+        }
+
         // ---- sign-in ----
 
         // s2c_award_res written the way the client reads it: tp 1 (sign-in of the month) and tp 16 (signed / fetched)

@@ -548,41 +548,6 @@ namespace GameServer
             m_State.SendTo(r.cid, new s2c_get_items_res { itm = new List<EquipInfo>(r.bag), eqp = new List<EquipInfo>(), maxi = (uint)m_Settings.BagSize });
         }
 
-        // merge by a recipe: the cost items leave the bag when it holds them all, the client gets the result and the bag
-        void itm_merge(ServerState.Role r, Dictionary<string, object> d)
-        {
-            object v;
-            IList<object> costs = d != null && d.TryGetValue("cost_itms", out v) ? v as IList<object> : null;
-            bool ok = costs != null && costs.Count > 0;
-            if (ok)
-            {
-                foreach (object o in costs)
-                {
-                    Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
-                    EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
-                    ok &= held != null && held.cnt >= U(c, "cnt");
-                }
-            }
-            if (ok)
-            {
-                foreach (object o in costs)
-                {
-                    Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
-                    EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
-                    held.cnt -= U(c, "cnt");
-                    if (held.cnt == 0)
-                    {
-                        r.bag.Remove(held);
-                    }
-                }
-            }
-            m_State.SendTo(r.cid, new s2c_itm_merge_res { res = ok ? 1 : 0, recipe = U(d, "recipe") });
-            if (ok)
-            {
-                get_items(r);
-            }
-        }
-
         // ---- missions ----
 
         void accept_mis(ServerState.Role r, Dictionary<string, object> d)
