@@ -66,6 +66,25 @@ public class WelfareTests
     }
 
     [Fact]
+    public void CloakExchangeTakesItsCostAndGivesTheCloakOnlyWhenTheBagHoldsTheCost()
+    {
+        List<Protocol_base> sent = new List<Protocol_base>();
+        ServerState.Role r;
+        GameRequests server = Server(out r, sent);
+        r.bag.Add(new EquipInfo { id = 9, tpid = 101, cnt = 3 });
+        Dictionary<string, object> cost = new Dictionary<string, object> { { "id", 9u }, { "cnt", 2u } };
+        Dictionary<string, object> merge = new Dictionary<string, object> { { "recipe", 301u }, { "cost_itms", new List<object> { cost } } };
+        server.Handle(r, c2s_itm_merge.t_msg_type, merge);
+        Assert.Equal(1u, r.bag.Find(i => i.tpid == 101).cnt);
+        Assert.NotNull(r.bag.Find(i => i.tpid == 201));
+
+        // 只剩1件材料: 不合成
+        server.Handle(r, c2s_itm_merge.t_msg_type, merge);
+        Assert.Equal(0, ((s2c_itm_merge_res)sent.FindLast(m => m is s2c_itm_merge_res)).res);
+        Assert.Equal(1u, r.bag.Find(i => i.tpid == 101).cnt);
+    }
+
+    [Fact]
     public void FirstRechargeGiftIsRefusedToWhoNeverPaid()
     {
         List<Protocol_base> sent = new List<Protocol_base>();
