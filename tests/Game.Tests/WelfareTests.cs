@@ -85,6 +85,24 @@ public class WelfareTests
     }
 
     [Fact]
+    public void OfflineTimeCountsFromWhenLastSeenAndIsTakenOnce()
+    {
+        List<Protocol_base> sent = new List<Protocol_base>();
+        ServerState.Role r;
+        GameRequests server = Server(out r, sent);
+        r.seen = ServerState.Now - 120;
+        server.Enter(r);
+        Assert.True(r.oflTm >= 120);
+        // 元宝领取: 元宝不够(每分钟1个)时不领
+        r.yb = 1;
+        server.Handle(r, c2s_get_olawd.t_msg_type, new Dictionary<string, object> { { "tp", 3u } });
+        Assert.True(r.oflTm >= 120);
+        server.Handle(r, c2s_get_olawd.t_msg_type, new Dictionary<string, object> { { "tp", 1u } });
+        Assert.Equal(0u, ((s2c_get_ol_tm_res)sent.FindLast(m => m is s2c_get_ol_tm_res)).ofla_tm);
+        Assert.Equal(0u, r.oflTm);
+    }
+
+    [Fact]
     public void FirstRechargeGiftIsRefusedToWhoNeverPaid()
     {
         List<Protocol_base> sent = new List<Protocol_base>();
