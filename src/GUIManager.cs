@@ -761,6 +761,11 @@ public class GUIManager : MonoBehaviour
             }
             _button(panel.transform, "btn_close", shop.OnClickClose);
         }
+        else if (panel is headsDisplay)
+        {
+            //头顶信息层一直显示
+            panel.gameObject.SetActive(true);
+        }
         else if (panel is SystemPanel)
         {
             SystemPanel system = (SystemPanel)panel;
