@@ -128,11 +128,14 @@ namespace GameServer
                 SendChange(r, change);
                 // what the recipe makes (config/general.cxml <recipe>)
                 XmlDocument general = Config("general");
-                foreach (XmlElement e in general != null ? general.DocumentElement.GetElementsByTagName("recipe") : new XmlDocument().ChildNodes)
+                if (general != null)
                 {
-                    if (Attr(e, "id") == U(d, "recipe"))
+                    foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("recipe"))
                     {
-                        AddItem(r, Attr(e, "tpid"), Attr(e, "cnt"));
+                        if (Attr(e, "id") == U(d, "recipe"))
+                        {
+                            AddItem(r, Attr(e, "tpid"), Attr(e, "cnt"));
+                        }
                     }
                 }
             }
