@@ -52,11 +52,11 @@ public class DmissionData
             {
                 _gotPrize.Add((int)data.id);
             }
-            if (_dmisData == null)
+            if (GUIManager.PadGiftBad != null)
             {
-                return;
+                GUIManager.PadGiftBad.GetDmisRes((int)data.id);
             }
-            data = _dmisData;
+            return;
         }
         else
         {

@@ -88,8 +88,8 @@ public class Pad_Shop : PadBase
         {
             foreach (Rechargeinfo info in SystemManager.database.Recharges)
             {
-                Rechargeinfo pay = info;
-                _addRow("recharge" + info.id, info.id + " " + info.area, () => OnClickRecharge(pay));
+                int id = info.id;
+                _addRow("recharge" + id, id + " " + info.area, () => OnClickRecharge(id));
             }
         }
         else
@@ -136,8 +136,9 @@ public class Pad_Shop : PadBase
     /// <summary>
     /// 选中一个充值档位: 交给平台下单
     /// </summary>
-    public void OnClickRecharge(Rechargeinfo info)
+    public void OnClickRecharge(int id)
     {
+        Rechargeinfo info = SystemManager.database.GetRechargeIndex(id);
         Dictionary<string, object> pay = new Dictionary<string, object>();
         pay["id"] = info.id;
         pay["area"] = info.area;
