@@ -66,10 +66,19 @@ public class UIToolTipShop : MonoBehaviour
             return;
         }
         PlayerManager.bagPacks.BuyItemNormal(_buyitemData.npcid, _buyitemData.tpid, _buyitemData.cnt, _buyitemData.mktp, -1);
-        OnClickClose();
+        _hide();
     }
 
+    /// <summary>
+    /// 不买就关掉: 买到后的回调也不再等
+    /// </summary>
     public void OnClickClose()
+    {
+        PlayerManager.bagPacks._buy_callback = null;
+        _hide();
+    }
+
+    private void _hide()
     {
         TempShop data = _buyitemData;
         _buyitemData = null;
