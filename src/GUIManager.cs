@@ -198,6 +198,11 @@ public class GUIManager : MonoBehaviour
         _button(teamTip.InvitePage.transform, "btn_agree", teamTip.OnClickAgree);
         _button(teamTip.InvitePage.transform, "btn_refuse", teamTip.OnClickRefuse);
         teamTip.gameObject.SetActive(true);
+        //快捷购买: 减, 加, 购买, 关闭
+        _button(tips.ToolTipShop.transform, "btn_sub", tips.ToolTipShop.OnClickSub);
+        _button(tips.ToolTipShop.transform, "btn_add", tips.ToolTipShop.OnClickAdd);
+        _button(tips.ToolTipShop.transform, "btn_buy", tips.ToolTipShop.OnClickBuy);
+        _button(tips.ToolTipShop.transform, "btn_close", tips.ToolTipShop.OnClickClose);
         //装备提示: 看装备的模型; 物品提示: 使用一个
         _button(tips.ToolTipEquip.transform, "btnModel", () => tips.ToolEquipShow.ShowModel(tips.ToolTipEquip.curItem.info.tpid));
         _button(tips.ToolTipItem.transform, "btnUse", () => GameDataManager.itemData.UseItem((int)tips.ToolTipItem.curItem.info.tpid));
@@ -342,6 +347,61 @@ public class GUIManager : MonoBehaviour
             gift.ActiveEarnedEffect = _objects(panel.transform, "ActiveEarnedEffect", 5);
             gift.OffLineItems = _children<GuiBagItem>(panel.transform, "OffLineItem", 4);
             gift.bagitems = _children<GuiBagItem>(panel.transform, "QuestionItem", 4);
+            //签到日历: 点一天补签; 活跃度宝箱领取
+            for (int i = 0; i < gift.GiftChilds.Length; i++)
+            {
+                int day = i;
+                _button(panel.transform, gift.GiftChilds[i].name, () => gift.onClkPatch(day));
+            }
+            EventDelegate.Callback[] boxes = { gift.GetItem1, gift.GetItem2, gift.GetItem3, gift.GetItem4, gift.GetItem5 };
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                EventDelegate.Add(gift.BingYBtn[i].onClick, boxes[i]);
+            }
+            //离线经验: 免费, 元宝(及确认), 买道具, VIP; 资源找回: 全部/单项
+            Transform offline = gift.OfflineContent.transform;
+            _button(offline, "FreeGetOffLineExp", gift.FreeGetOffLineExp);
+            _button(offline, "MoneyGetOffLineExp", gift.MoneyGetOffLineExp);
+            _button(offline, "MoneyGetOffLineExpSure", gift.MoneyGetOffLineExpSure);
+            _button(offline, "MoneyGetOffLineExpSure10", gift.MoneyGetOffLineExpSure10);
+            _button(offline, "VipBuy", gift.VipBuy);
+            //领取方式: 免费, 双倍, 十倍(同组), 按选中的方式领取; 说明; 未开放的提示
+            UIToggle[] ways = _children<UIToggle>(offline, "getback", 3);
+            for (int i = 0; i < ways.Length; i++)
+            {
+                ways[i].name = "getback" + (i + 1);
+                ways[i].group = 110;
+                EventDelegate.Add(ways[i].onChange, gift.GetBackValueChanged);
+            }
+            _button(offline, "GetOutlineExp", gift.GetOutlineExp);
+            _button(offline, "ShowGetBackInfo", gift.ShowGetBackInfo);
+            _button(panel.transform, gift.NotOpen.name, gift.NotOpenTips);
+            _button(gift.BuyJYJBtn.transform.parent, gift.BuyJYJBtn.name, gift.BuyJYJ);
+            _button(gift.BuyBBBtn.transform.parent, gift.BuyBBBtn.name, gift.BuyBB);
+            //左: 离线经验页(取离线时间), 右: 资源找回页
+            _button(panel.transform, gift.LeftButton.name, () => { gift.OfflineRes(); gift.OpenWelfarePanel(Pad_GiftBag.OFFLINE_EXP); });
+            _button(panel.transform, gift.RightButton.name, gift.GetBackRes);
+            _button(gift.GetBackResContent.transform, "FreeGetAll", gift.FreeGetAll);
+            _button(gift.GetBackResContent.transform, "MoneyGetAll", gift.MoneyGetAll);
+            for (int i = 0; i < gift.GetBackChilds.Length; i++)
+            {
+                int row = i;
+                _button(gift.GetBackChilds[i].transform, "FreeGetOne", () => gift.FreeGetOne(row));
+                _button(gift.GetBackChilds[i].transform, "MoneyGetOne", () => gift.MoneyGetOne(row));
+            }
+            //问卷: 每题3个答案(同组), 提交; 兑换码; 帮助; 关闭
+            for (int i = 0; i < gift.questionChildren.Length; i++)
+            {
+                gift.questionChildren[i].answers = _children<UIToggle>(gift.questionChildren[i].transform, "answer", 3);
+                foreach (UIToggle answer in gift.questionChildren[i].answers)
+                {
+                    answer.group = 400 + i;
+                }
+            }
+            EventDelegate.Add(gift.QuestionButton.onClick, gift.QuestionClick);
+            _button(gift.ActiveItemPage.transform, "ExBtn", gift.onExBtnClk);
+            _button(panel.transform, "HelpBtn", gift.OnClickHelpTip);
+            _button(panel.transform, "Closed", gift.Closed);
         }
         else if (panel is Pad_FestivalActive)
         {
@@ -423,6 +483,9 @@ public class GUIManager : MonoBehaviour
             nine.IndexLevel = _part<TextureManager>(nine.transform, "IndexLevel");
             nine.IndexLevel.TextureName = string.Empty;
             nine.IndexLevel.gameObject.AddComponent<UITexture>();
+            //披风, 积分商店
+            _button(nine.transform, "btn_cloak", nine.OpenCloak);
+            _button(nine.transform, "btn_scoreshop", nine.OpenScoreShop);
             //扫荡: 列表(格子, 可拖动)和一行的模板(隔行底纹在第一个子节点)
             SweepPanel sweep = copyMap.SweepPanelObj.AddComponent<SweepPanel>();
             sweep.ChilidList.gameObject.AddComponent<UIGrid>();
@@ -715,6 +778,7 @@ public class GUIManager : MonoBehaviour
             //技能栏: 普攻, 技能1-3, 披风技能, 轻功技能; 怒气技能, 飞出的新技能
             GameObject bar = new GameObject("SkillBar");
             bar.transform.parent = panel.transform;
+            bar.AddComponent<SkillCdController>();
             PlayerSkillUseController skillBar = bar.AddComponent<PlayerSkillUseController>();
             skillBar.skillbutton0 = _skillBtn(bar.transform, "skillbutton0", 0);
             skillBar.skillbutton1 = _skillBtn(bar.transform, "skillbutton1", 1);
@@ -725,7 +789,8 @@ public class GUIManager : MonoBehaviour
             skillBar.angrybutton = _skillBtn(bar.transform, "angrybutton", 6);
             skillBar.FlySKillbtn = _skillBtn(bar.transform, "FlySKillbtn", 7);
             skillBar.FlySKillbtn.skillGo.SetActive(false);
-            skillBar.skills = new List<SkillCoolDownCom>();
+            skillBar.skills = new List<SkillCoolDownCom>(bar.GetComponentsInChildren<SkillCoolDownCom>(true));
+            UIEventListener.Get(skillBar.switchTargetBtn).onClick = (go) => skillBar.OnClickSwitchEnemy();
             //挂机按钮(图标随挂机状态换); 没有队伍时的组队按钮打开组队面板
             MainGUIPanel main = (MainGUIPanel)panel;
             EventDelegate.Add(main.autoGameSprite.gameObject.AddComponent<UIButton>().onClick, main.OnClickAutoGame);
@@ -774,6 +839,9 @@ public class GUIManager : MonoBehaviour
                 int tab = i + 1;
                 UIEventListener.Get(tabs[i]).onClick = (go) => kf.OnClickTab(mode, tab);
             }
+            //领取当前活动的奖励, 关闭
+            EventDelegate.Add(kf.giftBuyBtn.onClick, () => GameDataManager.lguiNewKfActivityData._onEvtBack("getAwd", string.Empty));
+            _button(panel.transform, "btn_close", kf.OnClickClose);
         }
         else if (panel is ClanPanel)
         {
@@ -829,6 +897,31 @@ public class GUIManager : MonoBehaviour
             //披风兑换页: 兑换成的披风格子
             Cloakexchange exchange = ((CloakConvertPanel)panel).CloakExchange.AddComponent<Cloakexchange>();
             exchange.guibagitem = _part<GuiBagItem>(exchange.transform, "guibagitem");
+            //数量减/加/最大, 兑换, 关闭页; 关闭面板
+            _button(exchange.transform, "minus", exchange.minus);
+            _button(exchange.transform, "plus", exchange.plus);
+            _button(exchange.transform, "plusToMax", exchange.plusToMax);
+            _button(exchange.transform, "ExchangeItem", exchange.ExchangeItem);
+            _button(exchange.transform, "Close", exchange.Close);
+            _button(panel.transform, "btn_close", ((CloakConvertPanel)panel).OnClickClose);
+        }
+        else if (panel is Pad_Cloak)
+        {
+            //外观一览: 4类外观各一行
+            Pad_Cloak cloak = (Pad_Cloak)panel;
+            cloak.cloakInfo = _part<ToolCloakInfoTips>(panel.transform, "cloakInfo");
+            cloak.cloakInfo.CloakInfoChilds = _children<ToolCloakInfoChildCtr>(cloak.cloakInfo.transform, "CloakInfoChild", 4);
+            cloak.cloakInfo.autoGrid = cloak.cloakInfo.gameObject.AddComponent<UIGridAuto>();
+            //去披风兑换页, 关闭
+            _button(panel.transform, "btn_exchange", () => CloakConvertPanel.ShowPad(true, 1));
+            _button(panel.transform, "btn_close", ((Pad_Cloak)panel).OnClickClose);
+        }
+        else if (panel is ActivityHallPanel)
+        {
+            //参加选中的活动, 关闭
+            ActivityHallPanel hall = (ActivityHallPanel)panel;
+            _button(panel.transform, hall.JoinIn.name, hall.OnClickJoin);
+            _button(panel.transform, "btn_close", hall.OnClickClose);
         }
         else if (panel is CopyEndPanel)
         {
@@ -838,7 +931,52 @@ public class GUIManager : MonoBehaviour
         else if (panel is Pad_Vip)
         {
             //特权奖励格子的模板
-            ((Pad_Vip)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+            Pad_Vip vip = (Pad_Vip)panel;
+            vip.templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+            //领取/购买, 续费, 充值, 关闭
+            _button(panel.transform, "btn_buy", vip.OnClickBuy);
+            _button(panel.transform, "btn_continue", vip.ContineBuyVip);
+            _button(panel.transform, "btn_charge", vip.OnClickCharge);
+            _button(panel.transform, "btn_close", () => vip.ShowPad(false));
+        }
+        else if (panel is FirstRecharge)
+        {
+            //领取(没充值过时去充值), 关闭
+            FirstRecharge first = (FirstRecharge)panel;
+            _button(panel.transform, "btn_receive", first.OnClickReceive);
+            _button(panel.transform, "btn_close", first.Close);
+        }
+        else if (panel is Pad_Shop)
+        {
+            //页签: 热卖, 充值, 绑定元宝, 积分; 关闭
+            Pad_Shop shop = (Pad_Shop)panel;
+            shop.Toggles = _children<UIToggle>(panel.transform, "tab", 4);
+            for (int i = 0; i < shop.Toggles.Length; i++)
+            {
+                shop.Toggles[i].name = "tab" + (i + 1);
+                shop.Toggles[i].group = 501;
+                EventDelegate.Add(shop.Toggles[i].onChange, shop.OnClickToggle);
+            }
+            _button(panel.transform, "btn_close", shop.OnClickClose);
+        }
+        else if (panel is SkillPanel)
+        {
+            //三页: 技能, 技能栏设置, 天赋; 关闭按钮
+            SkillPanel skill = (SkillPanel)panel;
+            skill.Pages = _objects(panel.transform, "Page", 3);
+            skill.SkillList.parent = skill.Pages[0].transform;
+            //天赋页: 泰坦技能位(图标, 锁), 选中框, 技能名字和说明
+            TaitanSkillPage taitan = skill.Pages[2].AddComponent<TaitanSkillPage>();
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject item = _node(taitan.SkillList, i.ToString()).gameObject;
+                _children<UISprite>(item.transform, "icon", 1);
+                _node(item.transform, "lock");
+                UIEventListener.Get(item).onClick = taitan.OnClickSkill;
+            }
+            taitan.Selects = _objects(taitan.transform, "Select", 3);
+            skill.TaitanPage = taitan;
+            _button(panel.transform, "btn_close", skill.OnClickClose);
         }
         else if (panel is headsDisplay)
         {
@@ -903,12 +1041,17 @@ public class GUIManager : MonoBehaviour
         btn.skillbtn = btn.skillGo.AddComponent<SkillBtn>();
         btn.skillicon = _children<UISprite>(btn.skillGo.transform, "skillicon", 1)[0];
         btn.skillLock = _objects(btn.skillGo.transform, "skillLock", 1)[0];
+        btn.skillLock.AddComponent<UISprite>();
         btn.lockbg = _children<UISprite>(btn.skillGo.transform, "lockbg", 1)[0];
         btn.locklable = _children<UILabel>(btn.skillLock.transform, "locklable", 1)[0];
         new GameObject("Sprite").transform.parent = btn.locklable.transform;
         btn.canunlockAnimation = _children<UISprite>(btn.skillGo.transform, "canunlockAnimation", 1)[0];
         btn.canunlockAnimation.gameObject.AddComponent<UISpriteAnimation>();
         btn.canunlockAnimation.gameObject.SetActive(false);
+        //冷却遮罩和剩余秒数
+        SkillCoolDownCom cd = btn.skillGo.AddComponent<SkillCoolDownCom>();
+        cd.skillPos = pos;
+        cd.cdMask.gameObject.SetActive(false);
         return btn;
     }
 

@@ -225,10 +225,20 @@ public static class Program
         {
             sb.Append(" \"").Append(label.text).Append('"');
         }
+        UISprite sprite = t.GetComponent<UISprite>();
+        if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+        {
+            sb.Append(" [").Append(sprite.spriteName).Append(']');
+        }
         if (!IsUI(t) && t.position != Vector3.zero)
         {
             Vector3 p = t.position;
             sb.Append(System.FormattableString.Invariant($" @({p.x:0.##}, {p.y:0.##}, {p.z:0.##})"));
+        }
+        BaseController bc = t.GetComponent<BaseController>();
+        if (bc != null && bc.components != null && bc.components.health != null && bc.components.health.maxHp > 0)
+        {
+            sb.Append(" hp ").Append(bc.components.health.currenthp).Append('/').Append(bc.components.health.maxHp);
         }
         sb.Append('\n');
         for (int i = 0; i < t.childCount; i++)

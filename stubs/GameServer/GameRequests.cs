@@ -125,7 +125,6 @@ namespace GameServer
                     case c2s_chat_msg.t_msg_type: chat_msg(r, d); return true;
                     case c2s_get_worldboss_info.t_msg_type: m_State.SendTo(r.cid, new s2c_get_worldboss_info_res { bosses = new List<boss_spawn>() }); return true;
                     case c2s_get_cards.t_msg_type: m_State.SendTo(r.cid, new s2c_get_cards_res()); return true;
-                    case c2s_get_ract.t_msg_type: m_State.SendTo(r.cid, new s2c_get_ract_res()); return true;
                     case c2s_get_clanter_info.t_msg_type: m_State.SendTo(r.cid, new s2c_clanter_res { clteid = U(d, "clteid") }); return true;
                 }
                 // the requests of each part of the game, in that part's file
@@ -559,41 +558,6 @@ namespace GameServer
         void get_items(ServerState.Role r)
         {
             m_State.SendTo(r.cid, new s2c_get_items_res { itm = new List<EquipInfo>(r.bag), eqp = new List<EquipInfo>(), maxi = (uint)m_Settings.BagSize });
-        }
-
-        // merge by a recipe: the cost items leave the bag when it holds them all, the client gets the result and the bag
-        void itm_merge(ServerState.Role r, Dictionary<string, object> d)
-        {
-            object v;
-            IList<object> costs = d != null && d.TryGetValue("cost_itms", out v) ? v as IList<object> : null;
-            bool ok = costs != null && costs.Count > 0;
-            if (ok)
-            {
-                foreach (object o in costs)
-                {
-                    Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
-                    EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
-                    ok &= held != null && held.cnt >= U(c, "cnt");
-                }
-            }
-            if (ok)
-            {
-                foreach (object o in costs)
-                {
-                    Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
-                    EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
-                    held.cnt -= U(c, "cnt");
-                    if (held.cnt == 0)
-                    {
-                        r.bag.Remove(held);
-                    }
-                }
-            }
-            m_State.SendTo(r.cid, new s2c_itm_merge_res { res = ok ? 1 : 0, recipe = U(d, "recipe") });
-            if (ok)
-            {
-                get_items(r);
-            }
         }
 
         // ---- missions ----
