@@ -123,7 +123,6 @@ namespace GameServer
                     case c2s_chat_msg.t_msg_type: chat_msg(r, d); return true;
                     case c2s_get_worldboss_info.t_msg_type: m_State.SendTo(r.cid, new s2c_get_worldboss_info_res { bosses = new List<boss_spawn>() }); return true;
                     case c2s_get_cards.t_msg_type: m_State.SendTo(r.cid, new s2c_get_cards_res()); return true;
-                    case c2s_get_ract.t_msg_type: m_State.SendTo(r.cid, new s2c_get_ract_res()); return true;
                     case c2s_get_clanter_info.t_msg_type: m_State.SendTo(r.cid, new s2c_clanter_res { clteid = U(d, "clteid") }); return true;
                 }
                 // the requests of each part of the game, in that part's file
@@ -251,14 +250,7 @@ namespace GameServer
             t.members.Add(r.cid);
             r.team = t.tid;
             m_State.SendTo(r.cid, new s2c_team_change { cid = r.cid, teamid = t.tid });
-            foreach (uint cid in t.members)
-            {
-                ServerState.Role m = m_State.RoleOf(cid);
-                if (m != null)
-                {
-                    m_State.SendTo(r.cid, JoinInfo(m));
-                }
-            }
+            m_State.SendTo(r.cid, TeamInfo(t));
         }
 
         void join_team_req(ServerState.Role r, Dictionary<string, object> d)
@@ -266,6 +258,12 @@ namespace GameServer
             ServerState.Team t;
             if (r.team != 0 || !m_State.Teams.TryGetValue(U(d, "team_id"), out t))
             {
+                return;
+            }
+            ServerState.Role leader = m_State.RoleOf(t.leader);
+            if (leader != null && leader.dirJoin)
+            {
+                Join(t, r);
                 return;
             }
             if (!t.reqs.Contains(r.cid))
@@ -309,6 +307,7 @@ namespace GameServer
             else if (t.leader == cid)
             {
                 t.leader = t.members[0];
+                SendTeam(t, TeamInfo(t));
             }
         }
 
@@ -430,9 +429,21 @@ namespace GameServer
             }
         }
 
+        // Both sides of a friendship lose it; each is told.
         void rmv_buddy(ServerState.Role r, Dictionary<string, object> d)
         {
-            Buddies(r, U(d, "type")).Remove(U(d, "cid"));
+            uint type = U(d, "type");
+            uint cid = U(d, "cid");
+            if (!Buddies(r, type).Remove(cid))
+            {
+                return;
+            }
+            m_State.SendTo(r.cid, new s2c_rmv_buddy_res { cid = cid, type = type });
+            ServerState.Role b = m_State.RoleOf(cid);
+            if (type == AddFriendType.PLAYER_TYPE_FRIEND && b != null && Buddies(b, type).Remove(r.cid))
+            {
+                m_State.SendTo(b.cid, new s2c_rmv_buddy_res { cid = r.cid, type = type });
+            }
         }
 
         void get_buddy(ServerState.Role r, Dictionary<string, object> d)
@@ -519,7 +530,7 @@ namespace GameServer
             }
         }
 
-        // The attached items go into the bag (the refreshed bag follows).
+        // The attached items go into the bag (the client is told of each).
         void get_mail_item(ServerState.Role r, Dictionary<string, object> d)
         {
             mails m = Mail(r, U(d, "id"));
@@ -531,13 +542,12 @@ namespace GameServer
             {
                 foreach (msg_itm i in m.itm.itm)
                 {
-                    r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = i.id, cnt = i.cnt });
+                    AddItem(r, i.id, i.cnt);
                 }
             }
             m.itm = null;
             m.itms_cnt = 0;
             m_State.SendTo(r.cid, new s2c_get_mail_item_res { id = m.id });
-            get_items(r);
         }
 
         // ---- bag ----
@@ -545,41 +555,6 @@ namespace GameServer
         void get_items(ServerState.Role r)
         {
             m_State.SendTo(r.cid, new s2c_get_items_res { itm = new List<EquipInfo>(r.bag), eqp = new List<EquipInfo>(), maxi = (uint)m_Settings.BagSize });
-        }
-
-        // merge by a recipe: the cost items leave the bag when it holds them all, the client gets the result and the bag
-        void itm_merge(ServerState.Role r, Dictionary<string, object> d)
-        {
-            object v;
-            IList<object> costs = d != null && d.TryGetValue("cost_itms", out v) ? v as IList<object> : null;
-            bool ok = costs != null && costs.Count > 0;
-            if (ok)
-            {
-                foreach (object o in costs)
-                {
-                    Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
-                    EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
-                    ok &= held != null && held.cnt >= U(c, "cnt");
-                }
-            }
-            if (ok)
-            {
-                foreach (object o in costs)
-                {
-                    Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
-                    EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
-                    held.cnt -= U(c, "cnt");
-                    if (held.cnt == 0)
-                    {
-                        r.bag.Remove(held);
-                    }
-                }
-            }
-            m_State.SendTo(r.cid, new s2c_itm_merge_res { res = ok ? 1 : 0, recipe = U(d, "recipe") });
-            if (ok)
-            {
-                get_items(r);
-            }
         }
 
         // ---- missions ----
