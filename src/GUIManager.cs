@@ -679,6 +679,7 @@ public class GUIManager : MonoBehaviour
             task.Template_mis.SetActive(false);
             //任务奖励格子的模板
             task.templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+            task.creatckbag();
             //前往, 刷新星级, 关闭
             _button(task.btn_go.transform.parent, task.btn_go.name, task.OnClickGoTo);
             EventDelegate.Add(task.btn_reFresh.onClick, task.OnClickRfreshStar);

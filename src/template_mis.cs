@@ -12,12 +12,16 @@ public class template_mis : MonoBehaviour
 
     public int misType;
 
+    //这一类里的第一个任务
+    private uint _misid;
+
     /// <summary>
     /// 列出content(任务追踪)里任务线为type的任务
     /// </summary>
     public void UpdateMis(List<Variant> data, int type, int rmisType = 0)
     {
         misType = type;
+        _misid = 0;
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
         if (data != null)
         {
@@ -27,6 +31,10 @@ public class template_mis : MonoBehaviour
                 {
                     continue;
                 }
+                if (_misid == 0)
+                {
+                    _misid = data[i]["tp"]._uint;
+                }
                 if (sb.Length > 0)
                 {
                     sb.Append("\n");
@@ -35,5 +43,18 @@ public class template_mis : MonoBehaviour
             }
         }
         content.text = sb.ToString();
+    }
+
+    /// <summary>
+    /// 选中这一类的任务: 面板显示它的奖励和目标, 前往按钮去做它
+    /// </summary>
+    void OnClick()
+    {
+        if (_misid == 0)
+        {
+            return;
+        }
+        GUIManager.TaskPanel.misId = _misid;
+        GUIManager.TaskPanel.SetAwardData(_misid);
     }
 }
