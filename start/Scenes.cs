@@ -146,6 +146,8 @@ public static class Scenes
         mc.AddComponent<MonsterManager>();
         mc.AddComponent<NpcManager>();
         mc.AddComponent<PlayerManager>();
+        // the other players in view, kept while maps change as the monsters are
+        mc.AddComponent<RemotePlayerManager>();
         mc.AddComponent<DropItemManager>();
         // the head texts (hp bars, damage) of the characters and monsters on the map
         mc.AddComponent<HeadTextEffectManager>();
@@ -289,10 +291,6 @@ public static class Scenes
         // the joystick at the bottom left (keys WASD / arrows push it)
         Child(world, "Joystick").AddComponent<ETCJoystick>();
         world.SetActive(true);
-
-        GameObject remote = Root("RemotePlayerManager");
-        remote.AddComponent<RemotePlayerManager>();
-        remote.SetActive(true);
 
         GameObject graves = Root("BossGraveManager");
         graves.AddComponent<BossGraveManager>();

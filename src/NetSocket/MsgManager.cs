@@ -218,6 +218,12 @@ namespace NetSocket
                     MonsterManager.Instance.HandleSkillUnderAttck(msg);
             });
 
+            AddListener<s2c_ply_enter_zone>(msg =>
+            {
+                if (RemotePlayerManager.Instance != null)
+                    foreach (RemotePlayerInfo p in msg.plys)
+                        RemotePlayerManager.Instance.AddRemotePlayer(p);
+            });
             AddListener<s2c_sprite_leave_zone>(msg =>
             {
                 if (PlayerManager.Instance != null)

@@ -76,6 +76,7 @@ namespace GameServer
             msg.readbyte((BitsArray)d["bits"]);
             r.x = msg.x;
             r.y = msg.y;
+            ComeIntoSight(r, false);
             XmlElement map = MapConf(r.mapid);
             uint tile = map != null ? Attr(map, "tile_size") : 0u;
             if (tile == 0 || r.changeTo != null)
@@ -139,6 +140,7 @@ namespace GameServer
                 return;
             }
             r.changeTo = null;
+            LeaveSight(r);
             if (to[0] == r.mapid && to[3] != r.line)
             {
                 m_State.SendTo(r.cid, new s2c_line_change { gpid = to[3] });
@@ -153,6 +155,7 @@ namespace GameServer
                 a.places[r.info.cid] = new uint[] { r.mapid, r.x, r.y };
             }
             m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = r.mapid, iid = r.cid, x = r.x, y = r.y, gpid = r.line, dpitms = new List<s2c_item_droped>() });
+            ComeIntoSight(r, true);
         }
 
         // Line idx (from 0) of the map the character is on: the change to it begins, the character keeps its place.

@@ -150,6 +150,7 @@ namespace GameServer
                 EnterClanMarry(r);
                 EnterWelfare(r);
                 EnterDungeon(r);
+                ComeIntoSight(r, true);
             }
         }
 

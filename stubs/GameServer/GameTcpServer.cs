@@ -150,6 +150,7 @@ namespace GameServer
                     return;
                 }
                 m_Server.m_Requests.Handle(m_Role, c2s_leave_team.t_msg_type, null);
+                m_Server.m_Requests.LeaveSight(m_Role);
                 m_Server.m_State.SetOnline(m_Role.cid, null);
                 m_Role = null;
             }

@@ -181,6 +181,25 @@ public class SocialTests
     }
 
     [Fact]
+    public void PlayersOnOneMapSeeEachOtherComeAndGoAndNotThoseElsewhere()
+    {
+        ServerState state = new ServerState();
+        GameRequests req = new GameRequests(new ServerSettings(), state);
+        Other a = Join(state, "a");
+        Other far = Join(state, "far");
+        far.role.mapid = 2;
+        req.Enter(a.role);
+        Other b = Join(state, "b");
+        req.Enter(b.role);
+        Assert.Equal("b", a.Last<s2c_ply_enter_zone>().plys[0].name);
+        Assert.Equal("a", b.Last<s2c_ply_enter_zone>().plys[0].name);
+        Assert.Single(b.Last<s2c_ply_enter_zone>().plys);
+        Assert.Null(far.Last<s2c_ply_enter_zone>());
+        req.LeaveSight(b.role);
+        Assert.Equal(b.role.cid, a.Last<s2c_sprite_leave_zone>().iidary[0]);
+    }
+
+    [Fact]
     public void NameLookupFindsCharactersOutOfTheGameOnlyWithNeeddb()
     {
         ServerState state = new ServerState();

@@ -1,0 +1,62 @@
+// Stand-in for the game's TCP game server: which characters see each other, i.e. the characters on the same map and line and in no level.
+using System.Collections.Generic;
+using NetSocket.Request;
+using UnityEngine;
+
+namespace GameServer
+{
+    public partial class GameRequests
+    {
+        static RemotePlayerInfo SightInfo(ServerState.Role r)
+        {
+            return new RemotePlayerInfo { iid = r.cid, cid = r.cid, name = r.info.name, carr = r.info.carr, sex = r.info.sex, camp = r.info.camp, pos = new Vector3(r.x, 0f, r.y) };
+        }
+
+        // The online characters that see r where it is now.
+        List<ServerState.Role> InSightOf(ServerState.Role r)
+        {
+            List<ServerState.Role> seen = new List<ServerState.Role>();
+            foreach (uint cid in m_State.Online())
+            {
+                ServerState.Role o = m_State.RoleOf(cid);
+                if (o != null && o != r && o.level == 0 && r.level == 0 && o.mapid == r.mapid && o.line == r.line)
+                {
+                    seen.Add(o);
+                }
+            }
+            return seen;
+        }
+
+        // r has come (or moved) into the others' view: they learn where it is; a newcomer also learns who is there.
+        public void ComeIntoSight(ServerState.Role r, bool newcomer)
+        {
+            lock (m_State.Lock)
+            {
+                s2c_ply_enter_zone others = new s2c_ply_enter_zone { plys = new List<RemotePlayerInfo>() };
+                s2c_ply_enter_zone me = new s2c_ply_enter_zone { plys = new List<RemotePlayerInfo> { SightInfo(r) } };
+                foreach (ServerState.Role o in InSightOf(r))
+                {
+                    m_State.SendTo(o.cid, me);
+                    others.plys.Add(SightInfo(o));
+                }
+                if (newcomer && others.plys.Count > 0)
+                {
+                    m_State.SendTo(r.cid, others);
+                }
+            }
+        }
+
+        // r leaves the others' view (it leaves the game or the map).
+        public void LeaveSight(ServerState.Role r)
+        {
+            lock (m_State.Lock)
+            {
+                s2c_sprite_leave_zone leave = new s2c_sprite_leave_zone { iidary = new List<uint> { r.cid } };
+                foreach (ServerState.Role o in InSightOf(r))
+                {
+                    m_State.SendTo(o.cid, leave);
+                }
+            }
+        }
+    }
+}
