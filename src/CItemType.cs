@@ -1,5 +1,5 @@
 /// <summary>
-/// 副本的玩法模式（关卡配置 lmtp，即 CopyGuidePanel._curMode 的取值）。
+/// 副本的玩法模式（关卡配置 mode，即 CopyGuidePanel._curMode 的取值；lmtp 是单人/组队副本）。
 /// </summary>
 public class CItemType
 {

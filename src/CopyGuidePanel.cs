@@ -101,8 +101,11 @@ public class CopyGuidePanel : PadBase
         _endTm = (long)data.end_tm;
         _curClientConf = LoadConfigManager.clientGeneralConfig.get_lvl_node((int)data.ltpid, (int)data.diff_lvl);
         Variant lvlConf = LoadConfigManager.svrLevelConfig.get_level_data(data.ltpid);
-        _curMode = (lvlConf != null && lvlConf.ContainsKey("lmtp")) ? lvlConf["lmtp"]._int : 0;
+        //玩法模式(mode); lmtp 是单人/组队副本
+        _curMode = (lvlConf != null && lvlConf.ContainsKey("mode")) ? lvlConf["mode"]._int : 0;
 
+        //塔层: 副本地图记下下一层
+        GUIManager.pad_CopyMap.SetTowerLvl(data.ltpid);
         _hideAll();
         ShowPad(true);
         switch (_curMode)

@@ -364,6 +364,20 @@ public class GUIManager : MonoBehaviour
             row.DayIndex = _part<TextureManager>(row.transform, "DayIndex");
             row.DayIndex.TextureName = string.Empty;
             row.DayIndex.gameObject.AddComponent<UITexture>();
+            //进入, 爬塔, 扫荡, 关闭; 扫荡页关闭; 爬塔页的披风和积分商店
+            _button(panel.transform, "enterBtn", copyMap.OnClickEnter);
+            _button(panel.transform, "btn_tower", copyMap.OnClickTower);
+            _button(panel.transform, "btn_sweep", copyMap.OnClickSweep);
+            _button(panel.transform, "btn_close", copyMap.OnClickClose);
+            _button(sweep.transform, "btn_close", sweep.Close);
+            _button(nine.transform, "btn_cloak", nine.OpenCloak);
+            _button(nine.transform, "btn_scoreshop", nine.OpenScoreShop);
+            //扫荡奖励: 3个格子, 关闭时领取
+            GameObject awd = new GameObject("towerReceiveAwd");
+            awd.transform.parent = panel.transform;
+            awd.SetActive(false);
+            copyMap.towerReceiveAwd = awd.AddComponent<TowerReceiveAwd>();
+            _button(awd.transform, "btn_close", copyMap.towerReceiveAwd.Close);
         }
         else if (panel is PlayCrapsPanel)
         {
@@ -383,6 +397,14 @@ public class GUIManager : MonoBehaviour
             //角色模型, 购买次数页
             craps.RoleBag = _part<GuiModelBag>(panel.transform, "RoleBag");
             craps.BuyPage = _part<BuyTimesPanel>(panel.transform, "BuyPage");
+            //掷骰子, 博饼/元宝购买次数, 清除冷却, 关闭, 规则; 奇遇提示的关闭
+            _button(panel.transform, "btn_row", craps.OnClickrownum);
+            _button(panel.transform, "btn_bybuy", craps.OnClickBYbuy);
+            _button(panel.transform, "btn_ybbuy", craps.OnClickYBbuy);
+            _button(panel.transform, "btn_clearcd", craps.OnClickClearCD);
+            _button(panel.transform, "btn_close", craps.CloseBtn);
+            _button(panel.transform, "btn_help", craps.OpenHelpTip);
+            EventDelegate.Add(_node(panel.transform, "btn_closetips").gameObject.AddComponent<UIButton>().onClick, new EventDelegate(craps, "closeadventureTpis"));
         }
         else if (panel is BagPad)
         {
@@ -560,6 +582,17 @@ public class GUIManager : MonoBehaviour
         {
             //奖励格子的模板
             ((CopyEndPanel)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+            //星星3颗, 爬塔奖励3格; 离开, 下一层
+            CopyEndPanel end = (CopyEndPanel)panel;
+            UISprite[] stars = _children<UISprite>(end.starParent.transform, "star", 3);
+            for (int i = 0; i < stars.Length; i++)
+            {
+                stars[i].name = "star" + i;
+            }
+            _children<GuiBagItem>(end.TowerItemsParent, "TowerItem", 3);
+            _button(end.SimplePage.transform, "btn_exit", end.OnClickExit);
+            _button(end.TowerlevelBtn.transform.parent, end.TowerlevelBtn.name, end.OnClickExit);
+            _button(end.TowerToNextBtn.transform.parent, end.TowerToNextBtn.name, end.OnClickNextTower);
         }
         else if (panel is Pad_Vip)
         {
@@ -571,6 +604,18 @@ public class GUIManager : MonoBehaviour
             //修炼副本: 经验道具格子
             PracticeGuide practice = ((CopyGuidePanel)panel).Practice.AddComponent<PracticeGuide>();
             practice.guibagitem = _part<GuiBagItem>(practice.transform, "guibagitem");
+            //各引导的退出
+            CopyGuidePanel guide = (CopyGuidePanel)panel;
+            _button(guide.Battle.transform, "btn_exit", () => guide._battleGuide.OnClickExit());
+            _button(guide.Fight.transform, "btn_exit", () => guide._fightGuide.OnClickExit());
+            _button(guide.Pvp.transform, "btn_exit", () => guide._pvpGuide.OnClickExit());
+            _button(guide.Point.transform, "btn_exit", () => guide._pointGuide.OnClickExit());
+            _button(guide.Practice.transform, "btn_exit", () => guide._practiceGuide.OnClickExit());
+            _button(guide.Treasure.transform, "btn_exit", () => guide._getTreasureGuild.OnClickExit());
+            _button(guide.CrossBoss.transform, "btn_exit", () => guide._crossBossGuide.OnClickExit());
+            _button(guide.ClanWar.transform, "btn_exit", () => guide._clanWarGuide.OnClickExit());
+            _button(guide.Marry.transform, "btn_exit", () => guide._marryGuide.OnClickExit());
+            _button(guide.Simple.transform, "btn_exit", () => GameDataManager.levelData.OutLevel());
         }
     }
 

@@ -168,6 +168,11 @@ public class LevelData
             _outLevelAction = null;
             act();
         }
+        //结算面板点了下一层
+        if (GUIManager.CopyEndPanel.LeaveTo())
+        {
+            GUIManager.pad_CopyMap.ToNextTower();
+        }
     }
 
     /// <summary>

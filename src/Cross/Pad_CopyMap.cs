@@ -23,6 +23,8 @@ namespace Cross
         public UISprite[] Stars;
         //关卡卡片的格子
         public UIGrid cardGrid;
+        //扫荡奖励
+        public TowerReceiveAwd towerReceiveAwd;
 
         //单人副本页签
         public int _singleRadioIdx = 0;
@@ -131,6 +133,8 @@ namespace Cross
                 card.Stars[i] = star.AddComponent<UISprite>();
             }
             EventDelegate.Add(go.AddComponent<UIButton>().onClick, card.ClickMessage);
+            //点奖励: 选中并显示奖励
+            UIEventListener.Get(card._award1.gameObject).onClick = o => card.ClickItemMessage();
             _cards.Add(card);
             return card;
         }
@@ -268,6 +272,33 @@ namespace Cross
         public Variant Get_towerLvlData()
         {
             return _towerLvlData;
+        }
+
+        /// <summary>
+        /// 进入了一层塔: 记下下一层(最后一层时是这一层), 结算时读它
+        /// </summary>
+        public void SetTowerLvl(uint ltpid)
+        {
+            List<Variant> all = _towerFloors();
+            for (int i = 0; i < all.Count; i++)
+            {
+                if (all[i]["tpid"]._uint == ltpid)
+                {
+                    _towerLvlData = all[i + 1 < all.Count ? i + 1 : i];
+                }
+            }
+        }
+
+        /// <summary>
+        /// 结算面板点了下一层, 离开副本后进入下一层
+        /// </summary>
+        public void ToNextTower()
+        {
+            GUIManager.CopyEndPanel.SetToNext(false);
+            if (_towerLvlData != null)
+            {
+                GUIManager.ScriptEnter.EnterScript(_towerLvlData["tpid"]._uint, 0);
+            }
         }
 
         /// <summary>
@@ -409,6 +440,33 @@ namespace Cross
                 msg.id = (uint)chapter;
                 NetworkManager.ClientHandle.Send(msg);
             }
+        }
+
+        /// <summary>
+        /// 扫荡结果(cur_gate 章, cur_step 扫过的层数): 这些层的奖励, 扫荡页刷新
+        /// </summary>
+        public void OnTowerSweepRes(NetSocket.Request.s2c_ply_msg msg)
+        {
+            List<msg_itm> items = new List<msg_itm>();
+            foreach (Variant f in _towerFloors())
+            {
+                if (f["chapter"]._uint != msg.cur_gate || f["index"]._uint > msg.cur_step)
+                {
+                    continue;
+                }
+                Variant awd = GameDataManager.levelData.GetItems(f["tpid"]._int, 1);
+                for (int i = 0; i < awd.Count && items.Count < 3; i++)
+                {
+                    msg_itm itm = new msg_itm();
+                    itm.id = awd[i]["tpid"]._uint;
+                    itm.cnt = awd[i]["cnt"]._uint;
+                    items.Add(itm);
+                }
+            }
+            OnClickSweep();
+            towerReceiveAwd.gameObject.SetActive(true);
+            towerReceiveAwd.SetItem(items);
+            towerReceiveAwd.Setdesc(Mogo.Util.DebugTrace.Printf(SystemManager.database.GetLanguagePark("multiLvlInfo", "sweepFin"), msg.cur_step.ToString()));
         }
 
         /// <summary>

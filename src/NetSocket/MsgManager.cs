@@ -250,6 +250,19 @@ namespace NetSocket
                 GUIManager.CopyEndPanel.SetInviteAdd(msg);
                 return;
             }
+            // 爬塔扫荡的结果
+            if (msg.tp == (uint)e_ply_msg_tp.e_ply_tower_sweep)
+            {
+                GUIManager.pad_CopyMap.OnTowerSweepRes(msg);
+                return;
+            }
+            // 战场里的人数
+            if (msg.tp == (uint)e_ply_msg_tp.e_ply_lvl_plynum)
+            {
+                if (GUIManager.CopyGuidePanel.Battle.activeInHierarchy)
+                    GUIManager.CopyGuidePanel._battleGuide.UpdateLvlPlyNum((uint)msg.num);
+                return;
+            }
             if (msg.tp != (uint)e_ply_msg_tp.e_ply_richman)
                 return;
             PlayCrapsPanel craps = GUIManager.PadPlayCraps;

@@ -124,8 +124,6 @@ namespace GameServer
                     case c2s_leave_lvl.t_msg_type: leave_lvl(r); return true;
                     case c2s_get_lvl_info.t_msg_type: get_lvl_info(r); return true;
                     case c2s_chat_msg.t_msg_type: chat_msg(r, d); return true;
-                    case c2s_get_worldboss_info.t_msg_type: m_State.SendTo(r.cid, new s2c_get_worldboss_info_res { bosses = new List<boss_spawn>() }); return true;
-                    case c2s_get_cards.t_msg_type: m_State.SendTo(r.cid, new s2c_get_cards_res()); return true;
                     case c2s_get_ract.t_msg_type: m_State.SendTo(r.cid, new s2c_get_ract_res()); return true;
                     case c2s_get_clanter_info.t_msg_type: m_State.SendTo(r.cid, new s2c_clanter_res { clteid = U(d, "clteid") }); return true;
                 }
@@ -663,7 +661,7 @@ namespace GameServer
         {
             uint ltpid = U(d, "ltpid");
             uint[] conf;
-            if (r.level != 0 || !m_LevelConf.TryGetValue(ltpid, out conf))
+            if (r.level != 0 || !m_LevelConf.TryGetValue(ltpid, out conf) || !CanEnter(r, ltpid, U(d, "diff_lvl"), U(d, "cost_tp")))
             {
                 return;
             }
@@ -688,12 +686,14 @@ namespace GameServer
             uint n;
             r.lvlCnts.TryGetValue(l.ltpid, out n);
             r.lvlCnts[l.ltpid] = n + 1;
-            m_State.SendTo(r.cid, new s2c_enter_lvl_res { llid = l.llid, ltpid = l.ltpid, diff_lvl = l.diff, end_tm = l.end_tm, sidept = new List<msg_level_sidept>() });
+            // the map first: changing maps closes the open screens, the level's guide opens after it
             uint map = m_LevelConf[l.ltpid][1];
             if (map != 0)
             {
                 m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = map, iid = r.cid, x = m_Settings.StartX, y = m_Settings.StartY, gpid = 1, dpitms = new List<s2c_item_droped>() });
             }
+            m_State.SendTo(r.cid, new s2c_enter_lvl_res { llid = l.llid, ltpid = l.ltpid, diff_lvl = l.diff, end_tm = l.end_tm, sidept = new List<msg_level_sidept>() });
+            LevelIn(r, l);
         }
 
         // Out of the level, back to where the character was.

@@ -310,7 +310,7 @@ public class ActivityJobsTests
             info.lvls = new List<msg_lvl_cnt> { first };
             TestWorld.Receive(info);
             copyMap.ShowPad(true);
-            Assert.Equal(2, copyMap.cardGrid.GetComponentsInChildren<TemCardCtr>().Length);
+            Assert.Equal(3, copyMap.cardGrid.GetComponentsInChildren<TemCardCtr>().Length);
 
             copyMap.OnClickTower();
             Assert.Equal("2/2层", copyMap._NineContent.CarAnnMax.text);

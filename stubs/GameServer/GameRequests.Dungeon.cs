@@ -1,0 +1,447 @@
+// Stand-in for the game's TCP game server: the dungeons, i.e. a level's monsters, its end (all killed, or its time up), the tower sweep, the dice board, the world bosses and the guides' requests.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Xml;
+using NetSocket.Request;
+
+namespace GameServer
+{
+    public partial class GameRequests
+    {
+        // after a level ends the character may stay this long (seconds)
+        const uint LVL_CLOSE_TM = 30;
+
+        // level.cxml <level> rows by template id, its <levelmis> tower floors; the dice board's gates (general.cxml)
+        Dictionary<uint, XmlElement> m_Levels;
+        List<XmlElement> m_Floors;
+        XmlElement m_Richman;
+        // world boss monster id -> respawn time (seconds)
+        Dictionary<uint, uint> m_BossRespawn;
+        Timer m_LevelTimer;
+        readonly Random m_Dice = new Random();
+
+        void LoadDungeon()
+        {
+            if (m_Levels != null)
+            {
+                return;
+            }
+            m_Levels = new Dictionary<uint, XmlElement>();
+            m_Floors = new List<XmlElement>();
+            m_BossRespawn = new Dictionary<uint, uint>();
+            XmlDocument lvl = Config("level");
+            if (lvl != null)
+            {
+                foreach (XmlElement e in lvl.DocumentElement.GetElementsByTagName("level"))
+                {
+                    m_Levels[Attr(e, "tpid")] = e;
+                }
+                foreach (XmlElement e in lvl.DocumentElement.GetElementsByTagName("levelmis"))
+                {
+                    m_Floors.Add(e);
+                }
+            }
+            XmlDocument general = Config("general");
+            if (general != null)
+            {
+                XmlNodeList rich = general.DocumentElement.GetElementsByTagName("richman");
+                m_Richman = rich.Count > 0 ? (XmlElement)rich[0] : null;
+                foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("worldboss"))
+                {
+                    m_BossRespawn[Attr(e, "mid")] = Attr(e, "respawn");
+                    m_State.Bosses[Attr(e, "mid")] = 0;
+                }
+            }
+            // levels whose time is up, bosses whose time has come
+            m_LevelTimer = new Timer(o => Tick(), null, 1000, 1000);
+        }
+
+        partial void EnterDungeon(ServerState.Role r)
+        {
+            LoadDungeon();
+        }
+
+        partial void HandleDungeon(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
+        {
+            LoadDungeon();
+            switch (id)
+            {
+                case c2s_ply_msg.t_msg_type: handled = ply_msg(r, d); break;
+                case c2s_get_lvl_pvpinfo_board.t_msg_type: lvl_pvpinfo_board(r); handled = true; break;
+                case c2s_get_worldboss_info.t_msg_type: m_State.SendTo(r.cid, BossInfo()); handled = true; break;
+                case c2s_get_cards.t_msg_type: m_State.SendTo(r.cid, new s2c_get_cards_res()); handled = true; break;
+            }
+        }
+
+        // ---- a level's monsters and its end ----
+
+        // the <diff_lvl> row of a level for a difficulty
+        XmlElement Diff(uint ltpid, uint diff)
+        {
+            XmlElement lvl;
+            if (!m_Levels.TryGetValue(ltpid, out lvl))
+            {
+                return null;
+            }
+            foreach (XmlElement e in lvl.GetElementsByTagName("diff_lvl"))
+            {
+                if (Attr(e, "lv") == diff)
+                {
+                    return e;
+                }
+            }
+            return null;
+        }
+
+        // Entering once more: the day's free entries (dalycnt), then one cost item (cost_tp) for each.
+        bool CanEnter(ServerState.Role r, uint ltpid, uint diff, uint cost_tp)
+        {
+            LoadDungeon();
+            XmlElement row = Diff(ltpid, diff);
+            uint used;
+            r.lvlCnts.TryGetValue(ltpid, out used);
+            if (row == null || !row.HasAttribute("dalycnt") || used < Attr(row, "dalycnt"))
+            {
+                return true;
+            }
+            XmlNodeList costs = m_Levels[ltpid].GetElementsByTagName("cost_tp");
+            EquipInfo held = null;
+            foreach (XmlElement c in costs)
+            {
+                if (Attr(c, "tp") == cost_tp && cost_tp != 0)
+                {
+                    held = r.bag.Find(i => i.tpid == Attr(c, "tpid") && i.cnt >= Attr(c, "cnt"));
+                    if (held != null)
+                    {
+                        held.cnt -= Attr(c, "cnt");
+                        r.bag.RemoveAll(i => i.cnt == 0);
+                    }
+                }
+            }
+            return held != null;
+        }
+
+        // The level's monsters (its <mon> rows, or the map's mon_cnt) are what must die for it to be won.
+        void LevelIn(ServerState.Role r, ServerState.Level l)
+        {
+            LoadDungeon();
+            uint mons = 0;
+            XmlElement row = Diff(l.ltpid, l.diff);
+            if (row != null)
+            {
+                foreach (XmlElement m in row.GetElementsByTagName("map"))
+                {
+                    mons += Attr(m, "mon_cnt");
+                    foreach (XmlElement mon in m.GetElementsByTagName("mon"))
+                    {
+                        mons += Attr(mon, "cnt");
+                    }
+                }
+            }
+            if (!m_State.LevelMons.ContainsKey(l.llid))
+            {
+                m_State.LevelMons[l.llid] = mons;
+            }
+            get_lvl_info(r);
+        }
+
+        // A monster of the character's level died; the last one wins the level.
+        public void LevelKill(ServerState.Role r)
+        {
+            lock (m_State.Lock)
+            {
+                uint left;
+                if (r.level == 0 || !m_State.LevelMons.TryGetValue(r.level, out left) || left == 0)
+                {
+                    return;
+                }
+                m_State.LevelMons[r.level] = left - 1;
+                if (left == 1)
+                {
+                    FinishLevel(r.level, true);
+                }
+            }
+        }
+
+        // Everyone in the level learns its end; the winners get its award (<awd> of the difficulty) and the floor counts as passed.
+        void FinishLevel(uint llid, bool win)
+        {
+            ServerState.Level l;
+            if (m_State.LevelsFin.Contains(llid) || !m_State.Levels.TryGetValue(llid, out l))
+            {
+                return;
+            }
+            m_State.LevelsFin.Add(llid);
+            XmlElement row = Diff(l.ltpid, l.diff);
+            foreach (uint cid in m_State.Online())
+            {
+                ServerState.Role m = m_State.RoleOf(cid);
+                if (m == null || m.level != llid)
+                {
+                    continue;
+                }
+                if (win && row != null)
+                {
+                    if (!m.passed.Contains(l.ltpid))
+                    {
+                        m.passed.Add(l.ltpid);
+                    }
+                    Award(m, row);
+                }
+                m_State.SendTo(cid, new s2c_lvl_fin { real_win = win, close_tm = ServerState.Now + LVL_CLOSE_TM });
+            }
+        }
+
+        // the <awd> items of a difficulty into the bag
+        void Award(ServerState.Role r, XmlElement row)
+        {
+            XmlNodeList awds = row.GetElementsByTagName("awd");
+            foreach (XmlElement a in awds)
+            {
+                EquipInfo held = r.bag.Find(i => i.tpid == Attr(a, "tpid"));
+                if (held != null)
+                {
+                    held.cnt += Attr(a, "cnt");
+                }
+                else
+                {
+                    r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = Attr(a, "tpid"), cnt = Attr(a, "cnt") });
+                }
+            }
+            if (awds.Count > 0)
+            {
+                get_items(r);
+            }
+        }
+
+        void Tick()
+        {
+            lock (m_State.Lock)
+            {
+                foreach (ServerState.Level l in new List<ServerState.Level>(m_State.Levels.Values))
+                {
+                    if (l.end_tm <= ServerState.Now)
+                    {
+                        FinishLevel(l.llid, false);
+                    }
+                }
+                foreach (uint mid in new List<uint>(m_State.Bosses.Keys))
+                {
+                    if (m_State.Bosses[mid] != 0 && m_State.Bosses[mid] <= ServerState.Now)
+                    {
+                        m_State.Bosses[mid] = 0;
+                        SendOnline(BossInfo());
+                    }
+                }
+            }
+        }
+
+        void SendOnline(Protocol_base msg)
+        {
+            foreach (uint cid in m_State.Online())
+            {
+                m_State.SendTo(cid, msg);
+            }
+        }
+
+        // ---- world bosses ----
+
+        s2c_get_worldboss_info_res BossInfo()
+        {
+            s2c_get_worldboss_info_res res = new s2c_get_worldboss_info_res { bosses = new List<boss_spawn>() };
+            foreach (KeyValuePair<uint, uint> b in m_State.Bosses)
+            {
+                res.bosses.Add(new boss_spawn { mid = b.Key, respawntm = b.Value });
+            }
+            return res;
+        }
+
+        // A world boss died: it is back after its respawn time; everyone learns when.
+        public void BossKill(uint mid)
+        {
+            lock (m_State.Lock)
+            {
+                LoadDungeon();
+                if (m_State.Bosses.ContainsKey(mid))
+                {
+                    m_State.Bosses[mid] = ServerState.Now + m_BossRespawn[mid];
+                    SendOnline(BossInfo());
+                }
+            }
+        }
+
+        // ---- the guides' requests ----
+
+        // the camp war's board: everyone in the requester's level with its camp
+        void lvl_pvpinfo_board(ServerState.Role r)
+        {
+            s2c_lvl_pvpinfo_board_res res = new s2c_lvl_pvpinfo_board_res { infos = new List<msg_pvipinfo_board>(), sidept = new List<msg_level_sidept>() };
+            foreach (uint cid in m_State.Online())
+            {
+                ServerState.Role m = m_State.RoleOf(cid);
+                if (m != null && r.level != 0 && m.level == r.level)
+                {
+                    res.infos.Add(new msg_pvipinfo_board { cid = cid, sideid = m.info.camp, idx = (uint)res.infos.Count + 1 });
+                }
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        bool ply_msg(ServerState.Role r, Dictionary<string, object> d)
+        {
+            switch (U(d, "tp"))
+            {
+                case (uint)e_ply_msg_tp.e_ply_lvl_plynum: lvl_ply_num(r, U(d, "self_level_iid")); return true;
+                case (uint)e_ply_msg_tp.e_ply_tower_sweep: tower_sweep(r, U(d, "id")); return true;
+                case (uint)e_ply_msg_tp.e_ply_richman: richman(r, U(d, "subtp")); return true;
+                case (uint)e_ply_msg_tp.e_ply_info:
+                    m_State.SendTo(U(d, "id"), new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
+                    return true;
+            }
+            return false;
+        }
+
+        // tp 28: the players in the level, told when it changed since last told
+        void lvl_ply_num(ServerState.Role r, uint llid)
+        {
+            uint n = 0;
+            foreach (uint cid in m_State.Online())
+            {
+                ServerState.Role m = m_State.RoleOf(cid);
+                n += m != null && llid != 0 && m.level == llid ? 1u : 0u;
+            }
+            if (n != r.lvlPlys)
+            {
+                r.lvlPlys = n;
+                m_State.SendTo(r.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_lvl_plynum, subtp = 3, num = (int)n });
+            }
+        }
+
+        // tp 45: every passed floor of the chapter with an entry left is cleared at once: its award, one entry used
+        void tower_sweep(ServerState.Role r, uint chapter)
+        {
+            uint swept = 0;
+            foreach (XmlElement f in m_Floors)
+            {
+                uint ltpid = Attr(f, "ltpid");
+                XmlElement row = Diff(ltpid, 1);
+                uint used;
+                r.lvlCnts.TryGetValue(ltpid, out used);
+                if (Attr(f, "chapter") != chapter || !r.passed.Contains(ltpid) || row == null || (row.HasAttribute("dalycnt") && used >= Attr(row, "dalycnt")))
+                {
+                    continue;
+                }
+                r.lvlCnts[ltpid] = used + 1;
+                Award(r, row);
+                swept = Math.Max(swept, Attr(f, "floor"));
+            }
+            if (swept == 0)
+            {
+                return;
+            }
+            get_lvl_info(r);
+            m_State.SendTo(r.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_tower_sweep, cur_gate = chapter, cur_step = swept });
+        }
+
+        // ---- dice board ----
+
+        // the <step> rows of a gate
+        List<XmlElement> Steps(uint gate)
+        {
+            List<XmlElement> steps = new List<XmlElement>();
+            if (m_Richman != null)
+            {
+                foreach (XmlElement g in m_Richman.GetElementsByTagName("level"))
+                {
+                    if (Attr(g, "id") == gate)
+                    {
+                        foreach (XmlElement s in g.GetElementsByTagName("step"))
+                        {
+                            steps.Add(s);
+                        }
+                    }
+                }
+            }
+            return steps;
+        }
+
+        s2c_ply_msg Rich(e_richman_tp subtp)
+        {
+            return new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_richman, subtp = (uint)subtp };
+        }
+
+        // subtp 1 the board, 3 clear the throw's wait, 4 throw the dice, 5 the piece has moved
+        void richman(ServerState.Role r, uint subtp)
+        {
+            uint now = ServerState.Now;
+            List<XmlElement> steps = Steps(r.rmGate);
+            if (subtp == 1)
+            {
+                s2c_ply_msg res = Rich(e_richman_tp.data);
+                res.richman = new rich__man_data { cur_gate = r.rmGate, cur_step = r.rmStep, mov_to_step = r.rmMoveTo, next_throw_tm = r.rmNextThrow, bndyb_buy_cnt = r.rmBndBuy, richman_leftcnt = r.rmLeft };
+                m_State.SendTo(r.cid, res);
+            }
+            else if (subtp == 3)
+            {
+                r.rmNextThrow = now;
+                s2c_ply_msg res = Rich(e_richman_tp.throw_tm);
+                res.next_throw_tm = now;
+                m_State.SendTo(r.cid, res);
+            }
+            else if (subtp == 4 && r.rmLeft > 0 && r.rmMoveTo == 0 && r.rmNextThrow <= now && steps.Count > 0)
+            {
+                int num = m_Dice.Next(1, 7);
+                r.rmMoveTo = (uint)Math.Min(r.rmStep + num, steps.Count);
+                r.rmLeft--;
+                s2c_ply_msg row = Rich(e_richman_tp.row);
+                row.num = num;
+                row.mov_to_step = r.rmMoveTo;
+                m_State.SendTo(r.cid, row);
+                s2c_ply_msg left = Rich(e_richman_tp.leftcnt);
+                left.richman_leftcnt = r.rmLeft;
+                m_State.SendTo(r.cid, left);
+            }
+            else if (subtp == 5 && r.rmMoveTo > 0)
+            {
+                MoveFin(r, steps);
+            }
+        }
+
+        // The piece stands on its step: an award (tp 1) into the bag, forward (tp 2) or back (tp 4) cnt steps, the end (is_end) leads to the next gate or back to the start.
+        void MoveFin(ServerState.Role r, List<XmlElement> steps)
+        {
+            r.rmStep = r.rmMoveTo;
+            r.rmMoveTo = 0;
+            XmlElement step = steps[(int)r.rmStep - 1];
+            uint tp = Attr(step, "tp");
+            if (tp == 1)
+            {
+                foreach (XmlElement itm in step.GetElementsByTagName("itm"))
+                {
+                    r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = Attr(itm, "id"), cnt = Attr(itm, "cnt") });
+                }
+                get_items(r);
+            }
+            e_richman_tp fin = e_richman_tp.move_fin;
+            if (Attr(step, "is_end") == 1)
+            {
+                fin = Steps(r.rmGate + 1).Count > 0 ? e_richman_tp.next_gate : e_richman_tp.reset;
+                r.rmGate = fin == e_richman_tp.next_gate ? r.rmGate + 1 : r.rmGate;
+                r.rmStep = 1;
+            }
+            s2c_ply_msg res = Rich(fin);
+            res.cur_gate = r.rmGate;
+            res.cur_step = r.rmStep;
+            m_State.SendTo(r.cid, res);
+            if (fin == e_richman_tp.move_fin && (tp == 2 || tp == 4))
+            {
+                int to = tp == 2 ? (int)(r.rmStep + Attr(step, "cnt")) : (int)r.rmStep - (int)Attr(step, "cnt");
+                r.rmMoveTo = (uint)Math.Max(1, Math.Min(to, steps.Count));
+                s2c_ply_msg row = Rich(e_richman_tp.row);
+                row.mov_to_step = r.rmMoveTo;
+                m_State.SendTo(r.cid, row);
+            }
+        }
+    }
+}
