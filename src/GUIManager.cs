@@ -176,6 +176,9 @@ public class GUIManager : MonoBehaviour
         tips.ToolItemOri = _addTip<ItemOrigion>(tips.ToolItemOri, root, "ToolItemOri");
         tips.ToolRichManTip = _addTip<RichManTip>(tips.ToolRichManTip, root, "ToolRichManTip");
         tips.ToolQuickTip = _addTip<ToolQuickTip>(tips.ToolQuickTip, root, "ToolQuickTip");
+        //首领说明(跨服大厅), 点它关上
+        UIToolTextBossInfo bossInfo = _addTip<UIToolTextBossInfo>(tips.GetComponentInChildren<UIToolTextBossInfo>(true), root, "ToolTextBossInfo");
+        _button(bossInfo.transform, "btn_close", () => crossServiceHall.OnClickBossInfo(false));
         //提示里的物品格子和模型
         tips.ToolTipEquip.uiItem = _part<GuiBagItem>(tips.ToolTipEquip.transform, "uiItem");
         tips.ToolTipItem.uiItem = _part<GuiBagItem>(tips.ToolTipItem.transform, "uiItem");
@@ -598,6 +601,34 @@ public class GUIManager : MonoBehaviour
         {
             //特权奖励格子的模板
             ((Pad_Vip)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+        }
+        else if (panel is crossServiceHall)
+        {
+            crossServiceHall hall = (crossServiceHall)panel;
+            //首领3格(各带模型), 点格子选中; 奖励: 掉落4格, 最后一击1格, 排名3档(各3格); 说明, 关闭
+            hall.crossBoss = _children<CrossBossCtrl>(panel.transform, "crossBoss", 3);
+            foreach (CrossBossCtrl boss in hall.crossBoss)
+            {
+                CrossBossCtrl b = boss;
+                b.ItemAwd = _part<GuiBagItem>(b.transform, "ItemAwd");
+                b.modelBag = _part<GuiModelBag>(b.transform, "modelBag");
+                _button(b.transform.parent, b.name, () => hall.OnClickBoss(b));
+            }
+            hall.bossAwdCtr = _part<BossAwdCtr>(panel.transform, "bossAwdCtr");
+            hall.bossAwdCtr.BossDrop = _children<GuiBagItem>(hall.bossAwdCtr.transform, "BossDrop", 4);
+            hall.bossAwdCtr.LastHitAwd = _children<GuiBagItem>(hall.bossAwdCtr.transform, "LastHitAwd", 1);
+            hall.bossAwdCtr.rankItems = new awdItemData[3];
+            for (int i = 0; i < 3; i++)
+            {
+                awdItemData rank = new awdItemData();
+                rank.obj = _objects(hall.bossAwdCtr.transform, "rank", 1)[0];
+                rank.obj.name = "rank" + i;
+                rank.title = _children<UILabel>(rank.obj.transform, "title", 1)[0];
+                rank.items = _children<GuiBagItem>(rank.obj.transform, "item", 3);
+                hall.bossAwdCtr.rankItems[i] = rank;
+            }
+            _button(panel.transform, "btn_info", () => hall.OnClickBossInfo(true));
+            _button(panel.transform, "btn_close", hall.OnClickClose);
         }
         else if (panel is CopyGuidePanel)
         {

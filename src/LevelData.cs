@@ -182,6 +182,8 @@ public class LevelData
     {
         if (GUIManager.CopyEndPanel != null)
         {
+            //面板先打开: 结算时在打开着的子节点上点亮星星
+            GUIManager.CopyEndPanel.ShowPad(true);
             GUIManager.CopyEndPanel.OnLevelFinish(get_curr_lvl_conf(), data);
         }
     }

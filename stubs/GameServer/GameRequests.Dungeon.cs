@@ -173,6 +173,7 @@ namespace GameServer
                 return;
             }
             m_State.LevelsFin.Add(llid);
+            Console.WriteLine("GameServer: level " + l.ltpid + " (" + llid + ") " + (win ? "won" : "lost"));
             XmlElement row = Diff(l.ltpid, l.diff);
             foreach (uint cid in m_State.Online())
             {
@@ -398,6 +399,7 @@ namespace GameServer
                 row.num = num;
                 row.mov_to_step = r.rmMoveTo;
                 m_State.SendTo(r.cid, row);
+                Console.WriteLine("GameServer: dice board of " + r.info.name + ": threw " + num + ", step " + r.rmStep + " -> " + r.rmMoveTo + ", " + r.rmLeft + " throws left");
                 s2c_ply_msg left = Rich(e_richman_tp.leftcnt);
                 left.richman_leftcnt = r.rmLeft;
                 m_State.SendTo(r.cid, left);
@@ -411,6 +413,7 @@ namespace GameServer
         // The piece stands on its step: an award (tp 1) into the bag, forward (tp 2) or back (tp 4) cnt steps, the end (is_end) leads to the next gate or back to the start.
         void MoveFin(ServerState.Role r, List<XmlElement> steps)
         {
+            Console.WriteLine("GameServer: dice board of " + r.info.name + ": the piece has moved to step " + r.rmMoveTo + " of gate " + r.rmGate);
             r.rmStep = r.rmMoveTo;
             r.rmMoveTo = 0;
             XmlElement step = steps[(int)r.rmStep - 1];
