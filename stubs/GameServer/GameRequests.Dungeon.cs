@@ -16,8 +16,6 @@ namespace GameServer
         Dictionary<uint, XmlElement> m_Levels;
         List<XmlElement> m_Floors;
         XmlElement m_Richman;
-        // world boss monster id -> respawn time (seconds)
-        Dictionary<uint, uint> m_BossRespawn;
         Timer m_LevelTimer;
         readonly Random m_Dice = new Random();
 
@@ -29,7 +27,6 @@ namespace GameServer
             }
             m_Levels = new Dictionary<uint, XmlElement>();
             m_Floors = new List<XmlElement>();
-            m_BossRespawn = new Dictionary<uint, uint>();
             XmlDocument lvl = Config("level");
             if (lvl != null)
             {
@@ -49,7 +46,6 @@ namespace GameServer
                 m_Richman = rich.Count > 0 ? (XmlElement)rich[0] : null;
                 foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("worldboss"))
                 {
-                    m_BossRespawn[Attr(e, "mid")] = Attr(e, "respawn");
                     m_State.Bosses[Attr(e, "mid")] = 0;
                 }
             }
@@ -122,45 +118,49 @@ namespace GameServer
             return held != null;
         }
 
-        // The level's monsters (its <mon> rows, or the map's mon_cnt) are what must die for it to be won.
+        // The level's monsters are those of its map (the fight puts them there); all of them must die for it to be won.
         void LevelIn(ServerState.Role r, ServerState.Level l)
         {
             LoadDungeon();
-            uint mons = 0;
-            XmlElement row = Diff(l.ltpid, l.diff);
-            if (row != null)
-            {
-                foreach (XmlElement m in row.GetElementsByTagName("map"))
-                {
-                    mons += Attr(m, "mon_cnt");
-                    foreach (XmlElement mon in m.GetElementsByTagName("mon"))
-                    {
-                        mons += Attr(mon, "cnt");
-                    }
-                }
-            }
+            uint map = m_LevelConf[l.ltpid][1];
+            SpawnMonsters(r, map);
             if (!m_State.LevelMons.ContainsKey(l.llid))
             {
+                uint mons = 0;
+                foreach (ServerState.Monster m in m_State.Monsters.Values)
+                {
+                    mons += m.mapid == map && m.hp > 0 ? 1u : 0u;
+                }
                 m_State.LevelMons[l.llid] = mons;
             }
             get_lvl_info(r);
         }
 
-        // A monster of the character's level died; the last one wins the level.
-        public void LevelKill(ServerState.Role r)
+        // The fight killed a monster: one less in the killer's level; a world boss is dead until it comes back.
+        partial void MonsterKilled(ServerState.Role r, ServerState.Monster m)
         {
-            lock (m_State.Lock)
+            LevelKill(r);
+            if (m_State.Bosses.ContainsKey(m.mid))
             {
-                uint left;
-                if (r.level == 0 || !m_State.LevelMons.TryGetValue(r.level, out left) || left == 0)
-                {
-                    return;
-                }
-                m_State.LevelMons[r.level] = left - 1;
-                if (left == 1)
-                {
-                    FinishLevel(r.level, true);
-                }
+                m_State.Bosses[m.mid] = m.respawn_tm;
+                SendOnline(BossInfo());
+            }
+        }
+
+        partial void MonsterKilled(ServerState.Role r, ServerState.Monster m);
+
+        // A monster of the character's level died; the last one wins the level.
+        void LevelKill(ServerState.Role r)
+        {
+            uint left;
+            if (r.level == 0 || !m_State.LevelMons.TryGetValue(r.level, out left) || left == 0)
+            {
+                return;
+            }
+            m_State.LevelMons[r.level] = left - 1;
+            if (left == 1)
+            {
+                FinishLevel(r.level, true);
             }
         }
 
@@ -256,20 +256,6 @@ namespace GameServer
                 res.bosses.Add(new boss_spawn { mid = b.Key, respawntm = b.Value });
             }
             return res;
-        }
-
-        // A world boss died: it is back after its respawn time; everyone learns when.
-        public void BossKill(uint mid)
-        {
-            lock (m_State.Lock)
-            {
-                LoadDungeon();
-                if (m_State.Bosses.ContainsKey(mid))
-                {
-                    m_State.Bosses[mid] = ServerState.Now + m_BossRespawn[mid];
-                    SendOnline(BossInfo());
-                }
-            }
         }
 
         // ---- the guides' requests ----

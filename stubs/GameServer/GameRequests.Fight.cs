@@ -250,6 +250,7 @@ namespace GameServer
             XmlElement row = m_Mons[m.mid];
             m.respawn_tm = ServerState.Now + Attr(row, "respawn");
             r.exp += Attr(row, "exp");
+            MonsterKilled(r, m);
             uint tpid = Attr(row, "drop");
             if (tpid == 0)
             {

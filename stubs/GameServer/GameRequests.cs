@@ -710,6 +710,7 @@ namespace GameServer
             if (a != null && a.places.TryGetValue(r.info.cid, out place))
             {
                 m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = place[0], iid = r.cid, x = place[1], y = place[2], gpid = 1, dpitms = new List<s2c_item_droped>() });
+                SpawnMonsters(r, place[0]);
             }
         }
 
