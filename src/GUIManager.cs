@@ -367,7 +367,7 @@ public class GUIManager : MonoBehaviour
             row.DayIndex = _part<TextureManager>(row.transform, "DayIndex");
             row.DayIndex.TextureName = string.Empty;
             row.DayIndex.gameObject.AddComponent<UITexture>();
-            //进入, 爬塔, 扫荡, 关闭; 扫荡页关闭; 爬塔页的披风和积分商店
+            //进入, 爬塔, 扫荡, 关闭; 扫荡页关闭; 爬塔页的披风, 积分商店
             _button(panel.transform, "enterBtn", copyMap.OnClickEnter);
             _button(panel.transform, "btn_tower", copyMap.OnClickTower);
             _button(panel.transform, "btn_sweep", copyMap.OnClickSweep);
@@ -375,6 +375,8 @@ public class GUIManager : MonoBehaviour
             _button(sweep.transform, "btn_close", sweep.Close);
             _button(nine.transform, "btn_cloak", nine.OpenCloak);
             _button(nine.transform, "btn_scoreshop", nine.OpenScoreShop);
+            //买次数进入当前层
+            _button(nine.transform, "btn_buycnt", () => ScriptEnter.ToEnterScript(copyMap.curLtpid, 0, 1, true));
             //扫荡奖励: 3个格子, 关闭时领取
             GameObject awd = new GameObject("towerReceiveAwd");
             awd.transform.parent = panel.transform;
@@ -596,6 +598,13 @@ public class GUIManager : MonoBehaviour
             _button(end.SimplePage.transform, "btn_exit", end.OnClickExit);
             _button(end.TowerlevelBtn.transform.parent, end.TowerlevelBtn.name, end.OnClickExit);
             _button(end.TowerToNextBtn.transform.parent, end.TowerToNextBtn.name, end.OnClickNextTower);
+            //组队页: 4个队友(加门派时, 稍后问对方要不要入帮)
+            end.TeamPlayerItems = _children<CopyEndPlayerItem>(end.ZuDuiPage.transform, "TeamPlayerItem", 4);
+            foreach (CopyEndPlayerItem item in end.TeamPlayerItems)
+            {
+                CopyEndPlayerItem mate = item;
+                EventDelegate.Add(mate.btnMenPai.AddComponent<UIButton>().onClick, () => end.SendPly_msg60(mate.data.cid));
+            }
         }
         else if (panel is Pad_Vip)
         {

@@ -294,6 +294,10 @@ namespace Cross
         /// </summary>
         public void ToNextTower()
         {
+            if (!GUIManager.CopyEndPanel.GetToNext())
+            {
+                return;
+            }
             GUIManager.CopyEndPanel.SetToNext(false);
             if (_towerLvlData != null)
             {
@@ -324,6 +328,7 @@ namespace Cross
                 }
             }
             curLtpid = all[cur]["tpid"]._uint;
+            _NineContent.SetPlayer3DShow();
             _NineContent.SetChapter(chapter);
             _NineContent.SetTowerTileInfo(floors);
             _NineContent.SetCurFloor(all[cur]["index"]._str, floors.Count.ToString());
