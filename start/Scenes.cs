@@ -296,6 +296,11 @@ public static class Scenes
         graves.AddComponent<BossGraveManager>();
         graves.SetActive(true);
 
+        // the head texts (names, hp) of the characters in the map
+        GameObject heads = Root("HeadTextEffectManager");
+        heads.AddComponent<HeadTextEffectManager>();
+        heads.SetActive(true);
+
         // the camera rig: the pivot, kept clear of walls, carries the main camera
         GameObject cam = Root("FreeLookCam");
         GameObject pivot = Child(cam, "Pivot");
@@ -307,6 +312,8 @@ public static class Scenes
         GameObject player = Root("PlayController");
         player.AddComponent<PlayController>();
         player.SetActive(true);
+        // the rig follows the player
+        rig.SetTarget(player.transform);
     }
 
     // The "database" prefab: each table field is a TextAsset named after the field (on desktop the

@@ -17,7 +17,7 @@ namespace GameServer
         Dictionary<uint, XmlElement> m_Mons;
         Dictionary<uint, XmlElement> m_Skills;
         XmlDocument m_CarrLvl;
-        XmlDocument m_Maps;
+        XmlDocument m_MapDoc;
         Timer m_RespawnTimer;
 
         void LoadFight()
@@ -29,7 +29,7 @@ namespace GameServer
             m_Mons = Rows("mons", "mon");
             m_Skills = Rows("skils", "skill");
             m_CarrLvl = Config("carr_lvl");
-            m_Maps = Config("maps");
+            m_MapDoc = Config("maps");
             m_RespawnTimer = new Timer(o => Respawn(), null, 1000, 1000);
         }
 
@@ -183,10 +183,10 @@ namespace GameServer
             lock (m_State.Lock)
             {
                 LoadFight();
-                if (!m_State.MonsterMaps.Contains(mapid) && m_Maps != null)
+                if (!m_State.MonsterMaps.Contains(mapid) && m_MapDoc != null)
                 {
                     m_State.MonsterMaps.Add(mapid);
-                    foreach (XmlElement map in m_Maps.DocumentElement.GetElementsByTagName("map"))
+                    foreach (XmlElement map in m_MapDoc.DocumentElement.GetElementsByTagName("map"))
                     {
                         if (Attr(map, "id") != mapid)
                         {
