@@ -168,10 +168,10 @@ public class LevelData
             _outLevelAction = null;
             act();
         }
-        //结算面板点了下一层
+        //结算面板点了下一层: 回到地图后进下一层
         if (GUIManager.CopyEndPanel.LeaveTo())
         {
-            GUIManager.pad_CopyMap.ToNextTower();
+            SystemManager.instance.AddComplate(() => GUIManager.pad_CopyMap.ToNextTower());
         }
     }
 

@@ -118,7 +118,7 @@ namespace GameServer
             return held != null;
         }
 
-        // The level's monsters are those of its map (the fight puts them there); all of them must die for it to be won.
+        // The level's monsters are those of its map (the fight puts them there, dead ones come back); as many kills as there are win it.
         void LevelIn(ServerState.Role r, ServerState.Level l)
         {
             LoadDungeon();
@@ -129,7 +129,7 @@ namespace GameServer
                 uint mons = 0;
                 foreach (ServerState.Monster m in m_State.Monsters.Values)
                 {
-                    mons += m.mapid == map && m.hp > 0 ? 1u : 0u;
+                    mons += m.mapid == map ? 1u : 0u;
                 }
                 m_State.LevelMons[l.llid] = mons;
             }

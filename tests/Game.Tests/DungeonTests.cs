@@ -118,6 +118,7 @@ public class DungeonTests
         CopyEndPanel end = GUIManager.CopyEndPanel;
         using (TestWorld.Server server = new TestWorld.Server())
         {
+            uint level = PlayerManager.characterInfo.level;
             PlayerManager.characterInfo.level = 10;
             Enter(1);
             s2c_lvl_fin fin = new s2c_lvl_fin();
@@ -127,9 +128,12 @@ public class DungeonTests
             Click(end.TowerToNextBtn.transform.parent, end.TowerToNextBtn.name);
             server.Request(c2s_leave_lvl.t_msg_type);
             TestWorld.Receive(new s2c_leave_lvl());
+            //回到地图后
+            SystemManager.instance.LoadingComplate();
             Assert.Equal(3u, server.Request(c2s_create_lvl.t_msg_type)["ltpid"]);
             Assert.False(end.GetToNext());
             end.ShowPad(false);
+            PlayerManager.characterInfo.level = level;
         }
     }
 
