@@ -149,6 +149,24 @@ namespace GameServer
 
         partial void MonsterKilled(ServerState.Role r, ServerState.Monster m);
 
+        // A team level (lmtp 2) created by the team's leader takes the team's members in with it.
+        void TeamIn(ServerState.Role r, ServerState.Level l)
+        {
+            ServerState.Team t = TeamOf(r);
+            if (t == null || t.leader != r.cid || Attr(m_Levels[l.ltpid], "lmtp") != 2)
+            {
+                return;
+            }
+            foreach (uint cid in t.members)
+            {
+                ServerState.Role m = m_State.RoleOf(cid);
+                if (m != null && m != r && m.level == 0 && m_State.IsOnline(cid))
+                {
+                    EnterLevel(m, l);
+                }
+            }
+        }
+
         // A monster of the character's level died; the last one wins the level.
         void LevelKill(ServerState.Role r)
         {

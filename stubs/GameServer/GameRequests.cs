@@ -671,6 +671,7 @@ namespace GameServer
             ServerState.Level l = new ServerState.Level { llid = m_State.NewId(), ltpid = ltpid, diff = U(d, "diff_lvl"), end_tm = ServerState.Now + conf[0] * 60 };
             m_State.Levels[l.llid] = l;
             EnterLevel(r, l);
+            TeamIn(r, l);
         }
 
         void enter_lvl(ServerState.Role r, Dictionary<string, object> d)
