@@ -185,6 +185,9 @@ public class GUIManager : MonoBehaviour
         tips.ToolRightBottonTip.GUI_Bagitem = _part<GuiBagItem>(tips.ToolRightBottonTip.transform, "GUI_Bagitem");
         tips.ToolItemOri.ShowItem = _part<GuiBagItem>(tips.ToolItemOri.transform, "ShowItem");
         tips.ToolEquipShow.modelParent = _part<GuiModelBag>(tips.ToolEquipShow.transform, "modelParent");
+        //装备提示: 看装备的模型; 物品提示: 使用一个
+        _button(tips.ToolTipEquip.transform, "btnModel", () => tips.ToolEquipShow.ShowModel(tips.ToolTipEquip.curItem.info.tpid));
+        _button(tips.ToolTipItem.transform, "btnUse", () => GameDataManager.itemData.UseItem((int)tips.ToolTipItem.curItem.info.tpid));
         //系统提示的确定/取消按钮(按钮上是它们的文字)
         tips.ToolSystemTip.SureBtnLab.transform.parent = _button(tips.ToolSystemTip.transform, "btnSure", tips.ToolSystemTip.OnClickSure).transform;
         tips.ToolSystemTip.CanelBtnLab.transform.parent = _button(tips.ToolSystemTip.transform, "btnCancel", tips.ToolSystemTip.OnClickCancel).transform;
@@ -414,6 +417,34 @@ public class GUIManager : MonoBehaviour
             _button(panel.transform, "btn_help", craps.OpenHelpTip);
             EventDelegate.Add(_node(panel.transform, "btn_closetips").gameObject.AddComponent<UIButton>().onClick, new EventDelegate(craps, "closeadventureTpis"));
         }
+        else if (panel is crossServiceHall)
+        {
+            crossServiceHall hall = (crossServiceHall)panel;
+            //首领3格(各带模型), 点格子选中; 奖励: 掉落4格, 最后一击1格, 排名3档(各3格); 说明, 关闭
+            hall.crossBoss = _children<CrossBossCtrl>(panel.transform, "crossBoss", 3);
+            foreach (CrossBossCtrl boss in hall.crossBoss)
+            {
+                CrossBossCtrl b = boss;
+                b.ItemAwd = _part<GuiBagItem>(b.transform, "ItemAwd");
+                b.modelBag = _part<GuiModelBag>(b.transform, "modelBag");
+                _button(b.transform.parent, b.name, () => hall.OnClickBoss(b));
+            }
+            hall.bossAwdCtr = _part<BossAwdCtr>(panel.transform, "bossAwdCtr");
+            hall.bossAwdCtr.BossDrop = _children<GuiBagItem>(hall.bossAwdCtr.transform, "BossDrop", 4);
+            hall.bossAwdCtr.LastHitAwd = _children<GuiBagItem>(hall.bossAwdCtr.transform, "LastHitAwd", 1);
+            hall.bossAwdCtr.rankItems = new awdItemData[3];
+            for (int i = 0; i < 3; i++)
+            {
+                awdItemData rank = new awdItemData();
+                rank.obj = _objects(hall.bossAwdCtr.transform, "rank", 1)[0];
+                rank.obj.name = "rank" + i;
+                rank.title = _children<UILabel>(rank.obj.transform, "title", 1)[0];
+                rank.items = _children<GuiBagItem>(rank.obj.transform, "item", 3);
+                hall.bossAwdCtr.rankItems[i] = rank;
+            }
+            _button(panel.transform, "btn_info", () => hall.OnClickBossInfo(true));
+            _button(panel.transform, "btn_close", hall.OnClickClose);
+        }
         else if (panel is BagPad)
         {
             BagPad bag = (BagPad)panel;
@@ -444,6 +475,15 @@ public class GUIManager : MonoBehaviour
             bag.templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
             bag.creatBag();
             bag.creatckbag();
+            //格子按序号命名
+            for (int i = 0; i < bag.gbisBagItem.Length; i++)
+            {
+                bag.gbisBagItem[i].name = i.ToString();
+            }
+            for (int i = 0; i < bag.gbisWareItem.Length; i++)
+            {
+                bag.gbisWareItem[i].name = i.ToString();
+            }
             bag.templateBg.gameObject.SetActive(false);
             Destroy(bag.WareItemList.gameObject);
             bag.WareItemList = bag.tfWareHouseTtems;
@@ -463,6 +503,69 @@ public class GUIManager : MonoBehaviour
             bag.BaobaoParent = _part<GuiModelBag>(panel.transform, "BaobaoParent");
             bag._titleShow = _part<TitleShow>(panel.transform, "_titleShow");
             bag.BagLinkTips = _part<BagLinkTips>(panel.transform, "BagLinkTips");
+            //属性页只随页签显示
+            bag.goAttributePanel.SetActive(false);
+            //关闭; 转职页签, 转职和购买道具
+            _button(panel.transform, "btnClose", bag.OnClickClose);
+            UIEventListener.Get(bag.toggleTrans.gameObject).onClick = (go) => bag.OnClickTrans();
+            bag.transBtn.transform.parent = bag.goTransPanel.transform;
+            bag.transBtnGr.transform.parent = bag.goTransPanel.transform;
+            _button(bag.goTransPanel.transform, bag.transBtn.name, bag.TransferButton);
+            _button(bag.goTransPanel.transform, "btnBuy", bag.ClickBuyitem);
+            //背包页: 整理, 摆摊, 商会, 仓库(可用时和不可用时的按钮)
+            _button(bag.goBagPanel.transform, "btnArrange", bag.OnClickBtnArrange);
+            _button(bag.goBagPanel.transform, "btnMarket", bag.OnClickMarket);
+            _button(bag.goBagPanel.transform, "btnShop", bag.OnClickShop);
+            bag.btnStore.transform.parent = bag.goBagPanel.transform;
+            bag.btnNoStore.transform.parent = bag.goBagPanel.transform;
+            _button(bag.goBagPanel.transform, bag.btnStore.name, () => { bag.OnClickStore(); bag.InitWareHouse(); });
+            _button(bag.goBagPanel.transform, bag.btnNoStore.name, bag.OnClickStore);
+            //出售页: 出售, 一键放入(白色/蓝色以下的装备)
+            _button(bag.goSalePanel.transform, "btnSale", bag.OnClickBtnSale);
+            _button(bag.goSalePanel.transform, "btnPut", bag.OnClickBtnPut);
+            UIToggle[] puts = _children<UIToggle>(bag.goSalePanel.transform, "PutEquip", 2);
+            puts[0].name = "PutEquipW";
+            puts[1].name = "PutEquipR";
+            foreach (UIToggle tog in puts)
+            {
+                tog.group = 203;
+                EventDelegate.Add(tog.onChange, bag.SwitchTogglePutEquip);
+            }
+            //仓库: 一键取回, 整理
+            _button(bag.Warehouse.transform, "btnOneKeyGet", bag.OnClickOneKeyGet);
+            _button(bag.Warehouse.transform, "btnWareSort", bag.WareSort);
+            //称号页: 全部属性页的打开/关闭, 佩戴, 卸下
+            foreach (GameObject go in new GameObject[] { bag.WearBtn, bag.TakeOfBtn, bag.AllAttPage })
+            {
+                go.transform.parent = bag.Appellation.transform;
+            }
+            _button(bag.Appellation.transform, "btnAllAtt", bag.OnClickOpenAllAttPage);
+            _button(bag.AllAttPage.transform, "btnClose", bag.OnClickCloseAllAttPage);
+            _button(bag.Appellation.transform, bag.WearBtn.name, bag.onClkTitleBtn);
+            _button(bag.Appellation.transform, bag.TakeOfBtn.name, bag.onGetDownTitle);
+            //称号列表(非持续性, 持续性)和列表项的模板: 点击选中该称号
+            foreach (TweenScale list in new TweenScale[] { bag._uitable, bag._uitable2 })
+            {
+                list.gameObject.AddComponent<UIGrid>();
+                list.gameObject.AddComponent<UIScrollView>();
+            }
+            //两组称号的标题: 点击展开该组
+            bag.Com.gameObject.AddComponent<UISprite>();
+            bag.Special.gameObject.AddComponent<UISprite>();
+            _button(panel.transform, bag.Com.name, bag.OnClickTable);
+            _button(panel.transform, bag.Special.name, bag.OnClickTable2);
+            bag.TitlePrefab.AddComponent<UIToggle>().group = 204;
+            bag.TitlePrefab.AddComponent<TitleItem>();
+            EventDelegate.Add(bag.TitlePrefab.AddComponent<UIButton>().onClick, () => UIButton.current.GetComponent<TitleItem>().OnClickTitleSprite());
+            bag.TitlePrefab.transform.parent = _node(panel.transform, "templates");
+            bag.TitlePrefab.transform.parent.gameObject.SetActive(false);
+            //称号属性, 全部称号的属性
+            _children<UILabel>(bag.AchiveAttList, "att", 6);
+            _children<UILabel>(bag.AchiveAllAttList, "att", 6);
+            //金钱栏的充值按钮
+            _button(bag._titleShow.transform, "btnAddGold", bag._titleShow.OnCLickAddGold);
+            _button(bag._titleShow.transform, "btnAddYB", bag._titleShow.OnCLickAddYB);
+            _button(bag._titleShow.transform, "btnAddBndYB", bag._titleShow.OnCLickAddBndYB);
         }
         else if (panel is TaskPanel)
         {
@@ -572,7 +675,7 @@ public class GUIManager : MonoBehaviour
             };
             //功能按钮: 各自打开一个界面
             Transform btns = _node(panel.transform, "FunctionBtns");
-            _button(btns, "btn_bag", () => BagPanel.ShowPad(true, 1));
+            _button(btns, "btn_bag", () => { BagPanel.SetTransShow(); BagPanel.ShowPad(true, 1); });
             _button(btns, "btn_skill", () => SkillPanel.OpenShowPad(true, 1));
             _button(btns, "btn_task", () => TaskPanel.ShowPad(true));
             _button(btns, "btn_mail", () => MailPanel.ShowPad(true));
@@ -645,33 +748,10 @@ public class GUIManager : MonoBehaviour
             //特权奖励格子的模板
             ((Pad_Vip)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
         }
-        else if (panel is crossServiceHall)
+        else if (panel is headsDisplay)
         {
-            crossServiceHall hall = (crossServiceHall)panel;
-            //首领3格(各带模型), 点格子选中; 奖励: 掉落4格, 最后一击1格, 排名3档(各3格); 说明, 关闭
-            hall.crossBoss = _children<CrossBossCtrl>(panel.transform, "crossBoss", 3);
-            foreach (CrossBossCtrl boss in hall.crossBoss)
-            {
-                CrossBossCtrl b = boss;
-                b.ItemAwd = _part<GuiBagItem>(b.transform, "ItemAwd");
-                b.modelBag = _part<GuiModelBag>(b.transform, "modelBag");
-                _button(b.transform.parent, b.name, () => hall.OnClickBoss(b));
-            }
-            hall.bossAwdCtr = _part<BossAwdCtr>(panel.transform, "bossAwdCtr");
-            hall.bossAwdCtr.BossDrop = _children<GuiBagItem>(hall.bossAwdCtr.transform, "BossDrop", 4);
-            hall.bossAwdCtr.LastHitAwd = _children<GuiBagItem>(hall.bossAwdCtr.transform, "LastHitAwd", 1);
-            hall.bossAwdCtr.rankItems = new awdItemData[3];
-            for (int i = 0; i < 3; i++)
-            {
-                awdItemData rank = new awdItemData();
-                rank.obj = _objects(hall.bossAwdCtr.transform, "rank", 1)[0];
-                rank.obj.name = "rank" + i;
-                rank.title = _children<UILabel>(rank.obj.transform, "title", 1)[0];
-                rank.items = _children<GuiBagItem>(rank.obj.transform, "item", 3);
-                hall.bossAwdCtr.rankItems[i] = rank;
-            }
-            _button(panel.transform, "btn_info", () => hall.OnClickBossInfo(true));
-            _button(panel.transform, "btn_close", hall.OnClickClose);
+            //头顶信息层一直显示
+            panel.gameObject.SetActive(true);
         }
         else if (panel is SystemPanel)
         {

@@ -328,7 +328,6 @@ namespace Cross
                 }
             }
             curLtpid = all[cur]["tpid"]._uint;
-            _NineContent.SetPlayer3DShow();
             _NineContent.SetChapter(chapter);
             _NineContent.SetTowerTileInfo(floors);
             _NineContent.SetCurFloor(all[cur]["index"]._str, floors.Count.ToString());
