@@ -105,7 +105,6 @@ namespace GameServer
 
         partial void HandleBag(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
         {
-            handled = true;
             switch (id)
             {
                 case c2s_sell_item.t_msg_type: SellItem(r, U(d, "id")); break;
@@ -114,8 +113,9 @@ namespace GameServer
                 case c2s_repo_get_items.t_msg_type: m_State.SendTo(r.cid, new s2c_repo_get_items_res { itm = new List<EquipInfo>(r.repo), maxi = r.repoMax }); break;
                 case c2s_trans_repo_itm.t_msg_type: TransRepo(r, U(d, "id"), U(d, "tp")); break;
                 case c2s_set_cur_archive.t_msg_type: SetCurArchive(r, U(d, "id"), B(d, "on")); break;
-                default: handled = false; break;
+                default: return;
             }
+            handled = true;
         }
 
         // A new character gets the items, money and achievements of config/general.cxml <newrole>; then it learns its money and achievements.
