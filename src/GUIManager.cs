@@ -395,6 +395,11 @@ public class GUIManager : MonoBehaviour
             PlayCrapsPanel craps = (PlayCrapsPanel)panel;
             //奖励预览4个, 各关的奖励标签; 棋盘格子预制件
             craps.Tips = _children<GuiBagItem>(panel.transform, "Tip", 4);
+            foreach (GuiBagItem tip in craps.Tips)
+            {
+                GuiBagItem t = tip;
+                UIEventListener.Get(t.gameObject).onClick = (go) => craps.ShowadventureTips(t);
+            }
             craps.getLables = _objects(panel.transform, "getLable", 3);
             craps._eachpoint.SetActive(false);
             eachpoint tile = craps._eachpoint.AddComponent<eachpoint>();

@@ -345,6 +345,11 @@ public class LevelData
         int cnt;
         _kilmon_count.TryGetValue(ltpid, out cnt);
         _kilmon_count[ltpid] = cnt + 1;
+        //修炼副本: 杀怪数
+        if (GUIManager.CopyGuidePanel.Practice.activeInHierarchy)
+        {
+            GUIManager.CopyGuidePanel._practiceGuide.levelKill();
+        }
     }
 
     public int get_level_kilmon_count(uint ltpid)
@@ -401,6 +406,12 @@ public class LevelData
     {
         _pvpinfo = data;
         data.infos.Sort((a, b) => b.pt.CompareTo(a.pt));
+        //阵营战: 自己和阵营的积分
+        if (GUIManager.CopyGuidePanel.Fight.activeInHierarchy)
+        {
+            GUIManager.CopyGuidePanel._fightGuide.UpdateSelfPt();
+            GUIManager.CopyGuidePanel._fightGuide.UpdateCampPt();
+        }
     }
 
     /// <summary>
