@@ -225,19 +225,15 @@ public static class Program
         {
             sb.Append(" \"").Append(label.text).Append('"');
         }
-        if (!IsUI(t) && t.position != Vector3.zero)
-        {
-            Vector3 p = t.position;
-            sb.Append(System.FormattableString.Invariant($" @({p.x:0.##}, {p.y:0.##}, {p.z:0.##})"));
-        }
         UISprite sprite = t.GetComponent<UISprite>();
         if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
         {
             sb.Append(" [").Append(sprite.spriteName).Append(']');
         }
-        if (t.GetComponent<BaseController>() != null || t.GetComponent<DropItemController>() != null)
+        if (!IsUI(t) && t.position != Vector3.zero)
         {
-            sb.Append(" at (").Append(t.position.x.ToString("0.0")).Append(", ").Append(t.position.z.ToString("0.0")).Append(')');
+            Vector3 p = t.position;
+            sb.Append(System.FormattableString.Invariant($" @({p.x:0.##}, {p.y:0.##}, {p.z:0.##})"));
         }
         BaseController bc = t.GetComponent<BaseController>();
         if (bc != null && bc.components != null && bc.components.health != null && bc.components.health.maxHp > 0)
