@@ -413,6 +413,11 @@ public class GUIManager : MonoBehaviour
             //角色模型, 购买次数页
             craps.RoleBag = _part<GuiModelBag>(panel.transform, "RoleBag");
             craps.BuyPage = _part<BuyTimesPanel>(panel.transform, "BuyPage");
+            _button(craps.BuyPage.transform, "btn_add", craps.BuyPage.OnClickAdd);
+            _button(craps.BuyPage.transform, "btn_sub", craps.BuyPage.OnClickSub);
+            _button(craps.BuyPage.transform, "btn_buy", craps.BuyPage.OnClickBuy);
+            _button(craps.BuyPage.transform, "btn_close", craps.BuyPage.OnClickClose);
+            craps.BuyPage.gameObject.SetActive(false);
             //掷骰子, 博饼/元宝购买次数, 清除冷却, 关闭, 规则; 奇遇提示的关闭
             _button(panel.transform, "btn_row", craps.OnClickrownum);
             _button(panel.transform, "btn_bybuy", craps.OnClickBYbuy);

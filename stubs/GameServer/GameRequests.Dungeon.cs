@@ -215,22 +215,9 @@ namespace GameServer
         // the <awd> items of a difficulty into the bag
         void Award(ServerState.Role r, XmlElement row)
         {
-            XmlNodeList awds = row.GetElementsByTagName("awd");
-            foreach (XmlElement a in awds)
+            foreach (XmlElement a in row.GetElementsByTagName("awd"))
             {
-                EquipInfo held = r.bag.Find(i => i.tpid == Attr(a, "tpid"));
-                if (held != null)
-                {
-                    held.cnt += Attr(a, "cnt");
-                }
-                else
-                {
-                    r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = Attr(a, "tpid"), cnt = Attr(a, "cnt") });
-                }
-            }
-            if (awds.Count > 0)
-            {
-                get_items(r);
+                AddItem(r, Attr(a, "tpid"), Attr(a, "cnt"));
             }
         }
 
@@ -299,7 +286,7 @@ namespace GameServer
             {
                 case (uint)e_ply_msg_tp.e_ply_lvl_plynum: lvl_ply_num(r, U(d, "self_level_iid")); return true;
                 case (uint)e_ply_msg_tp.e_ply_tower_sweep: tower_sweep(r, U(d, "id")); return true;
-                case (uint)e_ply_msg_tp.e_ply_richman: richman(r, U(d, "subtp")); return true;
+                case (uint)e_ply_msg_tp.e_ply_richman: richman(r, U(d, "subtp"), U(d, "id"), U(d, "buy_cnt") != 0); return true;
                 case (uint)e_ply_msg_tp.e_ply_info:
                     m_State.SendTo(U(d, "id"), new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
                     return true;
@@ -376,8 +363,8 @@ namespace GameServer
             return new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_richman, subtp = (uint)subtp };
         }
 
-        // subtp 1 the board, 3 clear the throw's wait, 4 throw the dice, 5 the piece has moved
-        void richman(ServerState.Role r, uint subtp)
+        // subtp 1 the board, 2 buy cnt throws (with bound yb when bnd), 3 clear the throw's wait, 4 throw the dice, 5 the piece has moved
+        void richman(ServerState.Role r, uint subtp, uint cnt, bool bnd)
         {
             uint now = ServerState.Now;
             List<XmlElement> steps = Steps(r.rmGate);
@@ -386,6 +373,10 @@ namespace GameServer
                 s2c_ply_msg res = Rich(e_richman_tp.data);
                 res.richman = new rich__man_data { cur_gate = r.rmGate, cur_step = r.rmStep, mov_to_step = r.rmMoveTo, next_throw_tm = r.rmNextThrow, bndyb_buy_cnt = r.rmBndBuy, richman_leftcnt = r.rmLeft };
                 m_State.SendTo(r.cid, res);
+            }
+            else if (subtp == 2 && cnt > 0)
+            {
+                BuyThrows(r, cnt, bnd);
             }
             else if (subtp == 3)
             {
@@ -414,6 +405,33 @@ namespace GameServer
             }
         }
 
+        // Throws bought at the board's price (need_yb, or need_bndyb up to bnd_yb_cnt a day), paid from the money the character holds.
+        void BuyThrows(ServerState.Role r, uint cnt, bool bnd)
+        {
+            int cost = (int)(cnt * Attr(m_Richman, bnd ? "need_bndyb" : "need_yb"));
+            if (m_Richman == null || (bnd ? r.bndyb : r.yb) < cost || (bnd && r.rmBndBuy + cnt > Attr(m_Richman, "bnd_yb_cnt")))
+            {
+                return;
+            }
+            if (bnd)
+            {
+                r.bndyb -= cost;
+                r.rmBndBuy += cnt;
+            }
+            else
+            {
+                r.yb -= cost;
+            }
+            r.rmLeft += cnt;
+            SendChange(r, new ItemChange());
+            s2c_ply_msg left = Rich(e_richman_tp.leftcnt);
+            left.richman_leftcnt = r.rmLeft;
+            m_State.SendTo(r.cid, left);
+            s2c_ply_msg buys = Rich(e_richman_tp.bndyb_cnt);
+            buys.bndyb_buy_cnt = r.rmBndBuy;
+            m_State.SendTo(r.cid, buys);
+        }
+
         // The piece stands on its step: an award (tp 1) into the bag, forward (tp 2) or back (tp 4) cnt steps, the end (is_end) leads to the next gate or back to the start.
         void MoveFin(ServerState.Role r, List<XmlElement> steps)
         {
@@ -426,9 +444,8 @@ namespace GameServer
             {
                 foreach (XmlElement itm in step.GetElementsByTagName("itm"))
                 {
-                    r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = Attr(itm, "id"), cnt = Attr(itm, "cnt") });
+                    AddItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
                 }
-                get_items(r);
             }
             e_richman_tp fin = e_richman_tp.move_fin;
             if (Attr(step, "is_end") == 1)
