@@ -198,6 +198,14 @@ public class DungeonTests
         Assert.True(hall.crossBoss[0].UIFrame.activeSelf);
         Assert.True(hall.bossAwdCtr.BossDrop[0].gameObject.activeSelf);
         Assert.Equal("5", hall.bossAwdCtr.rankItems[0].items[0].uiNum.text);
+        //说明打开时首领模型藏起
+        Tips();
+        Click(hall.transform, "btn_info");
+        UIToolTextBossInfo info = UIToolTipManager.Instance.GetComponentInChildren<UIToolTextBossInfo>(true);
+        Assert.True(info.gameObject.activeSelf);
+        Assert.False(hall.crossBoss[0].modelBag.gameObject.activeSelf);
+        Click(info.transform, "btn_close");
+        Assert.True(hall.crossBoss[0].modelBag.gameObject.activeSelf);
         Click(hall.transform, "btn_close");
         Assert.False(hall.IsShow());
     }
