@@ -185,6 +185,22 @@ public class GUIManager : MonoBehaviour
         tips.ToolRightBottonTip.GUI_Bagitem = _part<GuiBagItem>(tips.ToolRightBottonTip.transform, "GUI_Bagitem");
         tips.ToolItemOri.ShowItem = _part<GuiBagItem>(tips.ToolItemOri.transform, "ShowItem");
         tips.ToolEquipShow.modelParent = _part<GuiModelBag>(tips.ToolEquipShow.transform, "modelParent");
+        //玩家操作菜单: 每个操作一个按钮
+        UIToolCheckInfoTip check = tips.ToolCheckInfoTip;
+        foreach (UIToolTipManager.TipsEnum op in System.Enum.GetValues(typeof(UIToolTipManager.TipsEnum)))
+        {
+            UIToolTipManager.TipsEnum o = op;
+            _button(check.transform, o.ToString(), () => check.OnClickBtn(o));
+        }
+        //组队提示: 入队申请页和邀请页, 同意/拒绝
+        UIToolTeamTip teamTip = tips.ToolTeamTip;
+        teamTip.JoinPage.SetActive(false);
+        teamTip.InvitePage.SetActive(false);
+        _button(teamTip.JoinPage.transform, "btn_agree", teamTip.OnClickAgree);
+        _button(teamTip.JoinPage.transform, "btn_refuse", teamTip.OnClickRefuse);
+        _button(teamTip.InvitePage.transform, "btn_agree", teamTip.OnClickAgree);
+        _button(teamTip.InvitePage.transform, "btn_refuse", teamTip.OnClickRefuse);
+        teamTip.gameObject.SetActive(true);
         //快捷购买: 减, 加, 购买, 关闭
         _button(tips.ToolTipShop.transform, "btn_sub", tips.ToolTipShop.OnClickSub);
         _button(tips.ToolTipShop.transform, "btn_add", tips.ToolTipShop.OnClickAdd);
@@ -244,9 +260,56 @@ public class GUIManager : MonoBehaviour
     {
         if (panel is MarryPanel)
         {
-            //第2页: 收到的求婚
-            AskMarry ask = ((MarryPanel)panel).GetMarryPage.AddComponent<AskMarry>();
+            MarryPanel marry = (MarryPanel)panel;
+            //第2页: 收到的求婚(同意/拒绝)
+            AskMarry ask = marry.GetMarryPage.AddComponent<AskMarry>();
             ask.RingItem = _part<GuiBagItem>(ask.transform, "RingItem");
+            _button(ask.transform, "btn_agree", ask.OnClickAgree);
+            _button(ask.transform, "btn_disagree", ask.OnClickDisagree);
+            //第2页: 求婚(好友列表, 戒指列表, 求婚按钮)
+            GetMarryPage page = marry._getMarryPage;
+            page.friendTemp = _part<temp_friend_info>(page.transform, "friendTemp");
+            page.friendTemp.gameObject.SetActive(false);
+            page.ringTemp = _part<MarryRingitem>(page.transform, "ringTemp");
+            page.ringTemp.Ringitem = _part<GuiBagItem>(page.ringTemp.transform, "Ringitem");
+            page.ringTemp.gameObject.SetActive(false);
+            _button(page.transform, "btn_propose", page.OnClickPropose);
+            //第1页: 配偶, 去求婚, 送花, 记录, 离婚
+            Transform info = marry.MarryInfoPage.transform;
+            _button(info, "btn_getmarry", () => marry.ShowPad(true, 2));
+            SendFlowers flowers = _part<SendFlowers>(info, "SendFlowers");
+            flowers.NeedItem = _part<GuiBagItem>(flowers.transform, "NeedItem");
+            EventDelegate.Add(flowers.Autobuy.onChange, flowers.OnClickAutobuy);
+            EventDelegate.Add(flowers.PopupList.onChange, flowers.PopuplistChange);
+            _button(flowers.transform, "btn_add", flowers.OnClickAdd);
+            _button(flowers.transform, "btn_minus", flowers.OnClickMinus);
+            _button(flowers.transform, "btn_max", flowers.OnClickMax);
+            _button(flowers.transform, "btn_send", flowers.OnClickSend);
+            _button(flowers.transform, "btn_close", flowers.OnClickClose);
+            flowers.gameObject.SetActive(false);
+            marry.sendFlowers = flowers;
+            _button(info, "btn_flower", marry.OpenFlowers);
+            MarryLogPage log = _part<MarryLogPage>(info, "MarryLogPage");
+            log.ParentList.gameObject.AddComponent<UIGrid>();
+            _children<UILabel>(log.Temp.transform, "Label", 2);
+            log.Temp.SetActive(false);
+            _button(log.transform, "btn_close", log.Close);
+            log.gameObject.SetActive(false);
+            marry.logPage = log;
+            _button(info, "btn_log", () => GameDataManager.marryData.GetMarryLog());
+            //离婚方式: 协议, 强制, 对方消失
+            ToDivorce divorce = _part<ToDivorce>(info, "ToDivorce");
+            foreach (string way in new string[] { "agreement", "force", "disappear" })
+            {
+                UIToggle tog = _node(divorce.transform, way).gameObject.AddComponent<UIToggle>();
+                tog.group = 302;
+                EventDelegate.Add(tog.onChange, divorce.ToggleValueChange);
+            }
+            _button(divorce.transform, "btn_divorce", divorce.OnClickDivorce);
+            divorce.gameObject.SetActive(false);
+            marry.toDivorce = divorce;
+            _button(info, "btn_divorce", () => divorce.gameObject.SetActive(true));
+            _button(panel.transform, "btn_close", marry.CloseMarry);
         }
         else if (panel is Pad_GiftBag)
         {
@@ -681,7 +744,44 @@ public class GUIManager : MonoBehaviour
         }
         else if (panel is TeamScript)
         {
-            ((TeamScript)panel)._teamMemberArr = _children<teamprefab>(panel.transform, "teamMember", 5);
+            TeamScript team = (TeamScript)panel;
+            team._teamMemberArr = _children<teamprefab>(panel.transform, "teamMember", 5);
+            //队员格子: 队长点队员可提升队长/踢出, 踢人按钮
+            foreach (teamprefab member in team._teamMemberArr)
+            {
+                teamprefab m = member;
+                _message(m.kickBtn, m.gameObject, "OnClickKick");
+                _button(panel.transform, m.name, () =>
+                {
+                    if (GameDataManager.teamData.isLeader && m.cid != 0 && m.cid != PlayerManager.characterInfo.cid)
+                    {
+                        UIToolTipManager.Instance.ShowCheckTip(new List<UIToolTipManager.TipsEnum> { UIToolTipManager.TipsEnum.promoteToCap, UIToolTipManager.TipsEnum.kickTeam }, m.nameLabel.text, m.cid, true);
+                    }
+                });
+            }
+            _button(panel.transform, team.CreatTeamBtn.name, team.creatTeam);
+            _button(panel.transform, team.QuitTeamBtn.name, team.leaveTeam);
+            _button(panel.transform, team.recruitBtn.name, team.openSendTeamMsg);
+            _button(panel.transform, team.ExitNoBtn.name, team.OnClickExitNo);
+            _button(panel.transform, team.enterCopyBtn.name, team.OnClickEnterLevel);
+            _button(panel.transform, team.ChangeGoalBtn.name, team.OnClickChangeTeamType);
+            _button(panel.transform, team.applyBtn.name, team.OnClickApplyBtn);
+            team.applyBtn.AddComponent<TweenScale>();
+            _button(panel.transform, "btn_findTeam", team.OnClickFindTeam);
+            _button(panel.transform, "btn_refresh", team.refrsh);
+            _button(panel.transform, "btn_close", team.close);
+            //队伍/副本标签
+            team.toggle1.name = "Title";
+            team.toggle1.group = 110;
+            EventDelegate.Add(team.toggle1.onChange, team.ChangTogNew);
+            team.toggle2.name = "Title1";
+            team.toggle2.group = 110;
+            EventDelegate.Add(team.toggle2.onChange, team.ChangTogNew);
+            //附近队伍列表和列表项的模板: 申请加入
+            team.teamTeamLis.gameObject.AddComponent<UIGrid>();
+            teamTeamItem item = team.teamTeamItem.AddComponent<teamTeamItem>();
+            _message(_node(item.transform, "btn_apply").gameObject, item.gameObject, "OnClickApply");
+            team.teamTeamItem.SetActive(false);
         }
         else if (panel is FriendPanel)
         {
@@ -697,7 +797,39 @@ public class GUIManager : MonoBehaviour
             friend.listParent.AddComponent<UITable>();
             //好友列表项的模板
             friend._friend = _children<template_firend>(panel.transform, "template_firend", 1)[0];
+            _message(friend._friend.gameObject, null, "OnClickOpt");
             friend._friend.gameObject.SetActive(false);
+            //标签: 好友, 仇人, 黑名单, 申请
+            for (int i = 1; i <= 4; i++)
+            {
+                UIToggle tab = _node(panel.transform, "Toggle_" + i).gameObject.AddComponent<UIToggle>();
+                tab.group = 21;
+                tab.startsActive = i == 1;
+                EventDelegate.Add(tab.onChange, friend.OnToggleTab);
+            }
+            _button(panel.transform, friend.btn_add.name, friend.OnClickAddFriend);
+            _button(panel.transform, friend.addAll.name, friend.OnClickAndAllFriend);
+            _button(panel.transform, "btn_change", friend.OnClickChangeALot);
+            _button(panel.transform, "btn_close", friend.OnClickCLose);
+            _button(friend.addfriendPanel.transform, "btn_sure", friend.OnClickSure);
+            _button(friend.addfriendPanel.transform, "btn_cancel", friend.OnClickCancle);
+            _button(panel.transform, friend.DeleteAllBtn.name, friend.DeleteAllFriends);
+            _button(panel.transform, friend.DeleteBtn.name, friend.OnClickDeleteAll);
+            _button(panel.transform, friend.BackBtn.name, friend.OnClickBack);
+            //选中好友/仇人/黑名单时的操作
+            _button(friend.OptPanel.transform, "btn_close", friend.OnClickCloseOPT);
+            _button(friend.FriendOptPanel.transform, "btn_private", friend.OnClickPrivate);
+            _button(friend.FriendOptPanel.transform, "btn_invite", friend.OnClickInvite);
+            _button(friend.FriendOptPanel.transform, "btn_join", friend.OnClickJoin);
+            _button(friend.FriendOptPanel.transform, "btn_view", friend.OnClickView);
+            _button(friend.FriendOptPanel.transform, "btn_copy", friend.OnClickCopy);
+            _button(friend.FriendOptPanel.transform, "btn_del", friend.OnClickDel);
+            _button(friend.FriendOptPanel.transform, "btn_black", friend.OnClickAddBlack);
+            _button(friend.EmemyOptPanel.transform, "btn_add", friend.OnClickAdd);
+            _button(friend.EmemyOptPanel.transform, "btn_black", friend.OnClickAddBlack);
+            _button(friend.EmemyOptPanel.transform, "btn_del", friend.OnClickDelEmemy);
+            _button(friend.BlackOptPanel.transform, "btn_add", friend.OnClickAdd);
+            _button(friend.BlackOptPanel.transform, "btn_del", friend.OnClickDelBlack);
         }
         else if (panel is mailPanel && ((mailPanel)panel).RedPoint == null)
         {
@@ -713,6 +845,17 @@ public class GUIManager : MonoBehaviour
             mail.templateBg = _children<GuiBagItem>(panel.transform, "templateBg", 1)[0];
             mail.creatckbag();
             mail.templateBg.gameObject.SetActive(false);
+            _button(panel.transform, "btn_get", mail.OnClickGet);
+            _button(panel.transform, "btn_del", mail.OnClickDel);
+            _button(panel.transform, "btn_delAll", mail.OnClickDelAll);
+            _button(panel.transform, "btn_oneKey", mail.OnClickOneKey);
+            _button(panel.transform, "btn_close", mail.OnClickClose);
+        }
+        else if (panel is chattingroomPanel)
+        {
+            chattingroomPanel chat = (chattingroomPanel)panel;
+            _button(panel.transform, "btn_send", chat.OnClickSend);
+            _button(panel.transform, "btn_close", chat.OnClickClose);
         }
         else if (panel is MainGUIPanel)
         {
@@ -746,6 +889,15 @@ public class GUIManager : MonoBehaviour
                     UrlTrigger.Linkfun(track.Substring(start + 5, track.IndexOf("]", start) - start - 5));
                 }
             };
+            //有队伍时的队伍列表也打开组队面板; 底部提示: 组队邀请, 入队申请
+            UIEventListener.Get(main.teamContainer).onClick = (go) => Teampanel.ShowPad(true, 1);
+            main.BottomTips = _objects(panel.transform, "BottomTip", 7);
+            foreach (GameObject tip in main.BottomTips)
+            {
+                tip.SetActive(false);
+            }
+            _button(panel.transform, main.BottomTips[(int)MainGuiTipIndex.Team].name, () => { main.ShowBottomTip((int)MainGuiTipIndex.Team, false); GameDataManager.teamData.ShowInviteTip(); });
+            _button(panel.transform, main.BottomTips[(int)MainGuiTipIndex.Apply].name, () => { main.ShowBottomTip((int)MainGuiTipIndex.Apply, false); UIToolTipManager.Instance.ShowMainGuiTeamTip(1, GameDataManager.teamData.get_team_join_reqs()); });
             //功能按钮: 各自打开一个界面
             Transform btns = _node(panel.transform, "FunctionBtns");
             _button(btns, "btn_bag", () => { BagPanel.SetTransShow(); BagPanel.ShowPad(true, 1); });
@@ -787,8 +939,52 @@ public class GUIManager : MonoBehaviour
         }
         else if (panel is ClanPanel)
         {
-            //贡献页
-            ((ClanPanel)panel).GongXianPage.AddComponent<ClanGongXian>();
+            ClanPanel clan = (ClanPanel)panel;
+            //页签: 列表, 申请, 任务, 贡献, 商店, 记录
+            string[] tabs = { "ClanList", "ClanApply", "ClanTask", "ClanGongXian", "ClanShop", "ClanLog" };
+            clan.Toggles = _children<UIToggle>(panel.transform, "tab", tabs.Length);
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                clan.Toggles[i].name = tabs[i];
+                clan.Toggles[i].group = 331;
+                EventDelegate.Add(clan.Toggles[i].onChange, clan.OnToggleChange);
+            }
+            //列表项的模板
+            clan.clanTemp = _part<clanlist>(panel.transform, "clanTemp");
+            clan.clanTemp.gameObject.SetActive(false);
+            clan.applyTemp = _part<applyListprefab>(panel.transform, "applyTemp");
+            clan.applyTemp.gameObject.SetActive(false);
+            clan.shopTemp = _part<template_clan_shop>(panel.transform, "shopTemp");
+            clan.shopTemp.gameObject.SetActive(false);
+            clan.logTemp = _part<clanLog>(panel.transform, "logTemp");
+            clan.logTemp.gameObject.SetActive(false);
+            //贡献页: 金币/元宝/材料 的加减/最大/输入/捐献, 工资, 升级
+            ClanGongXian gx = clan.GongXianPage.AddComponent<ClanGongXian>();
+            Transform g = gx.transform;
+            _button(g, "btn_mingold", gx.OnClickMinGold);
+            _button(g, "btn_plusgold", gx.OnClickPlusGold);
+            _button(g, "btn_maxgold", gx.OnClickMaxGold);
+            EventDelegate.Add(gx.gold.onChange, gx.OnInputGoldChange);
+            _button(g, "btn_donategold", gx.OnDonationGold);
+            _button(g, "btn_donategoldmax", gx.OnDonationGoldMAx);
+            _button(g, "btn_donategold100", gx.OnDonationGold100);
+            _button(g, "btn_donategold300", gx.OnDonationGold300);
+            _button(g, "btn_donategold500", gx.OnDonationGold500);
+            _button(g, "btn_minyb", gx.OnClickMinYB);
+            _button(g, "btn_plusyb", gx.OnClickPlusYB);
+            _button(g, "btn_maxyb", gx.OnClickMaxYB);
+            EventDelegate.Add(gx.yb.onChange, gx.OnInputYBChange);
+            _button(g, "btn_donateyb", gx.OnDonationYB);
+            _button(g, "btn_donateybmax", gx.OnDonationYBMAx);
+            _button(g, "btn_minmpl", gx.OnClickMinMPL);
+            _button(g, "btn_plusmpl", gx.OnClickPlusMPL);
+            _button(g, "btn_maxmpl", gx.OnClickMaxMPL);
+            EventDelegate.Add(gx.mpl.onChange, gx.OnInputMPLChange);
+            _button(g, "btn_donatempl", gx.OnDonationMPL);
+            _button(g, "btn_get", gx.OnClickGet);
+            _button(g, "btn_upgrade", gx.OnClickUpgrade);
+            clan.GongXianPage.SetActive(false);
+            _button(panel.transform, "btn_close", clan.OnClickClose);
         }
         else if (panel is CloakConvertPanel)
         {
@@ -993,6 +1189,17 @@ public class GUIManager : MonoBehaviour
         UIButton btn = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
         EventDelegate.Add(btn.onClick, handler);
         return go;
+    }
+
+    /// <summary>
+    /// 列表项模板里的按钮: 点击时向目标(空时自己)发消息, 复制出的列表项调用自己的
+    /// </summary>
+    private static void _message(GameObject go, GameObject target, string functionName)
+    {
+        UIButtonMessage msg = go.AddComponent<UIButtonMessage>();
+        Destroy(msg.target);
+        msg.target = target ?? go;
+        msg.functionName = functionName;
     }
 
     /// <summary>
