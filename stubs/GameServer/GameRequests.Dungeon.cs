@@ -118,20 +118,34 @@ namespace GameServer
             return held != null;
         }
 
-        // The level's monsters are those of its map (the fight puts them there, dead ones come back); as many kills as there are win it.
+        // The level's monsters are those of its map (the fight puts them there); a new level starts with all of them standing, and as many kills as there are win it.
         void LevelIn(ServerState.Role r, ServerState.Level l)
         {
             LoadDungeon();
             uint map = m_LevelConf[l.ltpid][1];
-            SpawnMonsters(r, map);
+            // the map's monsters are put out the first time it is shown
+            bool first = !m_State.MonsterMaps.Contains(map);
+            if (first)
+            {
+                SpawnMonsters(r, map);
+            }
             if (!m_State.LevelMons.ContainsKey(l.llid))
             {
                 uint mons = 0;
                 foreach (ServerState.Monster m in m_State.Monsters.Values)
                 {
-                    mons += m.mapid == map ? 1u : 0u;
+                    if (m.mapid == map)
+                    {
+                        m.hp = m.max_hp;
+                        m.respawn_tm = 0;
+                        mons++;
+                    }
                 }
                 m_State.LevelMons[l.llid] = mons;
+            }
+            if (!first)
+            {
+                SpawnMonsters(r, map);
             }
             get_lvl_info(r);
         }
