@@ -9,16 +9,29 @@ namespace GameServer
         // the mail every new character finds in its box, with its attached item
         public string WelcomeTitle = "欢迎";
         public string WelcomeMsg = "欢迎来到江湖, 送上一份见面礼.";
-        public uint WelcomeItem = 101;
+        public uint WelcomeItem = 102;
         public uint WelcomeCnt = 2;
+
+        // a room players gather in before a multi-player level
+        public class Room
+        {
+            public uint room;
+            public uint rid;
+            public uint owner;
+            public uint bpt;
+            public string passwd;
+            public List<uint> plys = new List<uint>();
+            public List<uint> ready = new List<uint>();
+        }
+
+        public readonly Dictionary<uint, Room> Rooms = new Dictionary<uint, Room>();
 
         public partial class Role
         {
             // the welcome mail was sent
             public bool welcomed;
-            // the team leader's settings: join requests enter at once, members may invite
+            // the team leader's setting: join requests enter at once
             public bool dirJoin;
-            public bool membInv;
         }
 
         // The character of that name, else null.
