@@ -176,6 +176,9 @@ public class GUIManager : MonoBehaviour
         tips.ToolItemOri = _addTip<ItemOrigion>(tips.ToolItemOri, root, "ToolItemOri");
         tips.ToolRichManTip = _addTip<RichManTip>(tips.ToolRichManTip, root, "ToolRichManTip");
         tips.ToolQuickTip = _addTip<ToolQuickTip>(tips.ToolQuickTip, root, "ToolQuickTip");
+        //首领说明(跨服大厅), 点它关上
+        UIToolTextBossInfo bossInfo = _addTip<UIToolTextBossInfo>(tips.GetComponentInChildren<UIToolTextBossInfo>(true), root, "ToolTextBossInfo");
+        _button(bossInfo.transform, "btn_close", () => crossServiceHall.OnClickBossInfo(false));
         //提示里的物品格子和模型
         tips.ToolTipEquip.uiItem = _part<GuiBagItem>(tips.ToolTipEquip.transform, "uiItem");
         tips.ToolTipItem.uiItem = _part<GuiBagItem>(tips.ToolTipItem.transform, "uiItem");
@@ -518,12 +521,33 @@ public class GUIManager : MonoBehaviour
             row.DayIndex = _part<TextureManager>(row.transform, "DayIndex");
             row.DayIndex.TextureName = string.Empty;
             row.DayIndex.gameObject.AddComponent<UITexture>();
+            //进入, 爬塔, 扫荡, 关闭; 扫荡页关闭; 爬塔页的披风, 积分商店
+            _button(panel.transform, "enterBtn", copyMap.OnClickEnter);
+            _button(panel.transform, "btn_tower", copyMap.OnClickTower);
+            _button(panel.transform, "btn_sweep", copyMap.OnClickSweep);
+            _button(panel.transform, "btn_close", copyMap.OnClickClose);
+            _button(sweep.transform, "btn_close", sweep.Close);
+            _button(nine.transform, "btn_cloak", nine.OpenCloak);
+            _button(nine.transform, "btn_scoreshop", nine.OpenScoreShop);
+            //买次数进入当前层
+            _button(nine.transform, "btn_buycnt", () => ScriptEnter.ToEnterScript(copyMap.curLtpid, 0, 1, true));
+            //扫荡奖励: 3个格子, 关闭时领取
+            GameObject awd = new GameObject("towerReceiveAwd");
+            awd.transform.parent = panel.transform;
+            awd.SetActive(false);
+            copyMap.towerReceiveAwd = awd.AddComponent<TowerReceiveAwd>();
+            _button(awd.transform, "btn_close", copyMap.towerReceiveAwd.Close);
         }
         else if (panel is PlayCrapsPanel)
         {
             PlayCrapsPanel craps = (PlayCrapsPanel)panel;
             //奖励预览4个, 各关的奖励标签; 棋盘格子预制件
             craps.Tips = _children<GuiBagItem>(panel.transform, "Tip", 4);
+            foreach (GuiBagItem tip in craps.Tips)
+            {
+                GuiBagItem t = tip;
+                UIEventListener.Get(t.gameObject).onClick = (go) => craps.ShowadventureTips(t);
+            }
             craps.getLables = _objects(panel.transform, "getLable", 3);
             craps._eachpoint.SetActive(false);
             eachpoint tile = craps._eachpoint.AddComponent<eachpoint>();
@@ -537,6 +561,47 @@ public class GUIManager : MonoBehaviour
             //角色模型, 购买次数页
             craps.RoleBag = _part<GuiModelBag>(panel.transform, "RoleBag");
             craps.BuyPage = _part<BuyTimesPanel>(panel.transform, "BuyPage");
+            _button(craps.BuyPage.transform, "btn_add", craps.BuyPage.OnClickAdd);
+            _button(craps.BuyPage.transform, "btn_sub", craps.BuyPage.OnClickSub);
+            _button(craps.BuyPage.transform, "btn_buy", craps.BuyPage.OnClickBuy);
+            _button(craps.BuyPage.transform, "btn_close", craps.BuyPage.OnClickClose);
+            craps.BuyPage.gameObject.SetActive(false);
+            //掷骰子, 博饼/元宝购买次数, 清除冷却, 关闭, 规则; 奇遇提示的关闭
+            _button(panel.transform, "btn_row", craps.OnClickrownum);
+            _button(panel.transform, "btn_bybuy", craps.OnClickBYbuy);
+            _button(panel.transform, "btn_ybbuy", craps.OnClickYBbuy);
+            _button(panel.transform, "btn_clearcd", craps.OnClickClearCD);
+            _button(panel.transform, "btn_close", craps.CloseBtn);
+            _button(panel.transform, "btn_help", craps.OpenHelpTip);
+            EventDelegate.Add(_node(panel.transform, "btn_closetips").gameObject.AddComponent<UIButton>().onClick, new EventDelegate(craps, "closeadventureTpis"));
+        }
+        else if (panel is crossServiceHall)
+        {
+            crossServiceHall hall = (crossServiceHall)panel;
+            //首领3格(各带模型), 点格子选中; 奖励: 掉落4格, 最后一击1格, 排名3档(各3格); 说明, 关闭
+            hall.crossBoss = _children<CrossBossCtrl>(panel.transform, "crossBoss", 3);
+            foreach (CrossBossCtrl boss in hall.crossBoss)
+            {
+                CrossBossCtrl b = boss;
+                b.ItemAwd = _part<GuiBagItem>(b.transform, "ItemAwd");
+                b.modelBag = _part<GuiModelBag>(b.transform, "modelBag");
+                _button(b.transform.parent, b.name, () => hall.OnClickBoss(b));
+            }
+            hall.bossAwdCtr = _part<BossAwdCtr>(panel.transform, "bossAwdCtr");
+            hall.bossAwdCtr.BossDrop = _children<GuiBagItem>(hall.bossAwdCtr.transform, "BossDrop", 4);
+            hall.bossAwdCtr.LastHitAwd = _children<GuiBagItem>(hall.bossAwdCtr.transform, "LastHitAwd", 1);
+            hall.bossAwdCtr.rankItems = new awdItemData[3];
+            for (int i = 0; i < 3; i++)
+            {
+                awdItemData rank = new awdItemData();
+                rank.obj = _objects(hall.bossAwdCtr.transform, "rank", 1)[0];
+                rank.obj.name = "rank" + i;
+                rank.title = _children<UILabel>(rank.obj.transform, "title", 1)[0];
+                rank.items = _children<GuiBagItem>(rank.obj.transform, "item", 3);
+                hall.bossAwdCtr.rankItems[i] = rank;
+            }
+            _button(panel.transform, "btn_info", () => hall.OnClickBossInfo(true));
+            _button(panel.transform, "btn_close", hall.OnClickClose);
         }
         else if (panel is BagPad)
         {
@@ -982,6 +1047,24 @@ public class GUIManager : MonoBehaviour
         {
             //奖励格子的模板
             ((CopyEndPanel)panel).templateBg = _part<GuiBagItem>(panel.transform, "templateBg");
+            //星星3颗, 爬塔奖励3格; 离开, 下一层
+            CopyEndPanel end = (CopyEndPanel)panel;
+            UISprite[] stars = _children<UISprite>(end.starParent.transform, "star", 3);
+            for (int i = 0; i < stars.Length; i++)
+            {
+                stars[i].name = "star" + i;
+            }
+            _children<GuiBagItem>(end.TowerItemsParent, "TowerItem", 3);
+            _button(end.SimplePage.transform, "btn_exit", end.OnClickExit);
+            _button(end.TowerlevelBtn.transform.parent, end.TowerlevelBtn.name, end.OnClickExit);
+            _button(end.TowerToNextBtn.transform.parent, end.TowerToNextBtn.name, end.OnClickNextTower);
+            //组队页: 4个队友(加门派时, 稍后问对方要不要入帮)
+            end.TeamPlayerItems = _children<CopyEndPlayerItem>(end.ZuDuiPage.transform, "TeamPlayerItem", 4);
+            foreach (CopyEndPlayerItem item in end.TeamPlayerItems)
+            {
+                CopyEndPlayerItem mate = item;
+                EventDelegate.Add(mate.btnMenPai.AddComponent<UIButton>().onClick, () => end.SendPly_msg60(mate.data.cid));
+            }
         }
         else if (panel is Pad_Vip)
         {
@@ -1056,6 +1139,18 @@ public class GUIManager : MonoBehaviour
             //修炼副本: 经验道具格子
             PracticeGuide practice = ((CopyGuidePanel)panel).Practice.AddComponent<PracticeGuide>();
             practice.guibagitem = _part<GuiBagItem>(practice.transform, "guibagitem");
+            //各引导的退出
+            CopyGuidePanel guide = (CopyGuidePanel)panel;
+            _button(guide.Battle.transform, "btn_exit", () => guide._battleGuide.OnClickExit());
+            _button(guide.Fight.transform, "btn_exit", () => guide._fightGuide.OnClickExit());
+            _button(guide.Pvp.transform, "btn_exit", () => guide._pvpGuide.OnClickExit());
+            _button(guide.Point.transform, "btn_exit", () => guide._pointGuide.OnClickExit());
+            _button(guide.Practice.transform, "btn_exit", () => guide._practiceGuide.OnClickExit());
+            _button(guide.Treasure.transform, "btn_exit", () => guide._getTreasureGuild.OnClickExit());
+            _button(guide.CrossBoss.transform, "btn_exit", () => guide._crossBossGuide.OnClickExit());
+            _button(guide.ClanWar.transform, "btn_exit", () => guide._clanWarGuide.OnClickExit());
+            _button(guide.Marry.transform, "btn_exit", () => guide._marryGuide.OnClickExit());
+            _button(guide.Simple.transform, "btn_exit", () => GameDataManager.levelData.OutLevel());
         }
         //邮件, 好友, 设置三个界面的侧边页签, 当前界面的页签是选中的样子
         if (panel is mailPanel || panel is FriendPanel || panel is SystemPanel)

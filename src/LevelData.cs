@@ -168,6 +168,11 @@ public class LevelData
             _outLevelAction = null;
             act();
         }
+        //结算面板点了下一层: 回到地图后进下一层
+        if (GUIManager.CopyEndPanel.LeaveTo())
+        {
+            SystemManager.instance.AddComplate(() => GUIManager.pad_CopyMap.ToNextTower());
+        }
     }
 
     /// <summary>
@@ -177,6 +182,8 @@ public class LevelData
     {
         if (GUIManager.CopyEndPanel != null)
         {
+            //面板先打开: 结算时在打开着的子节点上点亮星星
+            GUIManager.CopyEndPanel.ShowPad(true);
             GUIManager.CopyEndPanel.OnLevelFinish(get_curr_lvl_conf(), data);
         }
     }
@@ -338,6 +345,11 @@ public class LevelData
         int cnt;
         _kilmon_count.TryGetValue(ltpid, out cnt);
         _kilmon_count[ltpid] = cnt + 1;
+        //修炼副本: 杀怪数
+        if (GUIManager.CopyGuidePanel.Practice.activeInHierarchy)
+        {
+            GUIManager.CopyGuidePanel._practiceGuide.levelKill();
+        }
     }
 
     public int get_level_kilmon_count(uint ltpid)
@@ -394,6 +406,12 @@ public class LevelData
     {
         _pvpinfo = data;
         data.infos.Sort((a, b) => b.pt.CompareTo(a.pt));
+        //阵营战: 自己和阵营的积分
+        if (GUIManager.CopyGuidePanel.Fight.activeInHierarchy)
+        {
+            GUIManager.CopyGuidePanel._fightGuide.UpdateSelfPt();
+            GUIManager.CopyGuidePanel._fightGuide.UpdateCampPt();
+        }
     }
 
     /// <summary>

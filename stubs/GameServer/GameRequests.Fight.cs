@@ -16,7 +16,7 @@ namespace GameServer
         Dictionary<uint, XmlElement> m_Mons;
         Dictionary<uint, XmlElement> m_Skills;
         XmlDocument m_CarrLvl;
-        XmlDocument m_Maps;
+        XmlDocument m_MapDoc;
         Timer m_RespawnTimer;
 
         void LoadFight()
@@ -28,7 +28,7 @@ namespace GameServer
             m_Mons = Rows("mons", "mon");
             m_Skills = Rows("skils", "skill");
             m_CarrLvl = Config("carr_lvl");
-            m_Maps = Config("maps");
+            m_MapDoc = Config("maps");
             m_RespawnTimer = new Timer(o => Respawn(), null, 1000, 1000);
         }
 
@@ -182,10 +182,10 @@ namespace GameServer
             lock (m_State.Lock)
             {
                 LoadFight();
-                if (!m_State.MonsterMaps.Contains(mapid) && m_Maps != null)
+                if (!m_State.MonsterMaps.Contains(mapid) && m_MapDoc != null)
                 {
                     m_State.MonsterMaps.Add(mapid);
-                    foreach (XmlElement map in m_Maps.DocumentElement.GetElementsByTagName("map"))
+                    foreach (XmlElement map in m_MapDoc.DocumentElement.GetElementsByTagName("map"))
                     {
                         if (Attr(map, "id") != mapid)
                         {
@@ -250,6 +250,7 @@ namespace GameServer
             m.respawn_tm = ServerState.Now + Attr(row, "respawn");
             KillMis(r, m.mid);
             r.exp += Attr(row, "exp");
+            MonsterKilled(r, m);
             uint tpid = Attr(row, "drop");
             if (tpid == 0)
             {

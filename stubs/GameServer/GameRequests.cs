@@ -121,8 +121,6 @@ namespace GameServer
                     case c2s_leave_lvl.t_msg_type: leave_lvl(r); return true;
                     case c2s_get_lvl_info.t_msg_type: get_lvl_info(r); return true;
                     case c2s_chat_msg.t_msg_type: chat_msg(r, d); return true;
-                    case c2s_get_worldboss_info.t_msg_type: m_State.SendTo(r.cid, new s2c_get_worldboss_info_res { bosses = new List<boss_spawn>() }); return true;
-                    case c2s_get_cards.t_msg_type: m_State.SendTo(r.cid, new s2c_get_cards_res()); return true;
                     case c2s_get_clanter_info.t_msg_type: m_State.SendTo(r.cid, new s2c_clanter_res { clteid = U(d, "clteid") }); return true;
                 }
                 // the requests of each part of the game, in that part's file
@@ -632,13 +630,14 @@ namespace GameServer
         {
             uint ltpid = U(d, "ltpid");
             uint[] conf;
-            if (r.level != 0 || !m_LevelConf.TryGetValue(ltpid, out conf))
+            if (r.level != 0 || !m_LevelConf.TryGetValue(ltpid, out conf) || !CanEnter(r, ltpid, U(d, "diff_lvl"), U(d, "cost_tp")))
             {
                 return;
             }
             ServerState.Level l = new ServerState.Level { llid = m_State.NewId(), ltpid = ltpid, diff = U(d, "diff_lvl"), end_tm = ServerState.Now + conf[0] * 60 };
             m_State.Levels[l.llid] = l;
             EnterLevel(r, l);
+            TeamIn(r, l);
         }
 
         void enter_lvl(ServerState.Role r, Dictionary<string, object> d)
@@ -657,12 +656,14 @@ namespace GameServer
             uint n;
             r.lvlCnts.TryGetValue(l.ltpid, out n);
             r.lvlCnts[l.ltpid] = n + 1;
-            m_State.SendTo(r.cid, new s2c_enter_lvl_res { llid = l.llid, ltpid = l.ltpid, diff_lvl = l.diff, end_tm = l.end_tm, sidept = new List<msg_level_sidept>() });
+            // the map first: changing maps closes the open screens, the level's guide opens after it
             uint map = m_LevelConf[l.ltpid][1];
             if (map != 0)
             {
                 m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = map, iid = r.cid, x = m_Settings.StartX, y = m_Settings.StartY, gpid = 1, dpitms = new List<s2c_item_droped>() });
             }
+            m_State.SendTo(r.cid, new s2c_enter_lvl_res { llid = l.llid, ltpid = l.ltpid, diff_lvl = l.diff, end_tm = l.end_tm, sidept = new List<msg_level_sidept>() });
+            LevelIn(r, l);
         }
 
         // Out of the level, back to where the character was.
@@ -679,6 +680,7 @@ namespace GameServer
             if (a != null && a.places.TryGetValue(r.info.cid, out place))
             {
                 m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = place[0], iid = r.cid, x = place[1], y = place[2], gpid = 1, dpitms = new List<s2c_item_droped>() });
+                SpawnMonsters(r, place[0]);
             }
         }
 

@@ -170,8 +170,17 @@ namespace GameServer
                 }
                 else
                 {
-                    // an rpc's fields are a bit stream that only its handler knows how to read
-                    d = new Dictionary<string, object> { { "bits", new BitsArray(f.body) } };
+                    // an rpc request: the fields its message class reads from the frame, and the bit stream for handlers that read it themselves
+                    Protocol_base msg = MsgManager.Decode(f);
+                    d = new Dictionary<string, object>();
+                    if (msg != null)
+                    {
+                        foreach (System.Reflection.FieldInfo fi in msg.GetType().GetFields())
+                        {
+                            d[fi.Name] = fi.GetValue(msg);
+                        }
+                    }
+                    d["bits"] = new BitsArray(f.body);
                 }
                 switch (f.id)
                 {
