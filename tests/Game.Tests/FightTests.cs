@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -94,7 +95,8 @@ public class FightTests
         Assert.Equal(new uint[] { 1001, 1002, 1003 }, Last<s2c_get_skill_info_res>(got).skills.Select(s => s.skid).OrderBy(s => s));
         MonsterInfo mon = Last<s2c_monster_enter_zone>(got).monsters[0];
         Assert.Equal(2001u, mon.mid);
-        Assert.True(mon.x < 300 && mon.y < 300);
+        ServerSettings start = new ServerSettings();
+        Assert.True(Math.Abs((int)mon.x - (int)start.StartX) < 300 && Math.Abs((int)mon.y - (int)start.StartY) < 300);
         Assert.Equal(100, mon.hp);
 
         req.Handle(role, c2s_cast_target_skill.t_msg_type, Cast(mon.iid, 1002));
