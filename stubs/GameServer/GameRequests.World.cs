@@ -155,6 +155,7 @@ namespace GameServer
                 a.places[r.info.cid] = new uint[] { r.mapid, r.x, r.y };
             }
             m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = r.mapid, iid = r.cid, x = r.x, y = r.y, gpid = r.line, dpitms = new List<s2c_item_droped>() });
+            SpawnMonsters(r, r.mapid);
             ComeIntoSight(r, true);
         }
 
