@@ -194,7 +194,9 @@ public class WorldAreaTests
         a.Send(c2s_end_change_map.t_msg_type);
         s2c_ret_map_change to = Assert.IsType<s2c_ret_map_change>(a.sent[1]);
         Assert.Equal(new uint[] { 2, 600, 3200, 1 }, new uint[] { to.mapid, to.x, to.y, to.gpid });
-        Assert.Equal(2, a.sent.Count);
+        // the new map's monsters come with it
+        Assert.IsType<s2c_monster_enter_zone>(a.sent[2]);
+        Assert.Equal(3, a.sent.Count);
     }
 
     [Fact]
