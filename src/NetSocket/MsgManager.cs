@@ -218,6 +218,18 @@ namespace NetSocket
                     MonsterManager.Instance.HandleSkillUnderAttck(msg);
             });
 
+            AddListener<s2c_ply_info>(msg =>
+            {
+                Cross.RoleInfo info = PlayerManager.characterInfo;
+                info.level = msg.level;
+                info.hp = msg.hp;
+                info.max_hp = msg.max_hp;
+                info.exp = msg.exp;
+                info.max_exp_ = msg.max_exp;
+                info.prepo = msg.prepo;
+                if (GUIManager.Instance != null)
+                    GUIManager.MainGUIPanel.UpdateRoleValue();
+            });
             AddListener<s2c_ply_enter_zone>(msg =>
             {
                 if (RemotePlayerManager.Instance != null)

@@ -245,6 +245,12 @@ namespace GameServer
                 r.gold += (int)(Attr(mod, "gold") * cnt);
                 r.yb += (int)(Attr(mod, "yb") * cnt);
                 r.bndyb += (int)(Attr(mod, "bndyb") * cnt);
+                if (Attr(mod, "prepo") != 0)
+                {
+                    // the remote warehouse opens from the bag from now on
+                    r.prepo = true;
+                    SendPlyInfo(r);
+                }
             }
             held.cnt -= cnt;
             ItemChange c = new ItemChange();

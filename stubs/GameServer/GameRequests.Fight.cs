@@ -250,6 +250,7 @@ namespace GameServer
             m.respawn_tm = ServerState.Now + Attr(row, "respawn");
             KillMis(r, m.mid);
             r.exp += Attr(row, "exp");
+            SendPlyInfo(r);
             MonsterKilled(r, m);
             uint tpid = Attr(row, "drop");
             if (tpid == 0)

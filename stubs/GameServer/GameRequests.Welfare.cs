@@ -1,6 +1,7 @@
 // Stand-in for the game server's welfare, shop, VIP, recharge and activity requests, answered from the character's state and the server configs.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using LuaInterface;
 using NetSocket;
@@ -66,9 +67,10 @@ namespace GameServer
             {
                 return;
             }
-            foreach (XmlElement e in market.DocumentElement.GetElementsByTagName(tp == 9 ? "score" : "goods"))
+            foreach (XmlElement e in market.DocumentElement.ChildNodes.OfType<XmlElement>())
             {
-                if (Attr(e, "tpid") != U(d, "tpid"))
+                // the score shop's rows, or the market's goods and what it sells for gold
+                if (Attr(e, "tpid") != U(d, "tpid") || (tp == 9) != (e.Name == "score"))
                 {
                     continue;
                 }

@@ -148,6 +148,7 @@ namespace GameServer
                 EnterClanMarry(r);
                 EnterWelfare(r);
                 EnterDungeon(r);
+                SendPlyInfo(r);
                 ComeIntoSight(r, true);
             }
         }

@@ -15,6 +15,8 @@ namespace GameServer
             public int bndyb;
             public List<EquipInfo> repo = new List<EquipInfo>();
             public uint repoMax = 24;
+            // the remote warehouse (a used token) opens from the bag
+            public bool prepo;
             // achievements reached, and the titles worn
             public List<msg_achives> achives = new List<msg_achives>();
             public List<uint> acts = new List<uint>();

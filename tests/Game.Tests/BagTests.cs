@@ -221,6 +221,24 @@ public class BagTests
     }
 
     [Fact]
+    public void TheCharactersOwnAttributesComeOnEnteringAndAUsedTokenOpensTheRemoteWarehouse()
+    {
+        using (World w = new World())
+        {
+            Assert.Equal("500/500", GUIManager.MainGUIPanel.hpLabel.text);
+            Assert.Equal("0/1000", GUIManager.MainGUIPanel.expLabel.text);
+            Assert.False(PlayerManager.characterInfo.prepo);
+            w.server.AddItem(w.role, 105, 1);
+            MsgManager.Dispatch();
+            Assert.True(GameDataManager.itemData.UseItem(105));
+            w.Forward(c2s_use_item.t_msg_type);
+            Assert.True(PlayerManager.characterInfo.prepo);
+            GUIManager.BagPanel.OnClickStore();
+            Assert.True(GUIManager.BagPanel.Warehouse.activeSelf);
+        }
+    }
+
+    [Fact]
     public void ServerRefusesWhatTheCharacterDoesNotHaveOrHasNoRoomFor()
     {
         using (World w = new World())
