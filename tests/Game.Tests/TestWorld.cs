@@ -160,4 +160,31 @@ public static class TestWorld
             _listener.Stop();
         }
     }
+
+    // 本机回环上空闲端口的替身服务器, 场景照它登记, 宿主载入登录场景(等到登录界面可用, 最多 frames 帧)
+    public static GameServer.StandInServer LoginStep(int frames)
+    {
+        GameServer.ServerSettings s = GameServer.ServerSettings.FromEnvironment(Path.GetDirectoryName(Application.dataPath));
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        s.HttpPort = ((IPEndPoint)l.LocalEndpoint).Port;
+        TcpListener l2 = new TcpListener(IPAddress.Loopback, 0);
+        l2.Start();
+        s.TcpPort = ((IPEndPoint)l2.LocalEndpoint).Port;
+        l.Stop();
+        l2.Stop();
+        GameServer.StandInServer server = new GameServer.StandInServer(s);
+        server.Start();
+        Engine.Reset();
+        Scenes.Server = s;
+        Scenes.Register();
+        SystemManager.serverList.Clear();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("LoginStep");
+        for (int i = 0; i < frames && !(LoginPanel.Instance != null && GameManager.AssetbundleNewInitialized); i++)
+        {
+            Program.Run(1);
+        }
+        Assert.True(LoginPanel.Instance != null && GameManager.AssetbundleNewInitialized);
+        return server;
+    }
 }

@@ -8,28 +8,6 @@ using Xunit;
 // The ways in, run by the host's typed commands: registering, the character toggles, the way back, drag and Escape.
 public class WaysInTests
 {
-    static StandInServer StartServer()
-    {
-        ServerSettings s = ServerSettings.FromEnvironment(Path.GetDirectoryName(Application.dataPath));
-        System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        l.Start();
-        s.HttpPort = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
-        System.Net.Sockets.TcpListener l2 = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        l2.Start();
-        s.TcpPort = ((System.Net.IPEndPoint)l2.LocalEndpoint).Port;
-        l.Stop();
-        l2.Stop();
-        StandInServer server = new StandInServer(s);
-        server.Start();
-        Engine.Reset();
-        Scenes.Server = s;
-        Scenes.Register();
-        SystemManager.serverList.Clear();
-        SceneManager.LoadScene("LoginStep");
-        Assert.True(Until(() => LoginPanel.Instance != null && GameManager.AssetbundleNewInitialized));
-        return server;
-    }
-
     static bool Until(Func<bool> done)
     {
         for (int i = 0; i < 600 && !done(); i++)
@@ -50,7 +28,7 @@ public class WaysInTests
     [Fact]
     public void RegisterASecondAccountOnTheLoginScreen()
     {
-        StandInServer server = StartServer();
+        StandInServer server = TestWorld.LoginStep(600);
         try
         {
             Program.Command("click LoginPanel/bg/tog_reg");
@@ -80,7 +58,7 @@ public class WaysInTests
     [Fact]
     public void CreateByTheTogglesGoBackThroughSettingsAndDelete()
     {
-        StandInServer server = StartServer();
+        StandInServer server = TestWorld.LoginStep(600);
         try
         {
             Program.Command("type LoginPanel/login/_username test");

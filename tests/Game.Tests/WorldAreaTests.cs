@@ -15,25 +15,9 @@ public class WorldAreaTests
 {
     static StandInServer EnterWorld()
     {
-        ServerSettings s = ServerSettings.FromEnvironment(Path.GetDirectoryName(Application.dataPath));
-        System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        l.Start();
-        s.HttpPort = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
-        System.Net.Sockets.TcpListener l2 = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        l2.Start();
-        s.TcpPort = ((System.Net.IPEndPoint)l2.LocalEndpoint).Port;
-        l.Stop();
-        l2.Stop();
-        StandInServer server = new StandInServer(s);
-        server.Start();
-        Engine.Reset();
-        Scenes.Server = s;
-        Scenes.Register();
-        SystemManager.serverList.Clear();
-        SceneManager.LoadScene("LoginStep");
-        Assert.True(Until(() => LoginPanel.Instance != null && GameManager.AssetbundleNewInitialized));
+        StandInServer server = TestWorld.LoginStep(900);
         Program.Command("type LoginPanel/login/_username test");
-        Program.Command("type LoginPanel/login/_password " + s.Password);
+        Program.Command("type LoginPanel/login/_password " + server.Settings.Password);
         Program.Command("click LoginPanel/login/btn_Login");
         Assert.True(Until(() => LoginPanel.Instance.notice.activeSelf || LoginPanel.Instance.waitPanel.activeSelf));
         Program.Command("click LoginPanel/notice/btn_close");
