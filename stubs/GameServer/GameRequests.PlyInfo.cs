@@ -12,7 +12,8 @@ namespace GameServer
             lock (m_State.Lock)
             {
                 XmlElement row = null;
-                XmlDocument carr = Config("carr_lvl");
+                LoadFight();
+                XmlDocument carr = m_CarrLvl;
                 if (carr != null)
                 {
                     foreach (XmlElement e in carr.DocumentElement.GetElementsByTagName("carr"))
