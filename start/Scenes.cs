@@ -313,7 +313,7 @@ public static class Scenes
 
     // The "database" prefab: each table field is a TextAsset named after the field (on desktop the
     // tables are read from StreamingAssets/DataBase by that name).
-    static GameObject DatabasePrefab()
+    public static GameObject DatabasePrefab()
     {
         GameObject go = Root("database");
         DataBase db = go.AddComponent<DataBase>();

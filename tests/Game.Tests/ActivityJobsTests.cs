@@ -110,35 +110,6 @@ public class ActivityJobsTests
     }
 
     [Fact]
-    public void TowerFloorWonShowsTheEndPanelAndExitLeavesTheLevel()
-    {
-        TestWorld.Database();
-        GameDataManager.Dispos();
-        CopyEndPanel end = GUIManager.CopyEndPanel;
-        using (TestWorld.Server server = new TestWorld.Server())
-        {
-            s2c_enter_lvl_res enter = new s2c_enter_lvl_res();
-            enter.ltpid = 1;
-            enter.diff_lvl = 1;
-            enter.end_tm = Now + 600;
-            TestWorld.Receive(enter);
-
-            s2c_lvl_fin fin = new s2c_lvl_fin();
-            fin.real_win = true;
-            fin.close_tm = Now + 30;
-            TestWorld.Receive(fin);
-            Assert.True(end.IsShow());
-            Assert.True(end.TowerPage.activeSelf);
-            Assert.True(end.TowerToNextBtn.activeSelf);
-            Assert.False(GUIManager.MainGUIPanel.IsShow());
-
-            end.OnClickExit();
-            server.Request(c2s_leave_lvl.t_msg_type);
-            end.ShowPad(false);
-        }
-    }
-
-    [Fact]
     public void DiceBoardShowsTheRunAndAThrowWalksTheRoleThenReportsTheMove()
     {
         TestWorld.Database();

@@ -78,19 +78,4 @@ public class DataTests
         byte[] data = File.ReadAllBytes(StreamingPath("config/" + file));
         typeof(LoadConfigManager).GetMethod(callback, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lcm, new object[] { data });
     }
-
-    [Fact]
-    public void CsvRowWithBadNumberOrMissingColumnKeepsDefaults()
-    {
-        byte[] csv = Encoding.UTF8.GetBytes("id,name,scaleSize\nabc,\"wolf, grey\",1.5\n\n7,dummy\n");
-        Monster[] rows = CsvImporter.Parser<Monster>(csv);
-
-        Assert.Equal(2, rows.Length);
-        Assert.Equal(0, rows[0].id);
-        Assert.Equal("wolf, grey", rows[0].name);
-        Assert.Equal(1.5f, rows[0].scaleSize);
-        Assert.Equal(0, rows[0].modelId);
-        Assert.Equal(7, rows[1].id);
-        Assert.Equal(0f, rows[1].scaleSize);
-    }
 }

@@ -11,37 +11,6 @@ using Xunit;
 // 战斗: 技能栏, 打怪, 掉落与拾取, 挂机
 public class FightTests
 {
-    // 替身服务器里刚进入地图的角色, 它收到的消息记在 got 里
-    static GameRequests Server(List<Protocol_base> got, out ServerState state, out ServerState.Role role)
-    {
-        ServerSettings s = new ServerSettings();
-        s.ConfigDir = Path.Combine(Application.streamingAssetsPath, "config");
-        state = new ServerState();
-        CharInfo c = state.CreateChar(state.Register("fighter", "pw"), "hero", 1, 0, 0, s.StartMap, s.StartX, s.StartY);
-        role = state.RoleOf((uint)c.cid);
-        state.SetOnline(role.cid, got.Add);
-        GameRequests req = new GameRequests(s, state);
-        req.Enter(role);
-        return req;
-    }
-
-    // c2s_cast_target_skill 的位流: start_tm, to_iid, sid
-    static Dictionary<string, object> Cast(uint to, uint sid)
-    {
-        BitsArray b = new BitsArray();
-        b.write_uint(0, 32);
-        b.write_uint(to, 12);
-        b.write_uint(sid, 12);
-        return new Dictionary<string, object> { { "bits", new BitsArray(b.byte_ary) } };
-    }
-
-    // 收到的最后一条 T, 经线上的编码读回(客户端读到的样子)
-    static T Last<T>(List<Protocol_base> got) where T : Protocol_base
-    {
-        byte[] data = got.OfType<T>().Last().writebyte();
-        return (T)MsgManager.Decode(new PkgReader(PkgReader.S2C_TYPE_BASE, PkgReader.S2C_RPC_BASE).Push(data, 0, data.Length)[0]);
-    }
-
     // 客户端: 数据, 界面管理(头顶文字)在主角生成之前就有, 角色是战士
     static PlayController World(float x, float z)
     {
@@ -85,63 +54,53 @@ public class FightTests
         }
     }
 
-    [Fact]
-    public void ServerPutsTheMapsMonstersNearTheStartAndACastTakesTheSkillsDamageUntilDeathAndRespawn()
+    // 地图上离主角最近的怪物
+    static BaseController Nearest()
     {
-        List<Protocol_base> got = new List<Protocol_base>();
-        ServerState state;
-        ServerState.Role role;
-        GameRequests req = Server(got, out state, out role);
-        Assert.Equal(new uint[] { 1001, 1002, 1003 }, Last<s2c_get_skill_info_res>(got).skills.Select(s => s.skid).OrderBy(s => s));
-        MonsterInfo mon = Last<s2c_monster_enter_zone>(got).monsters[0];
-        Assert.Equal(2001u, mon.mid);
-        ServerSettings start = new ServerSettings();
-        Assert.True(Math.Abs((int)mon.x - (int)start.StartX) < 300 && Math.Abs((int)mon.y - (int)start.StartY) < 300);
-        Assert.Equal(100, mon.hp);
-
-        req.Handle(role, c2s_cast_target_skill.t_msg_type, Cast(mon.iid, 1002));
-        Assert.Equal(mon.iid, Last<s2c_single_skill_res>(got).to_iid);
-        Assert.Equal(-60, Last<s2c_attchange>(got).hpchange.hpadd);
-        // 没学会的技能不起作用
-        req.Handle(role, c2s_cast_target_skill.t_msg_type, Cast(mon.iid, 1004));
-        Assert.Equal(40, state.Monsters[mon.iid].hp);
-        req.Handle(role, c2s_cast_target_skill.t_msg_type, Cast(mon.iid, 1003));
-        Assert.Equal(-40, Last<s2c_attchange>(got).hpchange.hpadd);
-        Assert.True(Last<s2c_attchange>(got).hpchange.die);
-        Assert.Equal(20, role.exp);
-
-        state.Monsters[mon.iid].respawn_tm = ServerState.Now;
-        for (int i = 0; i < 30 && got.OfType<s2c_monster_spawn>().Count() == 0; i++)
+        BaseController best = null;
+        foreach (BaseController m in GameObject.Find("ManagerControl/monsterParent").GetComponentsInChildren<BaseController>())
         {
-            System.Threading.Thread.Sleep(100);
+            if (m.components.health.currenthp > 0 && (best == null || Vector3.Distance(m.transform.position, PlayController.Instance.CacheTrans.position) < Vector3.Distance(best.transform.position, PlayController.Instance.CacheTrans.position)))
+            {
+                best = m;
+            }
         }
-        Assert.Equal(100, Last<s2c_monster_spawn>(got).hp);
+        return best;
     }
 
     [Fact]
-    public void KilledMonsterDropsItsItemWhichItsKillerPicksIntoTheBagOnce()
+    public void SkillsFromTheBarHurtTheNearestMonsterByTheirDamageAndTheKillGivesExpAndADropThatIsPickedUp()
     {
-        List<Protocol_base> got = new List<Protocol_base>();
-        ServerState state;
-        ServerState.Role role;
-        GameRequests req = Server(got, out state, out role);
-        MonsterInfo mon = Last<s2c_monster_enter_zone>(got).monsters[0];
-        req.Handle(role, c2s_cast_target_skill.t_msg_type, Cast(mon.iid, 1003));
-        req.Handle(role, c2s_cast_target_skill.t_msg_type, Cast(mon.iid, 1003));
-        s2c_item_droped drop = Last<s2c_item_droped>(got);
-        Assert.Equal(101u, drop.itm.id);
-        Assert.Equal(mon.x / 100, drop.x);
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            Assert.True(TestWorld.Until(() => Nearest() != null));
+            BaseController mon = Nearest();
+            Assert.True(Vector3.Distance(mon.transform.position, new Vector3(32, 0, 32)) < 3f);
+            Assert.Equal(100, mon.components.health.maxHp);
+            Assert.Equal("0/1000", TestWorld.Label("GUIManager/MainGUIPanel/expLabel"));
+            Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton1");
+            Assert.True(TestWorld.Until(() => mon.components.health.currenthp == 40));
+            // 冷却中再按, 或按未解锁的格子: 不施放
+            Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton1");
+            Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton3");
+            Program.Run(15);
+            Assert.Equal(40, mon.components.health.currenthp);
+            Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton2");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/expLabel") == "20/1000"));
+            Transform drops = GameObject.Find("ManagerControl/dropItemParent").transform;
+            Assert.True(TestWorld.Until(() => drops.childCount == 1));
 
-        Dictionary<string, object> pick = new Dictionary<string, object> { { "dpid", drop.dpid } };
-        int held = role.bag.Count;
-        req.Handle(role, c2s_pick_dpitem.t_msg_type, pick);
-        Assert.Equal(1, Last<s2c_pick_dpitem_res>(got).res);
-        Assert.Equal(101u, Last<s2c_item_change>(got).add[0].tpid);
-        Assert.Equal(held + 1, role.bag.Count);
-        Assert.Equal(101u, role.bag.Last().tpid);
-        req.Handle(role, c2s_pick_dpitem.t_msg_type, pick);
-        Assert.Equal(0, Last<s2c_pick_dpitem_res>(got).res);
-        Assert.Equal(held + 1, role.bag.Count);
+            // 挂机去捡起掉落, 进了背包
+            int held = PlayerManager.bagPacks.GetItemCount(101);
+            Program.Command("click GUIManager/MainGUIPanel/autoGameSprite");
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) == held + 1, 1500));
+            Program.Command("click GUIManager/MainGUIPanel/autoGameSprite");
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
     }
 
     [Fact]

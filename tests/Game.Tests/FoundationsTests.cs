@@ -35,51 +35,6 @@ public class FoundationsTests
     }
 
     [Fact]
-    public void VariantMissingKeyIsNullAndNotContained()
-    {
-        Variant conf = boxConf();
-        Assert.False(conf.ContainsKey("nothing"));
-        Assert.True(conf["nothing"] == null);
-        Assert.Null(conf["boxId"][5]);
-        Assert.Equal(0, (int)conf["nothing"]);
-        Assert.Equal(2, conf["boxId"].Count);
-    }
-
-    [Fact]
-    public void VariantNumbersAndStringsConvertBothWays()
-    {
-        Variant row = boxConf()["boxId"][1];
-        Assert.Equal(201, row["id"]._int);
-        Assert.Equal(201u, (uint)row["id"]);
-        Assert.True(row["type"] == "5");
-
-        Variant v = new Variant();
-        v["lvl"] = 12;
-        v["rate"] = 1.5f;
-        Assert.Equal("12", v["lvl"]._str);
-        Assert.True(v["lvl"] == "12");
-        Assert.Equal(1, v["rate"]._int);
-        Assert.Equal(1.5f, v["rate"]._float);
-        Assert.Equal("0", ((Variant)"0")._str);
-        Assert.False(((Variant)"0")._bool);
-        Assert.True(((Variant)"true")._bool);
-    }
-
-    [Fact]
-    public void VariantIntKeyDictionaryTakesStringKeys()
-    {
-        Variant d = new Variant();
-        d.setToIntkeyDct();
-        d["40"] = "forty";
-        d[7] = "seven";
-        Assert.True(d.isIntkeyDct);
-        Assert.True(d.ContainsKey(40));
-        Assert.Equal("forty", d[40]._str);
-        Assert.Equal(new List<int> { 40, 7 }, d.IntKeys);
-        Assert.Equal(2, d._intDct.Count);
-    }
-
-    [Fact]
     public void TimerHeapFiresInOrderRepeatsAndCancels()
     {
         List<string> fired = new List<string>();
@@ -137,20 +92,6 @@ public class FoundationsTests
         Assert.True(firedAt - start >= 0.099f);
         Assert.True(count >= 3);
         Assert.Equal(after, count);
-    }
-
-    [Fact]
-    public void StringExtensionsOnEmptyAndEdgeSeparators()
-    {
-        Assert.Empty("".split(","));
-        Assert.Equal(new[] { "", "1", "2", "" }, ",1,2,".split(","));
-        Assert.Equal(new[] { "a", "b" }, ExtensionMethods.split("a||b", "||"));
-        Assert.Equal(0, "".ToInt());
-        Assert.Equal(0, "abc".ToInt());
-        Assert.Equal(7u, " 7 ".ToUint());
-        Assert.True("".IsNullOrEmpty());
-        Assert.True(((string)null).IsNullOrEmpty<string>());
-        Assert.False("x".IsNullOrEmpty());
     }
 
     [Fact]

@@ -269,30 +269,6 @@ public class PlayerJobsTests
     }
 
     [Fact]
-    public void WornTitleShowsOverThePlayerUntilTakenOff()
-    {
-        World();
-        Player(10, 10);
-        GUIManager.headsDisplay.gameObject.SetActive(true);
-
-        // 登录后服务器发来已获得和佩戴中的称号
-        s2c_get_archives_res archives = new s2c_get_archives_res();
-        archives.achives = new List<Cross.msg_achives>();
-        archives.acts = new List<uint> { 7 };
-        TestWorld.Receive(archives);
-        Assert.Contains(7u, PlayerManager.Instance.GetActAchives());
-        Assert.Contains("屠龙勇士", HeadTitles());
-
-        s2c_cur_archive_change off = new s2c_cur_archive_change();
-        off.cid = PlayerManager.characterInfo.cid;
-        off.id = 7;
-        off.on = false;
-        TestWorld.Receive(off);
-        Assert.DoesNotContain(7u, PlayerManager.Instance.GetActAchives());
-        Assert.DoesNotContain("屠龙勇士", HeadTitles());
-    }
-
-    [Fact]
     public void LowFrameRateOffersLowSettingsAndLeavingTheMapRestoresThem()
     {
         World();

@@ -14,7 +14,7 @@ public static class TestWorld
 {
     private static DataBase _loaded;
 
-    // 场景里的 DataBase: 每个表格字段是以字段名命名的 TextAsset, 内容来自 StreamingAssets/DataBase
+    // 场景里的 DataBase (宿主的 database 预制体), 各表格从 StreamingAssets/DataBase 读入
     public static DataBase Database()
     {
         Managers();
@@ -23,21 +23,7 @@ public static class TestWorld
         {
             return _loaded;
         }
-        GameObject go = new GameObject("database");
-        DataBase db = go.AddComponent<DataBase>();
-        foreach (FieldInfo f in typeof(DataBase).GetFields())
-        {
-            if (f.FieldType != typeof(TextAsset))
-            {
-                continue;
-            }
-            string txt = Path.Combine(Application.streamingAssetsPath, "DataBase/" + f.Name + ".txt");
-            TextAsset asset = new TextAsset(File.Exists(txt) ? File.ReadAllText(txt) : string.Empty);
-            asset.name = f.Name;
-            f.SetValue(db, asset);
-        }
-        db.skilldata = new SkillsData();
-        db.cameraCurveData = new CameraCurveData();
+        DataBase db = Scenes.DatabasePrefab().GetComponent<DataBase>();
         db.loadDataBaseFromStreamingAsset = true;
         SystemManager sm = SystemManager.instance;
         if (sm == null)
@@ -161,30 +147,172 @@ public static class TestWorld
         }
     }
 
-    // 本机回环上空闲端口的替身服务器, 场景照它登记, 宿主载入登录场景(等到登录界面可用, 最多 frames 帧)
-    public static GameServer.StandInServer LoginStep(int frames)
+    // 本机回环上空闲端口的替身服务器, 场景照它登记
+    public static GameServer.StandInServer StartServer()
     {
         GameServer.ServerSettings s = GameServer.ServerSettings.FromEnvironment(Path.GetDirectoryName(Application.dataPath));
-        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        s.HttpPort = ((IPEndPoint)l.LocalEndpoint).Port;
-        TcpListener l2 = new TcpListener(IPAddress.Loopback, 0);
-        l2.Start();
-        s.TcpPort = ((IPEndPoint)l2.LocalEndpoint).Port;
-        l.Stop();
-        l2.Stop();
+        s.HttpPort = FreePort();
+        s.TcpPort = FreePort();
         GameServer.StandInServer server = new GameServer.StandInServer(s);
         server.Start();
         Engine.Reset();
         Scenes.Server = s;
         Scenes.Register();
         SystemManager.serverList.Clear();
+        return server;
+    }
+
+    static int FreePort()
+    {
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    // 宿主载入登录场景(等到登录界面可用, 最多 frames 帧)
+    public static GameServer.StandInServer LoginStep(int frames)
+    {
+        GameServer.StandInServer server = StartServer();
         UnityEngine.SceneManagement.SceneManager.LoadScene("LoginStep");
-        for (int i = 0; i < frames && !(LoginPanel.Instance != null && GameManager.AssetbundleNewInitialized); i++)
+        Assert.True(Until(() => LoginPanel.Instance != null && GameManager.AssetbundleNewInitialized, frames));
+        return server;
+    }
+
+    // README 里的进入世界: 以 test 登录, 快速选服, 建角色 name, 等到主角站在地图上
+    public static GameServer.StandInServer EnterWorld(string name = "hero")
+    {
+        GameServer.StandInServer server = LoginStep(900);
+        Program.Command("type LoginPanel/login/_username test");
+        Program.Command("type LoginPanel/login/_password " + server.Settings.Password);
+        Program.Command("click LoginPanel/login/btn_Login");
+        Assert.True(Until(() => LoginPanel.Instance.notice.activeSelf || LoginPanel.Instance.waitPanel.activeSelf));
+        Program.Command("click LoginPanel/notice/btn_close");
+        // 选服按钮一秒内只认一次点击(LoginPanel.cacheServer)
+        Until(() => Time.realtimeSinceStartup > 1.1f);
+        Program.Command("click LoginPanel/waitPanel/btn_quick");
+        Assert.True(Until(() => GameObject.Find("CharacterBuilder/mCharBuilderPanel/btn_creat") != null));
+        Program.Command("type CharacterBuilder/mCharBuilderPanel/playerName " + name);
+        Program.Command("click CharacterBuilder/mCharBuilderPanel/btn_creat");
+        Assert.True(Until(() => PlayController.Instance != null && MapManager.Instance != null && MapManager.Instance.currentId == server.Settings.StartMap && !SystemManager.IsChangingMap && GameObject.Find("GUIManager/MainGUIPanel/FunctionBtns") != null && Label("GUIManager/MainGUIPanel/taskTrackLabel").Length > 0));
+        Program.Run(30);
+        return server;
+    }
+
+    // 按宿主的帧率走帧, 直到条件成立; 始终不成立时为 false
+    public static bool Until(Func<bool> done, int frames = 900)
+    {
+        for (int i = 0; i < frames && !done(); i++)
         {
             Program.Run(1);
         }
-        Assert.True(LoginPanel.Instance != null && GameManager.AssetbundleNewInitialized);
-        return server;
+        return done();
+    }
+
+    public static void Stop(GameServer.StandInServer server)
+    {
+        NetworkManager.ClientHandle.Disconnect();
+        server.Stop();
+        Engine.Reset();
+        SystemManager.serverList.Clear();
+    }
+
+    // 路径上的标签文字(没有时为空)
+    public static string Label(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        UILabel l = go != null ? go.GetComponent<UILabel>() : null;
+        return l != null ? l.text : string.Empty;
+    }
+
+    // 同一服务器上的另一个玩家: 游戏自己的编码经回环连上来, 注册账号, 建角色进入世界; 收到的消息按客户端的解码留下
+    public sealed class Peer : IDisposable
+    {
+        private TcpClient _tcp;
+        private NetworkStream _stream;
+        private Crypt _encrypt;
+        private Crypt _decrypt;
+        private PkgReader _reader = new PkgReader(PkgReader.S2C_TYPE_BASE, PkgReader.S2C_RPC_BASE);
+        public List<Protocol_base> got = new List<Protocol_base>();
+        public uint cid;
+
+        public Peer(GameServer.StandInServer server, string name, int sex = 0)
+        {
+            GameServer.ServerSettings s = server.Settings;
+            using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+            {
+                string root = "http://" + s.Host + ":" + s.HttpPort;
+                http.PostAsync(root + "/reg", new System.Net.Http.FormUrlEncodedContent(new Dictionary<string, string> { { "username", name }, { "password", name } })).Result.Dispose();
+                string entry = http.PostAsync(root + "/enter", new System.Net.Http.FormUrlEncodedContent(new Dictionary<string, string> { { "unm", name }, { "sid", s.ServerId.ToString() } })).Result.Content.ReadAsStringAsync().Result;
+                SimpleJSON.JSONNode j = SimpleJSON.JSON.Parse(entry);
+                _tcp = new TcpClient(s.Host, s.TcpPort);
+                _stream = _tcp.GetStream();
+                _stream.ReadTimeout = 5000;
+                _encrypt = NewCrypt(s);
+                _decrypt = NewCrypt(s);
+                Send(new c2s_ask_login { uid = (uint)j["uid"].AsInt, token = j["token"].Value });
+            }
+            s2c_ret_login login = Wait<s2c_ret_login>();
+            Send(new c2s_creat_char { name = name, carr = 1, sex = (uint)sex });
+            s2c_ret_login made = Wait<s2c_ret_login>(m => m.chas != null && m.chas.Count > 0);
+            cid = (uint)made.chas[0].cid;
+            Send(new c2s_select_char { cid = cid });
+            Wait<s2c_ret_map_change>();
+        }
+
+        static Crypt NewCrypt(GameServer.ServerSettings s)
+        {
+            MsgStream ms = new MsgStream();
+            ms.WriteBytesText(s.SecurityKey);
+            Crypt c = new Crypt();
+            return c.Init(s.SecurityType, ms, ms.OutByte()) ? c : null;
+        }
+
+        public void Send(Protocol_base msg)
+        {
+            byte[] data = msg.writebyte();
+            if (_encrypt != null)
+            {
+                _encrypt.Encode(data, 0, data.Length);
+            }
+            _stream.Write(data, 0, data.Length);
+        }
+
+        // 读到第一条(满足条件的) T 为止, 其间的消息都留在 got 里
+        public T Wait<T>(Func<T, bool> match = null) where T : Protocol_base
+        {
+            byte[] buf = new byte[8192];
+            for (int i = got.Count; ; i++)
+            {
+                while (i >= got.Count)
+                {
+                    int n = _stream.Read(buf, 0, buf.Length);
+                    Assert.True(n > 0, "connection closed");
+                    if (_decrypt != null)
+                    {
+                        _decrypt.Encode(buf, 0, n);
+                    }
+                    foreach (PkgReader.Frame f in _reader.Push(buf, 0, n))
+                    {
+                        Protocol_base m = MsgManager.Decode(f);
+                        if (m != null)
+                        {
+                            got.Add(m);
+                        }
+                    }
+                }
+                T t = got[i] as T;
+                if (t != null && (match == null || match(t)))
+                {
+                    return t;
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            _tcp.Close();
+        }
     }
 }

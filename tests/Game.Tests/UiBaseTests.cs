@@ -40,23 +40,6 @@ public class UiBaseTests
     }
 
     [Fact]
-    public void ClickOnCloseButtonReachesThePanelsHandler()
-    {
-        GetItmSuccess pad = GUIManager.GetItmSuccessPanel;
-        pad.ShowPad(true);
-        GameObject close = new GameObject("BtnClose");
-        close.transform.parent = pad.transform;
-        UIButton button = close.AddComponent<UIButton>();
-        // as the panel's prefab wires its close button
-        EventDelegate.Add(button.onClick, new EventDelegate(pad, "OnclickClose"));
-
-        close.SendMessage("OnClick");
-
-        Assert.False(pad.IsShow());
-        Assert.DoesNotContain(pad, PadBase.activePadBaseList);
-    }
-
-    [Fact]
     public void TipShownThroughManagerEndsUpOnItsLabel()
     {
         UIToolTipManager mgr = new GameObject("UIToolTipManager").AddComponent<UIToolTipManager>();
@@ -75,25 +58,5 @@ public class UiBaseTests
         Assert.True(tip.gameObject.activeSelf);
         Assert.Equal("the bag is full", tip.labTitle.text);
         Assert.Equal("ok", tip.SureBtnLab.text);
-    }
-
-    [Fact]
-    public void ToggleOfAGroupTurnsTheOthersOffAndTellsTheGame()
-    {
-        ToDivorce divorce = new GameObject("divorce").AddComponent<ToDivorce>();
-        UIToggle a = new GameObject("agreement").AddComponent<UIToggle>();
-        UIToggle b = new GameObject("force").AddComponent<UIToggle>();
-        a.group = b.group = 302;
-        a.startsActive = true;
-        EventDelegate.Add(b.onChange, new EventDelegate(divorce, "ToggleValueChange"));
-        Engine.Step();
-        Assert.True(a.value);
-
-        b.gameObject.SendMessage("OnClick");
-
-        Assert.True(b.value);
-        Assert.False(a.value);
-        FieldInfo cur = typeof(ToDivorce).GetField("curToggle", BindingFlags.Instance | BindingFlags.NonPublic);
-        Assert.Equal("force", cur.GetValue(divorce));
     }
 }

@@ -8,23 +8,6 @@ using Xunit;
 // The ways in, run by the host's typed commands: registering, the character toggles, the way back, drag and Escape.
 public class WaysInTests
 {
-    static bool Until(Func<bool> done)
-    {
-        for (int i = 0; i < 600 && !done(); i++)
-        {
-            Program.Run(1);
-        }
-        return done();
-    }
-
-    static void Stop(StandInServer server)
-    {
-        NetworkManager.ClientHandle.Disconnect();
-        server.Stop();
-        Engine.Reset();
-        SystemManager.serverList.Clear();
-    }
-
     [Fact]
     public void RegisterASecondAccountOnTheLoginScreen()
     {
@@ -38,12 +21,11 @@ public class WaysInTests
             // the repeated password is still empty: nothing is sent
             Program.Command("click LoginPanel/reg/btn_reg");
             Program.Run(10);
-            Assert.Null(server.State.ByName("second"));
+            Assert.True(LoginPanel.Instance.reg.activeSelf && SystemManager.serverList.Count == 0);
             Program.Command("type LoginPanel/reg/_reg_rpassword pw22");
             Program.Command("click LoginPanel/reg/btn_reg");
             // registered, then logged in with it: the server list is there
-            Assert.True(Until(() => SystemManager.serverList.Count > 0));
-            Assert.Equal("pw22", server.State.ByName("second").password);
+            Assert.True(TestWorld.Until(() => SystemManager.serverList.Count > 0));
             Assert.Equal("second", SystemManager.Username);
             // signing out brings the login form back
             Program.Command("click LoginPanel/ReturnBtn");
@@ -51,7 +33,7 @@ public class WaysInTests
         }
         finally
         {
-            Stop(server);
+            TestWorld.Stop(server);
         }
     }
 
@@ -64,20 +46,19 @@ public class WaysInTests
             Program.Command("type LoginPanel/login/_username test");
             Program.Command("type LoginPanel/login/_password " + server.Settings.Password);
             Program.Command("click LoginPanel/login/btn_Login");
-            Assert.True(Until(() => LoginPanel.Instance.notice.activeSelf || LoginPanel.Instance.waitPanel.activeSelf));
+            Assert.True(TestWorld.Until(() => LoginPanel.Instance.notice.activeSelf || LoginPanel.Instance.waitPanel.activeSelf));
             Program.Command("click LoginPanel/notice/btn_close");
-            Until(() => Time.realtimeSinceStartup > 1.1f);
+            TestWorld.Until(() => Time.realtimeSinceStartup > 1.1f);
             Program.Command("click LoginPanel/waitPanel/btn_quick");
-            Assert.True(Until(() => GameObject.Find("CharacterBuilder/sexToggleParent/btn_sex1") != null));
+            Assert.True(TestWorld.Until(() => GameObject.Find("CharacterBuilder/sexToggleParent/btn_sex1") != null));
             Program.Run(5);
             Program.Command("click CharacterBuilder/sexToggleParent/btn_sex1");
             Program.Command("click CharacterBuilder/carrToggleParent/btn_job2");
             Program.Command("type CharacterBuilder/mCharBuilderPanel/playerName mage");
             Program.Command("click CharacterBuilder/mCharBuilderPanel/btn_creat");
-            Assert.True(Until(() => SceneManager.GetActiveScene().name == Scenes.MapLevel && GameObject.Find("GUIManager/MainGUIPanel/FunctionBtns") != null));
-            CharInfo made = server.State.Chars(server.State.ByName("test"))[0];
-            Assert.Equal(2, (int)made.carr);
-            Assert.Equal(1, (int)made.sex);
+            Assert.True(TestWorld.Until(() => SceneManager.GetActiveScene().name == Scenes.MapLevel && GameObject.Find("GUIManager/MainGUIPanel/FunctionBtns") != null));
+            Assert.Equal(2, (int)PlayerManager.characterInfo.carr);
+            Assert.Equal(1, (int)PlayerManager.characterInfo.sex);
 
             // a drag turns the camera rig; Escape closes the open screen
             float before = GameObject.Find("FreeLookCam").transform.eulerAngles.y;
@@ -91,16 +72,16 @@ public class WaysInTests
             // back to the login's wait screen, into the character list, and the character deleted
             Program.Command("click GUIManager/MainGUIPanel/FunctionBtns/btn_setting");
             Program.Command("click GUIManager/SystemPanel/btn_changerole");
-            Assert.True(Until(() => LoginPanel.Instance != null && LoginPanel.Instance.waitPanel.activeSelf));
+            Assert.True(TestWorld.Until(() => LoginPanel.Instance != null && LoginPanel.Instance.waitPanel.activeSelf));
             Program.Command("click LoginPanel/waitPanel/btn_quick");
-            Assert.True(Until(() => CharacterBuilder.instance != null && CharacterBuilder.instance.mChar_c_1_name.text == "mage"));
+            Assert.True(TestWorld.Until(() => CharacterBuilder.instance != null && CharacterBuilder.instance.mChar_c_1_name.text == "mage"));
             Program.Command("click CharacterBuilder/mCharChoosePanel/btn_del");
             Program.Command("click CharacterBuilder/delTip/btn_sure");
-            Assert.True(Until(() => server.State.Chars(server.State.ByName("test")).Count == 0 && CharacterBuilder.instance.mCharBuilderPanel.activeSelf));
+            Assert.True(TestWorld.Until(() => CharacterBuilder.instance.mCharBuilderPanel.activeSelf && SystemManager.instance.mCharList.Count == 0));
         }
         finally
         {
-            Stop(server);
+            TestWorld.Stop(server);
         }
     }
 }

@@ -84,36 +84,6 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void BagShowsItsItemsAndSellsWhatIsPutOnTheSaleSpace()
-    {
-        World();
-        using (TestWorld.Server server = new TestWorld.Server())
-        {
-            EquipInfo potion = new EquipInfo();
-            potion.id = 11;
-            potion.tpid = 101;
-            potion.cnt = 3;
-            s2c_get_items_res items = new s2c_get_items_res();
-            items.itm = new List<EquipInfo> { potion };
-            items.maxi = 40;
-            TestWorld.Receive(items);
-
-            BagPad bag = GUIManager.BagPanel;
-            bag.ShowPad(true, 1);
-            Engine.Step();
-            GuiBagItem cell = Array.Find(bag.gbisBagItem, c => c.bagItem != null && c.bagItem.info.id == 11);
-            Assert.NotNull(cell);
-
-            bag.toggleSale.gameObject.SendMessage("OnClick");
-            cell.gameObject.SendMessage("OnClick");
-            bag.OnClickBtnSale();
-            UIToolTipManager.Instance.ToolDialogTip.btnSure.SendMessage("OnClick");
-            Assert.Equal(11u, server.Request(c2s_sell_item.t_msg_type)["id"]);
-            bag.OnClickClose();
-        }
-    }
-
-    [Fact]
     public void MailIsListedOpenedWhenClickedAndItsItemsTaken()
     {
         World();

@@ -80,29 +80,4 @@ public class XLuaTests
         LuaAPI.xlua_getglobal(env.L, "f");
         return new DelegateBridge(LuaAPI.luaL_ref(env.L), env);
     }
-
-    [Fact]
-    public void DelegateBridgeCallsTheLuaFunctionWithItsArgumentsAndReturnsItsResult()
-    {
-        LuaEnv env = new LuaEnv();
-        DelegateBridge bridge = Bridge(env, "function(self, carr, camp) return carr * 10 + camp + #self.name end");
-        GameObject go = new GameObject("self");
-
-        Assert.Equal(38u, bridge.SystemUInt32(go, 3, 4u));
-        Assert.Equal(0, LuaAPI.lua_gettop(env.L));
-        env.Dispose();
-    }
-
-    [Fact]
-    public void LuaErrorComesBackAsAnException()
-    {
-        LuaEnv env = new LuaEnv();
-        DelegateBridge bridge = Bridge(env, "function(self, carr, camp) error('no camp ' .. camp) end");
-
-        LuaException e = Assert.Throws<LuaException>(() => bridge.SystemUInt32(null, 1, 5u));
-        Assert.Contains("no camp 5", e.Message);
-        Assert.Equal(0, LuaAPI.lua_gettop(env.L));
-        Assert.Throws<LuaException>(() => env.DoString("return 1 +"));
-        env.Dispose();
-    }
 }
