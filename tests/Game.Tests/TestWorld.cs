@@ -282,30 +282,45 @@ public static class TestWorld
         // 读到第一条(满足条件的) T 为止, 其间的消息都留在 got 里
         public T Wait<T>(Func<T, bool> match = null) where T : Protocol_base
         {
-            byte[] buf = new byte[8192];
             for (int i = got.Count; ; i++)
             {
                 while (i >= got.Count)
                 {
-                    int n = _stream.Read(buf, 0, buf.Length);
-                    Assert.True(n > 0, "connection closed");
-                    if (_decrypt != null)
-                    {
-                        _decrypt.Encode(buf, 0, n);
-                    }
-                    foreach (PkgReader.Frame f in _reader.Push(buf, 0, n))
-                    {
-                        Protocol_base m = MsgManager.Decode(f);
-                        if (m != null)
-                        {
-                            got.Add(m);
-                        }
-                    }
+                    Read();
                 }
                 T t = got[i] as T;
                 if (t != null && (match == null || match(t)))
                 {
                     return t;
+                }
+            }
+        }
+
+        // 已到的消息里最后一条 T(不等待); 没有时为 null
+        public T Last<T>() where T : Protocol_base
+        {
+            while (_stream.DataAvailable)
+            {
+                Read();
+            }
+            return (T)got.FindLast(m => m is T);
+        }
+
+        void Read()
+        {
+            byte[] buf = new byte[8192];
+            int n = _stream.Read(buf, 0, buf.Length);
+            Assert.True(n > 0, "connection closed");
+            if (_decrypt != null)
+            {
+                _decrypt.Encode(buf, 0, n);
+            }
+            foreach (PkgReader.Frame f in _reader.Push(buf, 0, n))
+            {
+                Protocol_base m = MsgManager.Decode(f);
+                if (m != null)
+                {
+                    got.Add(m);
                 }
             }
         }
