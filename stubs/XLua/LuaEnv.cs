@@ -27,6 +27,7 @@ namespace XLua
         public LuaEnv()
         {
             state = new KeraLua.Lua();
+            state.Encoding = System.Text.Encoding.UTF8;
             L = state.Handle;
             translator = new ObjectTranslator(this, L);
 

@@ -12,6 +12,7 @@ namespace XLua
     public class ObjectTranslator
     {
         const string ObjectMeta = "xlua_csobj";
+        const string ClassMeta = "xlua_csclass";
         const string TypeField = "UnderlyingSystemType";
 
         const string BootChunk = @"
@@ -59,6 +60,8 @@ return wrap, xlua, CS
         Dictionary<Type, Dictionary<string, lua_CSFunction>> objectFuncs = new Dictionary<Type, Dictionary<string, lua_CSFunction>>();
         Dictionary<Type, Dictionary<string, lua_CSFunction>> getters = new Dictionary<Type, Dictionary<string, lua_CSFunction>>();
         Dictionary<Type, Dictionary<string, lua_CSFunction>> setters = new Dictionary<Type, Dictionary<string, lua_CSFunction>>();
+        Dictionary<Type, Dictionary<string, lua_CSFunction>> reflectedMethods = new Dictionary<Type, Dictionary<string, lua_CSFunction>>();
+        Dictionary<Type, Dictionary<string, lua_CSFunction>> reflectedStatics = new Dictionary<Type, Dictionary<string, lua_CSFunction>>();
         List<LuaFunction> keepAlive = new List<LuaFunction>();
         Dictionary<lua_CSFunction, int> wrappedRefs = new Dictionary<lua_CSFunction, int>();
 
@@ -104,6 +107,13 @@ return wrap, xlua, CS
             state.SetField(-2, "__newindex");
             PushCSFunction(L, objectCall);
             state.SetField(-2, "__call");
+            state.Pop(1);
+
+            state.NewMetaTable(ClassMeta);
+            PushCSFunction(L, classIndex);
+            state.SetField(-2, "__index");
+            PushCSFunction(L, classNewIndex);
+            state.SetField(-2, "__newindex");
             state.Pop(1);
         }
 
@@ -419,7 +429,7 @@ return wrap, xlua, CS
             return 1;
         }
 
-        // obj.name / obj:Method(...): the getters and methods the type's wrap registered
+        // obj.name / obj:Method(...): the getters and methods the type's wrap registered, else the type's public members by reflection
         static int objectIndex(IntPtr L)
         {
             ObjectTranslator translator = Find(L);
@@ -441,6 +451,10 @@ return wrap, xlua, CS
                 translator.PushCSFunction(L, method);
                 return 1;
             }
+            if (translator.reflectGet(L, o.GetType(), o, name))
+            {
+                return 1;
+            }
             throw new LuaException("no member " + name + " in " + o.GetType().FullName);
         }
 
@@ -450,6 +464,10 @@ return wrap, xlua, CS
             object o = translator.GetObject(L, 1, typeof(object));
             string name = LuaAPI.lua_tostring(L, 2);
             lua_CSFunction setter = o == null || name == null ? null : translator.lookup(L, translator.setters, o.GetType(), name);
+            if (setter == null && o != null && name != null && translator.reflectSet(L, o.GetType(), o, name))
+            {
+                return 0;
+            }
             if (setter == null)
             {
                 throw new LuaException("no settable member " + name + " in " + (o == null ? "null" : o.GetType().FullName));
@@ -507,6 +525,8 @@ return wrap, xlua, CS
                 {
                     translator.PushAny(L, type);
                     state.SetField(-2, TypeField);
+                    state.GetMetaTable(ClassMeta);
+                    state.SetMetaTable(-2);
                     translator.ensureLoaded(L, type);
                     Dictionary<string, lua_CSFunction> funcs;
                     if (translator.classFuncs.TryGetValue(type, out funcs))
@@ -535,6 +555,192 @@ return wrap, xlua, CS
                 LuaAPI.lua_getref(L, translator.sentinelRef);
                 translator.PushAny(L, e);
                 return 2;
+            }
+        }
+
+        // CS.Type.member / CS.Type.member = value: the static members the wrap didn't copy into the class table, by reflection
+        static int classIndex(IntPtr L)
+        {
+            ObjectTranslator translator = Find(L);
+            Type type = translator.classType(L);
+            string name = LuaAPI.lua_tostring(L, 2);
+            if (name != null && translator.reflectGet(L, type, null, name))
+            {
+                return 1;
+            }
+            throw new LuaException("no member " + name + " in " + type.FullName);
+        }
+
+        static int classNewIndex(IntPtr L)
+        {
+            ObjectTranslator translator = Find(L);
+            Type type = translator.classType(L);
+            string name = LuaAPI.lua_tostring(L, 2);
+            if (name == null || !translator.reflectSet(L, type, null, name))
+            {
+                throw new LuaException("no settable member " + name + " in " + type.FullName);
+            }
+            return 0;
+        }
+
+        Type classType(IntPtr L)
+        {
+            LuaAPI.lua_pushstring(L, TypeField);
+            LuaAPI.lua_rawget(L, 1);
+            Type type = GetObject(L, -1, typeof(Type)) as Type;
+            LuaAPI.lua_pop(L, 1);
+            return type;
+        }
+
+        // a field or property pushed, or a method as a function; target null: the static ones
+        bool reflectGet(IntPtr L, Type type, object target, string name)
+        {
+            BindingFlags flags = BindingFlags.Public | BindingFlags.DeclaredOnly | (target == null ? BindingFlags.Static : BindingFlags.Instance);
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                FieldInfo field = t.GetField(name, flags);
+                if (field != null)
+                {
+                    PushAny(L, field.GetValue(target));
+                    return true;
+                }
+                PropertyInfo property = t.GetProperty(name, flags);
+                if (property != null && property.GetGetMethod() != null && property.GetIndexParameters().Length == 0)
+                {
+                    PushAny(L, property.GetValue(target));
+                    return true;
+                }
+            }
+            lua_CSFunction method = reflectMethod(type, name, target == null);
+            if (method != null)
+            {
+                PushCSFunction(L, method);
+                return true;
+            }
+            return false;
+        }
+
+        // the value at index 3 set on a field or property
+        bool reflectSet(IntPtr L, Type type, object target, string name)
+        {
+            BindingFlags flags = BindingFlags.Public | BindingFlags.DeclaredOnly | (target == null ? BindingFlags.Static : BindingFlags.Instance);
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                FieldInfo field = t.GetField(name, flags);
+                if (field != null && !field.IsInitOnly && !field.IsLiteral)
+                {
+                    field.SetValue(target, GetObject(L, 3, field.FieldType));
+                    return true;
+                }
+                PropertyInfo property = t.GetProperty(name, flags);
+                if (property != null && property.GetSetMethod() != null && property.GetIndexParameters().Length == 0)
+                {
+                    property.SetValue(target, GetObject(L, 3, property.PropertyType));
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // one function per type and method name; a call takes the first overload its arguments fit (obj:Method(...): the object first)
+        lua_CSFunction reflectMethod(Type type, string name, bool isStatic)
+        {
+            Dictionary<Type, Dictionary<string, lua_CSFunction>> table = isStatic ? reflectedStatics : reflectedMethods;
+            Dictionary<string, lua_CSFunction> funcs;
+            lua_CSFunction func;
+            if (table.TryGetValue(type, out funcs) && funcs.TryGetValue(name, out func))
+            {
+                return func;
+            }
+            List<MethodInfo> overloads = new List<MethodInfo>();
+            foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | (isStatic ? BindingFlags.Static | BindingFlags.FlattenHierarchy : BindingFlags.Instance)))
+            {
+                if (m.Name == name && !m.ContainsGenericParameters)
+                {
+                    overloads.Add(m);
+                }
+            }
+            if (overloads.Count == 0)
+            {
+                return null;
+            }
+            func = (IntPtr l) => callMethod(l, type.FullName + "." + name, overloads, isStatic);
+            register(table, type, name, func);
+            return func;
+        }
+
+        int callMethod(IntPtr L, string fullName, List<MethodInfo> overloads, bool isStatic)
+        {
+            int first = isStatic ? 1 : 2;
+            int count = LuaAPI.lua_gettop(L) - first + 1;
+            object target = isStatic ? null : GetObject(L, 1, typeof(object));
+            foreach (MethodInfo m in overloads)
+            {
+                ParameterInfo[] parameters = m.GetParameters();
+                if ((!isStatic && !m.DeclaringType.IsInstanceOfType(target)) || !fits(L, first, count, parameters, overloads.Count == 1))
+                {
+                    continue;
+                }
+                object[] args = new object[parameters.Length];
+                for (int i = 0; i < args.Length; i++)
+                {
+                    args[i] = i < count ? GetObject(L, first + i, parameters[i].ParameterType) : parameters[i].DefaultValue;
+                }
+                object ret = m.Invoke(target, args);
+                if (m.ReturnType == typeof(void))
+                {
+                    return 0;
+                }
+                PushAny(L, ret);
+                return 1;
+            }
+            throw new LuaException("invalid arguments to " + fullName);
+        }
+
+        // as many arguments as parameters (those left out optional); with more than one overload, each argument convertible
+        bool fits(IntPtr L, int first, int count, ParameterInfo[] parameters, bool only)
+        {
+            if (count < 0 || count > parameters.Length)
+            {
+                return false;
+            }
+            for (int i = count; i < parameters.Length; i++)
+            {
+                if (!parameters[i].IsOptional)
+                {
+                    return false;
+                }
+            }
+            for (int i = 0; i < count && !only; i++)
+            {
+                if (!convertible(L, first + i, parameters[i].ParameterType))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        bool convertible(IntPtr L, int index, Type type)
+        {
+            KeraLua.Lua state = KeraLua.Lua.FromIntPtr(L);
+            Type underlying = Nullable.GetUnderlyingType(type) ?? type;
+            switch (state.Type(index))
+            {
+                case LuaType.Nil:
+                    return !type.IsValueType || underlying != type;
+                case LuaType.Boolean:
+                    return underlying == typeof(bool) || type == typeof(object);
+                case LuaType.Number:
+                    return underlying.IsEnum || (underlying.IsPrimitive && underlying != typeof(bool)) || underlying == typeof(decimal) || type == typeof(object);
+                case LuaType.String:
+                    return type == typeof(string) || type == typeof(byte[]) || type == typeof(object);
+                case LuaType.UserData:
+                    return type.IsInstanceOfType(GetObject(L, index, type));
+                case LuaType.Function:
+                    return typeof(Delegate).IsAssignableFrom(type);
+                default:
+                    return false;
             }
         }
 
