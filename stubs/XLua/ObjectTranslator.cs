@@ -525,8 +525,6 @@ return wrap, xlua, CS
                 {
                     translator.PushAny(L, type);
                     state.SetField(-2, TypeField);
-                    state.GetMetaTable(ClassMeta);
-                    state.SetMetaTable(-2);
                     translator.ensureLoaded(L, type);
                     Dictionary<string, lua_CSFunction> funcs;
                     if (translator.classFuncs.TryGetValue(type, out funcs))
@@ -537,6 +535,8 @@ return wrap, xlua, CS
                             state.SetField(-2, pair.Key);
                         }
                     }
+                    state.GetMetaTable(ClassMeta);
+                    state.SetMetaTable(-2);
                 }
                 else
                 {
