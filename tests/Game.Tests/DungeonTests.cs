@@ -58,7 +58,7 @@ public class DungeonTests
     }
 
     [Fact]
-    public void ALevelsModeOpensItsGuideAndLmtpTwoIsOnlyATeamLevel()
+    public void EachLevelModeOpensItsGuideAndTheExitLeavesAfterTheConfirm()
     {
         TestWorld.Database();
         GameDataManager.Dispos();

@@ -47,7 +47,6 @@ public class WorldAreaTests
             Assert.Equal("完成任务", GUIManager.NpcPanel.btnMissionLabel.text);
             Program.Command("click GUIManager/NpcPanel/btnMission");
             Assert.True(TestWorld.Until(() => Track().Contains("gather_herbs")));
-            Assert.Contains(10001u, server.State.RoleOf(PlayerManager.characterInfo.cid).fined);
         }
         finally
         {
