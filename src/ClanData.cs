@@ -153,7 +153,7 @@ public class ClanData
 
     //========================== 回复 ==========================
 
-    public void OnGetClanListRes(s2c_get_clan_list_res data)
+    public void OnGetClanListRes(s2c_get_clans_list_res data)
     {
         GUIManager.ClanPanel.SetClanList(data.clans);
     }

@@ -97,15 +97,22 @@ public class GameDataManager
         MsgManager.AddListener<s2c_team_change>(data => teamData.OnTeamChange(data));
         MsgManager.AddListener<s2c_room_operate_res>(data => teamData.OnRoomOperateRes(data));
         MsgManager.AddListener<s2c_create_team_res>(_onCreateTeamRes);
-        MsgManager.AddListener<s2c_team_info>(_onTeamInfo);
+        MsgManager.AddListener<s2c_join_team_res>(_onJoinTeamRes);
+        MsgManager.AddListener<s2c_change_team_leader>(_onChangeTeamLeader);
     }
 
-    //入队或换队长时: 自己队伍的id, 队长和队员
-    static void _onTeamInfo(s2c_team_info data)
+    //入队时: 自己队伍的id, 队长和队员
+    static void _onJoinTeamRes(s2c_join_team_res data)
     {
         teamData.team_id = data.tid;
         teamData.team_leader = data.leader;
         teamData.set_teammates(data.plys);
+    }
+
+    //换队长时: 新队长
+    static void _onChangeTeamLeader(s2c_change_team_leader data)
+    {
+        teamData.team_leader = data.cid;
         teamData.ChangeleaderCallBack();
     }
 
@@ -181,8 +188,8 @@ public class GameDataManager
         MsgManager.AddListener<s2c_join_clan_req>(data => clanData.OnJoinClanReq(data));
         MsgManager.AddListener<s2c_pl_join_clan>(data => clanData.OnPlJoinClan(data));
         MsgManager.AddListener<s2c_pl_leave_clan>(data => clanData.OnPlLeaveClan(data));
-        MsgManager.AddListener<s2c_get_clan_list_res>(data => clanData.OnGetClanListRes(data));
-        MsgManager.AddListener<s2c_marry_info>(data => marryData.OnMarryInfo(data));
+        MsgManager.AddListener<s2c_get_clans_list_res>(data => clanData.OnGetClanListRes(data));
+        MsgManager.AddListener<s2c_marry_res>(data => marryData.OnMarryInfo(data));
 
         MsgManager.AddListener<s2c_get_mail_list>(data => mailData.OnGetMailList(data));
         MsgManager.AddListener<s2c_get_mail>(data => mailData.OnGetMail(data));

@@ -76,7 +76,7 @@ public class MarryData
     /// <summary>
     /// 婚姻操作的结果: 配偶, 记录; 对方提出离婚时询问
     /// </summary>
-    public void OnMarryInfo(s2c_marry_info data)
+    public void OnMarryInfo(s2c_marry_res data)
     {
         PlayerManager.characterInfo.mate_cid = data.mate_cid;
         MarryPanel panel = GUIManager.MarryPanel;

@@ -26,11 +26,13 @@ public class RemotePlayerManager : MonoBehaviour
     {
         _instance = this;
         NetSocket.MsgManager.AddListener<s2c_query_ply_info_res>(OnQueryPlyInfoRes);
+        NetSocket.MsgManager.AddListener<s2c_get_user_cid_res>(OnGetUserCidRes);
     }
 
     void OnDestroy()
     {
         NetSocket.MsgManager.RemoveListener<s2c_query_ply_info_res>(OnQueryPlyInfoRes);
+        NetSocket.MsgManager.RemoveListener<s2c_get_user_cid_res>(OnGetUserCidRes);
         if (_instance == this)
         {
             _instance = null;
@@ -222,7 +224,8 @@ public class RemotePlayerManager : MonoBehaviour
         NetworkManager.ClientHandle.Send(msg);
     }
 
-    public void OnQueryPlyInfoRes(s2c_query_ply_info_res msg)
+    //按名字查询的结果
+    public void OnGetUserCidRes(s2c_get_user_cid_res msg)
     {
         Action<string, uint> nameCallback;
         if (msg.name != null && _nameActlist.TryGetValue(msg.name, out nameCallback))
@@ -230,6 +233,10 @@ public class RemotePlayerManager : MonoBehaviour
             _nameActlist.Remove(msg.name);
             nameCallback(msg.name, msg.cid);
         }
+    }
+
+    public void OnQueryPlyInfoRes(s2c_query_ply_info_res msg)
+    {
         Action<uint, s2c_query_ply_info_res> callback;
         if (backActlist.TryGetValue(msg.cid, out callback) && callback != null)
         {

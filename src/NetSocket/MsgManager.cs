@@ -218,7 +218,7 @@ namespace NetSocket
                     MonsterManager.Instance.HandleSkillUnderAttck(msg);
             });
 
-            AddListener<s2c_ply_info>(msg =>
+            AddListener<s2c_player_detail_info>(msg =>
             {
                 Cross.RoleInfo info = PlayerManager.characterInfo;
                 info.level = msg.level;
@@ -230,7 +230,7 @@ namespace NetSocket
                 if (GUIManager.Instance != null)
                     GUIManager.MainGUIPanel.UpdateRoleValue();
             });
-            AddListener<s2c_ply_enter_zone>(msg =>
+            AddListener<s2c_player_enter_zone>(msg =>
             {
                 if (RemotePlayerManager.Instance != null)
                     foreach (RemotePlayerInfo p in msg.plys)
@@ -259,6 +259,9 @@ namespace NetSocket
 
             AddListener<s2c_marry_res>(msg =>
             {
+                // 有人求婚(cid: 求婚的人)
+                if (msg.cid == 0)
+                    return;
                 AskMarry ask = GUIManager.MarryPanel.GetComponentInChildren<AskMarry>(true);
                 if (ask != null)
                     ask.Open(msg);

@@ -128,9 +128,33 @@ namespace GameServer
 
         // ---- marriage ----
 
-        s2c_marry_info MarryInfo(ServerState.Role r, uint tp, int res)
+        // the marriage reply, as s2c_marry_res reads it
+        class MarryRes : s2c_marry_res
         {
-            return new s2c_marry_info { tp = tp, res = res, mate_cid = r.mate, logs = new List<msg_marry_dlglog>(r.marryLog) };
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(tp, 8);
+                b.write_int(res, 16);
+                b.write_int(id, 24);
+                b.write_uint(cid, 32);
+                b.write_uint(mate_cid, 32);
+                b.write_uint(logs == null ? 0u : (uint)logs.Count, 16);
+                if (logs != null)
+                {
+                    foreach (msg_marry_dlglog e in logs)
+                    {
+                        e.write(b);
+                    }
+                }
+                return Rpc(this, 167, b);
+            }
+        }
+
+        MarryRes MarryInfo(ServerState.Role r, uint tp, int res)
+        {
+            return new MarryRes { tp = tp, res = res, mate_cid = r.mate, logs = new List<msg_marry_dlglog>(r.marryLog) };
         }
 
         // both see what one of them did (sex 1 is the wife)
@@ -155,12 +179,16 @@ namespace GameServer
                         uint ring = U(d, "tpid");
                         bool ok = p != null && p.info.sex != r.info.sex && m_State.IsOnline(p.cid) && r.mate == 0 && p.mate == 0 && GeneralRow("ring", "tpid", ring) != null
                             && (ItemCount(r, ring) > 0 || r.yb >= ItemYb(ring));
+                        m_State.SendTo(r.cid, MarryInfo(r, tp, ok ? 1 : 0));
                         if (ok)
                         {
+                            // the one asked learns who proposes, with which ring
                             p.proposals[r.cid] = ring;
-                            m_State.SendTo(p.cid, new s2c_marry_res { id = (int)ring, cid = r.cid });
+                            MarryRes ask = MarryInfo(p, tp, 1);
+                            ask.id = (int)ring;
+                            ask.cid = r.cid;
+                            m_State.SendTo(p.cid, ask);
                         }
-                        m_State.SendTo(r.cid, MarryInfo(r, tp, ok ? 1 : 0));
                         break;
                     }
                 case 2:
@@ -241,9 +269,28 @@ namespace GameServer
 
         // ---- clans ----
 
+        // the clans, as s2c_get_clans_list_res reads them
+        class GetClansListRes : s2c_get_clans_list_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(clans == null ? 0u : (uint)clans.Count, 16);
+                if (clans != null)
+                {
+                    foreach (clan_listC e in clans)
+                    {
+                        e.write(b);
+                    }
+                }
+                return Rpc(this, 220, b);
+            }
+        }
+
         void get_clan_list(ServerState.Role r)
         {
-            s2c_get_clan_list_res res = new s2c_get_clan_list_res { clans = new List<clan_listC>() };
+            GetClansListRes res = new GetClansListRes { clans = new List<clan_listC>() };
             foreach (ServerState.Clan c in m_State.Clans.Values)
             {
                 ServerState.Role l = m_State.RoleOf(c.leader);

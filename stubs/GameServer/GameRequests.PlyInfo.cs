@@ -6,6 +6,23 @@ namespace GameServer
 {
     public partial class GameRequests
     {
+        // the character's own attributes, as s2c_player_detail_info reads them
+        class PlayerDetailInfo : s2c_player_detail_info
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(level, 16);
+                b.write_int(hp, 32);
+                b.write_int(max_hp, 32);
+                b.write_uint((uint)exp, 32);
+                b.write_uint((uint)max_exp, 32);
+                b.write_bool(prepo);
+                return Rpc(this, 52, b);
+            }
+        }
+
         // The character's hp is full (nothing hurts a character here); the exp a level needs is the row's exp.
         public void SendPlyInfo(ServerState.Role r)
         {
@@ -25,7 +42,7 @@ namespace GameServer
                     }
                 }
                 int hp = row != null ? (int)Attr(row, "hp") : 0;
-                m_State.SendTo(r.cid, new s2c_ply_info { level = r.info.lvl, hp = hp, max_hp = hp, exp = r.exp, max_exp = row != null ? Attr(row, "exp") : 0, prepo = r.prepo });
+                m_State.SendTo(r.cid, new PlayerDetailInfo { level = r.info.lvl, hp = hp, max_hp = hp, exp = r.exp, max_exp = row != null ? Attr(row, "exp") : 0, prepo = r.prepo });
             }
         }
     }

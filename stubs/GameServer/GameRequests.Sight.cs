@@ -7,6 +7,35 @@ namespace GameServer
 {
     public partial class GameRequests
     {
+        // the characters that come into view, as s2c_player_enter_zone reads them
+        class PlayerEnterZone : s2c_player_enter_zone
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
+                if (plys != null)
+                {
+                    foreach (RemotePlayerInfo p in plys)
+                    {
+                        b.write_uint(p.iid, 16);
+                        b.write_uint(p.cid, 32);
+                        b.write_str(p.name);
+                        b.write_uint(p.carr, 4);
+                        b.write_uint(p.sex, 2);
+                        b.write_uint(p.camp, 4);
+                        b.write_uint((uint)p.pos.x, 16);
+                        b.write_uint((uint)p.pos.z, 16);
+                        b.write_uint(p.vip, 8);
+                        b.write_uint(p.clanid, 32);
+                        b.write_str(p.clanname);
+                    }
+                }
+                return Rpc(this, 54, b);
+            }
+        }
+
         static RemotePlayerInfo SightInfo(ServerState.Role r)
         {
             return new RemotePlayerInfo { iid = r.cid, cid = r.cid, name = r.info.name, carr = r.info.carr, sex = r.info.sex, camp = r.info.camp, pos = new Vector3(r.x, 0f, r.y) };
@@ -32,8 +61,8 @@ namespace GameServer
         {
             lock (m_State.Lock)
             {
-                s2c_ply_enter_zone others = new s2c_ply_enter_zone { plys = new List<RemotePlayerInfo>() };
-                s2c_ply_enter_zone me = new s2c_ply_enter_zone { plys = new List<RemotePlayerInfo> { SightInfo(r) } };
+                PlayerEnterZone others = new PlayerEnterZone { plys = new List<RemotePlayerInfo>() };
+                PlayerEnterZone me = new PlayerEnterZone { plys = new List<RemotePlayerInfo> { SightInfo(r) } };
                 foreach (ServerState.Role o in InSightOf(r))
                 {
                     m_State.SendTo(o.cid, me);

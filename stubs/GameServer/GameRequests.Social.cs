@@ -31,10 +31,54 @@ namespace GameServer
             m_State.Welcome(r);
         }
 
-        // The team as its members see it: id, leader, everyone in it.
-        s2c_team_info TeamInfo(ServerState.Team t)
+        // the team, as s2c_join_team_res reads it
+        class JoinTeamRes : s2c_join_team_res
         {
-            s2c_team_info info = new s2c_team_info { tid = t.tid, leader = t.leader, plys = new List<team_teammate>() };
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(tid, 32);
+                b.write_uint(leader, 32);
+                b.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
+                if (plys != null)
+                {
+                    foreach (team_teammate e in plys)
+                    {
+                        e.write(b);
+                    }
+                }
+                return Rpc(this, 133, b);
+            }
+        }
+
+        class ChangeTeamLeader : s2c_change_team_leader
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(cid, 32);
+                return Rpc(this, 130, b);
+            }
+        }
+
+        class GetUserCidRes : s2c_get_user_cid_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(cid, 32);
+                b.write_str(name);
+                return Rpc(this, 251, b);
+            }
+        }
+
+        // The team as a new member sees it: id, leader, everyone in it.
+        JoinTeamRes TeamInfo(ServerState.Team t)
+        {
+            JoinTeamRes info = new JoinTeamRes { tid = t.tid, leader = t.leader, plys = new List<team_teammate>() };
             foreach (uint cid in t.members)
             {
                 ServerState.Role m = m_State.RoleOf(cid);
@@ -56,7 +100,7 @@ namespace GameServer
                 return;
             }
             t.leader = cid;
-            SendTeam(t, TeamInfo(t));
+            SendTeam(t, new ChangeTeamLeader { cid = cid });
         }
 
         void cancel_invite_join_team(ServerState.Role r, Dictionary<string, object> d)
@@ -98,12 +142,8 @@ namespace GameServer
         {
             string name = S(d, "name");
             ServerState.Role p = m_State.RoleByName(name);
-            if (p == null || (!B(d, "needdb") && !m_State.IsOnline(p.cid)))
-            {
-                m_State.SendTo(r.cid, new s2c_query_ply_info_res { name = name, equip = new List<EquipInfo>() });
-                return;
-            }
-            m_State.SendTo(r.cid, PlyInfo(p));
+            bool found = p != null && (B(d, "needdb") || m_State.IsOnline(p.cid));
+            m_State.SendTo(r.cid, new GetUserCidRes { name = name, cid = found ? p.cid : 0u });
         }
 
         // ---- rooms ----

@@ -307,7 +307,7 @@ namespace GameServer
             else if (t.leader == cid)
             {
                 t.leader = t.members[0];
-                SendTeam(t, TeamInfo(t));
+                SendTeam(t, new ChangeTeamLeader { cid = t.leader });
             }
         }
 

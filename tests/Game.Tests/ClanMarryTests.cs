@@ -76,7 +76,7 @@ public class ClanMarryTests
             UIToolTipManager.Instance.ToolDialogTip.btnSure.SendMessage("OnClick");
             Assert.Equal(MarryData.TP_APPLY_DIVORCE, server.Request(c2s_marry.t_msg_type)["tp"]);
 
-            TestWorld.Receive(new s2c_marry_info { tp = MarryData.TP_REPLY_DIVORCE, res = 1, logs = new List<msg_marry_dlglog>() });
+            TestWorld.Receive(new s2c_marry_res { tp = MarryData.TP_REPLY_DIVORCE, res = 1, logs = new List<msg_marry_dlglog>() });
             Assert.Equal("离婚成功", UIToolTipManager.Instance.ToolPopTip.msgLabel.text);
             Assert.False(marry.gameObject.activeSelf);
         }
@@ -92,7 +92,7 @@ public class ClanMarryTests
             ClanPanel clan = GUIManager.ClanPanel;
             clan.ShowPad(true);
             server.Request(c2s_get_clan_list.t_msg_type);
-            TestWorld.Receive(new s2c_get_clan_list_res { clans = new List<clan_listC> { new clan_listC { id = 2, name = "hero", clname = "白虎门", lvl = 1, camp = 2, plycnt = 1 } } });
+            TestWorld.Receive(new s2c_get_clans_list_res { clans = new List<clan_listC> { new clan_listC { id = 2, name = "hero", clname = "白虎门", lvl = 1, camp = 2, plycnt = 1 } } });
             Transform row = clan.ClanListPage.transform.Find("clan0");
             Assert.Equal("白虎门", row.GetComponent<clanlist>().Clanname.text);
 

@@ -119,7 +119,7 @@ public class SocialTests
             Assert.True(StepUntil(() => bob.Last<s2c_invite_join_team>() != null));
             bobReq.Handle(bob.role, c2s_cofirm_invite_join_team.t_msg_type, Args("cid", hero, "cofirmed", true));
             Assert.True(StepUntil(() => GUIManager.MainGUIPanel.teamLabel.text.Contains("bob")));
-            Assert.Equal(2, bob.Last<s2c_team_info>().plys.Count);
+            Assert.Equal(2, bob.Last<s2c_join_team_res>().plys.Count);
             Click("GUIManager/MainGUIPanel/teamContainer");
             Click("GUIManager/TeamScript/teamMember1");
             Click("GUIManager/UIToolTipManager/ToolCheckInfoTip/promoteToCap");
@@ -175,9 +175,9 @@ public class SocialTests
         req.Handle(a.role, c2s_invite_join_team.t_msg_type, Args("cid", b.role.cid));
         req.Handle(b.role, c2s_cofirm_invite_join_team.t_msg_type, Args("cid", a.role.cid, "cofirmed", true));
         req.Handle(b.role, c2s_change_team_leader.t_msg_type, Args("cid", b.role.cid));
-        Assert.Equal(a.role.cid, b.Last<s2c_team_info>().leader);
+        Assert.Null(b.Last<s2c_change_team_leader>());
         req.Handle(a.role, c2s_change_team_leader.t_msg_type, Args("cid", b.role.cid));
-        Assert.Equal(b.role.cid, a.Last<s2c_team_info>().leader);
+        Assert.Equal(b.role.cid, a.Last<s2c_change_team_leader>().cid);
     }
 
     [Fact]
@@ -191,10 +191,10 @@ public class SocialTests
         req.Enter(a.role);
         Other b = Join(state, "b");
         req.Enter(b.role);
-        Assert.Equal("b", a.Last<s2c_ply_enter_zone>().plys[0].name);
-        Assert.Equal("a", b.Last<s2c_ply_enter_zone>().plys[0].name);
-        Assert.Single(b.Last<s2c_ply_enter_zone>().plys);
-        Assert.Null(far.Last<s2c_ply_enter_zone>());
+        Assert.Equal("b", a.Last<s2c_player_enter_zone>().plys[0].name);
+        Assert.Equal("a", b.Last<s2c_player_enter_zone>().plys[0].name);
+        Assert.Single(b.Last<s2c_player_enter_zone>().plys);
+        Assert.Null(far.Last<s2c_player_enter_zone>());
         req.LeaveSight(b.role);
         Assert.Equal(b.role.cid, a.Last<s2c_sprite_leave_zone>().iidary[0]);
     }
@@ -207,9 +207,9 @@ public class SocialTests
         Other a = Join(state, "a");
         Other off = Join(state, "off", false);
         req.Handle(a.role, c2s_get_cid_by_name.t_msg_type, Args("name", "off", "needdb", false));
-        Assert.Equal(0u, a.Last<s2c_query_ply_info_res>().cid);
+        Assert.Equal(0u, a.Last<s2c_get_user_cid_res>().cid);
         req.Handle(a.role, c2s_get_cid_by_name.t_msg_type, Args("name", "off", "needdb", true));
-        Assert.Equal(off.role.cid, a.Last<s2c_query_ply_info_res>().cid);
+        Assert.Equal(off.role.cid, a.Last<s2c_get_user_cid_res>().cid);
     }
 
     [Fact]

@@ -1,13 +1,19 @@
+using System.Collections.Generic;
+
 namespace NetSocket.Request
 {
-    // 婚姻请求：来自谁（cid）与请求 id
+    // 婚姻操作的结果（tp 同 c2s_marry）：配偶与互动记录；有人求婚时：来自谁（cid）与戒指 id
     [MessagePortalAttribute(50167)]
     public class s2c_marry_res : Protocol_base
     {
         public const ushort t_msg_type = (ushort)50167;
 
+        public uint tp;
+        public int res;
         public int id;
         public uint cid;
+        public uint mate_cid;
+        public List<msg_marry_dlglog> logs;
 
         public s2c_marry_res()
         {
@@ -17,22 +23,25 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_int(id, 24);
-            bita.write_uint(cid, 32);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 167;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 
         public override Iclient_requst readbyte(BitsArray buff)
         {
             base.readbyte(buff);
+            tp = buff.read_uint(8);
+            res = buff.read_int(16);
             id = buff.read_int(24);
             cid = buff.read_uint(32);
+            mate_cid = buff.read_uint(32);
+            logs = new List<msg_marry_dlglog>();
+            uint cnt = buff.read_uint(16);
+            for (uint i = 0; i < cnt; ++i)
+            {
+                msg_marry_dlglog e = new msg_marry_dlglog();
+                e.read(buff);
+                logs.Add(e);
+            }
             return this;
         }
     }

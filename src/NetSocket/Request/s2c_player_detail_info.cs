@@ -1,10 +1,10 @@
 namespace NetSocket.Request
 {
     // 自己角色的属性: 血量, 经验, 等级, 远程仓库
-    [MessagePortalAttribute(50053)]
-    public class s2c_ply_info : Protocol_base
+    [MessagePortalAttribute(50052)]
+    public class s2c_player_detail_info : Protocol_base
     {
-        public const ushort t_msg_type = (ushort)50053;
+        public const ushort t_msg_type = (ushort)50052;
 
         public uint level;
         public int hp;
@@ -13,26 +13,14 @@ namespace NetSocket.Request
         public long max_exp;
         public bool prepo;
 
-        public s2c_ply_info()
+        public s2c_player_detail_info()
         {
-            msg_type_ = 50053;
+            msg_type_ = 50052;
         }
 
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(level, 16);
-            bita.write_int(hp, 32);
-            bita.write_int(max_hp, 32);
-            bita.write_uint((uint)exp, 32);
-            bita.write_uint((uint)max_exp, 32);
-            bita.write_bool(prepo);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 53;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

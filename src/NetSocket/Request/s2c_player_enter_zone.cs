@@ -5,13 +5,13 @@ namespace NetSocket.Request
 {
     // 其他玩家进入视野(已在视野内的: 位置更新)
     [MessagePortalAttribute(50054)]
-    public class s2c_ply_enter_zone : Protocol_base
+    public class s2c_player_enter_zone : Protocol_base
     {
         public const ushort t_msg_type = (ushort)50054;
 
         public List<RemotePlayerInfo> plys;
 
-        public s2c_ply_enter_zone()
+        public s2c_player_enter_zone()
         {
             msg_type_ = 50054;
         }
@@ -19,30 +19,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
-            if (plys != null)
-            {
-                foreach (RemotePlayerInfo p in plys)
-                {
-                    bita.write_uint(p.iid, 16);
-                    bita.write_uint(p.cid, 32);
-                    bita.write_str(p.name);
-                    bita.write_uint(p.carr, 4);
-                    bita.write_uint(p.sex, 2);
-                    bita.write_uint(p.camp, 4);
-                    bita.write_uint((uint)p.pos.x, 16);
-                    bita.write_uint((uint)p.pos.z, 16);
-                    bita.write_uint(p.vip, 8);
-                    bita.write_uint(p.clanid, 32);
-                    bita.write_str(p.clanname);
-                }
-            }
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 54;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 
