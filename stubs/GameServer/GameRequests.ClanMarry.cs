@@ -67,18 +67,8 @@ namespace GameServer
         // the yb price of an item (config/items.cxml)
         uint ItemYb(uint tpid)
         {
-            XmlDocument doc = Config("items");
-            if (doc != null)
-            {
-                foreach (XmlElement e in doc.DocumentElement.GetElementsByTagName("item"))
-                {
-                    if (Attr(e, "id") == tpid && e.GetElementsByTagName("conf").Count > 0)
-                    {
-                        return Attr((XmlElement)e.GetElementsByTagName("conf")[0], "yb");
-                    }
-                }
-            }
-            return 0;
+            XmlElement conf = ItemConf(tpid);
+            return conf != null ? Attr(conf, "yb") : 0u;
         }
 
         uint ItemCount(ServerState.Role r, uint tpid)

@@ -13,31 +13,17 @@ namespace GameServer
         const uint LVL_CLOSE_TM = 30;
 
         // level.cxml <level> rows by template id, its <levelmis> tower floors; the dice board's gates (general.cxml)
-        Dictionary<uint, XmlElement> m_Levels;
-        List<XmlElement> m_Floors;
+        readonly Dictionary<uint, XmlElement> m_Levels = new Dictionary<uint, XmlElement>();
+        readonly List<XmlElement> m_Floors = new List<XmlElement>();
         XmlElement m_Richman;
         Timer m_LevelTimer;
         readonly Random m_Dice = new Random();
 
         void LoadDungeon()
         {
-            if (m_Levels != null)
+            if (m_LevelTimer != null)
             {
                 return;
-            }
-            m_Levels = new Dictionary<uint, XmlElement>();
-            m_Floors = new List<XmlElement>();
-            XmlDocument lvl = Config("level");
-            if (lvl != null)
-            {
-                foreach (XmlElement e in lvl.DocumentElement.GetElementsByTagName("level"))
-                {
-                    m_Levels[Attr(e, "tpid")] = e;
-                }
-                foreach (XmlElement e in lvl.DocumentElement.GetElementsByTagName("levelmis"))
-                {
-                    m_Floors.Add(e);
-                }
             }
             XmlDocument general = Config("general");
             if (general != null)
@@ -122,7 +108,7 @@ namespace GameServer
         void LevelIn(ServerState.Role r, ServerState.Level l)
         {
             LoadDungeon();
-            uint map = m_LevelConf[l.ltpid][1];
+            uint map = LevelMap(l.ltpid);
             // the map's monsters are put out the first time it is shown
             bool first = !m_State.MonsterMaps.Contains(map);
             if (first)
@@ -157,7 +143,7 @@ namespace GameServer
             if (m_State.Bosses.ContainsKey(m.mid))
             {
                 m_State.Bosses[m.mid] = m.respawn_tm;
-                SendOnline(BossInfo());
+                SendAll(BossInfo());
             }
         }
 
@@ -251,17 +237,9 @@ namespace GameServer
                     if (m_State.Bosses[mid] != 0 && m_State.Bosses[mid] <= ServerState.Now)
                     {
                         m_State.Bosses[mid] = 0;
-                        SendOnline(BossInfo());
+                        SendAll(BossInfo());
                     }
                 }
-            }
-        }
-
-        void SendOnline(Protocol_base msg)
-        {
-            foreach (uint cid in m_State.Online())
-            {
-                m_State.SendTo(cid, msg);
             }
         }
 

@@ -12,11 +12,11 @@ namespace GameServer
         // a drop lies this long (seconds)
         const uint DROP_LEFT_TM = 60;
 
-        // mons.cxml and skils.cxml rows by id
+        // mons.cxml and skils.cxml rows (skills and books) by id
         Dictionary<uint, XmlElement> m_Mons;
         Dictionary<uint, XmlElement> m_Skills;
+        Dictionary<uint, XmlElement> m_Books;
         XmlDocument m_CarrLvl;
-        XmlDocument m_MapDoc;
         Timer m_RespawnTimer;
 
         void LoadFight()
@@ -27,8 +27,8 @@ namespace GameServer
             }
             m_Mons = Rows("mons", "mon");
             m_Skills = Rows("skils", "skill");
+            m_Books = Rows("skils", "book");
             m_CarrLvl = Config("carr_lvl");
-            m_MapDoc = Config("maps");
             m_RespawnTimer = new Timer(o => Respawn(), null, 1000, 1000);
         }
 
@@ -126,13 +126,9 @@ namespace GameServer
         List<XmlElement> BookSkills(skillbooks book)
         {
             List<XmlElement> list = new List<XmlElement>();
-            XmlDocument doc = Config("skils");
-            foreach (XmlElement b in doc.DocumentElement.GetElementsByTagName("book"))
+            XmlElement b;
+            if (m_Books.TryGetValue(book.bkid, out b))
             {
-                if (Attr(b, "id") != book.bkid)
-                {
-                    continue;
-                }
                 foreach (XmlElement lv in b.GetElementsByTagName("bk_lvl"))
                 {
                     if (Attr(lv, "lv") == book.bk_lvl)
@@ -182,26 +178,20 @@ namespace GameServer
             lock (m_State.Lock)
             {
                 LoadFight();
-                if (!m_State.MonsterMaps.Contains(mapid) && m_MapDoc != null)
+                XmlElement map = MapConf(mapid);
+                if (!m_State.MonsterMaps.Contains(mapid) && map != null)
                 {
                     m_State.MonsterMaps.Add(mapid);
-                    foreach (XmlElement map in m_MapDoc.DocumentElement.GetElementsByTagName("map"))
+                    foreach (XmlElement p in map.GetElementsByTagName("mon"))
                     {
-                        if (Attr(map, "id") != mapid)
+                        XmlElement row;
+                        if (!m_Mons.TryGetValue(Attr(p, "mid"), out row))
                         {
                             continue;
                         }
-                        foreach (XmlElement p in map.GetElementsByTagName("mon"))
-                        {
-                            XmlElement row;
-                            if (!m_Mons.TryGetValue(Attr(p, "mid"), out row))
-                            {
-                                continue;
-                            }
-                            ServerState.Monster m = new ServerState.Monster { iid = m_State.NextMonsterIid++, mid = Attr(p, "mid"), mapid = mapid, x = Attr(p, "x"), y = Attr(p, "y") };
-                            m.hp = m.max_hp = (int)Attr(row, "hp");
-                            m_State.Monsters[m.iid] = m;
-                        }
+                        ServerState.Monster m = new ServerState.Monster { iid = m_State.NextMonsterIid++, mid = Attr(p, "mid"), mapid = mapid, x = Attr(p, "x"), y = Attr(p, "y") };
+                        m.hp = m.max_hp = (int)Attr(row, "hp");
+                        m_State.Monsters[m.iid] = m;
                     }
                 }
                 s2c_monster_enter_zone msg = new s2c_monster_enter_zone { monsters = new List<MonsterInfo>() };

@@ -11,7 +11,7 @@ namespace GameServer
     public partial class GameRequests
     {
         // mission id -> its element (config/mis.cxml)
-        Dictionary<uint, XmlElement> m_Mis;
+        readonly Dictionary<uint, XmlElement> m_Mis = new Dictionary<uint, XmlElement>();
         // map id -> its element (config/maps.cxml)
         Dictionary<uint, XmlElement> m_MapConfs;
         // the cross points (config/general.cxml crossCollision)
@@ -216,18 +216,6 @@ namespace GameServer
     
         XmlElement MisConf(uint misid)
         {
-            if (m_Mis == null)
-            {
-                m_Mis = new Dictionary<uint, XmlElement>();
-                XmlDocument mis = Config("mis");
-                if (mis != null)
-                {
-                    foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("mis"))
-                    {
-                        m_Mis[Attr(e, "id")] = e;
-                    }
-                }
-            }
             XmlElement conf;
             return m_Mis.TryGetValue(misid, out conf) ? conf : null;
         }

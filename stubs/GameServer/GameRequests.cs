@@ -14,8 +14,8 @@ namespace GameServer
         readonly ServerState m_State;
         // mission line -> mission ids in order (config/mis.cxml)
         readonly SortedDictionary<uint, List<uint>> m_MisLines = new SortedDictionary<uint, List<uint>>();
-        // level template id -> [time limit in minutes, map id] (config/level.cxml)
-        readonly Dictionary<uint, uint[]> m_LevelConf = new Dictionary<uint, uint[]>();
+        // the config files, each read once: file name -> its document
+        readonly Dictionary<string, XmlDocument> m_Configs = new Dictionary<string, XmlDocument>();
 
         public GameRequests(ServerSettings settings, ServerState state)
         {
@@ -32,6 +32,7 @@ namespace GameServer
                         m_MisLines[line] = new List<uint>();
                     }
                     m_MisLines[line].Add(Attr(e, "id"));
+                    m_Mis[Attr(e, "id")] = e;
                 }
             }
             XmlDocument lvl = Config("level");
@@ -39,22 +40,46 @@ namespace GameServer
             {
                 foreach (XmlElement e in lvl.DocumentElement.GetElementsByTagName("level"))
                 {
-                    XmlElement map = e.GetElementsByTagName("map").Count > 0 ? (XmlElement)e.GetElementsByTagName("map")[0] : null;
-                    m_LevelConf[Attr(e, "tpid")] = new uint[] { Attr(e, "tm"), map != null ? Attr(map, "id") : 0u };
+                    m_Levels[Attr(e, "tpid")] = e;
+                }
+                foreach (XmlElement e in lvl.DocumentElement.GetElementsByTagName("levelmis"))
+                {
+                    m_Floors.Add(e);
+                }
+            }
+            // the clans a new server has
+            foreach (XmlElement e in General("newclan"))
+            {
+                if (!m_State.Clans.ContainsKey(Attr(e, "id")))
+                {
+                    m_State.Clans[Attr(e, "id")] = new ServerState.Clan { id = Attr(e, "id"), name = e.GetAttribute("name"), camp = Attr(e, "camp") };
                 }
             }
         }
 
         XmlDocument Config(string name)
         {
-            string file = Path.Combine(m_Settings.ConfigDir ?? ".", name + ".cxml");
-            if (!File.Exists(file))
+            XmlDocument doc;
+            if (m_Configs.TryGetValue(name, out doc))
             {
-                return null;
+                return doc;
             }
-            XmlDocument doc = new XmlDocument();
-            doc.Load(file);
+            string file = Path.Combine(m_Settings.ConfigDir ?? ".", name + ".cxml");
+            if (File.Exists(file))
+            {
+                doc = new XmlDocument();
+                doc.Load(file);
+            }
+            m_Configs[name] = doc;
             return doc;
+        }
+
+        // the map of a level (its <map> in level.cxml), 0 when it has none
+        uint LevelMap(uint ltpid)
+        {
+            XmlElement lvl;
+            XmlElement map = m_Levels.TryGetValue(ltpid, out lvl) ? lvl["map"] : null;
+            return map != null ? Attr(map, "id") : 0u;
         }
 
         static uint Attr(XmlElement e, string name)
@@ -630,12 +655,12 @@ namespace GameServer
         void create_lvl(ServerState.Role r, Dictionary<string, object> d)
         {
             uint ltpid = U(d, "ltpid");
-            uint[] conf;
-            if (r.level != 0 || !m_LevelConf.TryGetValue(ltpid, out conf) || !CanEnter(r, ltpid, U(d, "diff_lvl"), U(d, "cost_tp")))
+            XmlElement conf;
+            if (r.level != 0 || !m_Levels.TryGetValue(ltpid, out conf) || !CanEnter(r, ltpid, U(d, "diff_lvl"), U(d, "cost_tp")))
             {
                 return;
             }
-            ServerState.Level l = new ServerState.Level { llid = m_State.NewId(), ltpid = ltpid, diff = U(d, "diff_lvl"), end_tm = ServerState.Now + conf[0] * 60 };
+            ServerState.Level l = new ServerState.Level { llid = m_State.NewId(), ltpid = ltpid, diff = U(d, "diff_lvl"), end_tm = ServerState.Now + Attr(conf, "tm") * 60 };
             m_State.Levels[l.llid] = l;
             EnterLevel(r, l);
             TeamIn(r, l);
@@ -658,7 +683,7 @@ namespace GameServer
             r.lvlCnts.TryGetValue(l.ltpid, out n);
             r.lvlCnts[l.ltpid] = n + 1;
             // the map first: changing maps closes the open screens, the level's guide opens after it
-            uint map = m_LevelConf[l.ltpid][1];
+            uint map = LevelMap(l.ltpid);
             if (map != 0)
             {
                 m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = map, iid = r.cid, x = m_Settings.StartX, y = m_Settings.StartY, gpid = 1, dpitms = new List<s2c_item_droped>() });

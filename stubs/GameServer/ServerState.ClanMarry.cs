@@ -38,11 +38,7 @@ namespace GameServer
             public List<uint> reqs = new List<uint>();
         }
 
-        // the clans of the server; the first character to join one leads it
-        public readonly Dictionary<uint, Clan> Clans = new Dictionary<uint, Clan>
-        {
-            { 1, new Clan { id = 1, name = "青龙门", camp = 1 } },
-            { 2, new Clan { id = 2, name = "白虎门", camp = 2 } },
-        };
+        // the clans of the server (config/general.cxml <newclan>); the first character to join one leads it
+        public readonly Dictionary<uint, Clan> Clans = new Dictionary<uint, Clan>();
     }
 }
