@@ -23,7 +23,7 @@ public class PlatformSdkConnector_PC : PlatformSdkConnector
     public override void ExchangeGoods(string payJson)
     {
         LoggerHelper.Info("pay request without platform sdk: " + payJson);
-        OnPayResultFailed("{\"res_code\":\"-1\",\"desc\":\"not paid\"}");
+        OnPayResultFailed("{\"res_code\":\"-1\",\"desc\":\"" + SystemManager.database.GetLanguagePark("shop", "notpaid") + "\"}");
     }
 
     /// <summary>

@@ -82,7 +82,7 @@ namespace GameServer
                 }
                 else
                 {
-                    m_State.SendTo(r.cid, new s2c_chat_msg { tp = 6, msg = "not enough money" });
+                    m_State.SendTo(r.cid, new s2c_chat_msg { tp = 6, msg = "余额不足" });
                 }
                 return;
             }

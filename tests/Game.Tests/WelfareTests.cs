@@ -36,7 +36,7 @@ public class WelfareTests
         Assert.Equal(SystemManager.database.Recharges.Length, shop.goodsGrid.transform.childCount);
 
         row.gameObject.SendMessage("OnClick");
-        Assert.Equal("not paid", UIToolTipManager.Instance.ToolPopTip.msgLabel.text);
+        Assert.Equal("未支付", UIToolTipManager.Instance.ToolPopTip.msgLabel.text);
         shop.ShowPad(false);
     }
 
