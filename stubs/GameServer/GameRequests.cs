@@ -74,12 +74,12 @@ namespace GameServer
             return doc;
         }
 
-        // the map of a level (its <map> in level.cxml), 0 when it has none
+        // the map of a level (the first <map> in its level.cxml row), 0 when it has none
         uint LevelMap(uint ltpid)
         {
             XmlElement lvl;
-            XmlElement map = m_Levels.TryGetValue(ltpid, out lvl) ? lvl["map"] : null;
-            return map != null ? Attr(map, "id") : 0u;
+            XmlNodeList map = m_Levels.TryGetValue(ltpid, out lvl) ? lvl.GetElementsByTagName("map") : null;
+            return map != null && map.Count > 0 ? Attr((XmlElement)map[0], "id") : 0u;
         }
 
         static uint Attr(XmlElement e, string name)
