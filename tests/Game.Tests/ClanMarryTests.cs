@@ -48,7 +48,7 @@ public class ClanMarryTests
             Click("GUIManager/MarryPanel/MarryInfoPage/ToDivorce/agreement");
             Click("GUIManager/MarryPanel/MarryInfoPage/ToDivorce/btn_divorce");
             Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
-            bella.Wait<Protocol_base>(m => m.GetType().Name.StartsWith("s2c_marry") && (uint)m.GetType().GetField("tp").GetValue(m) == MarryData.TP_APPLY_DIVORCE);
+            bella.Wait<s2c_marry_res>(m => m.tp == MarryData.TP_APPLY_DIVORCE);
             bella.Send(new c2s_marry { tp = MarryData.TP_REPLY_DIVORCE, agree = true });
             Assert.True(TestWorld.Until(() => UIToolTipManager.Instance.ToolPopTip.msgLabel.text == "离婚成功"));
         }
