@@ -193,6 +193,10 @@ public static class TestWorld
         Until(() => Time.realtimeSinceStartup > 1.1f);
         Program.Command("click LoginPanel/waitPanel/btn_quick");
         Assert.True(Until(() => GameObject.Find("CharacterBuilder/mCharBuilderPanel/btn_creat") != null));
+        // 男, 战士(角色界面记得上次的选择)
+        Program.Run(5);
+        Program.Command("click CharacterBuilder/sexToggleParent/btn_sex0");
+        Program.Command("click CharacterBuilder/carrToggleParent/btn_job1");
         Program.Command("type CharacterBuilder/mCharBuilderPanel/playerName " + name);
         Program.Command("click CharacterBuilder/mCharBuilderPanel/btn_creat");
         Assert.True(Until(() => PlayController.Instance != null && MapManager.Instance != null && MapManager.Instance.currentId == server.Settings.StartMap && !SystemManager.IsChangingMap && GameObject.Find("GUIManager/MainGUIPanel/FunctionBtns") != null && Label("GUIManager/MainGUIPanel/taskTrackLabel").Length > 0));
