@@ -142,7 +142,7 @@ namespace GameServer
                 }
             }
             SendChange(r, new ItemChange());
-            m_State.SendTo(r.cid, new s2c_get_archives_res { achives = new List<msg_achives>(r.achives), acts = new List<uint>(r.acts) });
+            m_State.SendTo(r.cid, new GetArchivesRes { achives = new List<msg_achives>(r.achives), acts = new List<uint>(r.acts) });
         }
 
         // The <conf> of an item template, null when there is none.
@@ -279,7 +279,7 @@ namespace GameServer
                 from.Remove(held);
                 to.Add(held);
             }
-            m_State.SendTo(r.cid, new s2c_trans_repo_itm_res { res = res, id = id, tp = tp });
+            m_State.SendTo(r.cid, new TransRepoItmRes { res = res, id = id, tp = tp });
         }
 
         // Wears (on) an achievement's title the character has reached, or takes it off.
@@ -293,7 +293,53 @@ namespace GameServer
             {
                 r.acts.Add(id);
             }
-            m_State.SendTo(r.cid, new s2c_cur_archive_change { cid = r.cid, id = id, on = on });
+            m_State.SendTo(r.cid, new CurArchiveChange { cid = r.cid, id = id, on = on });
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class GetArchivesRes : s2c_get_archives_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(achives == null ? 0u : (uint)achives.Count, 8);
+                if (achives != null)
+                    foreach (Cross.msg_achives e in achives)
+                        e.write(bita);
+                bita.write_uint(acts == null ? 0u : (uint)acts.Count, 8);
+                if (acts != null)
+                    foreach (uint e in acts)
+                        bita.write_uint(e, 16);
+                return Rpc(this, 35, bita);
+            }
+        }
+
+        class CurArchiveChange : s2c_cur_archive_change
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                bita.write_uint(id, 16);
+                bita.write_bool(on);
+                return Rpc(this, 34, bita);
+            }
+        }
+
+        class TransRepoItmRes : s2c_trans_repo_itm_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_int(res, 16);
+                bita.write_uint(id, 32);
+                bita.write_uint(tp, 2);
+                return Rpc(this, 33, bita);
+            }
         }
     }
 }

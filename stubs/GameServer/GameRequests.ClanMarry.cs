@@ -254,7 +254,7 @@ namespace GameServer
 
         void SendClan(ServerState.Clan c, uint to)
         {
-            m_State.SendTo(to, new s2c_get_clan_info_res { info = new Cross.clan_base_info { id = c.id, name = c.name, lvl = c.lvl, clan_pt = c.clan_pt, camp = c.camp, leader_cid = c.leader, gold = c.gold, mem_cnt = (uint)c.members.Count }, members = new List<uint>(c.members) });
+            m_State.SendTo(to, new GetClanInfoRes { info = new Cross.clan_base_info { id = c.id, name = c.name, lvl = c.lvl, clan_pt = c.clan_pt, camp = c.camp, leader_cid = c.leader, gold = c.gold, mem_cnt = (uint)c.members.Count }, members = new List<uint>(c.members) });
         }
 
         void SendSelfClan(ServerState.Role r)
@@ -267,7 +267,7 @@ namespace GameServer
                 r.salary_got = false;
                 r.clanBought.Clear();
             }
-            m_State.SendTo(r.cid, new s2c_get_clan_selfinfo_res
+            m_State.SendTo(r.cid, new GetClanSelfinfoRes
             {
                 info = new Cross.self_clan_infoC { clanc = m_State.Clans[r.clan].leader == r.cid ? 1u : 0u, clang = r.clang, clana = r.clana, cur_clanagld = r.cur_clanagld, cur_clanayb = r.cur_clanayb, salary_got = r.salary_got },
                 day_record = new day_recordC { gold = r.cur_clanagld, yb = r.cur_clanayb }
@@ -287,7 +287,7 @@ namespace GameServer
             r.clanInvites.Clear();
             foreach (uint cid in c.members)
             {
-                m_State.SendTo(cid, new s2c_pl_join_clan { cid = r.cid });
+                m_State.SendTo(cid, new PlJoinClan { cid = r.cid });
                 SendClan(c, cid);
             }
             SendSelfClan(r);
@@ -307,7 +307,7 @@ namespace GameServer
                 return;
             }
             c.reqs.Add(r.cid);
-            m_State.SendTo(c.leader, new s2c_join_clan_req { cid = r.cid });
+            m_State.SendTo(c.leader, new JoinClanReq { cid = r.cid });
         }
 
         void aprov_join_clan(ServerState.Role r, Dictionary<string, object> d)
@@ -334,7 +334,7 @@ namespace GameServer
                 {
                     p.clanInvites.Add(r.clan);
                 }
-                m_State.SendTo(p.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
+                m_State.SendTo(p.cid, new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
                 return;
             }
             if (B(d, "agree") && r.clan == 0 && r.clanInvites.Count > 0)
@@ -356,7 +356,7 @@ namespace GameServer
             uint yb = U(d, "yb");
             bool ok = game != null && gold + yb > 0 && gold <= r.gold && yb <= r.yb
                 && r.cur_clanagld + gold <= Attr(game, "gld_donate_perday") && r.cur_clanayb + yb <= Attr(game, "yb_donate_perday");
-            s2c_clan_donate_res res = new s2c_clan_donate_res { res = ok ? 1 : 0 };
+            s2c_clan_donate_res res = new ClanDonateRes { res = ok ? 1 : 0 };
             if (ok)
             {
                 r.gold -= (int)gold;
@@ -428,6 +428,96 @@ namespace GameServer
             r.clanBought[tpid] = bought + cnt;
             AddItem(r, tpid, cnt);
             SendSelfClan(r);
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class GetClanInfoRes : s2c_get_clan_info_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(info != null);
+                if (info != null)
+                {
+                    bita.write_uint(info.id, 32);
+                    bita.write_str(info.name);
+                    bita.write_uint(info.lvl, 32);
+                    bita.write_uint(info.clan_pt, 32);
+                    bita.write_uint(info.camp, 32);
+                    bita.write_uint(info.leader_cid, 32);
+                    bita.write_uint(info.gold, 32);
+                    bita.write_uint(info.mem_cnt, 32);
+                }
+
+                bita.write_uint(members == null ? 0u : (uint)members.Count, 16);
+                if (members != null)
+                    foreach (uint e in members)
+                        bita.write_uint(e, 32);
+                return Rpc(this, 219, bita);
+            }
+        }
+
+        class GetClanSelfinfoRes : s2c_get_clan_selfinfo_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(info != null);
+                if (info != null)
+                {
+                    bita.write_uint(info.clanc, 32);
+                    bita.write_uint(info.clang, 32);
+                    bita.write_uint(info.clana, 32);
+                    bita.write_uint(info.cur_clanagld, 32);
+                    bita.write_uint(info.cur_clanayb, 32);
+                    bita.write_bool(info.salary_got);
+                }
+
+                bita.write_bool(day_record != null);
+                if (day_record != null)
+                    day_record.write(bita);
+                return Rpc(this, 222, bita);
+            }
+        }
+
+        class PlJoinClan : s2c_pl_join_clan
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                return Rpc(this, 212, bita);
+            }
+        }
+
+        class JoinClanReq : s2c_join_clan_req
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                return Rpc(this, 211, bita);
+            }
+        }
+
+        class ClanDonateRes : s2c_clan_donate_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_int(res, 16);
+                bita.write_uint(gold, 32);
+                bita.write_uint(yb, 32);
+                bita.write_uint(clang, 32);
+                bita.write_uint(clan_pt, 32);
+                return Rpc(this, 215, bita);
+            }
         }
     }
 }

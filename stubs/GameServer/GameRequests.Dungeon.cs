@@ -222,7 +222,7 @@ namespace GameServer
                     }
                     Award(m, row);
                 }
-                m_State.SendTo(cid, new s2c_lvl_fin { real_win = win, close_tm = ServerState.Now + LVL_CLOSE_TM });
+                m_State.SendTo(cid, new LvlFin { real_win = win, close_tm = ServerState.Now + LVL_CLOSE_TM });
             }
         }
 
@@ -282,7 +282,7 @@ namespace GameServer
         // the camp war's board: everyone in the requester's level with its camp
         void lvl_pvpinfo_board(ServerState.Role r)
         {
-            s2c_lvl_pvpinfo_board_res res = new s2c_lvl_pvpinfo_board_res { infos = new List<msg_pvipinfo_board>(), sidept = new List<msg_level_sidept>() };
+            s2c_lvl_pvpinfo_board_res res = new LvlPvpinfoBoardRes { infos = new List<msg_pvipinfo_board>(), sidept = new List<msg_level_sidept>() };
             foreach (uint cid in m_State.Online())
             {
                 ServerState.Role m = m_State.RoleOf(cid);
@@ -302,7 +302,7 @@ namespace GameServer
                 case (uint)e_ply_msg_tp.e_ply_tower_sweep: tower_sweep(r, U(d, "id")); return true;
                 case (uint)e_ply_msg_tp.e_ply_richman: richman(r, U(d, "subtp"), U(d, "id"), U(d, "buy_cnt") != 0); return true;
                 case (uint)e_ply_msg_tp.e_ply_info:
-                    m_State.SendTo(U(d, "id"), new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
+                    m_State.SendTo(U(d, "id"), new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
                     return true;
             }
             return false;
@@ -320,7 +320,7 @@ namespace GameServer
             if (n != r.lvlPlys)
             {
                 r.lvlPlys = n;
-                m_State.SendTo(r.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_lvl_plynum, subtp = 3, num = (int)n });
+                m_State.SendTo(r.cid, new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_lvl_plynum, subtp = 3, num = (int)n });
             }
         }
 
@@ -347,7 +347,7 @@ namespace GameServer
                 return;
             }
             get_lvl_info(r);
-            m_State.SendTo(r.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_tower_sweep, cur_gate = chapter, cur_step = swept });
+            m_State.SendTo(r.cid, new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_tower_sweep, cur_gate = chapter, cur_step = swept });
         }
 
         // ---- dice board ----
@@ -374,7 +374,7 @@ namespace GameServer
 
         s2c_ply_msg Rich(e_richman_tp subtp)
         {
-            return new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_richman, subtp = (uint)subtp };
+            return new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_richman, subtp = (uint)subtp };
         }
 
         // subtp 1 the board, 2 buy cnt throws (with bound yb when bnd), 3 clear the throw's wait, 4 throw the dice, 5 the piece has moved
@@ -479,6 +479,62 @@ namespace GameServer
                 s2c_ply_msg row = Rich(e_richman_tp.row);
                 row.mov_to_step = r.rmMoveTo;
                 m_State.SendTo(r.cid, row);
+            }
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class LvlFin : s2c_lvl_fin
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(real_win);
+                bita.write_uint(close_tm, 32);
+                return Rpc(this, 245, bita);
+            }
+        }
+
+        class LvlPvpinfoBoardRes : s2c_lvl_pvpinfo_board_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(infos == null ? 0u : (uint)infos.Count, 8);
+                if (infos != null)
+                    foreach (msg_pvipinfo_board e in infos)
+                        e.write(bita);
+                bita.write_uint(sidept == null ? 0u : (uint)sidept.Count, 8);
+                if (sidept != null)
+                    foreach (msg_level_sidept e in sidept)
+                        e.write(bita);
+                return Rpc(this, 237, bita);
+            }
+        }
+
+        class PlyMsg : s2c_ply_msg
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tp, 8);
+                bita.write_uint(subtp, 8);
+                bita.write_bool(name != null);
+                if (name != null) bita.write_str(name);
+                bita.write_bool(num != -9999999);
+                if (num != -9999999) bita.write_int(num, 8);
+                bita.write_bool(true); bita.write_uint(mov_to_step, 8);
+                bita.write_bool(true); bita.write_uint(next_throw_tm, 32);
+                bita.write_bool(true); bita.write_uint(bndyb_buy_cnt, 8);
+                bita.write_bool(true); bita.write_uint(richman_leftcnt, 8);
+                bita.write_bool(true); bita.write_uint(cur_gate, 8);
+                bita.write_bool(true); bita.write_uint(cur_step, 8);
+                bita.write_bool(richman != null);
+                if (richman != null) richman.write(bita);
+                return Rpc(this, 255, bita);
             }
         }
     }

@@ -204,7 +204,7 @@ namespace GameServer
                         }
                     }
                 }
-                s2c_monster_enter_zone msg = new s2c_monster_enter_zone { monsters = new List<MonsterInfo>() };
+                s2c_monster_enter_zone msg = new MonsterEnterZone { monsters = new List<MonsterInfo>() };
                 foreach (ServerState.Monster m in m_State.Monsters.Values)
                 {
                     if (m.mapid == mapid && m.hp > 0)
@@ -235,8 +235,8 @@ namespace GameServer
             }
             int dmg = Math.Min(Damage(skill), m.hp);
             m.hp -= dmg;
-            SendAll(new s2c_single_skill_res { frm_iid = r.cid, to_iid = m.iid, sid = sid });
-            SendAll(new s2c_attchange { iid = m.iid, hpchange = new msg_hpchange { frm_iid = r.cid, hpadd = -dmg, sid = sid, die = m.hp == 0 } });
+            SendAll(new SingleSkillRes { frm_iid = r.cid, to_iid = m.iid, sid = sid });
+            SendAll(new Attchange { iid = m.iid, hpchange = new msg_hpchange { frm_iid = r.cid, hpadd = -dmg, sid = sid, die = m.hp == 0 } });
             if (m.hp == 0)
             {
                 Kill(r, m);
@@ -274,7 +274,7 @@ namespace GameServer
                     {
                         m.hp = m.max_hp;
                         m.respawn_tm = 0;
-                        SendAll(new s2c_monster_spawn { iid = m.iid, mid = m.mid, hp = m.hp, max_hp = m.max_hp, x = m.x, y = m.y });
+                        SendAll(new MonsterSpawn { iid = m.iid, mid = m.mid, hp = m.hp, max_hp = m.max_hp, x = m.x, y = m.y });
                     }
                 }
             }
@@ -413,6 +413,83 @@ namespace GameServer
                 b.write_bool(false);
                 b.write_bool(false);
                 return Rpc(this, 75, b);
+            }
+        }
+
+        class Attchange : s2c_attchange
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(iid, 16);
+                bita.write_bool(hpchange != null);
+                if (hpchange != null)
+                    hpchange.write(bita);
+                return Rpc(this, 26, bita);
+            }
+        }
+
+        class MonsterEnterZone : s2c_monster_enter_zone
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(monsters == null ? 0u : (uint)monsters.Count, 8);
+                if (monsters != null)
+                {
+                    foreach (MonsterInfo m in monsters)
+                    {
+                        bita.write_uint(m.iid, 16);
+                        bita.write_uint(m.mid, 16);
+                        bita.write_uint(m.x, 16);
+                        bita.write_uint(m.y, 16);
+                        bita.write_int(m.face, 4);
+                        bita.write_uint(m.lvlsideid, 4);
+                        bita.write_int(m.hp, 32);
+                        bita.write_int(m.max_hp, 32);
+                    }
+                }
+                return Rpc(this, 55, bita);
+            }
+        }
+
+        class MonsterSpawn : s2c_monster_spawn
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(iid, 16);
+                bita.write_uint(mid, 16);
+                bita.write_uint(respawntm, 32);
+                bita.write_int(hp, 32);
+                bita.write_int(max_hp, 32);
+                bita.write_uint(ltpid, 16);
+                bita.write_uint(speed, 16);
+                bita.write_uint(x, 16);
+                bita.write_uint(y, 16);
+                return Rpc(this, 20, bita);
+            }
+        }
+
+        class SingleSkillRes : s2c_single_skill_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(frm_iid, 16);
+                bita.write_uint(to_iid, 16);
+                bita.write_uint(sid, 16);
+                bita.write_bool(fmv != null);
+                if (fmv != null)
+                    fmv.write(bita);
+                bita.write_bool(states != null);
+                if (states != null)
+                    states.write(bita);
+                return Rpc(this, 22, bita);
             }
         }
     }

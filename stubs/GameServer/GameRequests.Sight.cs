@@ -51,11 +51,27 @@ namespace GameServer
         {
             lock (m_State.Lock)
             {
-                s2c_sprite_leave_zone leave = new s2c_sprite_leave_zone { iidary = new List<uint> { r.cid } };
+                s2c_sprite_leave_zone leave = new SpriteLeaveZone { iidary = new List<uint> { r.cid } };
                 foreach (ServerState.Role o in InSightOf(r))
                 {
                     m_State.SendTo(o.cid, leave);
                 }
+            }
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class SpriteLeaveZone : s2c_sprite_leave_zone
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(iidary == null ? 0u : (uint)iidary.Count, 16);
+                if (iidary != null)
+                    foreach (uint e in iidary)
+                        bita.write_uint(e, 16);
+                return Rpc(this, 56, bita);
             }
         }
     }

@@ -122,7 +122,7 @@ namespace GameServer
 
         s2c_room_operate_res RoomRes(uint tp, ServerState.Room rm)
         {
-            return new s2c_room_operate_res { tp = tp, room = rm.room, rid = rm.rid, owner = rm.owner, cnt = (uint)rm.plys.Count, ready = rm.ready.Contains(rm.owner), passwd = !string.IsNullOrEmpty(rm.passwd), bpt = rm.bpt, rooms = new List<team_rooms>(), plys = new List<uint>(rm.plys) };
+            return new RoomOperateRes { tp = tp, room = rm.room, rid = rm.rid, owner = rm.owner, cnt = (uint)rm.plys.Count, ready = rm.ready.Contains(rm.owner), passwd = !string.IsNullOrEmpty(rm.passwd), bpt = rm.bpt, rooms = new List<team_rooms>(), plys = new List<uint>(rm.plys) };
         }
 
         void SendRoom(ServerState.Room rm, Protocol_base msg)
@@ -142,7 +142,7 @@ namespace GameServer
             switch (tp)
             {
                 case 1:
-                    s2c_room_operate_res list = new s2c_room_operate_res { tp = 1, room = U(d, "room"), rooms = new List<team_rooms>(), plys = new List<uint>() };
+                    s2c_room_operate_res list = new RoomOperateRes { tp = 1, room = U(d, "room"), rooms = new List<team_rooms>(), plys = new List<uint>() };
                     foreach (ServerState.Room x in m_State.Rooms.Values)
                     {
                         if (x.room == list.room)
@@ -220,6 +220,35 @@ namespace GameServer
                         SendRoom(mine, ready);
                     }
                     break;
+            }
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class RoomOperateRes : s2c_room_operate_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tp, 8);
+                bita.write_uint(room, 16);
+                bita.write_uint(rid, 32);
+                bita.write_uint(owner, 32);
+                bita.write_uint(cid, 32);
+                bita.write_uint(cnt, 8);
+                bita.write_bool(ready);
+                bita.write_bool(passwd);
+                bita.write_uint(bpt, 32);
+                bita.write_uint(rooms == null ? 0u : (uint)rooms.Count, 8);
+                if (rooms != null)
+                    foreach (team_rooms e in rooms)
+                        e.write(bita);
+                bita.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
+                if (plys != null)
+                    foreach (uint e in plys)
+                        bita.write_uint(e, 32);
+                return Rpc(this, 135, bita);
             }
         }
     }

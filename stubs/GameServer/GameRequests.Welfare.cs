@@ -82,7 +82,7 @@ namespace GameServer
                 }
                 else
                 {
-                    m_State.SendTo(r.cid, new s2c_chat_msg { tp = 6, msg = "not enough money" });
+                    m_State.SendTo(r.cid, new ChatMsg { tp = 6, msg = "not enough money" });
                 }
                 return;
             }
@@ -124,7 +124,7 @@ namespace GameServer
                     }
                 }
             }
-            m_State.SendTo(r.cid, new s2c_itm_merge_res { res = ok ? 1 : 0, recipe = U(d, "recipe") });
+            m_State.SendTo(r.cid, new ItmMergeRes { res = ok ? 1 : 0, recipe = U(d, "recipe") });
             if (ok)
             {
                 SendChange(r, change);
@@ -244,7 +244,7 @@ namespace GameServer
             XmlDocument general = Config("general");
             XmlElement ofl = general != null ? (XmlElement)general.DocumentElement.GetElementsByTagName("ofl_exp")[0] : null;
             uint min = (r.oflTm + 59) / 60;
-            s2c_get_ol_tm_res res = new s2c_get_ol_tm_res { ofla_tm = r.oflTm, yb_cost = min, awd = new List<msg_itm>() };
+            s2c_get_ol_tm_res res = new GetOlTmRes { ofla_tm = r.oflTm, yb_cost = min, awd = new List<msg_itm>() };
             res.ol_add_exp = ofl != null ? min * Attr(ofl, "exp") : 0u;
             res.dan_add_exp = res.ol_add_exp * 2;
             res.bb_add_exp = res.ol_add_exp * 3;
@@ -272,7 +272,7 @@ namespace GameServer
 
         void get_dmis(ServerState.Role r, uint prize)
         {
-            s2c_dmis_res res = new s2c_dmis_res { id = prize, acp_ids = new List<uint>(), prog = new List<prog>(), fin_ids = new List<uint>(r.dmisFin), got_awd = new List<uint>(r.dmisGot) };
+            s2c_dmis_res res = new DmisRes { id = prize, acp_ids = new List<uint>(), prog = new List<prog>(), fin_ids = new List<uint>(r.dmisFin), got_awd = new List<uint>(r.dmisGot) };
             XmlDocument mis = Config("mis");
             if (mis != null)
             {
@@ -371,7 +371,7 @@ namespace GameServer
         void SendVip(ServerState.Role r)
         {
             bool on = r.vip > 0 && r.vipExpire > ServerState.Now;
-            m_State.SendTo(r.cid, new s2c_get_vip_res { info = new vip_info { vip = on ? r.vip : 0u, expire = on ? r.vipExpire : 0u, fbvip_awd = new List<fbvip_awd>() } });
+            m_State.SendTo(r.cid, new GetVipRes { info = new vip_info { vip = on ? r.vip : 0u, expire = on ? r.vipExpire : 0u, fbvip_awd = new List<fbvip_awd>() } });
         }
 
         // tp 0: the first-recharge gift, only for a character that has paid in
@@ -416,7 +416,7 @@ namespace GameServer
         // tp 0: all running activities; tp 1: one activity; with the character's places in the rankings (config/general.cxml <act type="rankact|ybract">)
         void get_ract(ServerState.Role r, Dictionary<string, object> d)
         {
-            s2c_get_ract_res res = new s2c_get_ract_res { firstracttm = r.info.crtm, awdacts = new List<awdacts>(), shopbuy = new List<msg_ract_shop>(), rankacts = new List<third_mode>(), ybracts = new List<ybract>() };
+            s2c_get_ract_res res = new GetRactRes { firstracttm = r.info.crtm, awdacts = new List<awdacts>(), shopbuy = new List<msg_ract_shop>(), rankacts = new List<third_mode>(), ybracts = new List<ybract>() };
             XmlDocument general = Config("general");
             if (general != null)
             {
@@ -470,10 +470,125 @@ namespace GameServer
                         {
                             AddItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
                         }
-                        m_State.SendTo(r.cid, new s2c_get_ract_res { firstracttm = r.info.crtm, awdacts = new List<awdacts> { Ract(r, act) }, shopbuy = new List<msg_ract_shop>() });
+                        m_State.SendTo(r.cid, new GetRactRes { firstracttm = r.info.crtm, awdacts = new List<awdacts> { Ract(r, act) }, shopbuy = new List<msg_ract_shop>() });
                         return;
                     }
                 }
+            }
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class GetOlTmRes : s2c_get_ol_tm_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(ofla_tm, 32);
+                bita.write_uint(ol_add_exp, 32);
+                bita.write_uint(bb_add_exp, 32);
+                bita.write_uint(dan_add_exp, 32);
+                bita.write_int(item_cnt_cost, 16);
+                bita.write_int(item_cnt_other_cost, 16);
+                bita.write_uint(yb_cost, 32);
+                bita.write_uint(awd == null ? 0u : (uint)awd.Count, 8);
+                if (awd != null)
+                    foreach (msg_itm e in awd)
+                        e.write(bita);
+                return Rpc(this, 44, bita);
+            }
+        }
+
+        class DmisRes : s2c_dmis_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(id, 16);
+                bita.write_uint(cnt, 16);
+                bita.write_uint(acp_ids == null ? 0u : (uint)acp_ids.Count, 8);
+                if (acp_ids != null)
+                    foreach (uint e in acp_ids)
+                        bita.write_uint(e, 16);
+                bita.write_uint(prog == null ? 0u : (uint)prog.Count, 8);
+                if (prog != null)
+                    foreach (LuaInterface.prog e in prog)
+                        e.write(bita);
+                bita.write_uint(fin_ids == null ? 0u : (uint)fin_ids.Count, 8);
+                if (fin_ids != null)
+                    foreach (uint e in fin_ids)
+                        bita.write_uint(e, 16);
+                bita.write_uint(got_awd == null ? 0u : (uint)got_awd.Count, 8);
+                if (got_awd != null)
+                    foreach (uint e in got_awd)
+                        bita.write_uint(e, 16);
+                return Rpc(this, 109, bita);
+            }
+        }
+
+        class GetVipRes : s2c_get_vip_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(info != null);
+                if (info != null)
+                    info.write(bita);
+                return Rpc(this, 46, bita);
+            }
+        }
+
+        class GetRactRes : s2c_get_ract_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(firstracttm, 32);
+                bita.write_uint(awdacts == null ? 0u : (uint)awdacts.Count, 6);
+                if (awdacts != null)
+                    foreach (awdacts e in awdacts)
+                        e.write(bita);
+                bita.write_uint(shopbuy == null ? 0u : (uint)shopbuy.Count, 6);
+                if (shopbuy != null)
+                    foreach (msg_ract_shop e in shopbuy)
+                        e.write(bita);
+                bita.write_uint(rankacts == null ? 0u : (uint)rankacts.Count, 6);
+                if (rankacts != null)
+                    foreach (third_mode e in rankacts)
+                    {
+                        bita.write_uint(e.ractid, 32);
+                        bita.write_uint(e.self_idx, 16);
+                        bita.write_uint(e.rnkv, 32);
+                        bita.write_uint(e.total_cnt, 16);
+                    }
+                bita.write_uint(ybracts == null ? 0u : (uint)ybracts.Count, 6);
+                if (ybracts != null)
+                    foreach (ybract e in ybracts)
+                    {
+                        bita.write_uint(e.ractid, 32);
+                        bita.write_uint(e.self_idx, 16);
+                        bita.write_uint(e.rnkv, 32);
+                    }
+                return Rpc(this, 45, bita);
+            }
+        }
+
+        class ItmMergeRes : s2c_itm_merge_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_int(res, 16);
+                if (res == 1)
+                {
+                    bita.write_uint(recipe, 32);
+                }
+                return Rpc(this, 103, bita);
             }
         }
     }

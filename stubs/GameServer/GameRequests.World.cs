@@ -92,7 +92,7 @@ namespace GameServer
                     uint to = Attr(link, "goto_pos");
                     uint[] at = Arrival(to, r.mapid);
                     r.changeTo = new uint[] { to, at[0], at[1], 1 };
-                    m_State.SendTo(r.cid, new s2c_begin_change_map_res());
+                    m_State.SendTo(r.cid, new BeginChangeMapRes());
                     return;
                 }
             }
@@ -103,7 +103,7 @@ namespace GameServer
                     cross to = new cross { cross_id = Attr(c, "id"), tm = Attr(c, "tm"), to_x = (int)Attr(c, "to_x"), to_y = (int)Attr(c, "to_y") };
                     r.x = (uint)to.to_x * tile;
                     r.y = (uint)to.to_y * tile;
-                    m_State.SendTo(r.cid, new s2c_trig_eff { tp = 1, iid = r.cid, cross = to });
+                    m_State.SendTo(r.cid, new TrigEff { tp = 1, iid = r.cid, cross = to });
                     return;
                 }
             }
@@ -143,7 +143,7 @@ namespace GameServer
             LeaveSight(r);
             if (to[0] == r.mapid && to[3] != r.line)
             {
-                m_State.SendTo(r.cid, new s2c_line_change { gpid = to[3] });
+                m_State.SendTo(r.cid, new LineChange { gpid = to[3] });
             }
             r.mapid = to[0];
             r.x = to[1];
@@ -154,7 +154,7 @@ namespace GameServer
             {
                 a.places[r.info.cid] = new uint[] { r.mapid, r.x, r.y };
             }
-            m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = r.mapid, iid = r.cid, x = r.x, y = r.y, gpid = r.line, dpitms = new List<s2c_item_droped>() });
+            m_State.SendTo(r.cid, new RetMapChange { mapid = r.mapid, iid = r.cid, x = r.x, y = r.y, gpid = r.line, dpitms = new List<s2c_item_droped>() });
             SpawnMonsters(r, r.mapid);
             ComeIntoSight(r, true);
         }
@@ -169,7 +169,7 @@ namespace GameServer
                 return;
             }
             r.changeTo = new uint[] { r.mapid, r.x, r.y, idx + 1 };
-            m_State.SendTo(r.cid, new s2c_begin_change_map_res());
+            m_State.SendTo(r.cid, new BeginChangeMapRes());
         }
     
         // One item from a collect area of the map the character is on: each accepted mission collecting there counts it.
@@ -204,7 +204,7 @@ namespace GameServer
                 }
                 if (counted)
                 {
-                    s2c_mis_data_modify res = new s2c_mis_data_modify { misid = misid, km = new List<msg_mis_prog>(), colm = new List<msg_mis_prog>() };
+                    s2c_mis_data_modify res = new MisDataModify { misid = misid, km = new List<msg_mis_prog>(), colm = new List<msg_mis_prog>() };
                     for (int i = 0; i < cnts.Length; i++)
                     {
                         res.colm.Add(new msg_mis_prog { id = (uint)i, cnt = cnts[i] });
@@ -250,7 +250,7 @@ namespace GameServer
                     r.km[misid] = cnts;
                 }
                 bool counted = false;
-                s2c_mis_data_modify res = new s2c_mis_data_modify { misid = misid, km = new List<msg_mis_prog>(), colm = new List<msg_mis_prog>() };
+                s2c_mis_data_modify res = new MisDataModify { misid = misid, km = new List<msg_mis_prog>(), colm = new List<msg_mis_prog>() };
                 for (int i = 0; i < goals.Count; i++)
                 {
                     XmlElement g = (XmlElement)goals[i];
@@ -265,6 +265,112 @@ namespace GameServer
                 {
                     m_State.SendTo(r.cid, res);
                 }
+            }
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class BeginChangeMapRes : s2c_begin_change_map_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                return Rpc(this, 57, bita);
+            }
+        }
+
+        internal class RetMapChange : s2c_ret_map_change
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(mapid, 16);
+                bita.write_uint(iid, 16);
+                bita.write_uint(x, 16);
+                bita.write_uint(y, 16);
+                bita.write_uint(gpid, 16);
+                bita.write_uint(dpitms == null ? 0u : (uint)dpitms.Count, 8);
+                if (dpitms != null)
+                {
+                    foreach (s2c_item_droped d in dpitms)
+                    {
+                        bita.write_uint(d.dpid, 10);
+                        bita.write_uint(d.left_tm, 32);
+                        bita.write_uint(d.x, 8);
+                        bita.write_uint(d.y, 8);
+                        bita.write_bool(d.eqp != null);
+                        if (d.eqp != null)
+                        {
+                            bita.write_uint(d.eqp.id, 16);
+                            bita.write_bool(true);
+                            bita.write_uint(d.eqp.flvl, 5);
+                            bita.write_bool(true);
+                            bita.write_uint(d.eqp.flag, 24);
+                            bita.write_bool(true);
+                            bita.write_uint(d.eqp.veriex_cnt, 3);
+                            bita.write_bool(d.eqp.exatt_show);
+                            bita.write_bool(d.eqp.add_att);
+                        }
+                        bita.write_bool(d.itm != null);
+                        if (d.itm != null)
+                        {
+                            bita.write_uint(d.itm.id, 16);
+                            bita.write_bool(true);
+                            bita.write_uint(d.itm.cnt, 4);
+                        }
+                        bita.write_bool(true);
+                        bita.write_uint(d.gold, 16);
+                    }
+                }
+                return Rpc(this, 58, bita);
+            }
+        }
+
+        class LineChange : s2c_line_change
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(gpid, 32);
+                return Rpc(this, 4, bita);
+            }
+        }
+
+        class MisDataModify : s2c_mis_data_modify
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(misid, 32);
+                bita.write_uint(km == null ? 0u : (uint)km.Count, 4);
+                if (km != null)
+                    foreach (msg_mis_prog e in km)
+                        e.write(bita);
+                bita.write_uint(colm == null ? 0u : (uint)colm.Count, 4);
+                if (colm != null)
+                    foreach (msg_mis_prog e in colm)
+                        e.write(bita);
+                return Rpc(this, 113, bita);
+            }
+        }
+
+        class TrigEff : s2c_trig_eff
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tp, 8);
+                bita.write_uint(iid, 32);
+                bita.write_uint(cross.cross_id, 32);
+                bita.write_uint(cross.tm, 32);
+                bita.write_uint((uint)cross.to_x, 32);
+                bita.write_uint((uint)cross.to_y, 32);
+                return Rpc(this, 7, bita);
             }
         }
     }

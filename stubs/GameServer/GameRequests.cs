@@ -121,7 +121,7 @@ namespace GameServer
                     case c2s_leave_lvl.t_msg_type: leave_lvl(r); return true;
                     case c2s_get_lvl_info.t_msg_type: get_lvl_info(r); return true;
                     case c2s_chat_msg.t_msg_type: chat_msg(r, d); return true;
-                    case c2s_get_clanter_info.t_msg_type: m_State.SendTo(r.cid, new s2c_clanter_res { clteid = U(d, "clteid") }); return true;
+                    case c2s_get_clanter_info.t_msg_type: m_State.SendTo(r.cid, new ClanterRes { clteid = U(d, "clteid") }); return true;
                 }
                 // the requests of each part of the game, in that part's file
                 bool handled = false;
@@ -178,7 +178,7 @@ namespace GameServer
 
         static s2c_player_join_team JoinInfo(ServerState.Role m)
         {
-            return new s2c_player_join_team { cid = m.cid, name = m.info.name, carr = m.info.carr, sex = m.info.sex, camp = m.info.camp, level = m.info.lvl };
+            return new PlayerJoinTeam { cid = m.cid, name = m.info.name, carr = m.info.carr, sex = m.info.sex, camp = m.info.camp, level = m.info.lvl };
         }
 
         void SendTeam(ServerState.Team t, Protocol_base msg)
@@ -193,7 +193,7 @@ namespace GameServer
         void create_team(ServerState.Role r, Dictionary<string, object> d)
         {
             uint tp = U(d, "tp");
-            s2c_create_team_res res = new s2c_create_team_res { tp = tp, cid = U(d, "cid"), sid = U(d, "sid") };
+            s2c_create_team_res res = new CreateTeamRes { tp = tp, cid = U(d, "cid"), sid = U(d, "sid") };
             ServerState.Team mine = TeamOf(r);
             if (tp == 2 && mine != null && mine.leader == r.cid)
             {
@@ -225,7 +225,7 @@ namespace GameServer
             {
                 target.invitedBy.Add(r.cid);
             }
-            m_State.SendTo(target.cid, new s2c_invite_join_team { cid = r.cid, name = r.info.name });
+            m_State.SendTo(target.cid, new InviteJoinTeam { cid = r.cid, name = r.info.name });
         }
 
         void cofirm_invite_join_team(ServerState.Role r, Dictionary<string, object> d)
@@ -249,7 +249,7 @@ namespace GameServer
             SendTeam(t, JoinInfo(r));
             t.members.Add(r.cid);
             r.team = t.tid;
-            m_State.SendTo(r.cid, new s2c_team_change { cid = r.cid, teamid = t.tid });
+            m_State.SendTo(r.cid, new TeamChange { cid = r.cid, teamid = t.tid });
             m_State.SendTo(r.cid, TeamInfo(t));
         }
 
@@ -270,7 +270,7 @@ namespace GameServer
             {
                 t.reqs.Add(r.cid);
             }
-            m_State.SendTo(t.leader, new s2c_join_team_req { cid = r.cid, name = r.info.name, carr = r.info.carr, sex = r.info.sex, camp = r.info.camp, level = r.info.lvl });
+            m_State.SendTo(t.leader, new JoinTeamReq { cid = r.cid, name = r.info.name, carr = r.info.carr, sex = r.info.sex, camp = r.info.camp, level = r.info.lvl });
         }
 
         void cofirm_join_team_req(ServerState.Role r, Dictionary<string, object> d)
@@ -297,7 +297,7 @@ namespace GameServer
             {
                 return;
             }
-            SendTeam(t, new s2c_leave_team { cid = cid, kick = kick });
+            SendTeam(t, new LeaveTeam { cid = cid, kick = kick });
             t.members.Remove(cid);
             m.team = 0;
             if (t.members.Count == 0)
@@ -341,7 +341,7 @@ namespace GameServer
         void publish_team(ServerState.Role r, Dictionary<string, object> d)
         {
             ServerState.Team t = TeamOf(r);
-            s2c_publish_team_res res = new s2c_publish_team_res();
+            s2c_publish_team_res res = new PublishTeamRes();
             if (t != null && t.leader == r.cid)
             {
                 t.published = U(d, "pub") != 0;
@@ -366,7 +366,7 @@ namespace GameServer
             }
             uint begin = U(d, "idx_begim");
             uint end = Math.Min(U(d, "idx_end"), (uint)pubed.Count);
-            s2c_get_pubed_team_res res = new s2c_get_pubed_team_res { total_cnt = (uint)pubed.Count, idx_begin = begin, teaminfo = new List<team_info>() };
+            s2c_get_pubed_team_res res = new GetPubedTeamRes { total_cnt = (uint)pubed.Count, idx_begin = begin, teaminfo = new List<team_info>() };
             for (uint i = begin; i < end; i++)
             {
                 ServerState.Team t = pubed[(int)i];
@@ -401,7 +401,7 @@ namespace GameServer
         void add_buddy(ServerState.Role r, Dictionary<string, object> d)
         {
             uint type = U(d, "type");
-            s2c_add_buddy_res res = new s2c_add_buddy_res { type = type, plys = new List<msg_buddy>() };
+            s2c_add_buddy_res res = new AddBuddyRes { type = type, plys = new List<msg_buddy>() };
             if (type == AddFriendType.PLAYER_WITH_BEEN_COMMEND_FRIEND)
             {
                 foreach (uint cid in m_State.Online())
@@ -425,7 +425,7 @@ namespace GameServer
             m_State.SendTo(r.cid, res);
             if (type == AddFriendType.PLAYER_TYPE_FRIEND)
             {
-                m_State.SendTo(b.cid, new s2c_become_buddy { cid = r.cid });
+                m_State.SendTo(b.cid, new BecomeBuddy { cid = r.cid });
             }
         }
 
@@ -438,18 +438,18 @@ namespace GameServer
             {
                 return;
             }
-            m_State.SendTo(r.cid, new s2c_rmv_buddy_res { cid = cid, type = type });
+            m_State.SendTo(r.cid, new RmvBuddyRes { cid = cid, type = type });
             ServerState.Role b = m_State.RoleOf(cid);
             if (type == AddFriendType.PLAYER_TYPE_FRIEND && b != null && Buddies(b, type).Remove(r.cid))
             {
-                m_State.SendTo(b.cid, new s2c_rmv_buddy_res { cid = r.cid, type = type });
+                m_State.SendTo(b.cid, new RmvBuddyRes { cid = r.cid, type = type });
             }
         }
 
         void get_buddy(ServerState.Role r, Dictionary<string, object> d)
         {
             uint type = U(d, "type");
-            s2c_get_buddy_res res = new s2c_get_buddy_res { type = type, buddy = new List<msg_buddy>() };
+            s2c_get_buddy_res res = new GetBuddyRes { type = type, buddy = new List<msg_buddy>() };
             foreach (uint cid in Buddies(r, type))
             {
                 ServerState.Role b = m_State.RoleOf(cid);
@@ -464,7 +464,7 @@ namespace GameServer
         void get_buddy_ol(ServerState.Role r, Dictionary<string, object> d)
         {
             uint type = U(d, "type");
-            s2c_get_buddy_ol_res res = new s2c_get_buddy_ol_res { type = type, buddy = new List<buddy_ol>() };
+            s2c_get_buddy_ol_res res = new GetBuddyOlRes { type = type, buddy = new List<buddy_ol>() };
             foreach (uint cid in Buddies(r, type))
             {
                 res.buddy.Add(new buddy_ol { fcid = cid, online = m_State.IsOnline(cid) });
@@ -483,7 +483,7 @@ namespace GameServer
         void get_mail_list(ServerState.Role r, Dictionary<string, object> d)
         {
             uint glbmail = U(d, "glbmail");
-            s2c_get_mail_list res = new s2c_get_mail_list { glbmail = glbmail, mails = new List<mails>() };
+            s2c_get_mail_list res = new GetMailList { glbmail = glbmail, mails = new List<mails>() };
             if (glbmail == 0)
             {
                 uint end = Math.Min(U(d, "eidx"), (uint)r.mails.Count);
@@ -505,7 +505,7 @@ namespace GameServer
             }
             m.flag |= 1;
             ServerState.Role from = m_State.RoleOf(m.frmcid);
-            s2c_get_mail res = new s2c_get_mail { id = m.id, glbmail = m.glbmail, title = m.title, msg = m.msg, frmcid = m.frmcid, frmnm = from != null ? from.info.name : string.Empty, flag = m.flag, tm = m.tm };
+            s2c_get_mail res = new GetMail { id = m.id, glbmail = m.glbmail, title = m.title, msg = m.msg, frmcid = m.frmcid, frmnm = from != null ? from.info.name : string.Empty, flag = m.flag, tm = m.tm };
             if (m.itm != null)
             {
                 res.itm = new s2c_get_mail.itmC { bndyb = m.itm.bndyb, gld = m.itm.gld, itm = new List<s2c_get_mail.itmCC>(), eqp = new List<s2c_get_mail.eqpC>() };
@@ -526,7 +526,7 @@ namespace GameServer
             if (m != null)
             {
                 r.mails.Remove(m);
-                m_State.SendTo(r.cid, new s2c_del_mail_res { id = m.id });
+                m_State.SendTo(r.cid, new DelMailRes { id = m.id });
             }
         }
 
@@ -547,14 +547,14 @@ namespace GameServer
             }
             m.itm = null;
             m.itms_cnt = 0;
-            m_State.SendTo(r.cid, new s2c_get_mail_item_res { id = m.id });
+            m_State.SendTo(r.cid, new GetMailItemRes { id = m.id });
         }
 
         // ---- bag ----
 
         void get_items(ServerState.Role r)
         {
-            m_State.SendTo(r.cid, new s2c_get_items_res { itm = new List<EquipInfo>(r.bag), eqp = new List<EquipInfo>(), maxi = (uint)m_Settings.BagSize });
+            m_State.SendTo(r.cid, new GetItemsRes { itm = new List<EquipInfo>(r.bag), eqp = new List<EquipInfo>(), maxi = (uint)m_Settings.BagSize });
         }
 
         // ---- missions ----
@@ -572,7 +572,7 @@ namespace GameServer
             {
                 r.accepted.Add(misid);
             }
-            m_State.SendTo(r.cid, new s2c_accept_mis_res { res = ok ? 1 : 0, misid = misid });
+            m_State.SendTo(r.cid, new AcceptMisRes { res = ok ? 1 : 0, misid = misid });
         }
 
         void comit_mis(ServerState.Role r, Dictionary<string, object> d)
@@ -583,7 +583,7 @@ namespace GameServer
             {
                 r.fined.Add(misid);
             }
-            m_State.SendTo(r.cid, new s2c_comit_mis_res { res = ok ? 1 : 0, misid = misid });
+            m_State.SendTo(r.cid, new ComitMisRes { res = ok ? 1 : 0, misid = misid });
             if (ok)
             {
                 // the next missions of the lines
@@ -596,7 +596,7 @@ namespace GameServer
             uint misid = U(d, "misid");
             if (r.accepted.Remove(misid))
             {
-                m_State.SendTo(r.cid, new s2c_abord_mis_res { misid = misid });
+                m_State.SendTo(r.cid, new AbordMisRes { misid = misid });
             }
         }
 
@@ -604,7 +604,7 @@ namespace GameServer
         void get_mis_line_state(ServerState.Role r, Dictionary<string, object> d)
         {
             uint want = U(d, "line");
-            s2c_get_mis_line_state_res res = new s2c_get_mis_line_state_res { misids = new List<uint>() };
+            s2c_get_mis_line_state_res res = new GetMisLineStateRes { misids = new List<uint>() };
             foreach (KeyValuePair<uint, List<uint>> line in m_MisLines)
             {
                 if (want != 0 && line.Key != want)
@@ -622,7 +622,7 @@ namespace GameServer
 
         void get_fined_mis_state(ServerState.Role r)
         {
-            m_State.SendTo(r.cid, new s2c_get_fined_mis_state_res { fined = new List<uint>(r.fined), fintars = new List<uint>() });
+            m_State.SendTo(r.cid, new GetFinedMisStateRes { fined = new List<uint>(r.fined), fintars = new List<uint>() });
         }
 
         // ---- levels ----
@@ -661,9 +661,9 @@ namespace GameServer
             uint map = m_LevelConf[l.ltpid][1];
             if (map != 0)
             {
-                m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = map, iid = r.cid, x = m_Settings.StartX, y = m_Settings.StartY, gpid = 1, dpitms = new List<s2c_item_droped>() });
+                m_State.SendTo(r.cid, new RetMapChange { mapid = map, iid = r.cid, x = m_Settings.StartX, y = m_Settings.StartY, gpid = 1, dpitms = new List<s2c_item_droped>() });
             }
-            m_State.SendTo(r.cid, new s2c_enter_lvl_res { llid = l.llid, ltpid = l.ltpid, diff_lvl = l.diff, end_tm = l.end_tm, sidept = new List<msg_level_sidept>() });
+            m_State.SendTo(r.cid, new EnterLvlRes { llid = l.llid, ltpid = l.ltpid, diff_lvl = l.diff, end_tm = l.end_tm, sidept = new List<msg_level_sidept>() });
             LevelIn(r, l);
         }
 
@@ -675,19 +675,19 @@ namespace GameServer
                 return;
             }
             r.level = 0;
-            m_State.SendTo(r.cid, new s2c_leave_lvl());
+            m_State.SendTo(r.cid, new LeaveLvl());
             ServerState.Account a = m_State.OwnerOf(r.info.cid);
             uint[] place;
             if (a != null && a.places.TryGetValue(r.info.cid, out place))
             {
-                m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = place[0], iid = r.cid, x = place[1], y = place[2], gpid = 1, dpitms = new List<s2c_item_droped>() });
+                m_State.SendTo(r.cid, new RetMapChange { mapid = place[0], iid = r.cid, x = place[1], y = place[2], gpid = 1, dpitms = new List<s2c_item_droped>() });
                 SpawnMonsters(r, place[0]);
             }
         }
 
         void get_lvl_info(ServerState.Role r)
         {
-            s2c_get_lvl_info_res res = new s2c_get_lvl_info_res { lvls = new List<msg_lvl_cnt>() };
+            s2c_get_lvl_info_res res = new GetLvlInfoRes { lvls = new List<msg_lvl_cnt>() };
             foreach (KeyValuePair<uint, uint> c in r.lvlCnts)
             {
                 res.lvls.Add(new msg_lvl_cnt { ltpid = c.Key, diff_lvl = 1, cnt = c.Value });
@@ -700,7 +700,7 @@ namespace GameServer
         // A private message (cid set) goes to that character and back to the sender; any other to everyone in the game.
         void chat_msg(ServerState.Role r, Dictionary<string, object> d)
         {
-            s2c_chat_msg msg = new s2c_chat_msg { tp = U(d, "tp"), cid = r.cid, name = r.info.name, msg = S(d, "msg") };
+            s2c_chat_msg msg = new ChatMsg { tp = U(d, "tp"), cid = r.cid, name = r.info.name, msg = S(d, "msg") };
             uint to = U(d, "cid");
             if (to != 0)
             {
@@ -714,6 +714,427 @@ namespace GameServer
             foreach (uint cid in m_State.Online())
             {
                 m_State.SendTo(cid, msg);
+            }
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class LeaveLvl : s2c_leave_lvl
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                return Rpc(this, 250, bita);
+            }
+        }
+
+        class AbordMisRes : s2c_abord_mis_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(misid, 32);
+                return Rpc(this, 115, bita);
+            }
+        }
+
+        class AcceptMisRes : s2c_accept_mis_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_int(res, 16);
+                bita.write_uint(misid, 32);
+                return Rpc(this, 110, bita);
+            }
+        }
+
+        class AddBuddyRes : s2c_add_buddy_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(type, 8);
+                bita.write_bool(buddy != null);
+                if (buddy != null)
+                    buddy.write(bita);
+                bita.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
+                if (plys != null)
+                    foreach (msg_buddy e in plys)
+                        e.write(bita);
+                return Rpc(this, 170, bita);
+            }
+        }
+
+        class BecomeBuddy : s2c_become_buddy
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                return Rpc(this, 173, bita);
+            }
+        }
+
+        class ChatMsg : s2c_chat_msg
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tp, 8);
+                bita.write_uint(cid, 32);
+                bita.write_str(name);
+                bita.write_str(msg);
+                return Rpc(this, 160, bita);
+            }
+        }
+
+        class ClanterRes : s2c_clanter_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(clteid, 16);
+                bita.write_uint(clanid, 32);
+                bita.write_uint(defside, 8);
+                return Rpc(this, 232, bita);
+            }
+        }
+
+        class ComitMisRes : s2c_comit_mis_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_int(res, 16);
+                bita.write_uint(misid, 32);
+                return Rpc(this, 111, bita);
+            }
+        }
+
+        class CreateTeamRes : s2c_create_team_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tp, 8);
+                bita.write_bool(res);
+                bita.write_uint(tid, 32);
+                bita.write_uint(cid, 32);
+                bita.write_uint(sid, 32);
+                return Rpc(this, 120, bita);
+            }
+        }
+
+        class DelMailRes : s2c_del_mail_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(id, 32);
+                return Rpc(this, 158, bita);
+            }
+        }
+
+        class EnterLvlRes : s2c_enter_lvl_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(llid, 32);
+                bita.write_uint(ltpid, 16);
+                bita.write_uint(diff_lvl, 8);
+                bita.write_uint(end_tm, 32);
+                bita.write_uint(sidept == null ? 0u : (uint)sidept.Count, 8);
+                if (sidept != null)
+                    foreach (msg_level_sidept e in sidept)
+                        e.write(bita);
+                return Rpc(this, 242, bita);
+            }
+        }
+
+        class GetBuddyOlRes : s2c_get_buddy_ol_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(type, 8);
+                bita.write_uint(buddy == null ? 0u : (uint)buddy.Count, 8);
+                if (buddy != null)
+                    foreach (buddy_ol e in buddy)
+                        e.write(bita);
+                return Rpc(this, 174, bita);
+            }
+        }
+
+        class GetBuddyRes : s2c_get_buddy_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(type, 8);
+                bita.write_uint(buddy == null ? 0u : (uint)buddy.Count, 8);
+                if (buddy != null)
+                    foreach (msg_buddy e in buddy)
+                        e.write(bita);
+                return Rpc(this, 172, bita);
+            }
+        }
+
+        class GetFinedMisStateRes : s2c_get_fined_mis_state_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(fined == null ? 0u : (uint)fined.Count, 12);
+                if (fined != null)
+                    foreach (uint e in fined)
+                        bita.write_uint(e, 32);
+                bita.write_uint(fintars == null ? 0u : (uint)fintars.Count, 10);
+                if (fintars != null)
+                    foreach (uint e in fintars)
+                        bita.write_uint(e, 32);
+                return Rpc(this, 112, bita);
+            }
+        }
+
+        class GetItemsRes : s2c_get_items_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(itm == null ? 0u : (uint)itm.Count, 10);
+                if (itm != null)
+                    foreach (EquipInfo e in itm)
+                        e.write(bita);
+                bita.write_uint(eqp == null ? 0u : (uint)eqp.Count, 5);
+                if (eqp != null)
+                    foreach (EquipInfo e in eqp)
+                        e.write(bita);
+                bita.write_uint(maxi, 8);
+                return Rpc(this, 65, bita);
+            }
+        }
+
+        class GetLvlInfoRes : s2c_get_lvl_info_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(lvls == null ? 0u : (uint)lvls.Count, 8);
+                if (lvls != null)
+                    foreach (msg_lvl_cnt e in lvls)
+                        e.write(bita);
+                return Rpc(this, 244, bita);
+            }
+        }
+
+        class GetMail : s2c_get_mail
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(id, 32);
+                bita.write_uint(glbmail, 8);
+                bita.write_str(title);
+                bita.write_str(msg);
+                bita.write_uint(frmcid, 32);
+                bita.write_str(frmnm);
+                bita.write_uint(flag, 8);
+                bita.write_uint(tm, 32);
+                bita.write_bool(itm != null);
+                if (itm != null)
+                {
+                    bita.write_uint(itm.bndyb, 32);
+                    bita.write_uint(itm.gld, 32);
+                    bita.write_uint(itm.itm == null ? 0u : (uint)itm.itm.Count, 8);
+                    if (itm.itm != null)
+                    {
+                        foreach (s2c_get_mail.itmCC e in itm.itm)
+                        {
+                            bita.write_uint(e.id, 16);
+                            bita.write_uint(e.cnt, 16);
+                        }
+                    }
+                    bita.write_uint(itm.eqp == null ? 0u : (uint)itm.eqp.Count, 8);
+                    if (itm.eqp != null)
+                    {
+                        foreach (s2c_get_mail.eqpC e in itm.eqp)
+                        {
+                            bita.write_uint(e.id, 16);
+                            bita.write_uint(e.flvl, 8);
+                        }
+                    }
+                }
+                return Rpc(this, 153, bita);
+            }
+        }
+
+        class GetMailItemRes : s2c_get_mail_item_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(id, 32);
+                return Rpc(this, 157, bita);
+            }
+        }
+
+        class GetMailList : s2c_get_mail_list
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(glbmail, 8);
+                bita.write_uint(mails == null ? 0u : (uint)mails.Count, 16);
+                if (mails != null)
+                    foreach (NetSocket.Request.mails e in mails)
+                        e.write(bita);
+                return Rpc(this, 152, bita);
+            }
+        }
+
+        class GetMisLineStateRes : s2c_get_mis_line_state_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(misids == null ? 0u : (uint)misids.Count, 6);
+                if (misids != null)
+                    foreach (uint e in misids)
+                        bita.write_uint(e, 32);
+                return Rpc(this, 114, bita);
+            }
+        }
+
+        class GetPubedTeamRes : s2c_get_pubed_team_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(ltpid, 16);
+                bita.write_uint(total_cnt, 16);
+                bita.write_uint(idx_begin, 16);
+                bita.write_uint(teaminfo == null ? 0u : (uint)teaminfo.Count, 8);
+                if (teaminfo != null)
+                    foreach (team_info e in teaminfo)
+                        e.write(bita);
+                return Rpc(this, 131, bita);
+            }
+        }
+
+        class InviteJoinTeam : s2c_invite_join_team
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                bita.write_str(name);
+                return Rpc(this, 125, bita);
+            }
+        }
+
+        class JoinTeamReq : s2c_join_team_req
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                bita.write_str(name);
+                bita.write_uint(carr, 8);
+                bita.write_uint(sex, 8);
+                bita.write_uint(camp, 8);
+                bita.write_uint(level, 16);
+                bita.write_uint(vip, 8);
+                return Rpc(this, 121, bita);
+            }
+        }
+
+        class LeaveTeam : s2c_leave_team
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                bita.write_bool(kick);
+                return Rpc(this, 124, bita);
+            }
+        }
+
+        class PlayerJoinTeam : s2c_player_join_team
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                bita.write_str(name);
+                bita.write_uint(carr, 8);
+                bita.write_uint(sex, 8);
+                bita.write_uint(camp, 8);
+                bita.write_uint(level, 16);
+                bita.write_uint(vip, 8);
+                bita.write_uint(combpt, 32);
+                return Rpc(this, 134, bita);
+            }
+        }
+
+        class PublishTeamRes : s2c_publish_team_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_int(res, 16);
+                return Rpc(this, 128, bita);
+            }
+        }
+
+        class RmvBuddyRes : s2c_rmv_buddy_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                bita.write_uint(type, 8);
+                return Rpc(this, 171, bita);
+            }
+        }
+
+        class TeamChange : s2c_team_change
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                bita.write_uint(teamid, 32);
+                return Rpc(this, 136, bita);
             }
         }
     }

@@ -222,7 +222,7 @@ namespace GameServer
             // The characters of the logged-in account; a refused login has none.
             void SendLogin()
             {
-                s2c_ret_login ret = new s2c_ret_login();
+                s2c_ret_login ret = new RetLogin();
                 ret.svr_tm = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 if (m_Account != null)
                 {
@@ -249,7 +249,7 @@ namespace GameServer
                 Leave();
                 m_Role = m_Server.m_State.RoleOf((uint)c.cid);
                 m_Server.m_State.SetOnline((uint)c.cid, Send);
-                s2c_ret_map_change ret = new s2c_ret_map_change();
+                s2c_ret_map_change ret = new GameRequests.RetMapChange();
                 ret.mapid = place[0];
                 ret.iid = (uint)c.cid;
                 ret.x = place[1];
@@ -258,6 +258,68 @@ namespace GameServer
                 ret.dpitms = new List<s2c_item_droped>();
                 Send(ret);
                 m_Server.m_Requests.Enter(m_Role);
+            }
+        }
+
+        // ---- the replies it sends, written the way the game's classes read them ----
+
+        class RetLogin : s2c_ret_login
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                Dictionary<string, object> dict = new Dictionary<string, object>();
+                if (chas != null)
+                {
+                    List<object> lst = new List<object>();
+                    foreach (CharInfo c in chas)
+                    {
+                        Dictionary<string, object> d = new Dictionary<string, object>();
+                        d["cid"] = c.cid;
+                        d["name"] = c.name;
+                        d["carr"] = (uint)c.carr;
+                        d["sex"] = (uint)c.sex;
+                        d["camp"] = c.camp;
+                        d["lvl"] = (uint)c.lvl;
+                        d["clvl"] = (uint)c.clvl;
+                        d["last"] = c.last;
+                        d["crtm"] = c.crtm;
+                        d["letm"] = c.letm;
+                        d["blktm"] = c.blktm;
+                        if (c.eqp != null)
+                        {
+                            List<object> eqps = new List<object>();
+                            foreach (cha_eqp e in c.eqp)
+                            {
+                                Dictionary<string, object> de = new Dictionary<string, object>();
+                                de["pos"] = e.pos;
+                                de["ava"] = e.ava;
+                                eqps.Add(de);
+                            }
+                            d["eqp"] = eqps;
+                        }
+                        if (c.edue != null)
+                            d["edue"] = write_edu(c.edue);
+                        if (c.eduw != null)
+                            d["eduw"] = write_edu(c.eduw);
+                        lst.Add(d);
+                    }
+                    dict["chas"] = lst;
+                }
+                dict["svr_tm"] = svr_tm;
+                byte[] _tmp = Package.ins.pack_type_package(2, dict);
+                ms.WriteBytes(make_type_pkg_header(((uint)_tmp.Length + 4), 0));
+                ms.WriteBytes(_tmp);
+                return ms.OutByte();
+            }
+
+            static Dictionary<string, object> write_edu(cha_edu edu)
+            {
+                Dictionary<string, object> d = new Dictionary<string, object>();
+                d["tpid"] = edu.tpid;
+                d["line"] = edu.line;
+                d["act"] = edu.act;
+                return d;
             }
         }
     }

@@ -302,10 +302,30 @@ namespace GameServer
             {
                 r.mails.Add(m);
             }
-            s2c_got_new_mail got = new s2c_got_new_mail();
+            s2c_got_new_mail got = new GotNewMail();
             got.mail = m;
             SendTo(cid, got);
             return m;
+        }
+
+        // ---- the replies it sends, written the way the game's classes read them ----
+
+        class GotNewMail : s2c_got_new_mail
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(mail != null);
+                if (mail != null)
+                    mail.write(bita);
+                byte[] body = new byte[bita.get_byte_size() + 1];
+                body[0] = 154;
+                System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+                ms.WriteBytes(body);
+                return ms.OutByte();
+            }
         }
     }
 }

@@ -18,6 +18,18 @@ public class NetworkTests
         return frames[0];
     }
 
+    // 服务器写的一条 rpc 回复：帧头，消息号的低位，位流
+    static byte[] Reply(byte n, BitsArray bita)
+    {
+        Protocol_base msg = new Protocol_base();
+        byte[] body = new byte[bita.get_byte_size() + 1];
+        body[0] = n;
+        Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+        msg.ms.WriteBytes(msg.make_rpc_pkg_header((uint)(body.Length + 2), 0));
+        msg.ms.WriteBytes(body);
+        return msg.ms.OutByte();
+    }
+
     [Fact]
     public void TypePackageRequestReadsBackFieldByField()
     {
@@ -85,15 +97,14 @@ public class NetworkTests
     [Fact]
     public void ReplyDecodesAndTruncatedReplyIsSkipped()
     {
-        s2c_add_state msg = new s2c_add_state();
-        msg.iid = 77;
-        msg.states = new List<msg_state_par>();
-        msg_state_par st = new msg_state_par();
-        st.id = 9;
-        st.end_tm = 123456;
-        msg.states.Add(st);
+        // s2c_add_state：iid 77，一个状态 {id 9, end_tm 123456}
+        BitsArray b = new BitsArray();
+        b.write_uint(77, 16);
+        b.write_uint(1, 8);
+        b.write_uint(9, 16);
+        b.write_uint(123456, 32);
 
-        PkgReader.Frame f = OneFrame(msg.writebyte(), PkgReader.S2C_TYPE_BASE, PkgReader.S2C_RPC_BASE);
+        PkgReader.Frame f = OneFrame(Reply(24, b), PkgReader.S2C_TYPE_BASE, PkgReader.S2C_RPC_BASE);
         s2c_add_state back = (s2c_add_state)MsgManager.Decode(f);
         Assert.Equal(77u, back.iid);
         Assert.Equal(9u, back.states[0].id);
@@ -142,11 +153,12 @@ public class NetworkTests
                 Assert.Equal(4, s.Read(head, 0, 4));
                 Assert.True((head[0] & 0x80) != 0);
 
-                s2c_team_change msg = new s2c_team_change();
-                msg.cid = 42;
-                msg.teamid = 7;
+                // s2c_team_change：cid 42，teamid 7
+                BitsArray b = new BitsArray();
+                b.write_uint(42, 32);
+                b.write_uint(7, 32);
                 byte[] unknown = { 0x00, 0x04, 199, 0x55 };      // rpc 帧，编号 50199 没有消息类
-                byte[] reply = msg.writebyte();
+                byte[] reply = Reply(136, b);
                 s.Write(unknown, 0, unknown.Length);
                 s.Write(reply, 0, reply.Length);
 

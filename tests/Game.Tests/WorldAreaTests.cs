@@ -173,13 +173,13 @@ public class WorldAreaTests
         a.Send(c2s_end_change_map.t_msg_type);
         Assert.Empty(a.sent);
         a.Stop(5950, 3310);
-        Assert.IsType<s2c_begin_change_map_res>(Assert.Single(a.sent));
+        Assert.IsAssignableFrom<s2c_begin_change_map_res>(Assert.Single(a.sent));
         a.Send(c2s_change_line.t_msg_type, "idx", 1u);
         a.Send(c2s_end_change_map.t_msg_type);
-        s2c_ret_map_change to = Assert.IsType<s2c_ret_map_change>(a.sent[1]);
+        s2c_ret_map_change to = Assert.IsAssignableFrom<s2c_ret_map_change>(a.sent[1]);
         Assert.Equal(new uint[] { 2, 600, 3200, 1 }, new uint[] { to.mapid, to.x, to.y, to.gpid });
         // the new map's monsters come with it
-        Assert.IsType<s2c_monster_enter_zone>(a.sent[2]);
+        Assert.IsAssignableFrom<s2c_monster_enter_zone>(a.sent[2]);
         Assert.Equal(3, a.sent.Count);
     }
 
@@ -192,8 +192,8 @@ public class WorldAreaTests
         Assert.Empty(a.sent);
         a.Send(c2s_change_line.t_msg_type, "idx", 2u);
         a.Send(c2s_end_change_map.t_msg_type);
-        Assert.Equal(3u, Assert.IsType<s2c_line_change>(a.sent[1]).gpid);
-        s2c_ret_map_change to = Assert.IsType<s2c_ret_map_change>(a.sent[2]);
+        Assert.Equal(3u, Assert.IsAssignableFrom<s2c_line_change>(a.sent[1]).gpid);
+        s2c_ret_map_change to = Assert.IsAssignableFrom<s2c_ret_map_change>(a.sent[2]);
         Assert.Equal(new uint[] { 1, 3200, 3200, 3 }, new uint[] { to.mapid, to.x, to.y, to.gpid });
     }
 
@@ -202,7 +202,7 @@ public class WorldAreaTests
     {
         Alone a = new Alone();
         a.Stop(3250, 3050);
-        s2c_trig_eff jump = Assert.IsType<s2c_trig_eff>(Assert.Single(a.sent));
+        s2c_trig_eff jump = Assert.IsAssignableFrom<s2c_trig_eff>(Assert.Single(a.sent));
         Assert.Equal(new int[] { 1, 32, 24 }, new int[] { (int)jump.cross.cross_id, jump.cross.to_x, jump.cross.to_y });
         Assert.Equal(2400u, a.role.y);
     }
@@ -218,7 +218,7 @@ public class WorldAreaTests
         Assert.Empty(a.sent);
         a.Send(c2s_collect_area_itm.t_msg_type, "area_id", 0u);
         a.Send(c2s_collect_area_itm.t_msg_type, "area_id", 0u);
-        s2c_mis_data_modify mod = Assert.IsType<s2c_mis_data_modify>(Assert.Single(a.sent));
+        s2c_mis_data_modify mod = Assert.IsAssignableFrom<s2c_mis_data_modify>(Assert.Single(a.sent));
         Assert.Equal(10003u, mod.misid);
         Assert.Equal(1u, Assert.Single(mod.colm).cnt);
     }

@@ -23,30 +23,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(id, 16);
-            bita.write_uint(cnt, 16);
-            bita.write_uint(acp_ids == null ? 0u : (uint)acp_ids.Count, 8);
-            if (acp_ids != null)
-                foreach (uint e in acp_ids)
-                    bita.write_uint(e, 16);
-            bita.write_uint(prog == null ? 0u : (uint)prog.Count, 8);
-            if (prog != null)
-                foreach (LuaInterface.prog e in prog)
-                    e.write(bita);
-            bita.write_uint(fin_ids == null ? 0u : (uint)fin_ids.Count, 8);
-            if (fin_ids != null)
-                foreach (uint e in fin_ids)
-                    bita.write_uint(e, 16);
-            bita.write_uint(got_awd == null ? 0u : (uint)got_awd.Count, 8);
-            if (got_awd != null)
-                foreach (uint e in got_awd)
-                    bita.write_uint(e, 16);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 109;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

@@ -22,20 +22,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(llid, 32);
-            bita.write_uint(ltpid, 16);
-            bita.write_uint(diff_lvl, 8);
-            bita.write_uint(end_tm, 32);
-            bita.write_uint(sidept == null ? 0u : (uint)sidept.Count, 8);
-            if (sidept != null)
-                foreach (msg_level_sidept e in sidept)
-                    e.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 242;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

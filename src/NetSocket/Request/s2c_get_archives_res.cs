@@ -19,20 +19,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(achives == null ? 0u : (uint)achives.Count, 8);
-            if (achives != null)
-                foreach (Cross.msg_achives e in achives)
-                    e.write(bita);
-            bita.write_uint(acts == null ? 0u : (uint)acts.Count, 8);
-            if (acts != null)
-                foreach (uint e in acts)
-                    bita.write_uint(e, 16);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 35;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

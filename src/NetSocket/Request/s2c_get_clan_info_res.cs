@@ -19,29 +19,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_bool(info != null);
-            if (info != null)
-            {
-                bita.write_uint(info.id, 32);
-                bita.write_str(info.name);
-                bita.write_uint(info.lvl, 32);
-                bita.write_uint(info.clan_pt, 32);
-                bita.write_uint(info.camp, 32);
-                bita.write_uint(info.leader_cid, 32);
-                bita.write_uint(info.gold, 32);
-                bita.write_uint(info.mem_cnt, 32);
-            }
-
-            bita.write_uint(members == null ? 0u : (uint)members.Count, 16);
-            if (members != null)
-                foreach (uint e in members)
-                    bita.write_uint(e, 32);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 219;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

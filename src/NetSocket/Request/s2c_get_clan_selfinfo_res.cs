@@ -17,26 +17,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_bool(info != null);
-            if (info != null)
-            {
-                bita.write_uint(info.clanc, 32);
-                bita.write_uint(info.clang, 32);
-                bita.write_uint(info.clana, 32);
-                bita.write_uint(info.cur_clanagld, 32);
-                bita.write_uint(info.cur_clanayb, 32);
-                bita.write_bool(info.salary_got);
-            }
-
-            bita.write_bool(day_record != null);
-            if (day_record != null)
-                day_record.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 222;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

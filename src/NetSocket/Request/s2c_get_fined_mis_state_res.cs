@@ -19,20 +19,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(fined == null ? 0u : (uint)fined.Count, 12);
-            if (fined != null)
-                foreach (uint e in fined)
-                    bita.write_uint(e, 32);
-            bita.write_uint(fintars == null ? 0u : (uint)fintars.Count, 10);
-            if (fintars != null)
-                foreach (uint e in fintars)
-                    bita.write_uint(e, 32);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 112;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

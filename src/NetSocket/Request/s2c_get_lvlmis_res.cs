@@ -18,16 +18,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(misline == null ? 0u : (uint)misline.Count, 8);
-            if (misline != null)
-                foreach (s2c_get_lvlmis_res.mislineC e in misline)
-                    e.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 117;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 
@@ -56,12 +46,6 @@ namespace NetSocket.Request
         {
             lineid = buff.read_uint(8);
             lmisid = buff.read_uint(16);
-        }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(lineid, 8);
-            bita.write_uint(lmisid, 16);
         }
     }
     }

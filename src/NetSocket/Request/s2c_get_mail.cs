@@ -26,23 +26,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(id, 32);
-            bita.write_uint(glbmail, 8);
-            bita.write_str(title);
-            bita.write_str(msg);
-            bita.write_uint(frmcid, 32);
-            bita.write_str(frmnm);
-            bita.write_uint(flag, 8);
-            bita.write_uint(tm, 32);
-            bita.write_bool(itm != null);
-            if (itm != null)
-                itm.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 153;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 
@@ -109,30 +92,6 @@ namespace NetSocket.Request
                 e.id = buff.read_uint(16);
                 e.flvl = buff.read_uint(8);
                 eqp.Add(e);
-            }
-        }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(bndyb, 32);
-            bita.write_uint(gld, 32);
-            bita.write_uint(itm == null ? 0u : (uint)itm.Count, 8);
-            if (itm != null)
-            {
-                foreach (itmCC e in itm)
-                {
-                    bita.write_uint(e.id, 16);
-                    bita.write_uint(e.cnt, 16);
-                }
-            }
-            bita.write_uint(eqp == null ? 0u : (uint)eqp.Count, 8);
-            if (eqp != null)
-            {
-                foreach (eqpC e in eqp)
-                {
-                    bita.write_uint(e.id, 16);
-                    bita.write_uint(e.flvl, 8);
-                }
             }
         }
     }

@@ -19,17 +19,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(glbmail, 8);
-            bita.write_uint(mails == null ? 0u : (uint)mails.Count, 16);
-            if (mails != null)
-                foreach (NetSocket.Request.mails e in mails)
-                    e.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 152;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

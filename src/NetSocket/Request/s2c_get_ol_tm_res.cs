@@ -25,23 +25,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(ofla_tm, 32);
-            bita.write_uint(ol_add_exp, 32);
-            bita.write_uint(bb_add_exp, 32);
-            bita.write_uint(dan_add_exp, 32);
-            bita.write_int(item_cnt_cost, 16);
-            bita.write_int(item_cnt_other_cost, 16);
-            bita.write_uint(yb_cost, 32);
-            bita.write_uint(awd == null ? 0u : (uint)awd.Count, 8);
-            if (awd != null)
-                foreach (msg_itm e in awd)
-                    e.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 44;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

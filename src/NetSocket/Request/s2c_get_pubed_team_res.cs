@@ -21,19 +21,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(ltpid, 16);
-            bita.write_uint(total_cnt, 16);
-            bita.write_uint(idx_begin, 16);
-            bita.write_uint(teaminfo == null ? 0u : (uint)teaminfo.Count, 8);
-            if (teaminfo != null)
-                foreach (team_info e in teaminfo)
-                    e.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 131;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

@@ -23,38 +23,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(firstracttm, 32);
-            bita.write_uint(awdacts == null ? 0u : (uint)awdacts.Count, 6);
-            if (awdacts != null)
-                foreach (awdacts e in awdacts)
-                    e.write(bita);
-            bita.write_uint(shopbuy == null ? 0u : (uint)shopbuy.Count, 6);
-            if (shopbuy != null)
-                foreach (msg_ract_shop e in shopbuy)
-                    e.write(bita);
-            bita.write_uint(rankacts == null ? 0u : (uint)rankacts.Count, 6);
-            if (rankacts != null)
-                foreach (third_mode e in rankacts)
-                {
-                    bita.write_uint(e.ractid, 32);
-                    bita.write_uint(e.self_idx, 16);
-                    bita.write_uint(e.rnkv, 32);
-                    bita.write_uint(e.total_cnt, 16);
-                }
-            bita.write_uint(ybracts == null ? 0u : (uint)ybracts.Count, 6);
-            if (ybracts != null)
-                foreach (ybract e in ybracts)
-                {
-                    bita.write_uint(e.ractid, 32);
-                    bita.write_uint(e.self_idx, 16);
-                    bita.write_uint(e.rnkv, 32);
-                }
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 45;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

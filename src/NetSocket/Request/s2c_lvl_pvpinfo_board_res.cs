@@ -19,20 +19,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(infos == null ? 0u : (uint)infos.Count, 8);
-            if (infos != null)
-                foreach (msg_pvipinfo_board e in infos)
-                    e.write(bita);
-            bita.write_uint(sidept == null ? 0u : (uint)sidept.Count, 8);
-            if (sidept != null)
-                foreach (msg_level_sidept e in sidept)
-                    e.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 237;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

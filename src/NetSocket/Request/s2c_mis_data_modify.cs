@@ -20,21 +20,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(misid, 32);
-            bita.write_uint(km == null ? 0u : (uint)km.Count, 4);
-            if (km != null)
-                foreach (msg_mis_prog e in km)
-                    e.write(bita);
-            bita.write_uint(colm == null ? 0u : (uint)colm.Count, 4);
-            if (colm != null)
-                foreach (msg_mis_prog e in colm)
-                    e.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 113;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

@@ -18,27 +18,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(monsters == null ? 0u : (uint)monsters.Count, 8);
-            if (monsters != null)
-            {
-                foreach (MonsterInfo m in monsters)
-                {
-                    bita.write_uint(m.iid, 16);
-                    bita.write_uint(m.mid, 16);
-                    bita.write_uint(m.x, 16);
-                    bita.write_uint(m.y, 16);
-                    bita.write_int(m.face, 4);
-                    bita.write_uint(m.lvlsideid, 4);
-                    bita.write_int(m.hp, 32);
-                    bita.write_int(m.max_hp, 32);
-                }
-            }
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 55;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

@@ -26,26 +26,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(tp, 8);
-            bita.write_uint(subtp, 8);
-            bita.write_bool(name != null);
-            if (name != null) bita.write_str(name);
-            bita.write_bool(num != -9999999);
-            if (num != -9999999) bita.write_int(num, 8);
-            bita.write_bool(true); bita.write_uint(mov_to_step, 8);
-            bita.write_bool(true); bita.write_uint(next_throw_tm, 32);
-            bita.write_bool(true); bita.write_uint(bndyb_buy_cnt, 8);
-            bita.write_bool(true); bita.write_uint(richman_leftcnt, 8);
-            bita.write_bool(true); bita.write_uint(cur_gate, 8);
-            bita.write_bool(true); bita.write_uint(cur_step, 8);
-            bita.write_bool(richman != null);
-            if (richman != null) richman.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 255;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

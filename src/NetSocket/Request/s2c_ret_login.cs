@@ -21,48 +21,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            Dictionary<string, object> dict = new Dictionary<string, object>();
-            if (chas != null)
-            {
-                List<object> lst = new List<object>();
-                foreach (CharInfo c in chas)
-                {
-                    Dictionary<string, object> d = new Dictionary<string, object>();
-                    d["cid"] = c.cid;
-                    d["name"] = c.name;
-                    d["carr"] = (uint)c.carr;
-                    d["sex"] = (uint)c.sex;
-                    d["camp"] = c.camp;
-                    d["lvl"] = (uint)c.lvl;
-                    d["clvl"] = (uint)c.clvl;
-                    d["last"] = c.last;
-                    d["crtm"] = c.crtm;
-                    d["letm"] = c.letm;
-                    d["blktm"] = c.blktm;
-                    if (c.eqp != null)
-                    {
-                        List<object> eqps = new List<object>();
-                        foreach (cha_eqp e in c.eqp)
-                        {
-                            Dictionary<string, object> de = new Dictionary<string, object>();
-                            de["pos"] = e.pos;
-                            de["ava"] = e.ava;
-                            eqps.Add(de);
-                        }
-                        d["eqp"] = eqps;
-                    }
-                    if (c.edue != null)
-                        d["edue"] = write_edu(c.edue);
-                    if (c.eduw != null)
-                        d["eduw"] = write_edu(c.eduw);
-                    lst.Add(d);
-                }
-                dict["chas"] = lst;
-            }
-            dict["svr_tm"] = svr_tm;
-            byte[] _tmp = Package.ins.pack_type_package(2, dict);
-            ms.WriteBytes(make_type_pkg_header(((uint)_tmp.Length + 4), 0));
-            ms.WriteBytes(_tmp);
             return ms.OutByte();
         }
 
@@ -114,15 +72,6 @@ namespace NetSocket.Request
                 }
             }
             return this;
-        }
-
-        private static Dictionary<string, object> write_edu(cha_edu edu)
-        {
-            Dictionary<string, object> d = new Dictionary<string, object>();
-            d["tpid"] = edu.tpid;
-            d["line"] = edu.line;
-            d["act"] = edu.act;
-            return d;
         }
 
         private static cha_edu read_edu(Dictionary<string, object> d)

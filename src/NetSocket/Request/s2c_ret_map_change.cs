@@ -23,50 +23,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(mapid, 16);
-            bita.write_uint(iid, 16);
-            bita.write_uint(x, 16);
-            bita.write_uint(y, 16);
-            bita.write_uint(gpid, 16);
-            bita.write_uint(dpitms == null ? 0u : (uint)dpitms.Count, 8);
-            if (dpitms != null)
-            {
-                foreach (s2c_item_droped d in dpitms)
-                {
-                    bita.write_uint(d.dpid, 10);
-                    bita.write_uint(d.left_tm, 32);
-                    bita.write_uint(d.x, 8);
-                    bita.write_uint(d.y, 8);
-                    bita.write_bool(d.eqp != null);
-                    if (d.eqp != null)
-                    {
-                        bita.write_uint(d.eqp.id, 16);
-                        bita.write_bool(true);
-                        bita.write_uint(d.eqp.flvl, 5);
-                        bita.write_bool(true);
-                        bita.write_uint(d.eqp.flag, 24);
-                        bita.write_bool(true);
-                        bita.write_uint(d.eqp.veriex_cnt, 3);
-                        bita.write_bool(d.eqp.exatt_show);
-                        bita.write_bool(d.eqp.add_att);
-                    }
-                    bita.write_bool(d.itm != null);
-                    if (d.itm != null)
-                    {
-                        bita.write_uint(d.itm.id, 16);
-                        bita.write_bool(true);
-                        bita.write_uint(d.itm.cnt, 4);
-                    }
-                    bita.write_bool(true);
-                    bita.write_uint(d.gold, 16);
-                }
-            }
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 58;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

@@ -28,29 +28,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(tp, 8);
-            bita.write_uint(room, 16);
-            bita.write_uint(rid, 32);
-            bita.write_uint(owner, 32);
-            bita.write_uint(cid, 32);
-            bita.write_uint(cnt, 8);
-            bita.write_bool(ready);
-            bita.write_bool(passwd);
-            bita.write_uint(bpt, 32);
-            bita.write_uint(rooms == null ? 0u : (uint)rooms.Count, 8);
-            if (rooms != null)
-                foreach (team_rooms e in rooms)
-                    e.write(bita);
-            bita.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
-            if (plys != null)
-                foreach (uint e in plys)
-                    bita.write_uint(e, 32);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 135;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

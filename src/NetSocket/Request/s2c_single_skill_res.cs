@@ -20,21 +20,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(frm_iid, 16);
-            bita.write_uint(to_iid, 16);
-            bita.write_uint(sid, 16);
-            bita.write_bool(fmv != null);
-            if (fmv != null)
-                fmv.write(bita);
-            bita.write_bool(states != null);
-            if (states != null)
-                states.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 22;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

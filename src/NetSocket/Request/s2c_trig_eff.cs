@@ -20,18 +20,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(tp, 8);
-            bita.write_uint(iid, 32);
-            bita.write_uint(cross.cross_id, 32);
-            bita.write_uint(cross.tm, 32);
-            bita.write_uint((uint)cross.to_x, 32);
-            bita.write_uint((uint)cross.to_y, 32);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 7;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 
