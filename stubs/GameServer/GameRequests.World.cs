@@ -72,7 +72,7 @@ namespace GameServer
         // Where the character stops: on a map link the change to the link's map begins; on a cross point it jumps (or flies) to the point's end.
         void stop(ServerState.Role r, Dictionary<string, object> d)
         {
-            c2s_stop msg = new c2s_stop();
+            c2s_stop msg = new Stop();
             msg.readbyte((BitsArray)d["bits"]);
             r.x = msg.x;
             r.y = msg.y;
@@ -265,6 +265,19 @@ namespace GameServer
                 {
                     m_State.SendTo(r.cid, res);
                 }
+            }
+        }
+
+        // c2s_stop read the way the client writes it
+        class Stop : c2s_stop
+        {
+            public override Iclient_requst readbyte(BitsArray buff)
+            {
+                x = buff.read_uint(32u);
+                y = buff.read_uint(32u);
+                face = buff.read_uint(3u);
+                tm = buff.read_uint(32u);
+                return this;
             }
         }
 

@@ -37,13 +37,5 @@ namespace NetSocket.Request
             ms.WriteBytes(pkglen);
             return ms.OutByte();
         }
-        public override Iclient_requst readbyte(BitsArray buff)
-        {
-            x = buff.read_uint(32u);
-            y = buff.read_uint(32u);
-            face = buff.read_uint(3u);
-            tm = buff.read_uint(32u);
-            return this;
-        }
     }
 }
