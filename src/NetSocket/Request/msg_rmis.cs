@@ -17,14 +17,5 @@ namespace NetSocket.Request
             fincnt = buff.read_uint(8);
             freecnt = buff.read_uint(8);
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(id, 16);
-            bita.write_uint(misid, 32);
-            bita.write_uint(qual, 4);
-            bita.write_uint(fincnt, 8);
-            bita.write_uint(freecnt, 8);
-        }
     }
 }
