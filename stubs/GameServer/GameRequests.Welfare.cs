@@ -82,7 +82,7 @@ namespace GameServer
                 }
                 else
                 {
-                    m_State.SendTo(r.cid, new ChatMsg { tp = 6, msg = "not enough money" });
+                    m_State.SendTo(r.cid, new ChatMsg { tp = 6, msg = "余额不足" });
                 }
                 return;
             }
