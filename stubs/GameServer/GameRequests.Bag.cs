@@ -110,7 +110,7 @@ namespace GameServer
                 case c2s_sell_item.t_msg_type: SellItem(r, U(d, "id")); handled = true; break;
                 case c2s_sort_pkg.t_msg_type: SortPkg(r, U(d, "tp")); handled = true; break;
                 case c2s_use_item.t_msg_type: UseItem(r, U(d, "id"), U(d, "cnt")); handled = true; break;
-                case c2s_repo_get_items.t_msg_type: m_State.SendTo(r.cid, new s2c_repo_get_items_res { itm = new List<EquipInfo>(r.repo), maxi = r.repoMax }); handled = true; break;
+                case c2s_repo_get_items.t_msg_type: m_State.SendTo(r.cid, new RepoGetItemsRes { itm = new List<EquipInfo>(r.repo), maxi = r.repoMax }); handled = true; break;
                 case c2s_trans_repo_itm.t_msg_type: TransRepo(r, U(d, "id"), U(d, "tp")); handled = true; break;
                 case c2s_set_cur_archive.t_msg_type: SetCurArchive(r, U(d, "id"), B(d, "on")); handled = true; break;
             }
@@ -307,7 +307,7 @@ namespace GameServer
                 bita.write_uint(achives == null ? 0u : (uint)achives.Count, 8);
                 if (achives != null)
                     foreach (Cross.msg_achives e in achives)
-                        e.write(bita);
+                        Write(bita, e);
                 bita.write_uint(acts == null ? 0u : (uint)acts.Count, 8);
                 if (acts != null)
                     foreach (uint e in acts)
@@ -340,6 +340,29 @@ namespace GameServer
                 bita.write_uint(tp, 2);
                 return Rpc(this, 33, bita);
             }
+        }
+
+        class RepoGetItemsRes : s2c_repo_get_items_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(itm == null ? 0u : (uint)itm.Count, 10);
+                if (itm != null)
+                    foreach (EquipInfo e in itm)
+                        Write(bita, e);
+                bita.write_uint(maxi, 8);
+                return Rpc(this, 149, bita);
+            }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, msg_achives e)
+        {
+            bita.write_uint(e.id, 16);
+            bita.write_uint(e.tm, 32);
         }
     }
 }

@@ -135,7 +135,7 @@ namespace GameServer
                 {
                     foreach (msg_marry_dlglog e in logs)
                     {
-                        e.write(b);
+                        Write(b, e);
                     }
                 }
                 return Rpc(this, 167, b);
@@ -271,7 +271,7 @@ namespace GameServer
                 {
                     foreach (clan_listC e in clans)
                     {
-                        e.write(b);
+                        Write(b, e);
                     }
                 }
                 return Rpc(this, 220, b);
@@ -515,7 +515,7 @@ namespace GameServer
 
                 bita.write_bool(day_record != null);
                 if (day_record != null)
-                    day_record.write(bita);
+                    Write(bita, day_record);
                 return Rpc(this, 222, bita);
             }
         }
@@ -555,6 +555,36 @@ namespace GameServer
                 bita.write_uint(clan_pt, 32);
                 return Rpc(this, 215, bita);
             }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, msg_marry_dlglog e)
+        {
+            bita.write_uint(e.dlgid, 16);
+            bita.write_uint(e.tm, 32);
+            bita.write_uint(e.addpt, 16);
+            bita.write_uint(e.addmatept, 16);
+            bita.write_bool(e.wifedo);
+            bita.write_bool(e.mate != null);
+            if (e.mate != null)
+                bita.write_bool(e.mate.iswife);
+        }
+
+        static void Write(BitsArray bita, clan_listC e)
+        {
+            bita.write_uint(e.id, 32);
+            bita.write_str(e.name);
+            bita.write_str(e.clname);
+            bita.write_uint(e.lvl, 8);
+            bita.write_uint(e.camp, 8);
+            bita.write_uint(e.plycnt, 16);
+        }
+
+        static void Write(BitsArray bita, day_recordC e)
+        {
+            bita.write_uint(e.gold, 32);
+            bita.write_uint(e.yb, 32);
         }
     }
 }

@@ -52,7 +52,7 @@ namespace GameServer
                 case c2s_ply_msg.t_msg_type: handled |= ply_msg(r, d); break;
                 case c2s_get_lvl_pvpinfo_board.t_msg_type: lvl_pvpinfo_board(r); handled = true; break;
                 case c2s_get_worldboss_info.t_msg_type: m_State.SendTo(r.cid, BossInfo()); handled = true; break;
-                case c2s_get_cards.t_msg_type: m_State.SendTo(r.cid, new s2c_get_cards_res()); handled = true; break;
+                case c2s_get_cards.t_msg_type: m_State.SendTo(r.cid, new GetCardsRes()); handled = true; break;
             }
         }
 
@@ -247,7 +247,7 @@ namespace GameServer
 
         s2c_get_worldboss_info_res BossInfo()
         {
-            s2c_get_worldboss_info_res res = new s2c_get_worldboss_info_res { bosses = new List<boss_spawn>() };
+            s2c_get_worldboss_info_res res = new GetWorldbossInfoRes { bosses = new List<boss_spawn>() };
             foreach (KeyValuePair<uint, uint> b in m_State.Bosses)
             {
                 res.bosses.Add(new boss_spawn { mid = b.Key, respawntm = b.Value });
@@ -483,11 +483,11 @@ namespace GameServer
                 bita.write_uint(infos == null ? 0u : (uint)infos.Count, 8);
                 if (infos != null)
                     foreach (msg_pvipinfo_board e in infos)
-                        e.write(bita);
+                        Write(bita, e);
                 bita.write_uint(sidept == null ? 0u : (uint)sidept.Count, 8);
                 if (sidept != null)
                     foreach (msg_level_sidept e in sidept)
-                        e.write(bita);
+                        Write(bita, e);
                 return Rpc(this, 237, bita);
             }
         }
@@ -511,9 +511,102 @@ namespace GameServer
                 bita.write_bool(true); bita.write_uint(cur_gate, 8);
                 bita.write_bool(true); bita.write_uint(cur_step, 8);
                 bita.write_bool(richman != null);
-                if (richman != null) richman.write(bita);
+                if (richman != null) Write(bita, richman);
                 return Rpc(this, 255, bita);
             }
+        }
+
+        class GetCardsRes : s2c_get_cards_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tpawds == null ? 0u : (uint)tpawds.Count, 8);
+                if (tpawds != null)
+                    foreach (msg_tpawds e in tpawds)
+                        Write(bita, e);
+                bita.write_uint(fetched == null ? 0u : (uint)fetched.Count, 8);
+                if (fetched != null)
+                    foreach (uint e in fetched)
+                        bita.write_uint(e, 16);
+                bita.write_uint(cards == null ? 0u : (uint)cards.Count, 8);
+                if (cards != null)
+                    foreach (msg_card_ids e in cards)
+                        Write(bita, e);
+                bita.write_uint(tcyb, 32);
+                bita.write_uint(tcyb_xf, 32);
+                bita.write_bool(fstcharge);
+                return Rpc(this, 97, bita);
+            }
+        }
+
+        class GetWorldbossInfoRes : s2c_get_worldboss_info_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(bosses == null ? 0u : (uint)bosses.Count, 8);
+                if (bosses != null)
+                    foreach (boss_spawn e in bosses)
+                        Write(bita, e);
+                return Rpc(this, 17, bita);
+            }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, msg_pvipinfo_board e)
+        {
+            bita.write_uint(e.cid, 32);
+            bita.write_uint(e.pt, 32);
+            bita.write_uint(e.sideid, 8);
+            bita.write_uint(e.idx, 16);
+        }
+
+        static void Write(BitsArray bita, msg_level_sidept e)
+        {
+            bita.write_uint(e.sideid, 8);
+            bita.write_uint(e.pt, 32);
+        }
+
+        static void Write(BitsArray bita, rich__man_data e)
+        {
+            bita.write_uint(e.cur_gate, 8);
+            bita.write_uint(e.cur_step, 8);
+            bita.write_uint(e.mov_to_step, 8);
+            bita.write_uint(e.next_throw_tm, 32);
+            bita.write_uint(e.bndyb_buy_cnt, 8);
+            bita.write_uint(e.richman_leftcnt, 8);
+        }
+
+        static void Write(BitsArray bita, msg_tpawds e)
+        {
+            bita.write_uint(e.tp, 16);
+            bita.write_uint(e.functp, 8);
+            bita.write_uint(e.acttm, 32);
+            bita.write_uint(e.fintm, 32);
+            bita.write_uint(e.lvl, 16);
+            bita.write_uint(e.itm == null ? 0u : (uint)e.itm.Count, 8);
+            if (e.itm != null)
+                foreach (msg_itm i in e.itm)
+                    Write(bita, i);
+        }
+
+        static void Write(BitsArray bita, msg_card_ids e)
+        {
+            bita.write_uint(e.tp, 16);
+            bita.write_uint(e.ids == null ? 0u : (uint)e.ids.Count, 8);
+            if (e.ids != null)
+                foreach (uint i in e.ids)
+                    bita.write_uint(i, 16);
+        }
+
+        static void Write(BitsArray bita, boss_spawn e)
+        {
+            bita.write_uint(e.mid, 16);
+            bita.write_uint(e.respawntm, 32);
         }
     }
 }

@@ -380,7 +380,7 @@ namespace GameServer
                 bita.write_uint(iid, 16);
                 bita.write_bool(hpchange != null);
                 if (hpchange != null)
-                    hpchange.write(bita);
+                    Write(bita, hpchange);
                 return Rpc(this, 26, bita);
             }
         }
@@ -440,12 +440,34 @@ namespace GameServer
                 bita.write_uint(sid, 16);
                 bita.write_bool(fmv != null);
                 if (fmv != null)
-                    fmv.write(bita);
+                    Write(bita, fmv);
                 bita.write_bool(states != null);
                 if (states != null)
-                    states.write(bita);
+                    Write(bita, states);
                 return Rpc(this, 22, bita);
             }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, msg_hpchange e)
+        {
+            bita.write_uint(e.frm_iid, 16);
+            bita.write_int(e.hpadd, 32);
+            bita.write_uint(e.sid, 16);
+            bita.write_bool(e.die);
+        }
+
+        static void Write(BitsArray bita, msg_fmv e)
+        {
+            bita.write_uint(e.to_x, 32);
+            bita.write_uint(e.to_y, 32);
+        }
+
+        static void Write(BitsArray bita, msg_state_par e)
+        {
+            bita.write_uint(e.id, 16);
+            bita.write_uint(e.end_tm, 32);
         }
     }
 }

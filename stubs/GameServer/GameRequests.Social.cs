@@ -45,7 +45,7 @@ namespace GameServer
                 {
                     foreach (team_teammate e in plys)
                     {
-                        e.write(b);
+                        Write(b, e);
                     }
                 }
                 return Rpc(this, 133, b);
@@ -134,7 +134,7 @@ namespace GameServer
 
         s2c_query_ply_info_res PlyInfo(ServerState.Role p)
         {
-            return new s2c_query_ply_info_res { cid = p.cid, name = p.info.name, carr = p.info.carr, sex = p.info.sex, camp = p.info.camp, level = p.info.lvl, carrlvl = p.info.clvl, equip = new List<EquipInfo>() };
+            return new QueryPlyInfoRes { cid = p.cid, name = p.info.name, carr = p.info.carr, sex = p.info.sex, camp = p.info.camp, level = p.info.lvl, carrlvl = p.info.clvl, equip = new List<EquipInfo>() };
         }
 
         // The character of that name (with needdb also one not in the game); cid 0 when there is none.
@@ -283,13 +283,80 @@ namespace GameServer
                 bita.write_uint(rooms == null ? 0u : (uint)rooms.Count, 8);
                 if (rooms != null)
                     foreach (team_rooms e in rooms)
-                        e.write(bita);
+                        Write(bita, e);
                 bita.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
                 if (plys != null)
                     foreach (uint e in plys)
                         bita.write_uint(e, 32);
                 return Rpc(this, 135, bita);
             }
+        }
+
+        class QueryPlyInfoRes : s2c_query_ply_info_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                bita.write_str(name);
+                bita.write_uint(carr, 8);
+                bita.write_int(sex, 8);
+                bita.write_uint(camp, 8);
+                bita.write_int(level, 16);
+                bita.write_uint(carrlvl, 8);
+                bita.write_uint(combpt, 32);
+                bita.write_uint(clanid, 32);
+                bita.write_uint(equip == null ? 0u : (uint)equip.Count, 8);
+                if (equip != null)
+                {
+                    foreach (EquipInfo e in equip)
+                    {
+                        bita.write_uint(e.id, 32);
+                        bita.write_uint(e.tpid, 16);
+                        bita.write_uint(e.flvl, 5);
+                    }
+                }
+                Edu(bita, edu_equip);
+                Edu(bita, edu_weapon);
+                return Rpc(this, 253, bita);
+            }
+
+            static void Edu(BitsArray bita, education e)
+            {
+                bita.write_bool(e != null);
+                if (e == null)
+                    return;
+                bita.write_uint(e.id, 16);
+                bita.write_uint(e.line, 8);
+                bita.write_bool(e.is_active);
+            }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, team_teammate e)
+        {
+            bita.write_uint(e.cid, 32);
+            bita.write_str(e.name);
+            bita.write_uint(e.carr, 8);
+            bita.write_uint(e.sex, 8);
+            bita.write_uint(e.camp, 8);
+            bita.write_uint(e.level, 16);
+            bita.write_uint(e.vip, 8);
+            bita.write_uint(e.combat, 32);
+            bita.write_bool(e.online);
+        }
+
+        static void Write(BitsArray bita, team_rooms e)
+        {
+            bita.write_uint(e.room, 16);
+            bita.write_uint(e.rid, 32);
+            bita.write_uint(e.owner, 32);
+            bita.write_uint(e.cnt, 8);
+            bita.write_bool(e.ready);
+            bita.write_bool(e.passwd);
+            bita.write_uint(e.bpt, 32);
         }
     }
 }

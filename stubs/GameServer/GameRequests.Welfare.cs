@@ -20,7 +20,7 @@ namespace GameServer
                 case c2s_get_award.t_msg_type: get_award(r, d); break;
                 case c2s_get_ol_tm.t_msg_type: get_ol_tm(r); break;
                 case c2s_get_olawd.t_msg_type: get_olawd(r, d); break;
-                case c2s_get_undo_exp.t_msg_type: m_State.SendTo(r.cid, new s2c_get_undo_exp_res { data_lst = new msg_data_lst { can_get_lst = new List<msg_can_get_lst>() } }); break;
+                case c2s_get_undo_exp.t_msg_type: m_State.SendTo(r.cid, new GetUndoExpRes { data_lst = new msg_data_lst { can_get_lst = new List<msg_can_get_lst>() } }); break;
                 case c2s_get_dmis.t_msg_type: get_dmis(r, 0); break;
                 case c2s_get_dmis_prize.t_msg_type: get_dmis_prize(r, d); break;
                 case c2s_feed_back.t_msg_type: feed_back(r, d); break;
@@ -39,7 +39,7 @@ namespace GameServer
             uint from = r.seen != 0 ? r.seen : r.info.crtm;
             r.oflTm += ServerState.Now > from ? ServerState.Now - from : 0u;
             r.seen = ServerState.Now;
-            m_State.SendTo(r.cid, new s2c_feed_back_res { curr = FeedBack(r) });
+            m_State.SendTo(r.cid, new FeedBackRes { curr = FeedBack(r) });
         }
 
         // ---- money and goods ----
@@ -363,7 +363,7 @@ namespace GameServer
                 AddItem(r, i.id, i.cnt);
             }
             curr.isgot = true;
-            m_State.SendTo(r.cid, new s2c_feed_back_res { curr = curr, answers = answers, award_flag = 1 });
+            m_State.SendTo(r.cid, new FeedBackRes { curr = curr, answers = answers, award_flag = 1 });
         }
 
         // ---- vip and recharge ----
@@ -383,7 +383,7 @@ namespace GameServer
             {
                 r.fstChargeGot = true;
             }
-            m_State.SendTo(r.cid, new s2c_fetch_card_awd_res { res = ok ? 1 : 0, tp = tp, ids = new List<uint>() });
+            m_State.SendTo(r.cid, new FetchCardAwdRes { res = ok ? 1 : 0, tp = tp, ids = new List<uint>() });
         }
 
         // ---- running activities (config/general.cxml <ract>) ----
@@ -495,7 +495,7 @@ namespace GameServer
                 bita.write_uint(awd == null ? 0u : (uint)awd.Count, 8);
                 if (awd != null)
                     foreach (msg_itm e in awd)
-                        e.write(bita);
+                        Write(bita, e);
                 return Rpc(this, 44, bita);
             }
         }
@@ -515,7 +515,7 @@ namespace GameServer
                 bita.write_uint(prog == null ? 0u : (uint)prog.Count, 8);
                 if (prog != null)
                     foreach (LuaInterface.prog e in prog)
-                        e.write(bita);
+                        Write(bita, e);
                 bita.write_uint(fin_ids == null ? 0u : (uint)fin_ids.Count, 8);
                 if (fin_ids != null)
                     foreach (uint e in fin_ids)
@@ -536,7 +536,7 @@ namespace GameServer
                 BitsArray bita = new BitsArray();
                 bita.write_bool(info != null);
                 if (info != null)
-                    info.write(bita);
+                    Write(bita, info);
                 return Rpc(this, 46, bita);
             }
         }
@@ -551,11 +551,11 @@ namespace GameServer
                 bita.write_uint(awdacts == null ? 0u : (uint)awdacts.Count, 6);
                 if (awdacts != null)
                     foreach (awdacts e in awdacts)
-                        e.write(bita);
+                        Write(bita, e);
                 bita.write_uint(shopbuy == null ? 0u : (uint)shopbuy.Count, 6);
                 if (shopbuy != null)
                     foreach (msg_ract_shop e in shopbuy)
-                        e.write(bita);
+                        Write(bita, e);
                 bita.write_uint(rankacts == null ? 0u : (uint)rankacts.Count, 6);
                 if (rankacts != null)
                     foreach (third_mode e in rankacts)
@@ -590,6 +590,137 @@ namespace GameServer
                 }
                 return Rpc(this, 103, bita);
             }
+        }
+
+        class FeedBackRes : s2c_feed_back_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(curr != null);
+                if (curr != null)
+                    Write(bita, curr);
+                bita.write_uint(answers == null ? 0u : (uint)answers.Count, 6);
+                if (answers != null)
+                    foreach (uint e in answers)
+                        bita.write_uint(e, 1);
+                bita.write_uint(awards == null ? 0u : (uint)awards.Count, 6);
+                if (awards != null)
+                    foreach (uint e in awards)
+                        bita.write_uint(e, 16);
+                bita.write_uint(award_flag, 1);
+                bita.write_uint(endtm, 32);
+                return Rpc(this, 165, bita);
+            }
+        }
+
+        class FetchCardAwdRes : s2c_fetch_card_awd_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_int(res, 16);
+                bita.write_uint(tp, 16);
+                bita.write_uint(ids == null ? 0u : (uint)ids.Count, 8);
+                if (ids != null)
+                    foreach (uint e in ids)
+                        bita.write_uint(e, 16);
+                return Rpc(this, 98, bita);
+            }
+        }
+
+        class GetUndoExpRes : s2c_get_undo_exp_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(data_lst != null);
+                if (data_lst != null)
+                    Write(bita, data_lst);
+                return Rpc(this, 47, bita);
+            }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, msg_itm e)
+        {
+            bita.write_uint(e.id, 16);
+            bita.write_uint(e.cnt, 16);
+        }
+
+        static void Write(BitsArray bita, prog e)
+        {
+            bita.write_uint(e.id, 16);
+            bita.write_uint(e.cnt, 16);
+        }
+
+        static void Write(BitsArray bita, vip_info e)
+        {
+            bita.write_uint(e.vip, 8);
+            bita.write_uint(e.expire, 32);
+            bita.write_uint(e.fbvip_awd == null ? 0u : (uint)e.fbvip_awd.Count, 8);
+            if (e.fbvip_awd != null)
+                foreach (fbvip_awd a in e.fbvip_awd)
+                {
+                    bita.write_uint(a.lvl, 8);
+                    bita.write_uint(a.get_state, 8);
+                }
+        }
+
+        static void Write(BitsArray bita, awdacts e)
+        {
+            bita.write_uint(e.actid, 32);
+            bita.write_uint(e.awds == null ? 0u : (uint)e.awds.Count, 5);
+            if (e.awds != null)
+                foreach (first_mode a in e.awds)
+                {
+                    bita.write_uint(a.tid, 8);
+                    bita.write_uint(a.awdid, 32);
+                    bita.write_bool(a.selfgot);
+                    bita.write_bool(a.canGet);
+                    bita.write_uint(a.left_cnt, 16);
+                    bita.write_uint(a.mon_cnt, 16);
+                }
+        }
+
+        static void Write(BitsArray bita, msg_ract_shop e)
+        {
+            bita.write_uint(e.actid, 32);
+            bita.write_uint(e.idx == null ? 0u : (uint)e.idx.Count, 4);
+            if (e.idx != null)
+                foreach (uint i in e.idx)
+                    bita.write_uint(i, 4);
+        }
+
+        static void Write(BitsArray bita, curr_feed_back e)
+        {
+            bita.write_bool(e.isgot);
+            bita.write_uint(e.ques == null ? 0u : (uint)e.ques.Count, 8);
+            if (e.ques != null)
+                foreach (msg_ques q in e.ques)
+                {
+                    bita.write_uint(q.id, 16);
+                    bita.write_uint(q.choice, 8);
+                }
+            bita.write_uint(e.ques_itm == null ? 0u : (uint)e.ques_itm.Count, 8);
+            if (e.ques_itm != null)
+                foreach (msg_itm i in e.ques_itm)
+                    Write(bita, i);
+        }
+
+        static void Write(BitsArray bita, msg_data_lst e)
+        {
+            bita.write_uint(e.can_get_lst == null ? 0u : (uint)e.can_get_lst.Count, 8);
+            if (e.can_get_lst != null)
+                foreach (msg_can_get_lst c in e.can_get_lst)
+                {
+                    bita.write_uint(c.tp, 8);
+                    bita.write_uint(c.cnt, 16);
+                }
         }
     }
 }

@@ -350,11 +350,11 @@ namespace GameServer
                 bita.write_uint(km == null ? 0u : (uint)km.Count, 4);
                 if (km != null)
                     foreach (msg_mis_prog e in km)
-                        e.write(bita);
+                        Write(bita, e);
                 bita.write_uint(colm == null ? 0u : (uint)colm.Count, 4);
                 if (colm != null)
                     foreach (msg_mis_prog e in colm)
-                        e.write(bita);
+                        Write(bita, e);
                 return Rpc(this, 113, bita);
             }
         }
@@ -373,6 +373,14 @@ namespace GameServer
                 bita.write_uint((uint)cross.to_y, 32);
                 return Rpc(this, 7, bita);
             }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, msg_mis_prog e)
+        {
+            bita.write_uint(e.id, 32);
+            bita.write_uint(e.cnt, 16);
         }
     }
 }

@@ -786,11 +786,11 @@ namespace GameServer
                 bita.write_uint(type, 8);
                 bita.write_bool(buddy != null);
                 if (buddy != null)
-                    buddy.write(bita);
+                    Write(bita, buddy);
                 bita.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
                 if (plys != null)
                     foreach (msg_buddy e in plys)
-                        e.write(bita);
+                        Write(bita, e);
                 return Rpc(this, 170, bita);
             }
         }
@@ -884,7 +884,7 @@ namespace GameServer
                 bita.write_uint(sidept == null ? 0u : (uint)sidept.Count, 8);
                 if (sidept != null)
                     foreach (msg_level_sidept e in sidept)
-                        e.write(bita);
+                        Write(bita, e);
                 return Rpc(this, 242, bita);
             }
         }
@@ -899,7 +899,7 @@ namespace GameServer
                 bita.write_uint(buddy == null ? 0u : (uint)buddy.Count, 8);
                 if (buddy != null)
                     foreach (buddy_ol e in buddy)
-                        e.write(bita);
+                        Write(bita, e);
                 return Rpc(this, 174, bita);
             }
         }
@@ -914,7 +914,7 @@ namespace GameServer
                 bita.write_uint(buddy == null ? 0u : (uint)buddy.Count, 8);
                 if (buddy != null)
                     foreach (msg_buddy e in buddy)
-                        e.write(bita);
+                        Write(bita, e);
                 return Rpc(this, 172, bita);
             }
         }
@@ -946,11 +946,11 @@ namespace GameServer
                 bita.write_uint(itm == null ? 0u : (uint)itm.Count, 10);
                 if (itm != null)
                     foreach (EquipInfo e in itm)
-                        e.write(bita);
+                        Write(bita, e);
                 bita.write_uint(eqp == null ? 0u : (uint)eqp.Count, 5);
                 if (eqp != null)
                     foreach (EquipInfo e in eqp)
-                        e.write(bita);
+                        Write(bita, e);
                 bita.write_uint(maxi, 8);
                 return Rpc(this, 65, bita);
             }
@@ -965,7 +965,7 @@ namespace GameServer
                 bita.write_uint(lvls == null ? 0u : (uint)lvls.Count, 8);
                 if (lvls != null)
                     foreach (msg_lvl_cnt e in lvls)
-                        e.write(bita);
+                        Write(bita, e);
                 return Rpc(this, 244, bita);
             }
         }
@@ -1033,7 +1033,7 @@ namespace GameServer
                 bita.write_uint(mails == null ? 0u : (uint)mails.Count, 16);
                 if (mails != null)
                     foreach (NetSocket.Request.mails e in mails)
-                        e.write(bita);
+                        Write(bita, e);
                 return Rpc(this, 152, bita);
             }
         }
@@ -1064,7 +1064,7 @@ namespace GameServer
                 bita.write_uint(teaminfo == null ? 0u : (uint)teaminfo.Count, 8);
                 if (teaminfo != null)
                     foreach (team_info e in teaminfo)
-                        e.write(bita);
+                        Write(bita, e);
                 return Rpc(this, 131, bita);
             }
         }
@@ -1160,6 +1160,88 @@ namespace GameServer
                 bita.write_uint(cid, 32);
                 bita.write_uint(teamid, 32);
                 return Rpc(this, 136, bita);
+            }
+        }
+
+        // ---- the data classes of these replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, EquipInfo e)
+        {
+            bita.write_uint(e.id, 32);
+            bita.write_uint(e.tpid, 16);
+            bita.write_bool(e.bnd);
+            bita.write_uint(e.cnt, 10);
+            bita.write_uint(e.flvl, 5);
+        }
+
+        static void Write(BitsArray bita, msg_buddy e)
+        {
+            bita.write_uint(e.fcid, 32);
+            bita.write_str(e.name);
+            bita.write_uint(e.carr, 8);
+            bita.write_int(e.sex, 8);
+            bita.write_uint(e.camp, 8);
+            bita.write_int(e.lvl, 16);
+            bita.write_uint(e.carrlvl, 8);
+            bita.write_uint(e.combpt, 32);
+            bita.write_int(e.online, 8);
+        }
+
+        static void Write(BitsArray bita, buddy_ol e)
+        {
+            bita.write_uint(e.fcid, 32);
+            bita.write_bool(e.online);
+        }
+
+        static void Write(BitsArray bita, msg_lvl_cnt e)
+        {
+            bita.write_uint(e.ltpid, 16);
+            bita.write_uint(e.diff_lvl, 8);
+            bita.write_uint(e.cnt, 16);
+            bita.write_uint(e.bcnt, 16);
+        }
+
+        static void Write(BitsArray bita, team_info e)
+        {
+            bita.write_uint(e.tid, 32);
+            bita.write_uint(e.ltpid, 16);
+            bita.write_uint(e.ldiff, 8);
+            bita.write_uint(e.curcnt, 8);
+            bita.write_uint(e.camp, 8);
+            bita.write_str(e.lname);
+            bita.write_uint(e.lcarr, 8);
+            bita.write_uint(e.lsex, 8);
+            bita.write_uint(e.llevel, 16);
+        }
+
+        // a mail of the list, also the new mail of ServerState
+        internal static void Write(BitsArray bita, NetSocket.Request.mails e)
+        {
+            bita.write_uint(e.id, 32);
+            bita.write_uint(e.tp, 8);
+            bita.write_uint(e.glbmail, 8);
+            bita.write_str(e.title);
+            bita.write_str(e.msg);
+            bita.write_uint(e.frmcid, 32);
+            bita.write_uint(e.flag, 8);
+            bita.write_uint(e.tm, 32);
+            bita.write_uint(e.itms_cnt, 8);
+            bita.write_bool(e.itm != null);
+            if (e.itm != null)
+            {
+                bita.write_uint(e.itm.bndyb, 32);
+                bita.write_uint(e.itm.gld, 32);
+                bita.write_uint(e.itm.itm == null ? 0u : (uint)e.itm.itm.Count, 8);
+                if (e.itm.itm != null)
+                    foreach (msg_itm i in e.itm.itm)
+                        Write(bita, i);
+                bita.write_uint(e.itm.eqp == null ? 0u : (uint)e.itm.eqp.Count, 8);
+                if (e.itm.eqp != null)
+                    foreach (msg_eqp q in e.itm.eqp)
+                    {
+                        bita.write_uint(q.id, 16);
+                        bita.write_uint(q.flvl, 8);
+                    }
             }
         }
     }

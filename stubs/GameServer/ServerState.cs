@@ -318,7 +318,7 @@ namespace GameServer
                 BitsArray bita = new BitsArray();
                 bita.write_bool(mail != null);
                 if (mail != null)
-                    mail.write(bita);
+                    GameRequests.Write(bita, mail);
                 byte[] body = new byte[bita.get_byte_size() + 1];
                 body[0] = 154;
                 System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);

@@ -22,25 +22,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_bool(curr != null);
-            if (curr != null)
-                curr.write(bita);
-            bita.write_uint(answers == null ? 0u : (uint)answers.Count, 6);
-            if (answers != null)
-                foreach (uint e in answers)
-                    bita.write_uint(e, 1);
-            bita.write_uint(awards == null ? 0u : (uint)awards.Count, 6);
-            if (awards != null)
-                foreach (uint e in awards)
-                    bita.write_uint(e, 16);
-            bita.write_uint(award_flag, 1);
-            bita.write_uint(endtm, 32);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 165;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

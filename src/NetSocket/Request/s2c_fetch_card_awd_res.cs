@@ -20,18 +20,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_int(res, 16);
-            bita.write_uint(tp, 16);
-            bita.write_uint(ids == null ? 0u : (uint)ids.Count, 8);
-            if (ids != null)
-                foreach (uint e in ids)
-                    bita.write_uint(e, 16);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 98;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

@@ -23,27 +23,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(tpawds == null ? 0u : (uint)tpawds.Count, 8);
-            if (tpawds != null)
-                foreach (msg_tpawds e in tpawds)
-                    e.write(bita);
-            bita.write_uint(fetched == null ? 0u : (uint)fetched.Count, 8);
-            if (fetched != null)
-                foreach (uint e in fetched)
-                    bita.write_uint(e, 16);
-            bita.write_uint(cards == null ? 0u : (uint)cards.Count, 8);
-            if (cards != null)
-                foreach (msg_card_ids e in cards)
-                    e.write(bita);
-            bita.write_uint(tcyb, 32);
-            bita.write_uint(tcyb_xf, 32);
-            bita.write_bool(fstcharge);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 97;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

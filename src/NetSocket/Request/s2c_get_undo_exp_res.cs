@@ -16,15 +16,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_bool(data_lst != null);
-            if (data_lst != null)
-                data_lst.write(bita);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 47;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 

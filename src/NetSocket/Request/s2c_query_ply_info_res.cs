@@ -29,33 +29,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(cid, 32);
-            bita.write_str(name);
-            bita.write_uint(carr, 8);
-            bita.write_int(sex, 8);
-            bita.write_uint(camp, 8);
-            bita.write_int(level, 16);
-            bita.write_uint(carrlvl, 8);
-            bita.write_uint(combpt, 32);
-            bita.write_uint(clanid, 32);
-            bita.write_uint(equip == null ? 0u : (uint)equip.Count, 8);
-            if (equip != null)
-            {
-                foreach (EquipInfo e in equip)
-                {
-                    bita.write_uint(e.id, 32);
-                    bita.write_uint(e.tpid, 16);
-                    bita.write_uint(e.flvl, 5);
-                }
-            }
-            write_edu(bita, edu_equip);
-            write_edu(bita, edu_weapon);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 253;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 
@@ -95,16 +68,6 @@ namespace NetSocket.Request
             e.line = buff.read_uint(8);
             e.is_active = buff.read_bool();
             return e;
-        }
-
-        private static void write_edu(BitsArray bita, education e)
-        {
-            bita.write_bool(e != null);
-            if (e == null)
-                return;
-            bita.write_uint(e.id, 16);
-            bita.write_uint(e.line, 8);
-            bita.write_bool(e.is_active);
         }
     }
 }

@@ -19,17 +19,6 @@ namespace NetSocket.Request
         public override byte[] writebyte()
         {
             base.writebyte();
-            BitsArray bita = new BitsArray();
-            bita.write_uint(itm == null ? 0u : (uint)itm.Count, 10);
-            if (itm != null)
-                foreach (EquipInfo e in itm)
-                    e.write(bita);
-            bita.write_uint(maxi, 8);
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = 149;
-            System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            ms.WriteBytes(body);
             return ms.OutByte();
         }
 
