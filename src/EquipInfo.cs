@@ -39,13 +39,4 @@ public class EquipInfo
         cnt = buff.read_uint(10);
         flvl = buff.read_uint(5);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(id, 32);
-        bita.write_uint(tpid, 16);
-        bita.write_bool(bnd);
-        bita.write_uint(cnt, 10);
-        bita.write_uint(flvl, 5);
-    }
 }

@@ -24,20 +24,4 @@ public class awdacts
             awds.Add(e);
         }
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(actid, 32);
-        bita.write_uint(awds == null ? 0u : (uint)awds.Count, 5);
-        if (awds != null)
-            foreach (first_mode e in awds)
-            {
-                bita.write_uint(e.tid, 8);
-                bita.write_uint(e.awdid, 32);
-                bita.write_bool(e.selfgot);
-                bita.write_bool(e.canGet);
-                bita.write_uint(e.left_cnt, 16);
-                bita.write_uint(e.mon_cnt, 16);
-            }
-    }
 }

@@ -9,10 +9,4 @@ public class boss_spawn
         mid = buff.read_uint(16);
         respawntm = buff.read_uint(32);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(mid, 16);
-        bita.write_uint(respawntm, 32);
-    }
 }

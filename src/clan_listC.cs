@@ -17,14 +17,4 @@ public class clan_listC
         camp = buff.read_uint(8);
         plycnt = buff.read_uint(16);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(id, 32);
-        bita.write_str(name);
-        bita.write_str(clname);
-        bita.write_uint(lvl, 8);
-        bita.write_uint(camp, 8);
-        bita.write_uint(plycnt, 16);
-    }
 }

@@ -15,13 +15,4 @@ public class clan_reqsC
         carrlvl = buff.read_uint(8);
         lvl = buff.read_uint(16);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(cid, 32);
-        bita.write_str(name);
-        bita.write_uint(carr, 8);
-        bita.write_uint(carrlvl, 8);
-        bita.write_uint(lvl, 16);
-    }
 }

@@ -9,10 +9,4 @@ public class fbvip_awd
         lvl = buff.read_uint(8);
         get_state = buff.read_uint(8);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(lvl, 8);
-        bita.write_uint(get_state, 8);
-    }
 }

@@ -9,10 +9,4 @@ public class kmtrigs
         mid = buff.read_uint(16);
         cnt = buff.read_uint(16);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(mid, 16);
-        bita.write_uint(cnt, 16);
-    }
 }

@@ -9,10 +9,4 @@ public class monC
         mon_id = buff.read_uint(16);
         hp_per = buff.read_uint(8);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(mon_id, 16);
-        bita.write_uint(hp_per, 8);
-    }
 }

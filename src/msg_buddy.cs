@@ -25,17 +25,4 @@ public class msg_buddy
         combpt = buff.read_uint(32);
         online = buff.read_int(8);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(fcid, 32);
-        bita.write_str(name);
-        bita.write_uint(carr, 8);
-        bita.write_int(sex, 8);
-        bita.write_uint(camp, 8);
-        bita.write_int(lvl, 16);
-        bita.write_uint(carrlvl, 8);
-        bita.write_uint(combpt, 32);
-        bita.write_int(online, 8);
-    }
 }

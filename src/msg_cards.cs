@@ -31,19 +31,4 @@ public class msg_cards
             awd.Add(e);
         }
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(tp, 16);
-        bita.write_int(funcpar, 32);
-        bita.write_int(btn_state, 8);
-        bita.write_uint(cards == null ? 0u : (uint)cards.Count, 8);
-        if (cards != null)
-            foreach (uint e in cards)
-                bita.write_uint(e, 16);
-        bita.write_uint(awd == null ? 0u : (uint)awd.Count, 8);
-        if (awd != null)
-            foreach (msg_itm e in awd)
-                e.write(bita);
-    }
 }

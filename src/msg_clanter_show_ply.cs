@@ -7,9 +7,4 @@ public class msg_clanter_show_ply
     {
         name = buff.read_str();
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_str(name);
-    }
 }

@@ -9,10 +9,4 @@ public class msg_eqp
         id = buff.read_uint(16);
         flvl = buff.read_uint(8);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(id, 16);
-        bita.write_uint(flvl, 8);
-    }
 }

@@ -13,12 +13,4 @@ public class msg_hpchange
         sid = buff.read_uint(16);
         die = buff.read_bool();
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(frm_iid, 16);
-        bita.write_int(hpadd, 32);
-        bita.write_uint(sid, 16);
-        bita.write_bool(die);
-    }
 }

@@ -21,16 +21,4 @@ public class msg_marry_dlglog
             mate.read(buff);
         }
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(dlgid, 16);
-        bita.write_uint(tm, 32);
-        bita.write_uint(addpt, 16);
-        bita.write_uint(addmatept, 16);
-        bita.write_bool(wifedo);
-        bita.write_bool(mate != null);
-        if (mate != null)
-            mate.write(bita);
-    }
 }

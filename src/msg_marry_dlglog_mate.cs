@@ -7,9 +7,4 @@ public class msg_marry_dlglog_mate
     {
         iswife = buff.read_bool();
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_bool(iswife);
-    }
 }

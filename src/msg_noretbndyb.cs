@@ -9,10 +9,4 @@ public class msg_noretbndyb
         level = buff.read_uint(16);
         bndyb = buff.read_uint(32);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(level, 16);
-        bita.write_uint(bndyb, 32);
-    }
 }

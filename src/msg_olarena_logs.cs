@@ -15,13 +15,4 @@ public class msg_olarena_logs
         rank_new = buff.read_uint(16);
         tm = buff.read_uint(32);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_str(enemy_name);
-        bita.write_bool(is_attack);
-        bita.write_bool(is_win);
-        bita.write_uint(rank_new, 16);
-        bita.write_uint(tm, 32);
-    }
 }

@@ -11,11 +11,4 @@ public class msg_quickbar
         linktp = buff.read_uint(8);
         id = buff.read_uint(16);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(pos, 8);
-        bita.write_uint(linktp, 8);
-        bita.write_uint(id, 16);
-    }
 }

@@ -37,30 +37,4 @@ public class msg_showinfo
             edu_weapon.is_active = buff.read_bool();
         }
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_str(name);
-        bita.write_uint(carr, 8);
-        bita.write_uint(sex, 8);
-        bita.write_uint(camp, 8);
-        bita.write_uint(eqp == null ? 0u : (uint)eqp.Count, 8);
-        if (eqp != null)
-            foreach (uint e in eqp)
-                bita.write_uint(e, 16);
-        bita.write_bool(edu_equip != null);
-        if (edu_equip != null)
-        {
-            bita.write_uint(edu_equip.id, 16);
-            bita.write_uint(edu_equip.line, 8);
-            bita.write_bool(edu_equip.is_active);
-        }
-        bita.write_bool(edu_weapon != null);
-        if (edu_weapon != null)
-        {
-            bita.write_uint(edu_weapon.id, 16);
-            bita.write_uint(edu_weapon.line, 8);
-            bita.write_bool(edu_weapon.is_active);
-        }
-    }
 }

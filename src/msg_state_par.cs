@@ -10,10 +10,4 @@ public class msg_state_par
         id = buff.read_uint(16);
         end_tm = buff.read_uint(32);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(id, 16);
-        bita.write_uint(end_tm, 32);
-    }
 }

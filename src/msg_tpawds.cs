@@ -27,17 +27,4 @@ public class msg_tpawds
             itm.Add(e);
         }
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(tp, 16);
-        bita.write_uint(functp, 8);
-        bita.write_uint(acttm, 32);
-        bita.write_uint(fintm, 32);
-        bita.write_uint(lvl, 16);
-        bita.write_uint(itm == null ? 0u : (uint)itm.Count, 8);
-        if (itm != null)
-            foreach (msg_itm e in itm)
-                e.write(bita);
-    }
 }

@@ -17,14 +17,4 @@ public class rich__man_data
         bndyb_buy_cnt = buff.read_uint(8);
         richman_leftcnt = buff.read_uint(8);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(cur_gate, 8);
-        bita.write_uint(cur_step, 8);
-        bita.write_uint(mov_to_step, 8);
-        bita.write_uint(next_throw_tm, 32);
-        bita.write_uint(bndyb_buy_cnt, 8);
-        bita.write_uint(richman_leftcnt, 8);
-    }
 }

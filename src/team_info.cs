@@ -23,17 +23,4 @@ public class team_info
         lsex = buff.read_uint(8);
         llevel = buff.read_uint(16);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(tid, 32);
-        bita.write_uint(ltpid, 16);
-        bita.write_uint(ldiff, 8);
-        bita.write_uint(curcnt, 8);
-        bita.write_uint(camp, 8);
-        bita.write_str(lname);
-        bita.write_uint(lcarr, 8);
-        bita.write_uint(lsex, 8);
-        bita.write_uint(llevel, 16);
-    }
 }

@@ -21,16 +21,4 @@ public class team_join_reqs
         vip = buff.read_uint(8);
         sameteam = buff.read_uint(2);
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(cid, 32);
-        bita.write_str(name);
-        bita.write_uint(carr, 8);
-        bita.write_uint(sex, 8);
-        bita.write_uint(camp, 8);
-        bita.write_uint(level, 16);
-        bita.write_uint(vip, 8);
-        bita.write_uint(sameteam, 2);
-    }
 }

@@ -21,14 +21,4 @@ public class vip_info
             fbvip_awd.Add(e);
         }
     }
-
-    public void write(NetSocket.Request.BitsArray bita)
-    {
-        bita.write_uint(vip, 8);
-        bita.write_uint(expire, 32);
-        bita.write_uint(fbvip_awd == null ? 0u : (uint)fbvip_awd.Count, 8);
-        if (fbvip_awd != null)
-            foreach (fbvip_awd e in fbvip_awd)
-                e.write(bita);
-    }
 }

@@ -15,13 +15,5 @@ namespace Cross
             cnt_tar = buff.read_uint(16);
             acpmis = buff.read_uint(16);
         }
-
-        public void write(NetSocket.Request.BitsArray bita)
-        {
-            bita.write_uint(mistarid, 16);
-            bita.write_uint(cnt, 16);
-            bita.write_uint(cnt_tar, 16);
-            bita.write_uint(acpmis, 16);
-        }
     }
 }

@@ -11,11 +11,5 @@ namespace Cross
             showid = buff.read_uint(16);
             tm = buff.read_uint(32);
         }
-
-        public void write(NetSocket.Request.BitsArray bita)
-        {
-            bita.write_uint(showid, 16);
-            bita.write_uint(tm, 32);
-        }
     }
 }

@@ -30,18 +30,5 @@ namespace LuaInterface
                 ques_itm.Add(e);
             }
         }
-
-        public void write(NetSocket.Request.BitsArray bita)
-        {
-            bita.write_bool(isgot);
-            bita.write_uint(ques == null ? 0u : (uint)ques.Count, 8);
-            if (ques != null)
-                foreach (msg_ques e in ques)
-                    e.write(bita);
-            bita.write_uint(ques_itm == null ? 0u : (uint)ques_itm.Count, 8);
-            if (ques_itm != null)
-                foreach (msg_itm e in ques_itm)
-                    e.write(bita);
-        }
     }
 }

@@ -11,11 +11,5 @@ namespace LuaInterface
             tp = buff.read_uint(8);
             cnt = buff.read_uint(16);
         }
-
-        public void write(NetSocket.Request.BitsArray bita)
-        {
-            bita.write_uint(tp, 8);
-            bita.write_uint(cnt, 16);
-        }
     }
 }

@@ -19,13 +19,5 @@ namespace LuaInterface
                 can_get_lst.Add(e);
             }
         }
-
-        public void write(NetSocket.Request.BitsArray bita)
-        {
-            bita.write_uint(can_get_lst == null ? 0u : (uint)can_get_lst.Count, 8);
-            if (can_get_lst != null)
-                foreach (msg_can_get_lst e in can_get_lst)
-                    e.write(bita);
-        }
     }
 }

@@ -11,11 +11,5 @@ namespace LuaInterface
             id = buff.read_uint(16);
             choice = buff.read_uint(8);
         }
-
-        public void write(NetSocket.Request.BitsArray bita)
-        {
-            bita.write_uint(id, 16);
-            bita.write_uint(choice, 8);
-        }
     }
 }

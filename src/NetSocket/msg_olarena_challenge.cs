@@ -15,13 +15,5 @@ namespace NetSocket
             combpt = buff.read_int(32);
             ismon = buff.read_bool();
         }
-
-        public void write(NetSocket.Request.BitsArray bita)
-        {
-            bita.write_uint(id, 32);
-            bita.write_uint(rank, 16);
-            bita.write_int(combpt, 32);
-            bita.write_bool(ismon);
-        }
     }
 }

@@ -11,11 +11,5 @@ namespace NetSocket.Request
             fcid = buff.read_uint(32);
             online = buff.read_bool();
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(fcid, 32);
-            bita.write_bool(online);
-        }
     }
 }

@@ -13,11 +13,5 @@ namespace NetSocket.Request
             gold = buff.read_uint(32);
             yb = buff.read_uint(32);
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(gold, 32);
-            bita.write_uint(yb, 32);
-        }
     }
 }

@@ -11,11 +11,5 @@ namespace NetSocket.Request
             tpid = buff.read_uint(16);
             cnt = buff.read_uint(16);
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(tpid, 16);
-            bita.write_uint(cnt, 16);
-        }
     }
 }

@@ -34,22 +34,6 @@ namespace NetSocket.Request
             }
         }
 
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(id, 32);
-            bita.write_uint(tp, 8);
-            bita.write_uint(glbmail, 8);
-            bita.write_str(title);
-            bita.write_str(msg);
-            bita.write_uint(frmcid, 32);
-            bita.write_uint(flag, 8);
-            bita.write_uint(tm, 32);
-            bita.write_uint(itms_cnt, 8);
-            bita.write_bool(itm != null);
-            if (itm != null)
-                itm.write(bita);
-        }
-
         // 邮件附件
         public class itmC
         {
@@ -79,20 +63,6 @@ namespace NetSocket.Request
                     e.read(buff);
                     eqp.Add(e);
                 }
-            }
-
-            public void write(BitsArray bita)
-            {
-                bita.write_uint(bndyb, 32);
-                bita.write_uint(gld, 32);
-                bita.write_uint(itm == null ? 0u : (uint)itm.Count, 8);
-                if (itm != null)
-                    foreach (msg_itm e in itm)
-                        e.write(bita);
-                bita.write_uint(eqp == null ? 0u : (uint)eqp.Count, 8);
-                if (eqp != null)
-                    foreach (msg_eqp e in eqp)
-                        e.write(bita);
             }
         }
     }

@@ -13,12 +13,5 @@ namespace NetSocket.Request
             x = buff.read_uint(16);
             y = buff.read_uint(16);
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(id, 16);
-            bita.write_uint(x, 16);
-            bita.write_uint(y, 16);
-        }
     }
 }

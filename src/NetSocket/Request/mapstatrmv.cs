@@ -9,10 +9,5 @@ namespace NetSocket.Request
         {
             id = buff.read_uint(16);
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(id, 16);
-        }
     }
 }

@@ -17,14 +17,5 @@ namespace NetSocket.Request
             for (i = 0; i < cnt; ++i)
                 ids.Add(buff.read_uint(16));
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(tp, 16);
-            bita.write_uint(ids == null ? 0u : (uint)ids.Count, 8);
-            if (ids != null)
-                foreach (uint e in ids)
-                    bita.write_uint(e, 16);
-        }
     }
 }

@@ -11,11 +11,5 @@ namespace NetSocket.Request
             to_x = buff.read_uint(32);
             to_y = buff.read_uint(32);
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(to_x, 32);
-            bita.write_uint(to_y, 32);
-        }
     }
 }

@@ -11,11 +11,5 @@ namespace NetSocket.Request
             sideid = buff.read_uint(8);
             pt = buff.read_uint(32);
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(sideid, 8);
-            bita.write_uint(pt, 32);
-        }
     }
 }

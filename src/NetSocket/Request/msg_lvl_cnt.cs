@@ -15,13 +15,5 @@ namespace NetSocket.Request
             cnt = buff.read_uint(16);
             bcnt = buff.read_uint(16);
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(ltpid, 16);
-            bita.write_uint(diff_lvl, 8);
-            bita.write_uint(cnt, 16);
-            bita.write_uint(bcnt, 16);
-        }
     }
 }

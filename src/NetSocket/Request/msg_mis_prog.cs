@@ -11,11 +11,5 @@ namespace NetSocket.Request
             id = buff.read_uint(32);
             cnt = buff.read_uint(16);
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(id, 32);
-            bita.write_uint(cnt, 16);
-        }
     }
 }

@@ -15,13 +15,5 @@ namespace NetSocket.Request
             sideid = buff.read_uint(8);
             idx = buff.read_uint(16);
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(cid, 32);
-            bita.write_uint(pt, 32);
-            bita.write_uint(sideid, 8);
-            bita.write_uint(idx, 16);
-        }
     }
 }

@@ -17,14 +17,5 @@ namespace NetSocket.Request
             for (i = 0; i < cnt; ++i)
                 idx.Add(buff.read_uint(4));
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(actid, 32);
-            bita.write_uint(idx == null ? 0u : (uint)idx.Count, 4);
-            if (idx != null)
-                foreach (uint e in idx)
-                    bita.write_uint(e, 4);
-        }
     }
 }

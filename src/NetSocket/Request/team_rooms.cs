@@ -21,16 +21,5 @@ namespace NetSocket.Request
             passwd = buff.read_bool();
             bpt = buff.read_uint(32);
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(room, 16);
-            bita.write_uint(rid, 32);
-            bita.write_uint(owner, 32);
-            bita.write_uint(cnt, 8);
-            bita.write_bool(ready);
-            bita.write_bool(passwd);
-            bita.write_uint(bpt, 32);
-        }
     }
 }

@@ -32,18 +32,5 @@ namespace NetSocket.Request
             combat = buff.read_uint(32);
             online = buff.read_bool();
         }
-
-        public void write(BitsArray bita)
-        {
-            bita.write_uint(cid, 32);
-            bita.write_str(name);
-            bita.write_uint(carr, 8);
-            bita.write_uint(sex, 8);
-            bita.write_uint(camp, 8);
-            bita.write_uint(level, 16);
-            bita.write_uint(vip, 8);
-            bita.write_uint(combat, 32);
-            bita.write_bool(online);
-        }
     }
 }
