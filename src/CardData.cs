@@ -55,6 +55,33 @@ public class CardData
         _tcyb = data.tcyb;
         _tcyb_xf = data.tcyb_xf;
         _fstChargeGet = data.fstcharge;
+        _showRadio();
+    }
+
+    /// <summary>
+    /// 选中的选项所列的卡(功能类型即选项): 要消费的元宝(配置的 funcpar), 状态 1 可领取 -1 已领取 0 未达成
+    /// </summary>
+    void _showRadio()
+    {
+        List<msg_cards> datas = new List<msg_cards>();
+        for (int i = 0; i < _tpawds.Count; i++)
+        {
+            if (_radio == 0 || _tpawds[i].functp != _radio)
+            {
+                continue;
+            }
+            msg_cards card = new msg_cards();
+            card.tp = _tpawds[i].tp;
+            Cross.Variant conf = LoadConfigManager.svrGeneralConfig.GetCard(card.tp);
+            card.funcpar = conf != null && conf.ContainsKey("funcpar") ? conf["funcpar"]._int : 0;
+            card.btn_state = _fetched.Contains(card.tp) ? -1 : (_tcyb_xf >= card.funcpar ? 1 : 0);
+            card.cards = new List<uint>();
+            datas.Add(card);
+        }
+        if (datas.Count > 0)
+        {
+            GameDataManager.lguiNewKfActivityData._setShowData(datas, _radio);
+        }
     }
 
     /// <summary>
@@ -150,6 +177,12 @@ public class CardData
 
     public void OnFetchCardAwdRes(s2c_fetch_card_awd_res data)
     {
+        if (data.res < 0)
+        {
+            //失败时服务器给的是错误码(激活码已用, 无效)
+            UIToolTipManager.Instance.ShowPopTipMessage(SystemManager.database.GetSystemErrorMsg(data.res), PopTipMsgType.SYSMSG_TYPE_MIDMSG);
+            return;
+        }
         if (data.res != 1)
         {
             return;
@@ -166,11 +199,16 @@ public class CardData
         {
             _fstChargeGet = true;
         }
+        _showRadio();
     }
 
+    /// <summary>
+    /// 选中一个选项: 取卡的数据, 返回后列出这个选项的卡
+    /// </summary>
     public void onRadioClk(int idx)
     {
         _radio = idx;
+        initCardData();
     }
 
     /// <summary>

@@ -410,9 +410,10 @@ public class GUIManager : MonoBehaviour
             _button(gift.GetBackResContent.transform, "MoneyGetAll", gift.MoneyGetAll);
             for (int i = 0; i < gift.GetBackChilds.Length; i++)
             {
-                int row = i;
-                _button(gift.GetBackChilds[i].transform, "FreeGetOne", () => gift.FreeGetOne(row));
-                _button(gift.GetBackChilds[i].transform, "MoneyGetOne", () => gift.MoneyGetOne(row));
+                //一项找回它所示的类型
+                LuaInterface.GetBackChild child = gift.GetBackChilds[i];
+                _button(child.transform, "FreeGetOne", () => gift.FreeGetOne(child.data["tp"]._int));
+                _button(child.transform, "MoneyGetOne", () => gift.MoneyGetOne(child.data["tp"]._int));
             }
             //问卷: 每题3个答案(同组), 提交; 兑换码; 帮助; 关闭
             for (int i = 0; i < gift.questionChildren.Length; i++)

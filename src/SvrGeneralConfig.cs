@@ -120,6 +120,14 @@ public class SvrGeneralConfig : DataConfigBase
         return first("richman");
     }
 
+    /// <summary>
+    /// 一种卡(card tp functp lvl funcpar, itm, code)
+    /// </summary>
+    public Variant GetCard(uint tp)
+    {
+        return find("card", "tp", tp.ToString());
+    }
+
     public Variant get_undo_exp()
     {
         return first("undo_exp");

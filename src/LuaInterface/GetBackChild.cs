@@ -19,7 +19,7 @@ namespace LuaInterface
             data = undo;
             index = idx;
             nameLabel.text = SystemManager.database.GetLanguagePark("undoexp", undo["tp"]._str);
-            expLabel.text = undo.ContainsKey("exp") ? undo["exp"]._str : string.Empty;
+            expLabel.text = undo.ContainsKey("info") ? undo["info"]._str : string.Empty;
         }
     }
 }

@@ -66,7 +66,6 @@ namespace GameServer
                 case c2s_ply_msg.t_msg_type: handled |= ply_msg(r, d); break;
                 case c2s_get_lvl_pvpinfo_board.t_msg_type: lvl_pvpinfo_board(r); handled = true; break;
                 case c2s_get_worldboss_info.t_msg_type: m_State.SendTo(r.cid, BossInfo()); handled = true; break;
-                case c2s_get_cards.t_msg_type: m_State.SendTo(r.cid, new s2c_get_cards_res()); handled = true; break;
             }
         }
 

@@ -28,5 +28,12 @@ namespace GameServer
                 m_State.SendTo(r.cid, new s2c_ply_info { level = r.info.lvl, hp = hp, max_hp = hp, exp = r.exp, max_exp = row != null ? Attr(row, "exp") : 0, prepo = r.prepo });
             }
         }
+
+        // The character gains exp: every exp the server gives comes here.
+        public void GiveExp(ServerState.Role r, long exp)
+        {
+            r.exp += exp;
+            SendPlyInfo(r);
+        }
     }
 }

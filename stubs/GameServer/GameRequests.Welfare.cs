@@ -20,12 +20,14 @@ namespace GameServer
                 case c2s_get_award.t_msg_type: get_award(r, d); break;
                 case c2s_get_ol_tm.t_msg_type: get_ol_tm(r); break;
                 case c2s_get_olawd.t_msg_type: get_olawd(r, d); break;
-                case c2s_get_undo_exp.t_msg_type: m_State.SendTo(r.cid, new s2c_get_undo_exp_res { data_lst = new msg_data_lst { can_get_lst = new List<msg_can_get_lst>() } }); break;
+                case c2s_get_undo_exp.t_msg_type: get_undo_exp(r, d); break;
                 case c2s_get_dmis.t_msg_type: get_dmis(r, 0); break;
                 case c2s_get_dmis_prize.t_msg_type: get_dmis_prize(r, d); break;
                 case c2s_feed_back.t_msg_type: feed_back(r, d); break;
                 case c2s_get_vip.t_msg_type: SendVip(r); break;
                 case c2s_fetch_card_awd.t_msg_type: fetch_card_awd(r, d); break;
+                case c2s_get_cards.t_msg_type: get_cards(r); break;
+                case c2s_fetch_itm_card.t_msg_type: fetch_itm_card(r, d); break;
                 case c2s_get_ract.t_msg_type: get_ract(r, d); break;
                 case c2s_get_ract_awd.t_msg_type: get_ract_awd(r, d); break;
                 default: return;
@@ -39,6 +41,11 @@ namespace GameServer
             uint from = r.seen != 0 ? r.seen : r.info.crtm;
             r.oflTm += ServerState.Now > from ? ServerState.Now - from : 0u;
             r.seen = ServerState.Now;
+            r.olStart = ServerState.Now;
+            if (!r.inDays.Contains(ServerState.Now / 86400))
+            {
+                r.inDays.Add(ServerState.Now / 86400);
+            }
             m_State.SendTo(r.cid, new s2c_feed_back_res { curr = FeedBack(r) });
         }
 
@@ -238,34 +245,142 @@ namespace GameServer
 
         // ---- offline exp ----
 
-        // minutes offline (a started minute counts), each worth the configured exp
-        void get_ol_tm(ServerState.Role r)
+        // the <ofl_exp> row of a way to take the offline exp (tp 2 with items, 3 for yuanbao); tp 0: the row of the exp a minute
+        XmlElement OflExp(uint tp)
         {
             XmlDocument general = Config("general");
-            XmlElement ofl = general != null ? (XmlElement)general.DocumentElement.GetElementsByTagName("ofl_exp")[0] : null;
+            if (general != null)
+            {
+                foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("ofl_exp"))
+                {
+                    if (Attr(e, "tp") == tp)
+                    {
+                        return e;
+                    }
+                }
+            }
+            return null;
+        }
+
+        // minutes offline (a started minute counts), each worth the configured exp; what the ways to take it cost
+        void get_ol_tm(ServerState.Role r)
+        {
+            XmlElement ofl = OflExp(0);
+            XmlElement items = OflExp(2);
+            XmlElement yb = OflExp(3);
             uint min = (r.oflTm + 59) / 60;
-            s2c_get_ol_tm_res res = new s2c_get_ol_tm_res { ofla_tm = r.oflTm, yb_cost = min, awd = new List<msg_itm>() };
+            s2c_get_ol_tm_res res = new s2c_get_ol_tm_res { ofla_tm = r.oflTm, awd = new List<msg_itm>() };
             res.ol_add_exp = ofl != null ? min * Attr(ofl, "exp") : 0u;
-            res.dan_add_exp = res.ol_add_exp * 2;
-            res.bb_add_exp = res.ol_add_exp * 3;
+            res.item_cnt_cost = items != null ? (int)Attr(items, "cnt") : 0;
+            res.item_cnt_other_cost = yb != null ? (int)Attr(yb, "cnt") : 0;
+            res.yb_cost = yb != null ? min * Attr(yb, "pt_yb") : 0u;
             m_State.SendTo(r.cid, res);
         }
 
-        // tp 1 free, 3 for yuanbao (one a minute): the offline time is used up
+        // tp 1 free, 2 for the items of its row, 3 for yuanbao (pt_yb a minute): the exp the page showed, times the row's mul, and the offline time is used up
         void get_olawd(ServerState.Role r, Dictionary<string, object> d)
         {
+            uint tp = U(d, "tp");
+            XmlElement ofl = OflExp(0);
+            XmlElement way = tp == 1 ? null : OflExp(tp);
             uint min = (r.oflTm + 59) / 60;
-            if (r.oflTm == 0 || (U(d, "tp") == 3 && r.yb < min))
+            if (r.oflTm == 0 || ofl == null || (tp != 1 && way == null))
             {
                 return;
             }
-            if (U(d, "tp") == 3)
+            uint cost = tp == 3 ? min * Attr(way, "pt_yb") : 0u;
+            uint need = way != null ? Attr(way, "cnt") : 0u;
+            if (r.yb < cost || (need > 0 && ItemCount(r, Attr(way, "pt_tpid")) < need))
             {
-                r.yb -= (int)min;
+                return;
+            }
+            if (need > 0)
+            {
+                PayItem(r, Attr(way, "pt_tpid"), need, false);
+            }
+            if (cost > 0)
+            {
+                r.yb -= (int)cost;
                 SendChange(r, new ItemChange());
             }
             r.oflTm = 0;
+            GiveExp(r, (long)min * Attr(ofl, "exp") * (way != null ? Attr(way, "mul") : 1u));
             get_ol_tm(r);
+        }
+
+        // ---- give-back of the daily activities' exp (config/general.cxml <undo_exp>) ----
+
+        // the days of the give-back (the <undo_exp> days before today) on which the character was not in the game
+        uint MissedDays(ServerState.Role r, XmlElement undo)
+        {
+            uint today = ServerState.Now / 86400;
+            uint missed = 0;
+            for (uint day = today - Attr(undo, "days"); day < today; day++)
+            {
+                missed += r.inDays.Contains(day) ? 0u : 1u;
+            }
+            return missed;
+        }
+
+        // tp 0: the rows that can be taken back (each <exp_tp> by its place, times the missed days), not yet taken today;
+        // tp 1: take one (cost_tp 1 free, 2 for yuanbao; exp_tp the row) or all (cost_tp 3 free, 4 for yuanbao): free gives free_per percent, yuanbao yb_per percent for yb_cost a day
+        void get_undo_exp(ServerState.Role r, Dictionary<string, object> d)
+        {
+            XmlDocument general = Config("general");
+            XmlElement undo = general != null ? (XmlElement)general.DocumentElement.GetElementsByTagName("undo_exp")[0] : null;
+            uint today = ServerState.Now / 86400;
+            if (r.undoDay != today)
+            {
+                r.undoDay = today;
+                r.undoGot.Clear();
+            }
+            msg_data_lst lst = new msg_data_lst { can_get_lst = new List<msg_can_get_lst>() };
+            uint missed = undo != null ? MissedDays(r, undo) : 0u;
+            List<XmlElement> rows = undo != null ? undo.GetElementsByTagName("exp_tp").OfType<XmlElement>().ToList() : new List<XmlElement>();
+            if (U(d, "tp") == 1 && missed > 0)
+            {
+                uint cost_tp = U(d, "cost_tp");
+                bool yb = cost_tp == 2 || cost_tp == 4;
+                List<int> take = new List<int>();
+                for (int i = 0; i < rows.Count; i++)
+                {
+                    if (!r.undoGot.Contains((uint)i) && (cost_tp > 2 || i == U(d, "exp_tp")))
+                    {
+                        take.Add(i);
+                    }
+                }
+                uint cost = yb ? (uint)take.Sum(i => Attr(rows[i], "yb_cost")) * missed : 0u;
+                if (take.Count > 0 && r.yb >= cost)
+                {
+                    r.yb -= (int)cost;
+                    uint per = Attr(undo, yb ? "yb_per" : "free_per");
+                    long exp = 0;
+                    uint gold = 0;
+                    foreach (int i in take)
+                    {
+                        r.undoGot.Add((uint)i);
+                        foreach (XmlElement lvl in rows[i].GetElementsByTagName("level"))
+                        {
+                            if (Attr(lvl, "min") <= r.info.lvl && r.info.lvl <= Attr(lvl, "max"))
+                            {
+                                exp += (long)Attr(lvl, "exp") * missed * per / 100;
+                                gold += Attr(lvl, "gld") * missed * per / 100;
+                            }
+                        }
+                    }
+                    r.gold += (int)gold;
+                    SendChange(r, new ItemChange());
+                    GiveExp(r, exp);
+                }
+            }
+            for (int i = 0; i < rows.Count && missed > 0; i++)
+            {
+                if (!r.undoGot.Contains((uint)i))
+                {
+                    lst.can_get_lst.Add(new msg_can_get_lst { tp = (uint)i, cnt = missed });
+                }
+            }
+            m_State.SendTo(r.cid, new s2c_get_undo_exp_res { data_lst = lst });
         }
 
         // ---- daily missions ----
@@ -338,7 +453,7 @@ namespace GameServer
             return curr;
         }
 
-        // every question answered: the award goes into the bag once
+        // every question answered: the award goes into the bag once; the answers say which were right
         void feed_back(ServerState.Role r, Dictionary<string, object> d)
         {
             object v;
@@ -348,14 +463,18 @@ namespace GameServer
             {
                 return;
             }
+            // each answer: 1 when the choice sent is the question's right one (<ques right>), else 0
+            XmlElement fb = (XmlElement)Config("general").DocumentElement.GetElementsByTagName("feed_back")[0];
             List<uint> answers = new List<uint>();
             foreach (object o in ques)
             {
-                if (U(new Dictionary<string, object>((IDictionary<string, object>)o), "choice") == 0)
+                Dictionary<string, object> q = new Dictionary<string, object>((IDictionary<string, object>)o);
+                if (U(q, "choice") == 0)
                 {
                     return;
                 }
-                answers.Add(1);
+                XmlElement conf = fb.GetElementsByTagName("ques").OfType<XmlElement>().FirstOrDefault(e => Attr(e, "id") == U(q, "id"));
+                answers.Add(conf != null && Attr(conf, "right") == U(q, "choice") ? 1u : 0u);
             }
             r.fbGot = true;
             foreach (msg_itm i in curr.ques_itm)
@@ -374,7 +493,37 @@ namespace GameServer
             m_State.SendTo(r.cid, new s2c_get_vip_res { info = new vip_info { vip = on ? r.vip : 0u, expire = on ? r.vipExpire : 0u, fbvip_awd = new List<fbvip_awd>() } });
         }
 
-        // tp 0: the first-recharge gift, only for a character that has paid in
+        // ---- cards (config/general.cxml <card>: its award, the yuanbao to spend for a card of the spending radio, the activation codes of it) ----
+
+        List<XmlElement> Cards()
+        {
+            XmlDocument general = Config("general");
+            return general != null ? general.DocumentElement.GetElementsByTagName("card").OfType<XmlElement>().ToList() : new List<XmlElement>();
+        }
+
+        // the cards of config, the ones the character has taken, the codes it has used of each, what it paid in (nothing in the stand-in) and spent
+        void get_cards(ServerState.Role r)
+        {
+            s2c_get_cards_res res = new s2c_get_cards_res { tpawds = new List<msg_tpawds>(), fetched = new List<uint>(r.cardsGot), cards = new List<msg_card_ids>(), tcyb = r.tcyb, tcyb_xf = r.ybUsed, fstcharge = r.fstChargeGot };
+            foreach (XmlElement e in Cards())
+            {
+                msg_tpawds a = new msg_tpawds { tp = Attr(e, "tp"), functp = Attr(e, "functp"), lvl = Attr(e, "lvl"), itm = new List<msg_itm>() };
+                foreach (XmlElement itm in e.GetElementsByTagName("itm"))
+                {
+                    a.itm.Add(new msg_itm { id = Attr(itm, "id"), cnt = Attr(itm, "cnt") });
+                }
+                res.tpawds.Add(a);
+                List<uint> ids = e.GetElementsByTagName("code").OfType<XmlElement>().Where(c => r.codesUsed.Contains(c.GetAttribute("code"))).Select(c => Attr(c, "id")).ToList();
+                if (ids.Count > 0)
+                {
+                    res.cards.Add(new msg_card_ids { tp = a.tp, ids = ids });
+                }
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        // tp 0: the first-recharge gift, only for a character that has paid in;
+        // another tp: the card's award once, when the character has the card's level and has spent its yuanbao (funcpar)
         void fetch_card_awd(ServerState.Role r, Dictionary<string, object> d)
         {
             uint tp = U(d, "tp");
@@ -383,15 +532,46 @@ namespace GameServer
             {
                 r.fstChargeGot = true;
             }
+            XmlElement card = tp != 0 ? Cards().Find(e => Attr(e, "tp") == tp) : null;
+            if (card != null && !r.cardsGot.Contains(tp) && r.info.lvl >= Attr(card, "lvl") && r.ybUsed >= Attr(card, "funcpar"))
+            {
+                ok = true;
+                r.cardsGot.Add(tp);
+                foreach (XmlElement itm in card.GetElementsByTagName("itm"))
+                {
+                    AddItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
+                }
+            }
             m_State.SendTo(r.cid, new s2c_fetch_card_awd_res { res = ok ? 1 : 0, tp = tp, ids = new List<uint>() });
+        }
+
+        // an activation code of a card gives the card's award, once: a used code is refused with -1201, an unknown one with -1202 (SystemErrorCodeAsset)
+        void fetch_itm_card(ServerState.Role r, Dictionary<string, object> d)
+        {
+            string code = S(d, "code");
+            XmlElement card = Cards().Find(e => e.GetElementsByTagName("code").OfType<XmlElement>().Any(c => c.GetAttribute("code") == code));
+            int res = card == null ? -1202 : m_State.UsedCodes.Contains(code) ? -1201 : 1;
+            uint tp = card != null ? Attr(card, "tp") : 0u;
+            if (res == 1)
+            {
+                m_State.UsedCodes.Add(code);
+                r.codesUsed.Add(code);
+                foreach (XmlElement itm in card.GetElementsByTagName("itm"))
+                {
+                    AddItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
+                }
+            }
+            List<uint> ids = card != null ? card.GetElementsByTagName("code").OfType<XmlElement>().Where(c => r.codesUsed.Contains(c.GetAttribute("code"))).Select(c => Attr(c, "id")).ToList() : new List<uint>();
+            m_State.SendTo(r.cid, new s2c_fetch_card_awd_res { res = res, tp = tp, ids = ids });
         }
 
         // ---- running activities (config/general.cxml <ract>) ----
 
-        // an award of an activity can be taken once the character has been in the game tid days
+        // an award of an activity can be taken once the character has been in the game tid days (an award with oltm: once it has been online oltm seconds since it came in)
         awdacts Ract(ServerState.Role r, XmlElement act)
         {
             uint days = (ServerState.Now - r.info.crtm) / 86400 + 1;
+            uint online = ServerState.Now - r.olStart;
             awdacts a = new awdacts { actid = Attr(act, "id"), awds = new List<first_mode>() };
             List<uint> got;
             r.ractGot.TryGetValue(a.actid, out got);
@@ -399,7 +579,7 @@ namespace GameServer
             {
                 first_mode m = new first_mode { tid = Attr(e, "tid"), awdid = Attr(e, "id") };
                 m.selfgot = got != null && got.Contains(m.awdid);
-                m.canGet = !m.selfgot && days >= m.tid;
+                m.canGet = !m.selfgot && (e.HasAttribute("oltm") ? online >= Attr(e, "oltm") : days >= m.tid);
                 a.awds.Add(m);
             }
             return a;

@@ -152,6 +152,8 @@ namespace GameServer
                 m_Server.m_Requests.Handle(m_Role, c2s_leave_team.t_msg_type, null);
                 m_Server.m_Requests.LeaveSight(m_Role);
                 m_Server.m_State.SetOnline(m_Role.cid, null);
+                // offline from now on
+                m_Role.seen = ServerState.Now;
                 m_Role = null;
             }
 

@@ -21,6 +21,15 @@ namespace GameServer
             // offline time not yet taken (seconds); when the character last asked the server something
             public uint oflTm;
             public uint seen;
+            // when the character came into the game this time
+            public uint olStart;
+            // the days (since 1970) the character was in the game; the give-back rows taken on undoDay
+            public List<uint> inDays = new List<uint>();
+            public uint undoDay;
+            public List<uint> undoGot = new List<uint>();
+            // cards taken (by tp), activation codes used
+            public List<uint> cardsGot = new List<uint>();
+            public List<string> codesUsed = new List<string>();
             // questionnaire answered
             public bool fbGot;
             // vip level and end
@@ -31,6 +40,9 @@ namespace GameServer
             // yuanbao spent (the yuanbao ranking)
             public uint ybUsed;
         }
+
+        // activation codes used by any character (a code is good once)
+        public readonly List<string> UsedCodes = new List<string>();
 
         // every character the server holds (the rankings)
         public List<Role> Roles()
