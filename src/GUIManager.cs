@@ -935,7 +935,7 @@ public class GUIManager : MonoBehaviour
             _button(btns, "btn_setting", () => SystemPanel.ShowPad(true));
             _button(btns, "btn_clan", () => ClanPanel.ShowPad(true));
             _button(btns, "btn_marry", () => MarryPanel.ShowPad(true, 1));
-            _button(btns, "btn_shop", () => { PadShop.SetCurrentToggle(0); PadShop.ShowPad(true); });
+            _button(btns, "btn_shop", () => { PadShop.SetCurrentToggle(1); PadShop.ShowPad(true); });
             _button(btns, "btn_vip", () => PadVip.ShowPad(true));
             _button(btns, "btn_firstrecharge", () => FirstRecharge.ShowPad(true));
             _button(btns, "btn_welfare", () => PadGiftBad.openPanel(true, 0));
@@ -1087,7 +1087,7 @@ public class GUIManager : MonoBehaviour
         }
         else if (panel is Pad_Shop)
         {
-            //页签: 热卖, 充值, 绑定元宝, 积分; 关闭
+            //页签: 热卖, 充值, 特权, 金币; 关闭
             Pad_Shop shop = (Pad_Shop)panel;
             shop.Toggles = _children<UIToggle>(panel.transform, "tab", 4);
             for (int i = 0; i < shop.Toggles.Length; i++)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 商城: 页签 1 热卖 2 元宝 3 绑定元宝 4 积分
+/// 商城: 页签 1 热卖 2 充值 3 特权 4 金币(商城配置里商品的 tab)
 /// </summary>
 public class Pad_Shop : PadBase
 {
@@ -76,7 +76,7 @@ public class Pad_Shop : PadBase
     }
 
     /// <summary>
-    /// 列出当前页: 充值页是各充值档位, 其他页是商城配置里的商品(名字 价格)
+    /// 列出当前页: 充值页是各充值档位, 其他页是商城配置里这一页的商品(名字 价格)
     /// </summary>
     private void _showGoods()
     {
@@ -99,8 +99,12 @@ public class Pad_Shop : PadBase
             {
                 foreach (Cross.Variant goods in conf["goods"]._arr)
                 {
+                    if (goods["tab"]._int != currentToggle)
+                    {
+                        continue;
+                    }
                     Cross.Variant item = goods;
-                    string price = goods.ContainsKey("gold") ? goods["gold"]._str + " gold" : goods["yb"]._str + " yb";
+                    string price = goods.ContainsKey("gold") ? goods["gold"]._str + "金币" : goods["yb"]._str + "元宝";
                     _addRow("goods" + goods["tpid"]._str, SystemManager.database.GetLanguagePark("itemname", goods["tpid"]._str) + " " + price, () => OnClickGoods(item));
                 }
             }

@@ -29,6 +29,8 @@ public class VipInfoData
             return;
         }
         _vipInfo = data.info;
+        PlayerManager.characterInfo.isVip = isVip();
+        PlayerManager.characterInfo.vip = PlayerManager.characterInfo.isVip ? _vipInfo.vip : 0u;
         if (_getVipCallback != null)
         {
             Action<vip_info> cb = _getVipCallback;

@@ -229,7 +229,7 @@ namespace GameServer
             SendChange(r, c);
         }
 
-        // Uses cnt of a held item that is not worn (no pos): its <modatt> gold/yb/bndyb go to the money, the count goes down.
+        // Uses cnt of a held item that is not worn (no pos): its <modatt> gold/yb/bndyb go to the money, vip makes the character vip for vip_tm, the count goes down.
         void UseItem(ServerState.Role r, uint id, uint cnt)
         {
             EquipInfo held = r.bag.Find(i => i.id == id);
@@ -250,6 +250,13 @@ namespace GameServer
                     // the remote warehouse opens from the bag from now on
                     r.prepo = true;
                     SendPlyInfo(r);
+                }
+                if (Attr(mod, "vip") != 0)
+                {
+                    // vip of that level for the item's time (vip_tm seconds each), from now or from the end of the vip held
+                    r.vip = Math.Max(r.vip, Attr(mod, "vip"));
+                    r.vipExpire = Math.Max(r.vipExpire, ServerState.Now) + Attr(mod, "vip_tm") * cnt;
+                    SendVip(r);
                 }
             }
             held.cnt -= cnt;

@@ -62,6 +62,11 @@ namespace GameServer
             r.yb -= (int)(yb * cnt);
             r.ybUsed += yb * cnt;
             AddItem(r, tpid, cnt);
+            if (yb > 0)
+            {
+                // the yuanbao ranking follows the spend
+                get_ract(r, null);
+            }
             return true;
         }
 
