@@ -99,7 +99,8 @@ public class Pad_Shop : PadBase
             {
                 foreach (Cross.Variant goods in conf["goods"]._arr)
                 {
-                    if (goods["tab"]._int != currentToggle)
+                    //没写页签的商品在热卖页
+                    if ((goods.ContainsKey("tab") ? goods["tab"]._int : 1) != currentToggle)
                     {
                         continue;
                     }
