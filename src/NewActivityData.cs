@@ -51,6 +51,11 @@ public class NewActivityData
         {
             GameDataManager.activityData.firstracttmt = data.firstracttm;
         }
+        if (PlayerManager.characterInfo.serverTime == 0)
+        {
+            //进入游戏后第一次收到活动数据的时间: 今日在线从这时算起
+            PlayerManager.characterInfo.serverTime = NetSocket.Connection.cur_server_tm;
+        }
         if (data.awdacts != null)
         {
             for (int i = 0; i < data.awdacts.Count; i++)
