@@ -528,7 +528,7 @@ namespace GameServer
         }
 
         // tp 0: the first-recharge gift, only for a character that has paid in;
-        // another tp: the card's award once, when the character has the card's level and has spent its yuanbao (funcpar)
+        // another tp: the card's award once, when the character has the card's level and has spent its yuanbao (funcpar); a card with codes comes only by a code
         void fetch_card_awd(ServerState.Role r, Dictionary<string, object> d)
         {
             uint tp = U(d, "tp");
@@ -538,7 +538,7 @@ namespace GameServer
                 r.fstChargeGot = true;
             }
             XmlElement card = tp != 0 ? Cards().Find(e => Attr(e, "tp") == tp) : null;
-            if (card != null && !r.cardsGot.Contains(tp) && r.info.lvl >= Attr(card, "lvl") && r.ybUsed >= Attr(card, "funcpar"))
+            if (card != null && card.GetElementsByTagName("code").Count == 0 && !r.cardsGot.Contains(tp) && r.info.lvl >= Attr(card, "lvl") && r.ybUsed >= Attr(card, "funcpar"))
             {
                 ok = true;
                 r.cardsGot.Add(tp);
