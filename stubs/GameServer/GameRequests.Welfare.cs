@@ -253,18 +253,7 @@ namespace GameServer
         // the <ofl_exp> row of a way to take the offline exp (tp 2 with items, 3 for yuanbao); tp 0: the row of the exp a minute
         XmlElement OflExp(uint tp)
         {
-            XmlDocument general = Config("general");
-            if (general != null)
-            {
-                foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("ofl_exp"))
-                {
-                    if (Attr(e, "tp") == tp)
-                    {
-                        return e;
-                    }
-                }
-            }
-            return null;
+            return General("ofl_exp").Find(e => Attr(e, "tp") == tp);
         }
 
         // minutes offline (a started minute counts), each worth the configured exp; what the ways to take it cost
@@ -331,8 +320,7 @@ namespace GameServer
         // tp 1: take one (cost_tp 1 free, 2 for yuanbao; exp_tp the row) or all (cost_tp 3 free, 4 for yuanbao): free gives free_per percent, yuanbao yb_per percent for yb_cost a day
         void get_undo_exp(ServerState.Role r, Dictionary<string, object> d)
         {
-            XmlDocument general = Config("general");
-            XmlElement undo = general != null ? (XmlElement)general.DocumentElement.GetElementsByTagName("undo_exp")[0] : null;
+            XmlElement undo = General("undo_exp").FirstOrDefault();
             uint today = ServerState.Now / 86400;
             if (r.undoDay != today)
             {
@@ -469,7 +457,7 @@ namespace GameServer
                 return;
             }
             // each answer: 1 when the choice sent is the question's right one (<ques right>), else 0
-            XmlElement fb = (XmlElement)Config("general").DocumentElement.GetElementsByTagName("feed_back")[0];
+            XmlElement fb = General("feed_back")[0];
             List<uint> answers = new List<uint>();
             foreach (object o in ques)
             {
@@ -502,8 +490,7 @@ namespace GameServer
 
         List<XmlElement> Cards()
         {
-            XmlDocument general = Config("general");
-            return general != null ? general.DocumentElement.GetElementsByTagName("card").OfType<XmlElement>().ToList() : new List<XmlElement>();
+            return General("card");
         }
 
         // the cards of config, the ones the character has taken, the codes it has used of each, what it paid in (nothing in the stand-in) and spent
