@@ -14,6 +14,7 @@ public class ClanData
     protected day_recordC _dayRecord = null;
     protected List<uint> _members = new List<uint>();
     protected List<uint> _join_reqs = new List<uint>();         //入帮申请(cid)
+    protected Dictionary<uint, uint> _shopBought = new Dictionary<uint, uint>();   //帮派商店今日已购买(tpid -> 数量)
 
     /// <summary>
     /// 自己帮派的信息, 没有帮派时为null
@@ -36,6 +37,16 @@ public class ClanData
     public day_recordC GetClanDayRecord()
     {
         return _dayRecord;
+    }
+
+    /// <summary>
+    /// 帮派商店里这件物品今日已购买的数量
+    /// </summary>
+    public uint GetShopBought(uint tpid)
+    {
+        uint cnt;
+        _shopBought.TryGetValue(tpid, out cnt);
+        return cnt;
     }
 
     /// <summary>
@@ -217,6 +228,27 @@ public class ClanData
             _baseInfo.clan_pt += data.clan_pt;
         }
         _refreshPanel();
+    }
+
+    /// <summary>
+    /// 帮派消息: 升级被拒时提示错误码; 商店今日已购买的数量
+    /// </summary>
+    public void OnClanMsg(s2c_clan_msg data)
+    {
+        if (data.tp == 1)
+        {
+            UIToolTipManager.Instance.ShowPopTipMessage(SystemManager.database.GetSystemErrorMsg(data.res), PopTipMsgType.SYSMSG_TYPE_MIDMSG);
+            return;
+        }
+        if (data.tp == 2)
+        {
+            _shopBought.Clear();
+            foreach (itmsC e in data.shop_bought)
+            {
+                _shopBought[e.tpid] = e.cnt;
+            }
+            _refreshPanel();
+        }
     }
 
     /// <summary>

@@ -204,6 +204,8 @@ public class ClanPanel : PadBase
         for (int i = 0; shop != null && i < shop.Count; i++)
         {
             template_clan_shop item = _addItem(ShopPage, shopTemp, "shop" + i).GetComponent<template_clan_shop>();
+            //剩余数量: 每日可买减去今日已买
+            shop[i]["left_cnt"] = (int)shop[i]["daycanbuy"]._uint - (int)GameDataManager.clanData.GetShopBought(shop[i]["tpid"]._uint);
             item.InitData(shop[i]);
             UIEventListener.Get(item.btn_up.gameObject).onClick = (go) => item.OnClickbtn();
         }

@@ -189,6 +189,7 @@ public class GameDataManager
         MsgManager.AddListener<s2c_pl_join_clan>(data => clanData.OnPlJoinClan(data));
         MsgManager.AddListener<s2c_pl_leave_clan>(data => clanData.OnPlLeaveClan(data));
         MsgManager.AddListener<s2c_get_clans_list_res>(data => clanData.OnGetClanListRes(data));
+        MsgManager.AddListener<s2c_clan_msg>(data => clanData.OnClanMsg(data));
         MsgManager.AddListener<s2c_marry_res>(data => marryData.OnMarryInfo(data));
 
         MsgManager.AddListener<s2c_get_mail_list>(data => mailData.OnGetMailList(data));
@@ -199,6 +200,7 @@ public class GameDataManager
 
         MsgManager.AddListener<s2c_get_items_res>(data => itemData.OnGetItemsRes(data));
         MsgManager.AddListener<s2c_item_change>(data => itemData.OnItemChange(data));
+        MsgManager.AddListener<s2c_lotpt_res>(data => PlayerManager.characterInfo.lotexpt = (int)data.lotexpt);
         MsgManager.AddListener<s2c_repo_get_items_res>(data => itemData.OnRepoGetItemsRes(data));
         MsgManager.AddListener<s2c_trans_repo_itm_res>(data => itemData.OnTransRepoItmRes(data));
         MsgManager.AddListener<s2c_item_droped>(data => itemData.OnItemDroped(data));

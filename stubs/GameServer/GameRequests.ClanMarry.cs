@@ -41,6 +41,7 @@ namespace GameServer
             {
                 SendClan(m_State.Clans[r.clan], r.cid);
                 SendSelfClan(r);
+                SendShopBought(r);
             }
         }
 
@@ -311,6 +312,38 @@ namespace GameServer
             });
         }
 
+        // the clan message, as s2c_clan_msg reads it
+        class ClanMsg : s2c_clan_msg
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(tp, 8);
+                b.write_int(res, 16);
+                b.write_uint(shop_bought == null ? 0u : (uint)shop_bought.Count, 16);
+                if (shop_bought != null)
+                {
+                    foreach (itmsC e in shop_bought)
+                    {
+                        e.write(b);
+                    }
+                }
+                return Rpc(this, 226, b);
+            }
+        }
+
+        // what the character has bought in the clan shop today
+        void SendShopBought(ServerState.Role r)
+        {
+            ClanMsg msg = new ClanMsg { tp = 2, shop_bought = new List<itmsC>() };
+            foreach (KeyValuePair<uint, uint> e in r.clanBought)
+            {
+                msg.shop_bought.Add(new itmsC { tpid = e.Key, cnt = e.Value });
+            }
+            m_State.SendTo(r.cid, msg);
+        }
+
         // The character is in the clan; every member learns it.
         void JoinClan(ServerState.Clan c, ServerState.Role r)
         {
@@ -328,6 +361,7 @@ namespace GameServer
                 SendClan(c, cid);
             }
             SendSelfClan(r);
+            SendShopBought(r);
         }
 
         // The first character to ask joins at once and leads; later ones wait for the leader.
@@ -427,10 +461,17 @@ namespace GameServer
             {
                 c.clan_pt -= Attr(lvl, "up_pt");
                 c.lvl++;
+                Console.WriteLine("GameServer: clan " + c.id + " upgraded to level " + c.lvl);
                 foreach (uint cid in c.members)
                 {
                     SendClan(c, cid);
                 }
+            }
+            else if (tartp == 1)
+            {
+                // too few points or the top level (SystemErrorCodeAsset -1201)
+                Console.WriteLine("GameServer: clan " + c.id + " upgrade refused: " + c.clan_pt + " points of " + (lvl != null ? Attr(lvl, "up_pt") : 0u));
+                m_State.SendTo(r.cid, new ClanMsg { tp = 1, res = -1201 });
             }
             if (tartp == 4 && !r.salary_got && lvl != null && lvl.GetElementsByTagName("awd").Count > 0)
             {
@@ -465,6 +506,7 @@ namespace GameServer
             r.clanBought[tpid] = bought + cnt;
             AddItem(r, tpid, cnt);
             SendSelfClan(r);
+            SendShopBought(r);
         }
     }
 }

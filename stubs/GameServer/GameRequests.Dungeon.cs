@@ -42,6 +42,24 @@ namespace GameServer
         partial void EnterDungeon(ServerState.Role r)
         {
             LoadDungeon();
+            SendLotpt(r);
+        }
+
+        // the character's score, as s2c_lotpt_res reads it
+        class LotptRes : s2c_lotpt_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(lotexpt, 32);
+                return Rpc(this, 164, b);
+            }
+        }
+
+        void SendLotpt(ServerState.Role r)
+        {
+            m_State.SendTo(r.cid, new LotptRes { lotexpt = r.lotexpt });
         }
 
         partial void HandleDungeon(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
@@ -212,12 +230,18 @@ namespace GameServer
             }
         }
 
-        // the <awd> items of a difficulty into the bag
+        // the <awd> items of a difficulty into the bag, and its score (lotexpt) for the score shop
         void Award(ServerState.Role r, XmlElement row)
         {
             foreach (XmlElement a in row.GetElementsByTagName("awd"))
             {
                 AddItem(r, Attr(a, "tpid"), Attr(a, "cnt"));
+            }
+            if (Attr(row, "lotexpt") > 0)
+            {
+                r.lotexpt += Attr(row, "lotexpt");
+                Console.WriteLine("GameServer: " + r.info.name + " earned " + Attr(row, "lotexpt") + " score, now " + r.lotexpt);
+                SendLotpt(r);
             }
         }
 

@@ -79,9 +79,15 @@ namespace GameServer
                 if (ok && Buy(r, U(d, "tpid"), cnt, Attr(e, "gold"), Attr(e, "yb")))
                 {
                     r.lotexpt -= tp == 9 ? Attr(e, "lotexpt") * cnt : 0u;
+                    if (tp == 9)
+                    {
+                        Console.WriteLine("GameServer: " + r.info.name + " exchanged " + Attr(e, "lotexpt") * cnt + " score for " + cnt + " of item " + U(d, "tpid") + ", score now " + r.lotexpt);
+                        SendLotpt(r);
+                    }
                 }
                 else
                 {
+                    Console.WriteLine("GameServer: " + r.info.name + " refused: buying " + cnt + " of item " + U(d, "tpid") + " (tp " + tp + ", score " + r.lotexpt + ")");
                     m_State.SendTo(r.cid, new s2c_chat_msg { tp = 6, msg = "余额不足" });
                 }
                 return;
@@ -95,7 +101,10 @@ namespace GameServer
         {
             object v;
             IList<object> costs = d != null && d.TryGetValue("cost_itms", out v) ? v as IList<object> : null;
-            bool ok = costs != null && costs.Count > 0;
+            XmlElement recipe = GeneralRow("recipe", "id", U(d, "recipe"));
+            bool ok = costs != null && costs.Count > 0 && recipe != null;
+            // what the listed items come to, by kind
+            Dictionary<uint, uint> listed = new Dictionary<uint, uint>();
             if (ok)
             {
                 foreach (object o in costs)
@@ -103,8 +112,25 @@ namespace GameServer
                     Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
                     EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
                     ok &= held != null && held.cnt >= U(c, "cnt");
+                    if (held != null)
+                    {
+                        uint n;
+                        listed.TryGetValue(held.tpid, out n);
+                        listed[held.tpid] = n + U(c, "cnt");
+                    }
                 }
             }
+            // the recipe's cost (config/general.cxml <recipe><cost_itm itmid cnt/>) is met
+            if (ok)
+            {
+                foreach (XmlElement cost in recipe.GetElementsByTagName("cost_itm"))
+                {
+                    uint n;
+                    listed.TryGetValue(Attr(cost, "itmid"), out n);
+                    ok &= n >= Attr(cost, "cnt");
+                }
+            }
+            Console.WriteLine("GameServer: " + r.info.name + " merge by recipe " + U(d, "recipe") + (ok ? " done" : " refused"));
             ItemChange change = new ItemChange { modcnts = new List<modcnts>(), rmvids = new List<uint>() };
             if (ok)
             {
@@ -129,17 +155,7 @@ namespace GameServer
             {
                 SendChange(r, change);
                 // what the recipe makes (config/general.cxml <recipe>)
-                XmlDocument general = Config("general");
-                if (general != null)
-                {
-                    foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("recipe"))
-                    {
-                        if (Attr(e, "id") == U(d, "recipe"))
-                        {
-                            AddItem(r, Attr(e, "tpid"), Attr(e, "cnt"));
-                        }
-                    }
-                }
+                AddItem(r, Attr(recipe, "tpid"), Attr(recipe, "cnt"));
             }
         }
 
