@@ -445,6 +445,14 @@ namespace GameServer
                 SendChange(r, new ItemChange());
             }
             m_State.SendTo(r.cid, res);
+            // the other members see the clan's points (the donor adds them from its answer)
+            foreach (uint cid in c.members)
+            {
+                if (ok && cid != r.cid)
+                {
+                    SendClan(c, cid);
+                }
+            }
         }
 
         // tartp 1: the leader upgrades the clan with its points; tartp 4: today's salary (money) of the clan's level
