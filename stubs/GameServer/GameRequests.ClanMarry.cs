@@ -326,7 +326,8 @@ namespace GameServer
                 {
                     foreach (itmsC e in shop_bought)
                     {
-                        e.write(b);
+                        b.write_uint(e.tpid, 16);
+                        b.write_uint(e.cnt, 16);
                     }
                 }
                 return Rpc(this, 226, b);
