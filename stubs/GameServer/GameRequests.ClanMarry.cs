@@ -41,6 +41,7 @@ namespace GameServer
             {
                 SendClan(m_State.Clans[r.clan], r.cid);
                 SendSelfClan(r);
+                SendShopBought(r);
             }
         }
 
@@ -135,7 +136,7 @@ namespace GameServer
                 {
                     foreach (msg_marry_dlglog e in logs)
                     {
-                        e.write(b);
+                        Write(b, e);
                     }
                 }
                 return Rpc(this, 167, b);
@@ -271,7 +272,7 @@ namespace GameServer
                 {
                     foreach (clan_listC e in clans)
                     {
-                        e.write(b);
+                        Write(b, e);
                     }
                 }
                 return Rpc(this, 220, b);
@@ -291,7 +292,7 @@ namespace GameServer
 
         void SendClan(ServerState.Clan c, uint to)
         {
-            m_State.SendTo(to, new s2c_get_clan_info_res { info = new Cross.clan_base_info { id = c.id, name = c.name, lvl = c.lvl, clan_pt = c.clan_pt, camp = c.camp, leader_cid = c.leader, gold = c.gold, mem_cnt = (uint)c.members.Count }, members = new List<uint>(c.members) });
+            m_State.SendTo(to, new GetClanInfoRes { info = new Cross.clan_base_info { id = c.id, name = c.name, lvl = c.lvl, clan_pt = c.clan_pt, camp = c.camp, leader_cid = c.leader, gold = c.gold, mem_cnt = (uint)c.members.Count }, members = new List<uint>(c.members) });
         }
 
         void SendSelfClan(ServerState.Role r)
@@ -304,11 +305,44 @@ namespace GameServer
                 r.salary_got = false;
                 r.clanBought.Clear();
             }
-            m_State.SendTo(r.cid, new s2c_get_clan_selfinfo_res
+            m_State.SendTo(r.cid, new GetClanSelfinfoRes
             {
                 info = new Cross.self_clan_infoC { clanc = m_State.Clans[r.clan].leader == r.cid ? 1u : 0u, clang = r.clang, clana = r.clana, cur_clanagld = r.cur_clanagld, cur_clanayb = r.cur_clanayb, salary_got = r.salary_got },
                 day_record = new day_recordC { gold = r.cur_clanagld, yb = r.cur_clanayb }
             });
+        }
+
+        // the clan message, as s2c_clan_msg reads it
+        class ClanMsg : s2c_clan_msg
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(tp, 8);
+                b.write_int(res, 16);
+                b.write_uint(shop_bought == null ? 0u : (uint)shop_bought.Count, 16);
+                if (shop_bought != null)
+                {
+                    foreach (itmsC e in shop_bought)
+                    {
+                        b.write_uint(e.tpid, 16);
+                        b.write_uint(e.cnt, 16);
+                    }
+                }
+                return Rpc(this, 226, b);
+            }
+        }
+
+        // what the character has bought in the clan shop today
+        void SendShopBought(ServerState.Role r)
+        {
+            ClanMsg msg = new ClanMsg { tp = 2, shop_bought = new List<itmsC>() };
+            foreach (KeyValuePair<uint, uint> e in r.clanBought)
+            {
+                msg.shop_bought.Add(new itmsC { tpid = e.Key, cnt = e.Value });
+            }
+            m_State.SendTo(r.cid, msg);
         }
 
         // The character is in the clan; every member learns it.
@@ -324,10 +358,11 @@ namespace GameServer
             r.clanInvites.Clear();
             foreach (uint cid in c.members)
             {
-                m_State.SendTo(cid, new s2c_pl_join_clan { cid = r.cid });
+                m_State.SendTo(cid, new PlJoinClan { cid = r.cid });
                 SendClan(c, cid);
             }
             SendSelfClan(r);
+            SendShopBought(r);
         }
 
         // The first character to ask joins at once and leads; later ones wait for the leader.
@@ -344,7 +379,7 @@ namespace GameServer
                 return;
             }
             c.reqs.Add(r.cid);
-            m_State.SendTo(c.leader, new s2c_join_clan_req { cid = r.cid });
+            m_State.SendTo(c.leader, new JoinClanReq { cid = r.cid });
         }
 
         void aprov_join_clan(ServerState.Role r, Dictionary<string, object> d)
@@ -371,7 +406,7 @@ namespace GameServer
                 {
                     p.clanInvites.Add(r.clan);
                 }
-                m_State.SendTo(p.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
+                m_State.SendTo(p.cid, new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
                 return;
             }
             if (B(d, "agree") && r.clan == 0 && r.clanInvites.Count > 0)
@@ -393,7 +428,7 @@ namespace GameServer
             uint yb = U(d, "yb");
             bool ok = game != null && gold + yb > 0 && gold <= r.gold && yb <= r.yb
                 && r.cur_clanagld + gold <= Attr(game, "gld_donate_perday") && r.cur_clanayb + yb <= Attr(game, "yb_donate_perday");
-            s2c_clan_donate_res res = new s2c_clan_donate_res { res = ok ? 1 : 0 };
+            s2c_clan_donate_res res = new ClanDonateRes { res = ok ? 1 : 0 };
             if (ok)
             {
                 r.gold -= (int)gold;
@@ -411,6 +446,14 @@ namespace GameServer
                 SendChange(r, new ItemChange());
             }
             m_State.SendTo(r.cid, res);
+            // the other members see the clan's points (the donor adds them from its answer)
+            foreach (uint cid in c.members)
+            {
+                if (ok && cid != r.cid)
+                {
+                    SendClan(c, cid);
+                }
+            }
         }
 
         // tartp 1: the leader upgrades the clan with its points; tartp 4: today's salary (money) of the clan's level
@@ -427,10 +470,17 @@ namespace GameServer
             {
                 c.clan_pt -= Attr(lvl, "up_pt");
                 c.lvl++;
+                Console.WriteLine("GameServer: clan " + c.id + " upgraded to level " + c.lvl);
                 foreach (uint cid in c.members)
                 {
                     SendClan(c, cid);
                 }
+            }
+            else if (tartp == 1)
+            {
+                // too few points or the top level (SystemErrorCodeAsset -1203)
+                Console.WriteLine("GameServer: clan " + c.id + " upgrade refused: " + c.clan_pt + " points of " + (lvl != null ? Attr(lvl, "up_pt") : 0u));
+                m_State.SendTo(r.cid, new ClanMsg { tp = 1, res = -1203 });
             }
             if (tartp == 4 && !r.salary_got && lvl != null && lvl.GetElementsByTagName("awd").Count > 0)
             {
@@ -465,6 +515,127 @@ namespace GameServer
             r.clanBought[tpid] = bought + cnt;
             AddItem(r, tpid, cnt);
             SendSelfClan(r);
+            SendShopBought(r);
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class GetClanInfoRes : s2c_get_clan_info_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(info != null);
+                if (info != null)
+                {
+                    bita.write_uint(info.id, 32);
+                    bita.write_str(info.name);
+                    bita.write_uint(info.lvl, 32);
+                    bita.write_uint(info.clan_pt, 32);
+                    bita.write_uint(info.camp, 32);
+                    bita.write_uint(info.leader_cid, 32);
+                    bita.write_uint(info.gold, 32);
+                    bita.write_uint(info.mem_cnt, 32);
+                }
+
+                bita.write_uint(members == null ? 0u : (uint)members.Count, 16);
+                if (members != null)
+                    foreach (uint e in members)
+                        bita.write_uint(e, 32);
+                return Rpc(this, 219, bita);
+            }
+        }
+
+        class GetClanSelfinfoRes : s2c_get_clan_selfinfo_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(info != null);
+                if (info != null)
+                {
+                    bita.write_uint(info.clanc, 32);
+                    bita.write_uint(info.clang, 32);
+                    bita.write_uint(info.clana, 32);
+                    bita.write_uint(info.cur_clanagld, 32);
+                    bita.write_uint(info.cur_clanayb, 32);
+                    bita.write_bool(info.salary_got);
+                }
+
+                bita.write_bool(day_record != null);
+                if (day_record != null)
+                    Write(bita, day_record);
+                return Rpc(this, 222, bita);
+            }
+        }
+
+        class PlJoinClan : s2c_pl_join_clan
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                return Rpc(this, 212, bita);
+            }
+        }
+
+        class JoinClanReq : s2c_join_clan_req
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                return Rpc(this, 211, bita);
+            }
+        }
+
+        class ClanDonateRes : s2c_clan_donate_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_int(res, 16);
+                bita.write_uint(gold, 32);
+                bita.write_uint(yb, 32);
+                bita.write_uint(clang, 32);
+                bita.write_uint(clan_pt, 32);
+                return Rpc(this, 215, bita);
+            }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, msg_marry_dlglog e)
+        {
+            bita.write_uint(e.dlgid, 16);
+            bita.write_uint(e.tm, 32);
+            bita.write_uint(e.addpt, 16);
+            bita.write_uint(e.addmatept, 16);
+            bita.write_bool(e.wifedo);
+            bita.write_bool(e.mate != null);
+            if (e.mate != null)
+                bita.write_bool(e.mate.iswife);
+        }
+
+        static void Write(BitsArray bita, clan_listC e)
+        {
+            bita.write_uint(e.id, 32);
+            bita.write_str(e.name);
+            bita.write_str(e.clname);
+            bita.write_uint(e.lvl, 8);
+            bita.write_uint(e.camp, 8);
+            bita.write_uint(e.plycnt, 16);
+        }
+
+        static void Write(BitsArray bita, day_recordC e)
+        {
+            bita.write_uint(e.gold, 32);
+            bita.write_uint(e.yb, 32);
         }
     }
 }

@@ -194,7 +194,7 @@ namespace GameServer
                         m_State.Monsters[m.iid] = m;
                     }
                 }
-                s2c_monster_enter_zone msg = new s2c_monster_enter_zone { monsters = new List<MonsterInfo>() };
+                s2c_monster_enter_zone msg = new MonsterEnterZone { monsters = new List<MonsterInfo>() };
                 foreach (ServerState.Monster m in m_State.Monsters.Values)
                 {
                     if (m.mapid == mapid && m.hp > 0)
@@ -225,8 +225,8 @@ namespace GameServer
             }
             int dmg = Math.Min(Damage(skill), m.hp);
             m.hp -= dmg;
-            SendAll(new s2c_single_skill_res { frm_iid = r.cid, to_iid = m.iid, sid = sid });
-            SendAll(new s2c_attchange { iid = m.iid, hpchange = new msg_hpchange { frm_iid = r.cid, hpadd = -dmg, sid = sid, die = m.hp == 0 } });
+            SendAll(new SingleSkillRes { frm_iid = r.cid, to_iid = m.iid, sid = sid });
+            SendAll(new Attchange { iid = m.iid, hpchange = new msg_hpchange { frm_iid = r.cid, hpadd = -dmg, sid = sid, die = m.hp == 0 } });
             if (m.hp == 0)
             {
                 Kill(r, m);
@@ -264,7 +264,7 @@ namespace GameServer
                     {
                         m.hp = m.max_hp;
                         m.respawn_tm = 0;
-                        SendAll(new s2c_monster_spawn { iid = m.iid, mid = m.mid, hp = m.hp, max_hp = m.max_hp, x = m.x, y = m.y });
+                        SendAll(new MonsterSpawn { iid = m.iid, mid = m.mid, hp = m.hp, max_hp = m.max_hp, x = m.x, y = m.y });
                     }
                 }
             }
@@ -286,7 +286,7 @@ namespace GameServer
             m_State.Drops.Remove(dpid);
             EquipInfo e = new EquipInfo { id = m_State.NewId(), tpid = p.tpid, cnt = p.cnt };
             r.bag.Add(e);
-            m_State.SendTo(r.cid, new ItemAdd { add = new List<EquipInfo> { e } });
+            m_State.SendTo(r.cid, new ItemChange { add = new List<EquipInfo> { e } });
         }
 
         // ---- replies whose game classes read but do not write ----
@@ -371,39 +371,103 @@ namespace GameServer
             }
         }
 
-        // items new in the bag, as s2c_item_change reads them (nothing else changes)
-        class ItemAdd : s2c_item_change
+        class Attchange : s2c_attchange
         {
             public override byte[] writebyte()
             {
                 base.writebyte();
-                BitsArray b = new BitsArray();
-                // bag, repository and temporary repository order, money, points, tp, flag, id
-                for (int i = 0; i < 14; i++)
+                BitsArray bita = new BitsArray();
+                bita.write_uint(iid, 16);
+                bita.write_bool(hpchange != null);
+                if (hpchange != null)
+                    Write(bita, hpchange);
+                return Rpc(this, 26, bita);
+            }
+        }
+
+        class MonsterEnterZone : s2c_monster_enter_zone
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(monsters == null ? 0u : (uint)monsters.Count, 8);
+                if (monsters != null)
                 {
-                    b.write_bool(false);
-                }
-                b.write_bool(true);
-                b.write_uint((uint)add.Count, 10);
-                foreach (EquipInfo e in add)
-                {
-                    b.write_uint(e.id, 32);
-                    b.write_uint(e.tpid, 16);
-                    b.write_bool(e.bnd);
-                    b.write_bool(true);
-                    b.write_uint(e.cnt, 10);
-                    // no forging, durability, expiry, warehouse, additional attribute, fh, t_lvl, avatar
-                    for (int i = 0; i < 8; i++)
+                    foreach (MonsterInfo m in monsters)
                     {
-                        b.write_bool(false);
+                        bita.write_uint(m.iid, 16);
+                        bita.write_uint(m.mid, 16);
+                        bita.write_uint(m.x, 16);
+                        bita.write_uint(m.y, 16);
+                        bita.write_int(m.face, 4);
+                        bita.write_uint(m.lvlsideid, 4);
+                        bita.write_int(m.hp, 32);
+                        bita.write_int(m.max_hp, 32);
                     }
                 }
-                // no count changes, attribute changes or removals
-                b.write_bool(false);
-                b.write_bool(false);
-                b.write_bool(false);
-                return Rpc(this, 75, b);
+                return Rpc(this, 55, bita);
             }
+        }
+
+        class MonsterSpawn : s2c_monster_spawn
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(iid, 16);
+                bita.write_uint(mid, 16);
+                bita.write_uint(respawntm, 32);
+                bita.write_int(hp, 32);
+                bita.write_int(max_hp, 32);
+                bita.write_uint(ltpid, 16);
+                bita.write_uint(speed, 16);
+                bita.write_uint(x, 16);
+                bita.write_uint(y, 16);
+                return Rpc(this, 20, bita);
+            }
+        }
+
+        class SingleSkillRes : s2c_single_skill_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(frm_iid, 16);
+                bita.write_uint(to_iid, 16);
+                bita.write_uint(sid, 16);
+                bita.write_bool(fmv != null);
+                if (fmv != null)
+                    Write(bita, fmv);
+                bita.write_bool(states != null);
+                if (states != null)
+                    Write(bita, states);
+                return Rpc(this, 22, bita);
+            }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, msg_hpchange e)
+        {
+            bita.write_uint(e.frm_iid, 16);
+            bita.write_int(e.hpadd, 32);
+            bita.write_uint(e.sid, 16);
+            bita.write_bool(e.die);
+        }
+
+        static void Write(BitsArray bita, msg_fmv e)
+        {
+            bita.write_uint(e.to_x, 32);
+            bita.write_uint(e.to_y, 32);
+        }
+
+        static void Write(BitsArray bita, msg_state_par e)
+        {
+            bita.write_uint(e.id, 16);
+            bita.write_uint(e.end_tm, 32);
         }
     }
 }
