@@ -103,6 +103,8 @@ public class GUIManager : MonoBehaviour
         _receiversAdded = true;
         NetSocket.MsgManager.AddListener<s2c_enter_lvl_res>(msg => CopyGuidePanel.OnEnterLevel(msg));
         NetSocket.MsgManager.AddListener<s2c_itm_merge_res>(msg => ComposePanel.OnItmMergeRes(msg));
+        NetSocket.MsgManager.AddListener<s2c_get_ply_auc_list_res>(msg => PlayerShopPanel.OnAucList(msg));
+        NetSocket.MsgManager.AddListener<s2c_buy_auc_itm_res>(msg => PlayerShopPanel.OnBuyAucItmRes(msg));
     }
 
     private static T _addTip<T>(T old, Transform parent, string name) where T : Component
@@ -228,6 +230,9 @@ public class GUIManager : MonoBehaviour
         _button(tips.ToolTipShop.transform, "btn_add", tips.ToolTipShop.OnClickAdd);
         _button(tips.ToolTipShop.transform, "btn_buy", tips.ToolTipShop.OnClickBuy);
         _button(tips.ToolTipShop.transform, "btn_close", tips.ToolTipShop.OnClickClose);
+        //商会购买: 购买, 关闭
+        _button(tips.ToolTipMarketBuy.transform, "btn_buy", tips.ToolTipMarketBuy.OnClickBuy);
+        _button(tips.ToolTipMarketBuy.transform, "btn_close", tips.ToolTipMarketBuy.OnClickClose);
         //装备提示: 看装备的模型; 物品提示: 使用一个
         _button(tips.ToolTipEquip.transform, "btnModel", () => tips.ToolEquipShow.ShowModel(tips.ToolTipEquip.curItem.info.tpid));
         _button(tips.ToolTipItem.transform, "btnUse", () => GameDataManager.itemData.UseItem((int)tips.ToolTipItem.curItem.info.tpid));
@@ -1083,6 +1088,10 @@ public class GUIManager : MonoBehaviour
             FirstRecharge first = (FirstRecharge)panel;
             _button(panel.transform, "btn_receive", first.OnClickReceive);
             _button(panel.transform, "btn_close", first.Close);
+        }
+        else if (panel is PlayerShopPanel)
+        {
+            _button(panel.transform, "btn_close", ((PlayerShopPanel)panel).OnClickClose);
         }
         else if (panel is Pad_Shop)
         {

@@ -152,15 +152,15 @@ public class ItemData
     void _modMoney(s2c_item_change data)
     {
         RoleInfo role = PlayerManager.characterInfo;
-        if (data.gold > 0)
+        if (data.gold >= 0)
         {
             role.gold = (uint)data.gold;
         }
-        if (data.yb > 0)
+        if (data.yb >= 0)
         {
             role.yb = data.yb;
         }
-        if (data.bndyb > 0)
+        if (data.bndyb >= 0)
         {
             role.bndyb = data.bndyb;
         }
@@ -303,6 +303,17 @@ public class ItemData
             msg.idx = (uint)idx;
         }
         NetworkManager.ClientHandle.Send(msg);
+    }
+
+    /// <summary>
+    /// 商店购买结果: 买到的物品随背包变化来, 买不成时提示原因
+    /// </summary>
+    public void OnBuyItemRes(s2c_buy_item_res data)
+    {
+        if (data.res != 1)
+        {
+            UIToolTipManager.Instance.ShowPopTipMessage(SystemManager.database.GetSystemErrorMsg(data.res), PopTipMsgType.SYSMSG_TYPE_MIDMSG);
+        }
     }
 
     /// <summary>

@@ -74,7 +74,24 @@ public class PadBase : MonoBehaviour
                     WorldManager.Instance.ShowJoyStick(false);
                 }
             }
+            else if (this is UIToolTipManager && !activePadBaseList.Contains(this))
+            {
+                // a tip over the open screens: the back key closes it first
+                activePadBaseList.Insert(0, this);
+            }
             gameObject.SetActive(true);
+            return;
+        }
+        UIToolTipManager tips = this as UIToolTipManager;
+        if (tips != null)
+        {
+            // closing hides the tips; the tip layer stays up for the pop tips
+            bool wasListed = activePadBaseList.Remove(this);
+            tips.SetToolTipsHide();
+            if (wasListed)
+            {
+                AfterClose();
+            }
             return;
         }
         if (!gameObject.activeSelf && !activePadBaseList.Contains(this))

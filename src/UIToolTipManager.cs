@@ -344,6 +344,7 @@ public partial class UIToolTipManager : PadBase
 		ToollinkbagTip.show(-1, null, null, false, 0, string.Empty);
 		ShowItemOrigian(false, null);
 		ShowRichTip(false, string.Empty);
+		activePadBaseList.Remove(this);
 	}
 
 	public void OnClick()

@@ -103,6 +103,65 @@ namespace GameServer
             }
         }
 
+        // s2c_get_ply_auc_list_res written the way the client reads it: each sale's id, item, count and price
+        class GetPlyAucListRes : s2c_get_ply_auc_list_res
+        {
+            public override byte[] writebyte()
+            {
+                ms = new MsgStream();
+                BitsArray b = new BitsArray();
+                b.write_uint((uint)itms.Count, 10);
+                foreach (auc_itm a in itms)
+                {
+                    b.write_uint(a.id, 32);
+                    b.write_uint(a.tpid, 16);
+                    b.write_uint(a.cnt, 10);
+                    b.write_uint(a.yb, 32);
+                }
+                byte[] body = new byte[b.get_byte_size() + 1];
+                body[0] = (byte)(t_msg_type % 1000);
+                Array.Copy(b.byte_ary, 0, body, 1, body.Length - 1);
+                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+                ms.WriteBytes(body);
+                return ms.OutByte();
+            }
+        }
+
+        // s2c_buy_auc_itm_res written the way the client reads it
+        class BuyAucItmRes : s2c_buy_auc_itm_res
+        {
+            public override byte[] writebyte()
+            {
+                ms = new MsgStream();
+                BitsArray b = new BitsArray();
+                b.write_int(res, 16);
+                b.write_uint(id, 32);
+                byte[] body = new byte[b.get_byte_size() + 1];
+                body[0] = (byte)(t_msg_type % 1000);
+                Array.Copy(b.byte_ary, 0, body, 1, body.Length - 1);
+                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+                ms.WriteBytes(body);
+                return ms.OutByte();
+            }
+        }
+
+        // s2c_buy_item_res written the way the client reads it
+        class BuyItemRes : s2c_buy_item_res
+        {
+            public override byte[] writebyte()
+            {
+                ms = new MsgStream();
+                BitsArray b = new BitsArray();
+                b.write_int(res, 16);
+                byte[] body = new byte[b.get_byte_size() + 1];
+                body[0] = (byte)(t_msg_type % 1000);
+                Array.Copy(b.byte_ary, 0, body, 1, body.Length - 1);
+                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+                ms.WriteBytes(body);
+                return ms.OutByte();
+            }
+        }
+
         partial void HandleBag(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
         {
             switch (id)
@@ -113,6 +172,8 @@ namespace GameServer
                 case c2s_repo_get_items.t_msg_type: m_State.SendTo(r.cid, new s2c_repo_get_items_res { itm = new List<EquipInfo>(r.repo), maxi = r.repoMax }); handled = true; break;
                 case c2s_trans_repo_itm.t_msg_type: TransRepo(r, U(d, "id"), U(d, "tp")); handled = true; break;
                 case c2s_set_cur_archive.t_msg_type: SetCurArchive(r, U(d, "id"), B(d, "on")); handled = true; break;
+                case c2s_get_ply_auc_list.t_msg_type: m_State.SendTo(r.cid, new GetPlyAucListRes { itms = new List<auc_itm>(Aucs()) }); handled = true; break;
+                case c2s_buy_auc_itm.t_msg_type: BuyAucItm(r, U(d, "id")); handled = true; break;
             }
         }
 
@@ -280,6 +341,35 @@ namespace GameServer
                 to.Add(held);
             }
             m_State.SendTo(r.cid, new s2c_trans_repo_itm_res { res = res, id = id, tp = tp });
+        }
+
+        // What the player shop sells: the rows of config/general.cxml <auc>, read once; a sold one leaves the list.
+        List<auc_itm> Aucs()
+        {
+            if (m_State.Aucs == null)
+            {
+                m_State.Aucs = new List<auc_itm>();
+                foreach (XmlElement e in General("auc"))
+                {
+                    m_State.Aucs.Add(new auc_itm { id = Attr(e, "id"), tpid = Attr(e, "tpid"), cnt = Attr(e, "cnt"), yb = Attr(e, "yb") });
+                }
+            }
+            return m_State.Aucs;
+        }
+
+        // Buys a sale of the player shop for its price in yuanbao: res 1, or the error code (SystemErrorCodeAsset) when it is sold or the character can't pay.
+        void BuyAucItm(ServerState.Role r, uint id)
+        {
+            auc_itm auc = Aucs().Find(a => a.id == id);
+            int res = auc == null ? -1105 : r.yb < auc.yb ? -1104 : 1;
+            if (res == 1)
+            {
+                Aucs().Remove(auc);
+                r.yb -= (int)auc.yb;
+                r.ybUsed += auc.yb;
+                AddItem(r, auc.tpid, auc.cnt);
+            }
+            m_State.SendTo(r.cid, new BuyAucItmRes { res = res, id = id });
         }
 
         // Wears (on) an achievement's title the character has reached, or takes it off.

@@ -79,10 +79,12 @@ namespace GameServer
                 if (ok && Buy(r, U(d, "tpid"), cnt, Attr(e, "gold"), Attr(e, "yb")))
                 {
                     r.lotexpt -= tp == 9 ? Attr(e, "lotexpt") * cnt : 0u;
+                    m_State.SendTo(r.cid, new BuyItemRes { res = 1 });
                 }
                 else
                 {
-                    m_State.SendTo(r.cid, new s2c_chat_msg { tp = 6, msg = "not enough money" });
+                    // the error code (SystemErrorCodeAsset): not enough gold, not enough yuanbao, or no score or count
+                    m_State.SendTo(r.cid, new BuyItemRes { res = !ok || cnt == 0 ? -1 : r.gold < Attr(e, "gold") * cnt ? -1103 : -1104 });
                 }
                 return;
             }

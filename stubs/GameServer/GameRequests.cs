@@ -88,9 +88,6 @@ namespace GameServer
             {
                 switch (id)
                 {
-                    case c2s_get_ply_auc_list.t_msg_type:
-                        // nothing to answer: the client reads no reply to these
-                        return true;
                     case c2s_create_team.t_msg_type: create_team(r, d); return true;
                     case c2s_invite_join_team.t_msg_type: invite_join_team(r, d); return true;
                     case c2s_cofirm_invite_join_team.t_msg_type: cofirm_invite_join_team(r, d); return true;

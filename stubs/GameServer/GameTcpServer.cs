@@ -192,7 +192,7 @@ namespace GameServer
                         if (m_Account != null)
                         {
                             ServerSettings s = m_Server.m_Settings;
-                            m_Server.m_State.CreateChar(m_Account, Get(d, "name") as string ?? string.Empty, Convert.ToUInt16(Get(d, "carr") ?? 1u), Convert.ToUInt16(Get(d, "sex") ?? 0u), Convert.ToUInt32(Get(d, "camp") ?? 0u), s.StartMap, s.StartX, s.StartY);
+                            m_Server.m_State.CreateChar(m_Account, Get(d, "name") as string ?? string.Empty, Convert.ToUInt16(Get(d, "carr") ?? 1u), Convert.ToUInt16(Get(d, "sex") ?? 0u), Convert.ToUInt32(Get(d, "camp") ?? 0u), s.StartMap, s.StartX, s.StartY).lvl = (ushort)s.StartLevel;
                         }
                         SendLogin();
                         break;

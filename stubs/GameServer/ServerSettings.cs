@@ -24,6 +24,8 @@ namespace GameServer
         public uint StartMap = 1;
         public uint StartX = 3200;
         public uint StartY = 3200;
+        // the level a new character starts at
+        public uint StartLevel = 1;
         // bag slots a character has
         public int BagSize = 60;
         // the account the server starts with
@@ -53,6 +55,7 @@ namespace GameServer
             s.UpdateDir = Str("GAME_UPDATE_DIR", s.UpdateDir);
             s.ConfigDir = Str("GAME_CONFIG_DIR", s.ConfigDir);
             s.ApkUrl = Str("GAME_APK_URL", s.ApkUrl);
+            s.StartLevel = (uint)Int("GAME_START_LEVEL", (int)s.StartLevel);
             return s;
         }
 

@@ -21,5 +21,8 @@ namespace GameServer
             public List<msg_achives> achives = new List<msg_achives>();
             public List<uint> acts = new List<uint>();
         }
+
+        // what the player shop sells (null until it is read from the config)
+        public List<auc_itm> Aucs;
     }
 }
