@@ -96,11 +96,13 @@ namespace GameServer
                         Console.WriteLine("GameServer: " + r.info.name + " exchanged " + Attr(e, "lotexpt") * cnt + " score for " + cnt + " of item " + U(d, "tpid") + ", score now " + r.lotexpt);
                         SendLotpt(r);
                     }
+                    m_State.SendTo(r.cid, new BuyItemRes { res = 1 });
                 }
                 else
                 {
                     Console.WriteLine("GameServer: " + r.info.name + " refused: buying " + cnt + " of item " + U(d, "tpid") + " (tp " + tp + ", score " + r.lotexpt + ")");
-                    m_State.SendTo(r.cid, new ChatMsg { tp = 6, msg = "余额不足" });
+                    // the error code (SystemErrorCodeAsset): not enough gold, not enough yuanbao, or no score or count
+                    m_State.SendTo(r.cid, new BuyItemRes { res = !ok || cnt == 0 ? -1 : r.gold < Attr(e, "gold") * cnt ? -1103 : -1104 });
                 }
                 return;
             }
