@@ -63,7 +63,7 @@ public class ClanMarryTests
     }
 
     [Fact]
-    public void TheFirstToJoinAClanLeadsItAndApprovesTheNextWhoAsks()
+    public void TheFirstToJoinAClanLeadsItApprovesTheNextAndTheirDonationsRaiseTheClansLevelAndShop()
     {
         StandInServer server = TestWorld.EnterWorld();
         TestWorld.Peer bob = null;
@@ -85,6 +85,27 @@ public class ClanMarryTests
             Assert.True(TestWorld.Until(() => Shown("GUIManager/ClanPanel/ApplyPage/apply0/agree") && GUIManager.ClanPanel.ApplyPage.transform.Find("apply0").GetComponent<applyListprefab>().getCid() == bob.cid));
             Click("GUIManager/ClanPanel/ApplyPage/apply0/agree");
             Assert.Equal(PlayerManager.characterInfo.cid, bob.Wait<s2c_get_clan_info_res>(m => m.info != null && m.info.id == clan).info.leader_cid);
+
+            // 帮主捐100元宝, 还不够升级: 提示; 帮众再捐100, 够了: 升到2级
+            Click("GUIManager/ClanPanel/ClanGongXian");
+            Program.Command("type GUIManager/ClanPanel/GongXianPage/yb 100");
+            Click("GUIManager/ClanPanel/GongXianPage/btn_donateyb");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/ybLabel") == "100"));
+            Click("GUIManager/ClanPanel/GongXianPage/btn_upgrade");
+            Assert.True(TestWorld.Until(() => UIToolTipManager.Instance.ToolPopTip.msgLabel.text == "门派贡献不足，无法升级"));
+            Assert.Equal("1级", TestWorld.Label("GUIManager/ClanPanel/GongXianPage/_leftclanlevel"));
+            bob.Send(new c2s_clan_donate { yb = 100, itms = new System.Collections.Generic.List<itmsC>() });
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/ClanPanel/GongXianPage/_percent").Contains("200/")));
+            Click("GUIManager/ClanPanel/GongXianPage/btn_upgrade");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/ClanPanel/GongXianPage/_leftclanlevel") == "2级"));
+
+            // 帮派商店: 每买一个, 今日剩余数量少一个
+            Click("GUIManager/ClanPanel/ClanShop");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/ClanPanel/ShopPage/shop0/state").EndsWith("剩余数量：[693719]5")));
+            Click("GUIManager/ClanPanel/ShopPage/shop0/btn_up");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/ClanPanel/ShopPage/shop0/state").EndsWith("剩余数量：[693719]4")));
+            Click("GUIManager/ClanPanel/ShopPage/shop0/btn_up");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/ClanPanel/ShopPage/shop0/state").EndsWith("剩余数量：[693719]3")));
         }
         finally
         {

@@ -84,11 +84,13 @@ public class SocialTests
             bob.Dispose();
             Assert.True(TestWorld.Until(() => Bob(bob.cid) == null));
 
-            // mail: the welcome mail opens, its item goes into the bag, then it is deleted
+            // mail: the welcome mail opens; with its item still in it, it can't be deleted; its item goes into the bag, then it is deleted
             int held = PlayerManager.bagPacks.BagItemPackIndexs.Count;
             Click("GUIManager/MainGUIPanel/FunctionBtns/btn_mail");
             Click("GUIManager/mailPanel/mailParant/template_mail0(Clone)");
             Assert.True(TestWorld.Until(() => GUIManager.MailPanel.mailTitle.text.Length > 0));
+            Click("GUIManager/mailPanel/btn_del");
+            Assert.True(TestWorld.Until(() => UIToolTipManager.Instance.ToolPopTip.msgLabel.text == "邮件里还有未领取的附件，不能删除"));
             Click("GUIManager/mailPanel/btn_get");
             Assert.True(TestWorld.Until(() => GameDataManager.mailData._mail_list[0].itms_cnt == 0 && PlayerManager.bagPacks.BagItemPackIndexs.Count == held + 1));
             Click("GUIManager/mailPanel/btn_del");

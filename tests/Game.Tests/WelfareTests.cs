@@ -74,13 +74,14 @@ public class WelfareTests
             Program.Run(15);
             Assert.Equal(shown, Exp());
 
-            // 找回: 错过的日子一行一行列出, 免费找回一行得它写的经验, 这一行随即没了
+            // 找回: 错过的日子一行一行列出, 免费找回一行得它写的经验的一部分(页上写着多少), 这一行随即没了
             Click("GUIManager/Pad_GiftBag/RightButton");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_GiftBag/GetBackChild0/nameLabel").Length > 0));
             string row = TestWorld.Label("GUIManager/Pad_GiftBag/GetBackChild0/nameLabel");
             int back = int.Parse(Regex.Match(TestWorld.Label("GUIManager/Pad_GiftBag/GetBackChild0/expLabel"), @"经验\+(\d+)").Groups[1].Value);
+            int percent = int.Parse(Regex.Match(TestWorld.Label("GUIManager/Pad_GiftBag/GetBackTips1"), @"(\d+)%").Groups[1].Value);
             Click("GUIManager/Pad_GiftBag/GetBackChild0/FreeGetOne");
-            Assert.True(TestWorld.Until(() => Exp() == shown + back));
+            Assert.True(TestWorld.Until(() => Exp() == shown + back * percent / 100));
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_GiftBag/GetBackChild0/nameLabel") != row));
         }
         finally
@@ -124,10 +125,10 @@ public class WelfareTests
             Click("GUIManager/Pad_Shop/tab4");
             Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods202") != null));
             Assert.Null(GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods101"));
-            // 布甲要5000金币, 身上1000: 不卖
+            // 布甲要5000金币, 身上1000: 不卖, 提示金币不足
             Click("GUIManager/Pad_Shop/goodsGrid/goods202");
             Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
-            Program.Run(15);
+            Assert.True(TestWorld.Until(() => PopTip() == "金币不足"));
             Assert.Equal(0, PlayerManager.bagPacks.GetItemCount(202));
             Assert.Equal("1000", GUIManager.MainGUIPanel.goldLabel.text);
             Click("GUIManager/Pad_Shop/goodsGrid/goods201");
