@@ -134,28 +134,30 @@ public class BagTests
     }
 
     [Fact]
-    public void EscapeWithNothingOpenAsksToLeaveAndCancelCloses()
+    public void EscapeClosesAnItemTipFirstThenTheBagAndOnlyThenAsksToLeave()
     {
-        TestWorld.Database();
-        if (GUIManager.Instance == null)
+        using (World w = new World())
         {
-            new GameObject("GUIManager").AddComponent<GUIManager>();
+            Click("GUIManager/BagPad/tfBagTtems/0");
+            Assert.True(UIToolTipManager.Instance.ToolTipEquip.gameObject.activeInHierarchy);
+            Program.Command("key Escape");
+            Assert.False(UIToolTipManager.Instance.ToolTipEquip.gameObject.activeInHierarchy);
+            Assert.True(GUIManager.BagPanel.gameObject.activeSelf);
+            Assert.False(exit_control.instance.toolbox.gameObject.activeSelf);
+            Program.Command("key Escape");
+            Assert.False(GUIManager.BagPanel.gameObject.activeSelf);
+            Assert.False(exit_control.instance.toolbox.gameObject.activeSelf);
+            Program.Command("key Escape");
+            UIToolBoxTip box = exit_control.instance.toolbox;
+            Assert.True(box.gameObject.activeSelf);
+            Assert.Equal("确定要离开游戏吗？", box.labTitle.text);
+            box.transform.Find("btnCancel0").SendMessage("OnClick");
+            Assert.False(box.gameObject.activeSelf);
         }
-        foreach (PadBase pad in PadBase.activePadBaseList.ToArray())
-        {
-            pad.ShowPad(false);
-        }
-        Engine.PressKey(KeyCode.Escape);
-        Engine.Step();
-        UIToolBoxTip box = exit_control.instance.toolbox;
-        Assert.True(box.gameObject.activeSelf);
-        Assert.Equal("确定要离开游戏吗？", box.labTitle.text);
-        box.transform.Find("btnCancel0").SendMessage("OnClick");
-        Assert.False(box.gameObject.activeSelf);
     }
 
     [Fact]
-    public void UsingAPouchAddsItsGoldAndTheStackGoesDown()
+    public void UsingPouchesAddsTheirGoldAndSpendingItAllShowsZero()
     {
         using (World w = new World())
         {
@@ -163,6 +165,54 @@ public class BagTests
             Click("GUIManager/UIToolTipManager/ToolTipItem/btnUse");
             Assert.True(TestWorld.Until(() => GUIManager.MainGUIPanel.goldLabel.text == "1100"));
             Assert.Equal(1u, PlayerManager.bagPacks.GetItemDataBytpid(104).info.cnt);
+            Click("GUIManager/BagPad/tfBagTtems/3");
+            Click("GUIManager/UIToolTipManager/ToolTipItem/btnUse");
+            Assert.True(TestWorld.Until(() => GUIManager.MainGUIPanel.goldLabel.text == "1200"));
+
+            // 全部金币买下4把铁剑: 金币显示0
+            Click("GUIManager/BagPad/btnClose");
+            Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
+            Click("GUIManager/Pad_Shop/tab4");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods201") != null));
+            Click("GUIManager/Pad_Shop/goodsGrid/goods201");
+            for (int i = 0; i < 3; i++)
+            {
+                Click("GUIManager/UIToolTipManager/ToolTipShop/btn_add");
+            }
+            Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => GUIManager.MainGUIPanel.goldLabel.text == "0"));
+            Assert.Equal(4, PlayerManager.bagPacks.GetItemCount(201));
+        }
+    }
+
+    [Fact]
+    public void ThePlayerShopListsWhatIsOnSaleSellsWhatTheYbPaysForAndRefusesTheRest()
+    {
+        // 商会要51级
+        Environment.SetEnvironmentVariable("GAME_START_LEVEL", "51");
+        World w;
+        try
+        {
+            w = new World();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_START_LEVEL", null);
+        }
+        using (w)
+        {
+            Click("GUIManager/BagPad/goBagPanel/btnShop");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/PlayerShopPanel/aucGrid/auc3") != null));
+            Click("GUIManager/PlayerShopPanel/aucGrid/auc1");
+            Click("GUIManager/UIToolTipManager/ToolTipMarketBuy/btn_buy");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/PlayerShopPanel/aucGrid/auc1") == null && PlayerManager.bagPacks.GetItemCount(202) == 1));
+            Assert.Equal("170", GUIManager.MainGUIPanel.ybLabel.text);
+            // 500元宝的铁剑买不起
+            Click("GUIManager/PlayerShopPanel/aucGrid/auc3");
+            Click("GUIManager/UIToolTipManager/ToolTipMarketBuy/btn_buy");
+            Assert.True(TestWorld.Until(() => UIToolTipManager.Instance.ToolPopTip.msgLabel.text == "元宝不足"));
+            Assert.Equal("170", GUIManager.MainGUIPanel.ybLabel.text);
+            Assert.NotNull(GameObject.Find("GUIManager/PlayerShopPanel/aucGrid/auc3"));
         }
     }
 }
