@@ -17,21 +17,15 @@ public class BagTests
 
         public World()
         {
-            Click("GUIManager/MainGUIPanel/FunctionBtns/btn_bag");
-            Click("GUIManager/BagPad/goBagPanel/BtnGoods");
-            Click("GUIManager/BagPad/goBagPanel/BtnAll");
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_bag");
+            TestWorld.Click("GUIManager/BagPad/goBagPanel/BtnGoods");
+            TestWorld.Click("GUIManager/BagPad/goBagPanel/BtnAll");
         }
 
         public void Dispose()
         {
             TestWorld.Stop(server);
         }
-    }
-
-    static void Click(string path)
-    {
-        Assert.True(GameObject.Find(path) != null, "not found: " + path);
-        Program.Command("click " + path);
     }
 
     static List<string> Titles()
@@ -55,17 +49,17 @@ public class BagTests
             Assert.Equal("4/60", bag.labCapCount.text);
             Assert.Equal("1000", GUIManager.MainGUIPanel.goldLabel.text);
             // 点物品看提示
-            Click("GUIManager/BagPad/tfBagTtems/0");
+            TestWorld.Click("GUIManager/BagPad/tfBagTtems/0");
             Assert.Equal("[2c7400]皮盔", UIToolTipManager.Instance.ToolTipEquip.uiName.text);
 
             // 出售页: 空格子放不进出售栏, 没选东西时出售什么也不卖
-            Click("GUIManager/BagPad/BtnSale");
-            Click("GUIManager/BagPad/tfBagTtems/20");
+            TestWorld.Click("GUIManager/BagPad/BtnSale");
+            TestWorld.Click("GUIManager/BagPad/tfBagTtems/20");
             Assert.Null(bag.gbisBagItem[20].bagItem);
-            Click("GUIManager/BagPad/tfBagTtems/0");
-            Click("GUIManager/BagPad/goSalePanel/btnSale");
+            TestWorld.Click("GUIManager/BagPad/tfBagTtems/0");
+            TestWorld.Click("GUIManager/BagPad/goSalePanel/btnSale");
             Assert.Equal("确定出售放入的物品吗？", UIToolTipManager.Instance.ToolDialogTip.title.text);
-            Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
             Assert.True(TestWorld.Until(() => bag.labCapCount.text == "3/60"));
             Assert.Equal("1020", GUIManager.MainGUIPanel.goldLabel.text);
             Assert.Equal("1020", bag._titleShow.GoldLabel.text);
@@ -78,7 +72,7 @@ public class BagTests
         using (World w = new World())
         {
             Assert.Equal(new uint[] { 203, 101, 103, 104 }, new[] { Tpid(0), Tpid(1), Tpid(2), Tpid(3) });
-            Click("GUIManager/BagPad/goBagPanel/btnArrange");
+            TestWorld.Click("GUIManager/BagPad/goBagPanel/btnArrange");
             Assert.True(TestWorld.Until(() => Tpid(0) == 101));
             Assert.Equal(new uint[] { 101, 103, 104, 203 }, new[] { Tpid(0), Tpid(1), Tpid(2), Tpid(3) });
         }
@@ -92,23 +86,23 @@ public class BagTests
             Assert.Equal("500/500", GUIManager.MainGUIPanel.hpLabel.text);
             Assert.Equal("0/1000", GUIManager.MainGUIPanel.expLabel.text);
             // 没有远程仓库: 按钮提供仓库令牌, 买下用掉就能远程开仓库
-            Click("GUIManager/BagPad/goBagPanel/btnNoStore");
-            Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            TestWorld.Click("GUIManager/BagPad/goBagPanel/btnNoStore");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
             Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(105) == 1));
             Program.Run(20);
-            Click("GUIManager/BagPad/tfBagTtems/4");
-            Click("GUIManager/UIToolTipManager/ToolTipItem/btnUse");
+            TestWorld.Click("GUIManager/BagPad/tfBagTtems/4");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipItem/btnUse");
             Assert.True(TestWorld.Until(() => PlayerManager.characterInfo.prepo && PlayerManager.bagPacks.GetItemCount(105) == 0));
             // 按钮还是原来那个, 这次打开仓库
-            Click("GUIManager/BagPad/goBagPanel/btnNoStore");
+            TestWorld.Click("GUIManager/BagPad/goBagPanel/btnNoStore");
             Assert.True(TestWorld.Until(() => GUIManager.BagPanel.labWareCount.text == "0 / 24"));
 
-            Click("GUIManager/BagPad/tfBagTtems/1");
+            TestWorld.Click("GUIManager/BagPad/tfBagTtems/1");
             Assert.True(TestWorld.Until(() => GUIManager.BagPanel.gbisWareItem[0].bagItem != null));
             Assert.Equal(101u, GUIManager.BagPanel.gbisWareItem[0].bagItem.info.tpid);
             Assert.Equal("3/60", GUIManager.BagPanel.labCapCount.text);
 
-            Click("GUIManager/BagPad/tfWareHouseTtems/0");
+            TestWorld.Click("GUIManager/BagPad/tfWareHouseTtems/0");
             Assert.True(TestWorld.Until(() => GUIManager.BagPanel.gbisWareItem[0].bagItem == null));
             Assert.Equal("4/60", GUIManager.BagPanel.labCapCount.text);
         }
@@ -120,15 +114,15 @@ public class BagTests
         using (World w = new World())
         {
             // 称号页按阵营列出称号(新角色没有阵营, 这里设为1)
-            Click("GUIManager/BagPad/Btnappellation");
-            Click("GUIManager/BagPad/_uitable/0");
-            Click("GUIManager/BagPad/Appellation/WearBtn");
+            TestWorld.Click("GUIManager/BagPad/Btnappellation");
+            TestWorld.Click("GUIManager/BagPad/_uitable/0");
+            TestWorld.Click("GUIManager/BagPad/Appellation/WearBtn");
             Assert.True(TestWorld.Until(() => Titles().Contains("初入江湖")));
 
-            Click("GUIManager/BagPad/Appellation/TakeOfBtn");
+            TestWorld.Click("GUIManager/BagPad/Appellation/TakeOfBtn");
             Assert.True(TestWorld.Until(() => !Titles().Contains("初入江湖")));
             // 另一组称号
-            Click("GUIManager/BagPad/Special");
+            TestWorld.Click("GUIManager/BagPad/Special");
             Assert.Equal(1, GUIManager.BagPanel._uitable2.transform.childCount);
         }
     }
@@ -138,7 +132,7 @@ public class BagTests
     {
         using (World w = new World())
         {
-            Click("GUIManager/BagPad/tfBagTtems/0");
+            TestWorld.Click("GUIManager/BagPad/tfBagTtems/0");
             Assert.True(UIToolTipManager.Instance.ToolTipEquip.gameObject.activeInHierarchy);
             Program.Command("key Escape");
             Assert.False(UIToolTipManager.Instance.ToolTipEquip.gameObject.activeInHierarchy);
@@ -161,25 +155,25 @@ public class BagTests
     {
         using (World w = new World())
         {
-            Click("GUIManager/BagPad/tfBagTtems/3");
-            Click("GUIManager/UIToolTipManager/ToolTipItem/btnUse");
+            TestWorld.Click("GUIManager/BagPad/tfBagTtems/3");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipItem/btnUse");
             Assert.True(TestWorld.Until(() => GUIManager.MainGUIPanel.goldLabel.text == "1100"));
             Assert.Equal(1u, PlayerManager.bagPacks.GetItemDataBytpid(104).info.cnt);
-            Click("GUIManager/BagPad/tfBagTtems/3");
-            Click("GUIManager/UIToolTipManager/ToolTipItem/btnUse");
+            TestWorld.Click("GUIManager/BagPad/tfBagTtems/3");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipItem/btnUse");
             Assert.True(TestWorld.Until(() => GUIManager.MainGUIPanel.goldLabel.text == "1200"));
 
             // 全部金币买下4把铁剑: 金币显示0
-            Click("GUIManager/BagPad/btnClose");
-            Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
-            Click("GUIManager/Pad_Shop/tab4");
+            TestWorld.Click("GUIManager/BagPad/btnClose");
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
+            TestWorld.Click("GUIManager/Pad_Shop/tab4");
             Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods201") != null));
-            Click("GUIManager/Pad_Shop/goodsGrid/goods201");
+            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods201");
             for (int i = 0; i < 3; i++)
             {
-                Click("GUIManager/UIToolTipManager/ToolTipShop/btn_add");
+                TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_add");
             }
-            Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
             Assert.True(TestWorld.Until(() => GUIManager.MainGUIPanel.goldLabel.text == "0"));
             Assert.Equal(4, PlayerManager.bagPacks.GetItemCount(201));
         }
@@ -201,15 +195,15 @@ public class BagTests
         }
         using (w)
         {
-            Click("GUIManager/BagPad/goBagPanel/btnShop");
+            TestWorld.Click("GUIManager/BagPad/goBagPanel/btnShop");
             Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/PlayerShopPanel/aucGrid/auc3") != null));
-            Click("GUIManager/PlayerShopPanel/aucGrid/auc1");
-            Click("GUIManager/UIToolTipManager/ToolTipMarketBuy/btn_buy");
+            TestWorld.Click("GUIManager/PlayerShopPanel/aucGrid/auc1");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipMarketBuy/btn_buy");
             Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/PlayerShopPanel/aucGrid/auc1") == null && PlayerManager.bagPacks.GetItemCount(202) == 1));
             Assert.Equal("170", GUIManager.MainGUIPanel.ybLabel.text);
             // 500元宝的铁剑买不起
-            Click("GUIManager/PlayerShopPanel/aucGrid/auc3");
-            Click("GUIManager/UIToolTipManager/ToolTipMarketBuy/btn_buy");
+            TestWorld.Click("GUIManager/PlayerShopPanel/aucGrid/auc3");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipMarketBuy/btn_buy");
             Assert.True(TestWorld.Until(() => UIToolTipManager.Instance.ToolPopTip.msgLabel.text == "元宝不足"));
             Assert.Equal("170", GUIManager.MainGUIPanel.ybLabel.text);
             Assert.NotNull(GameObject.Find("GUIManager/PlayerShopPanel/aucGrid/auc3"));

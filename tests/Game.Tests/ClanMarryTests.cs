@@ -7,12 +7,6 @@ using Xunit;
 [Collection("engine")]
 public class ClanMarryTests
 {
-    static void Click(string path)
-    {
-        Assert.True(GameObject.Find(path) != null, "not found: " + path);
-        Program.Command("click " + path);
-    }
-
     static bool Shown(string path)
     {
         return GameObject.Find(path) != null;
@@ -35,19 +29,19 @@ public class ClanMarryTests
             // 拒绝: 仍未婚; 同意: 双方成婚
             bella.Send(new c2s_marry { tp = GetMarryPage.TP_PROPOSE, cid = hero, tpid = 46001 });
             Assert.True(TestWorld.Until(() => Shown("GUIManager/MarryPanel/GetMarryPage/btn_disagree")));
-            Click("GUIManager/MarryPanel/GetMarryPage/btn_disagree");
+            TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/btn_disagree");
             bella.Send(new c2s_marry { tp = GetMarryPage.TP_PROPOSE, cid = hero, tpid = 46001 });
             Program.Run(20);
-            Click("GUIManager/MarryPanel/GetMarryPage/btn_agree");
+            TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/btn_agree");
             Program.Run(20);
-            Click("GUIManager/MainGUIPanel/FunctionBtns/btn_marry");
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_marry");
             Assert.True(TestWorld.Until(() => GUIManager.MarryPanel.mateName.text == "bella"));
 
             // 申请离婚, 配偶同意后离婚成功
-            Click("GUIManager/MarryPanel/MarryInfoPage/btn_divorce");
-            Click("GUIManager/MarryPanel/MarryInfoPage/ToDivorce/agreement");
-            Click("GUIManager/MarryPanel/MarryInfoPage/ToDivorce/btn_divorce");
-            Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
+            TestWorld.Click("GUIManager/MarryPanel/MarryInfoPage/btn_divorce");
+            TestWorld.Click("GUIManager/MarryPanel/MarryInfoPage/ToDivorce/agreement");
+            TestWorld.Click("GUIManager/MarryPanel/MarryInfoPage/ToDivorce/btn_divorce");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
             bella.Wait<s2c_marry_res>(m => m.tp == MarryData.TP_APPLY_DIVORCE);
             bella.Send(new c2s_marry { tp = MarryData.TP_REPLY_DIVORCE, agree = true });
             Assert.True(TestWorld.Until(() => UIToolTipManager.Instance.ToolPopTip.msgLabel.text == "离婚成功"));
@@ -69,42 +63,42 @@ public class ClanMarryTests
         TestWorld.Peer bob = null;
         try
         {
-            Click("GUIManager/MainGUIPanel/FunctionBtns/btn_clan");
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_clan");
             Assert.True(TestWorld.Until(() => Shown("GUIManager/ClanPanel/ClanListPage/clan0")));
-            Click("GUIManager/ClanPanel/ClanListPage/clan0");
+            TestWorld.Click("GUIManager/ClanPanel/ClanListPage/clan0");
             Assert.True(TestWorld.Until(() => GUIManager.ClanPanel.GongXianPage.activeSelf));
             // 金币不到100万时捐100万: 提示
-            Click("GUIManager/ClanPanel/GongXianPage/btn_donategold100");
+            TestWorld.Click("GUIManager/ClanPanel/GongXianPage/btn_donategold100");
             Assert.Equal("金币不足100万，无法捐献", UIToolTipManager.Instance.ToolPopTip.msgLabel.text);
 
             bob = new TestWorld.Peer(server, "bob");
             uint clan = GUIManager.ClanPanel.ClanListPage.transform.Find("clan0").GetComponent<clanlist>().clanid;
             bob.Send(new c2s_join_clan_req { clanid = clan });
-            Click("GUIManager/ClanPanel/ClanApply");
+            TestWorld.Click("GUIManager/ClanPanel/ClanApply");
             // 申请人的信息查到后, 帮主的那一行才能同意
             Assert.True(TestWorld.Until(() => Shown("GUIManager/ClanPanel/ApplyPage/apply0/agree") && GUIManager.ClanPanel.ApplyPage.transform.Find("apply0").GetComponent<applyListprefab>().getCid() == bob.cid));
-            Click("GUIManager/ClanPanel/ApplyPage/apply0/agree");
+            TestWorld.Click("GUIManager/ClanPanel/ApplyPage/apply0/agree");
             Assert.Equal(PlayerManager.characterInfo.cid, bob.Wait<s2c_get_clan_info_res>(m => m.info != null && m.info.id == clan).info.leader_cid);
 
             // 帮主捐100元宝, 还不够升级: 提示; 帮众再捐100, 够了: 升到2级
-            Click("GUIManager/ClanPanel/ClanGongXian");
+            TestWorld.Click("GUIManager/ClanPanel/ClanGongXian");
             Program.Command("type GUIManager/ClanPanel/GongXianPage/yb 100");
-            Click("GUIManager/ClanPanel/GongXianPage/btn_donateyb");
+            TestWorld.Click("GUIManager/ClanPanel/GongXianPage/btn_donateyb");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/ybLabel") == "100"));
-            Click("GUIManager/ClanPanel/GongXianPage/btn_upgrade");
+            TestWorld.Click("GUIManager/ClanPanel/GongXianPage/btn_upgrade");
             Assert.True(TestWorld.Until(() => UIToolTipManager.Instance.ToolPopTip.msgLabel.text == "门派贡献不足，无法升级"));
             Assert.Equal("1级", TestWorld.Label("GUIManager/ClanPanel/GongXianPage/_leftclanlevel"));
             bob.Send(new c2s_clan_donate { yb = 100, itms = new System.Collections.Generic.List<itmsC>() });
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/ClanPanel/GongXianPage/_percent").Contains("200/")));
-            Click("GUIManager/ClanPanel/GongXianPage/btn_upgrade");
+            TestWorld.Click("GUIManager/ClanPanel/GongXianPage/btn_upgrade");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/ClanPanel/GongXianPage/_leftclanlevel") == "2级"));
 
             // 帮派商店: 每买一个, 今日剩余数量少一个
-            Click("GUIManager/ClanPanel/ClanShop");
+            TestWorld.Click("GUIManager/ClanPanel/ClanShop");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/ClanPanel/ShopPage/shop0/state").EndsWith("剩余数量：[693719]5")));
-            Click("GUIManager/ClanPanel/ShopPage/shop0/btn_up");
+            TestWorld.Click("GUIManager/ClanPanel/ShopPage/shop0/btn_up");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/ClanPanel/ShopPage/shop0/state").EndsWith("剩余数量：[693719]4")));
-            Click("GUIManager/ClanPanel/ShopPage/shop0/btn_up");
+            TestWorld.Click("GUIManager/ClanPanel/ShopPage/shop0/btn_up");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/ClanPanel/ShopPage/shop0/state").EndsWith("剩余数量：[693719]3")));
         }
         finally

@@ -11,24 +11,10 @@ public class DataTests
         return Path.Combine(Application.streamingAssetsPath, file);
     }
 
-    // 场景里的 DataBase：每个表格字段是以字段名命名的 TextAsset，屏蔽字表直接带内容
+    // 宿主的 database 预制体, 各表格从 StreamingAssets/DataBase 读入
     private static DataBase NewDataBase()
     {
-        GameObject go = new GameObject("database");
-        DataBase db = go.AddComponent<DataBase>();
-        foreach (FieldInfo f in typeof(DataBase).GetFields())
-        {
-            if (f.FieldType != typeof(TextAsset))
-            {
-                continue;
-            }
-            string txt = StreamingPath("DataBase/" + f.Name + ".txt");
-            TextAsset asset = new TextAsset(File.Exists(txt) ? File.ReadAllText(txt) : string.Empty);
-            asset.name = f.Name;
-            f.SetValue(db, asset);
-        }
-        db.skilldata = new SkillsData();
-        db.cameraCurveData = new CameraCurveData();
+        DataBase db = Scenes.DatabasePrefab().GetComponent<DataBase>();
         db.loadDataBaseFromStreamingAsset = true;
         SystemManager sm = new GameObject("ManagerControl").AddComponent<SystemManager>();
         sm.m_database = db;

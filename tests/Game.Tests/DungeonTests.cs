@@ -19,17 +19,6 @@ public class DungeonTests
         parent.Find(path).gameObject.SendMessage("OnClick");
     }
 
-    private static UIToolTipManager Tips()
-    {
-        if (UIToolTipManager.Instance == null)
-        {
-            GUIManager.CreateToolTips(null);
-            Engine.Step();
-        }
-        GUIManager.FillToolTips(UIToolTipManager.Instance);
-        return UIToolTipManager.Instance;
-    }
-
     private static void Enter(uint ltpid)
     {
         s2c_enter_lvl_res enter = new s2c_enter_lvl_res();
@@ -62,7 +51,7 @@ public class DungeonTests
     {
         TestWorld.Database();
         GameDataManager.Dispos();
-        UIToolDialogTip tip = Tips().ToolDialogTip;
+        UIToolDialogTip tip = TestWorld.Tips().ToolDialogTip;
         CopyGuidePanel guide = GUIManager.CopyGuidePanel;
         Dictionary<uint, GameObject> guides = new Dictionary<uint, GameObject>
         {
@@ -174,7 +163,7 @@ public class DungeonTests
         s2c_get_lvl_info_res info = new s2c_get_lvl_info_res();
         info.lvls = new List<msg_lvl_cnt> { used };
         TestWorld.Receive(info);
-        UIToolDialogTip tip = Tips().ToolDialogTip;
+        UIToolDialogTip tip = TestWorld.Tips().ToolDialogTip;
         GUIManager.ScriptEnter.EnterScript(4, 0);
         Assert.True(tip.gameObject.activeSelf);
         Assert.StartsWith("今日次数已用完", tip.title.text);
@@ -199,7 +188,7 @@ public class DungeonTests
         Assert.True(hall.bossAwdCtr.BossDrop[0].gameObject.activeSelf);
         Assert.Equal("5", hall.bossAwdCtr.rankItems[0].items[0].uiNum.text);
         //说明打开时首领模型藏起
-        Tips();
+        TestWorld.Tips();
         Click(hall.transform, "btn_info");
         UIToolTextBossInfo info = UIToolTipManager.Instance.GetComponentInChildren<UIToolTextBossInfo>(true);
         Assert.True(info.gameObject.activeSelf);

@@ -14,14 +14,7 @@ public class FightTests
     // 客户端: 数据, 界面管理(头顶文字)在主角生成之前就有, 角色是战士
     static PlayController World(float x, float z)
     {
-        TestWorld.Database();
-        GameDataManager.Dispos();
-        if (GUIManager.Instance == null)
-        {
-            new GameObject("GUIManager").AddComponent<GUIManager>();
-            Engine.Step();
-        }
-        LoadConfigManager.svrSkillConfig.LoadSkillConfig(File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "config/skils.cxml")));
+        TestWorld.Screens();
         PlayerManager.characterInfo.carr = 1;
         PlayerManager.characterInfo.camp = 0;
         return PlayerJobsTests.Player(x, z);

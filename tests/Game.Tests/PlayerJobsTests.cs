@@ -12,8 +12,7 @@ public class PlayerJobsTests
     // 登录场景的管理器(ManagerControl)、地图场景的其他玩家管理、发行的服务器配置; 数据对象重建
     static void World()
     {
-        TestWorld.Database();
-        MsgManager.Init();
+        TestWorld.Screens();
         if (GameManager.Instance == null)
         {
             GameObject mc = new GameObject("Managers");
@@ -21,28 +20,6 @@ public class PlayerJobsTests
             mc.AddComponent<ParticleManager>();
             mc.AddComponent<GameManager>();
         }
-        if (PlayerManager.Instance == null)
-        {
-            new GameObject("PlayerManager").AddComponent<PlayerManager>();
-        }
-        if (GUIManager.Instance == null)
-        {
-            new GameObject("GUIManager").AddComponent<GUIManager>();
-            Engine.Step();
-        }
-        if (RemotePlayerManager.Instance == null)
-        {
-            new GameObject("RemotePlayerManager").AddComponent<RemotePlayerManager>();
-        }
-        LoadConfigManager.svrGeneralConfig.LoadGeneralConfig(Config("general.cxml"));
-        LoadConfigManager.svrSkillConfig.LoadSkillConfig(Config("skils.cxml"));
-        LoadConfigManager.svrItemConfig.LoadItemConfig(Config("items.cxml"));
-        GameDataManager.Dispos();
-    }
-
-    static byte[] Config(string file)
-    {
-        return File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "config", file));
     }
 
     static msg_buddy Buddy(uint cid, string name, int online)

@@ -7,28 +7,6 @@ using Xunit;
 [Collection("engine")]
 public class ScreensTests
 {
-    // 界面的文字都从语言包取: 没有数据库时放一个空的
-    private static void EnsureDatabase()
-    {
-        if (SystemManager.database == null)
-        {
-            SystemManager sm = new GameObject("ManagerControl").AddComponent<SystemManager>();
-            sm.m_database = new GameObject("database").AddComponent<DataBase>();
-        }
-    }
-
-    private static UIToolTipManager Tips()
-    {
-        EnsureDatabase();
-        if (UIToolTipManager.Instance == null)
-        {
-            GUIManager.CreateToolTips(null);
-            Engine.Step();
-        }
-        GUIManager.FillToolTips(UIToolTipManager.Instance);
-        return UIToolTipManager.Instance;
-    }
-
     [Fact]
     public void MainScreenShowsRoleValuesAfterAChange()
     {
@@ -56,7 +34,7 @@ public class ScreensTests
     [Fact]
     public void DialogTipOkAndCancelReachTheirCallbacks()
     {
-        UIToolTipManager mgr = Tips();
+        UIToolTipManager mgr = TestWorld.Tips();
         int sure = 0;
         int cancel = 0;
 
@@ -77,7 +55,7 @@ public class ScreensTests
     [Fact]
     public void PopTipMessageGoesAwayAfterItsTime()
     {
-        UIToolTipManager mgr = Tips();
+        UIToolTipManager mgr = TestWorld.Tips();
         UIToolPopTip pop = mgr.ToolPopTip;
         pop.showTime = 0.1f;
 
@@ -144,7 +122,7 @@ public class ScreensTests
     [Fact]
     public void ShopLinkOpensTheShopOnItsTab()
     {
-        EnsureDatabase();
+        TestWorld.Database();
         UrlTrigger.Linkfun("openui_shop_3");
 
         Assert.True(GUIManager.PadShop.IsShow());

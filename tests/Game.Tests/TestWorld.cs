@@ -74,6 +74,43 @@ public static class TestWorld
         LoadConfigManager.svrMarketConfig.LoadMarketConfig(Config("market"));
         LoadConfigManager.svrNpcConfig.LoadNPCConfig(Config("npcs"));
         LoadConfigManager.svrMonsterConfig.LoadMonsterConfig(Config("mons"));
+        LoadConfigManager.svrSkillConfig.LoadSkillConfig(Config("skils"));
+    }
+
+    // 不经服务器的界面: 数据库, 常驻管理器, 新的数据对象, 界面管理(主界面和各个面板)
+    public static void Screens()
+    {
+        Database();
+        MsgManager.Init();
+        if (GUIManager.Instance == null)
+        {
+            new GameObject("GUIManager").AddComponent<GUIManager>();
+            Engine.Step();
+        }
+        if (RemotePlayerManager.Instance == null)
+        {
+            new GameObject("RemotePlayerManager").AddComponent<RemotePlayerManager>();
+        }
+        GameDataManager.Dispos();
+    }
+
+    // 提示层(UIToolTipManager)和它的各个提示
+    public static UIToolTipManager Tips()
+    {
+        if (UIToolTipManager.Instance == null)
+        {
+            GUIManager.CreateToolTips(null);
+            Engine.Step();
+        }
+        GUIManager.FillToolTips(UIToolTipManager.Instance);
+        return UIToolTipManager.Instance;
+    }
+
+    // 宿主的 click 命令, 路径上须有这个物体
+    public static void Click(string path)
+    {
+        Assert.True(GameObject.Find(path) != null, "not found: " + path);
+        Program.Command("click " + path);
     }
 
     private static byte[] Config(string name)

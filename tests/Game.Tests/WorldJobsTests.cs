@@ -13,14 +13,7 @@ public class WorldJobsTests
     // 进入地图后的世界: 数据库, 常驻管理器, 新的数据对象, 发行的服务器配置
     static void World()
     {
-        TestWorld.Database();
-        TestWorld.Managers();
-        GameDataManager.Dispos();
-        string dir = Path.Combine(Application.streamingAssetsPath, "config/");
-        LoadConfigManager.svrMissionConfig.LoadMissionConfig(File.ReadAllBytes(dir + "mis.cxml"));
-        LoadConfigManager.svrMonsterConfig.LoadMonsterConfig(File.ReadAllBytes(dir + "mons.cxml"));
-        LoadConfigManager.svrNpcConfig.LoadNPCConfig(File.ReadAllBytes(dir + "npcs.cxml"));
-        LoadConfigManager.svrItemConfig.LoadItemConfig(File.ReadAllBytes(dir + "items.cxml"));
+        TestWorld.Screens();
         RoleInfo me = PlayerManager.characterInfo;
         me.camp = 0;
         me.hp = me.max_hp = 100;
