@@ -183,6 +183,9 @@ public class GUIManager : MonoBehaviour
         tips.ToolTipEquip.uiItem = _part<GuiBagItem>(tips.ToolTipEquip.transform, "uiItem");
         tips.ToolTipItem.uiItem = _part<GuiBagItem>(tips.ToolTipItem.transform, "uiItem");
         tips.ToolRightBottonTip.GUI_Bagitem = _part<GuiBagItem>(tips.ToolRightBottonTip.transform, "GUI_Bagitem");
+        //右下角小助手提示: 按钮(穿上/使用)和关闭
+        _button(tips.ToolRightBottonTip.transform, "btn_use", tips.ToolRightBottonTip.OnClickBtn);
+        _button(tips.ToolRightBottonTip.transform, "btn_close", tips.ToolRightBottonTip.CLoseThis);
         tips.ToolItemOri.ShowItem = _part<GuiBagItem>(tips.ToolItemOri.transform, "ShowItem");
         tips.ToolEquipShow.modelParent = _part<GuiModelBag>(tips.ToolEquipShow.transform, "modelParent");
         //玩家操作菜单: 每个操作一个按钮

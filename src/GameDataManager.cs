@@ -194,6 +194,8 @@ public class GameDataManager
         MsgManager.AddListener<s2c_item_change>(data => itemData.OnItemChange(data));
         MsgManager.AddListener<s2c_repo_get_items_res>(data => itemData.OnRepoGetItemsRes(data));
         MsgManager.AddListener<s2c_trans_repo_itm_res>(data => itemData.OnTransRepoItmRes(data));
+        MsgManager.AddListener<s2c_change_eqp_res>(data => itemData.OnChangeEqpRes(data));
+        MsgManager.AddListener<s2c_equip_change>(data => itemData.OnEquipChange(data));
         MsgManager.AddListener<s2c_item_droped>(data => itemData.OnItemDroped(data));
         MsgManager.AddListener<s2c_pick_dpitem_res>(data => itemData.OnPickDpitemRes(data));
 

@@ -127,6 +127,25 @@ public class ItemData
         {
             pad.AddBagItemForBagItemPack(added[i]);
         }
+        //比身上的好的装备: 右下角提示穿上
+        List<SisterNoticeData> better = new List<SisterNoticeData>();
+        for (int i = 0; i < added.Count; i++)
+        {
+            if (UIToolTipBase.isEquipmentUp(added[i]))
+            {
+                SisterNoticeData notice = new SisterNoticeData();
+                notice.type = "item";
+                notice.desc = "msg_betterequip";
+                notice.label = "btn_equip";
+                notice.data = new SisterNoticeData.NoticeItem();
+                notice.data.data = added[i].info;
+                better.Add(notice);
+            }
+        }
+        if (better.Count > 0 && UIToolTipManager.Instance != null)
+        {
+            UIToolTipManager.Instance.ShowRightBottonTip(better, true);
+        }
         for (int i = 0; i < changed.Count; i++)
         {
             pad.UpdateBagItems(changed[i]);
@@ -146,6 +165,36 @@ public class ItemData
         if (PlayerManager.Instance != null && PlayerManager.Instance.mission != null)
         {
             PlayerManager.Instance.mission.RefreshMisTrack("itemChange");
+        }
+    }
+
+    /// <summary>
+    /// 穿装备失败时服务器给的是错误码
+    /// </summary>
+    public void OnChangeEqpRes(s2c_change_eqp_res data)
+    {
+        if (data.res != 1)
+        {
+            UIToolTipManager.Instance.ShowPopTipMessage(SystemManager.database.GetSystemErrorMsg(data.res), PopTipMsgType.SYSMSG_TYPE_MIDMSG);
+        }
+    }
+
+    /// <summary>
+    /// 身上装备变化: 脱下的回到背包, 穿上的离开背包
+    /// </summary>
+    public void OnEquipChange(s2c_equip_change data)
+    {
+        BagPad pad = GUIManager.BagPanel;
+        for (int i = 0; i < data.rmvids.Count; i++)
+        {
+            pad.AddBagItemForEquipmentPack(data.rmvids[i]);
+            pad.RemoveEquipments(data.rmvids[i]);
+        }
+        for (int i = 0; i < data.eqpids.Count; i++)
+        {
+            pad.UpdateEquipments(data.eqpids[i]);
+            PlayerManager.bagPacks.RemoveItem(data.eqpids[i]);
+            pad.RemoveBagItem(data.eqpids[i]);
         }
     }
 

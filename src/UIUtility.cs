@@ -211,11 +211,11 @@ public class UIUtility
     }
 
     /// <summary>
-    /// combat points of a set of attributes, each weighted by the "combpt" table of the general config
+    /// combat points of a set of attributes, each weighted by the general config's <combpt attname per> rows
     /// </summary>
     public static int GetAttToCombpt(Dictionary<string, int> atts, RoleInfo role)
     {
-        Variant weights = LoadConfigManager.clientGeneralConfig.GetCommonConf("combpt");
+        Variant weights = LoadConfigManager.clientGeneralConfig.GetCombptConf();
         if (atts == null || weights == null)
         {
             return 0;

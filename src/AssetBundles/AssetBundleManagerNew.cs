@@ -241,6 +241,12 @@ namespace AssetBundles
                 if (prefab == null)
                 {
                     go = new GameObject(info.assetName);
+                    //角色模型的预设带着 Animator 和蒙皮(空白占位也是)
+                    if (info.bundleName.StartsWith(DirCharacter))
+                    {
+                        go.AddComponent<Animator>();
+                        go.AddComponent<SkinnedMeshRenderer>();
+                    }
                 }
                 else if (instantiate)
                 {

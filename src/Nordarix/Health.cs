@@ -42,7 +42,7 @@ namespace Nordarix
             }
             UpdateUI();
 
-            if (hpchange.die && !inst.isDead())
+            if (hpchange.die && inst.ObState != ObjectState.Death)
             {
                 BaseController from = null;
                 if (PlayerManager.Instance != null)

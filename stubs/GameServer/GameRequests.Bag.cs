@@ -1,4 +1,4 @@
-// Stand-in for the game's TCP game server: the bag, money, warehouse and achievement requests, answered from the character's state.
+// Stand-in for the game's TCP game server: the bag, worn equipment, money, warehouse and achievement requests, answered from the character's state.
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -103,6 +103,40 @@ namespace GameServer
             }
         }
 
+        // s2c_change_eqp_res as the client reads it
+        class ChangeEqpRes : s2c_change_eqp_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_int(res, 16);
+                b.write_uint(id, 32);
+                return Rpc(this, 69, b);
+            }
+        }
+
+        // s2c_equip_change as the client reads it: the ids put on, the ids taken off
+        class EquipChange : s2c_equip_change
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint((uint)eqpids.Count, 5);
+                foreach (uint id in eqpids)
+                {
+                    b.write_uint(id, 32);
+                }
+                b.write_uint((uint)rmvids.Count, 5);
+                foreach (uint id in rmvids)
+                {
+                    b.write_uint(id, 32);
+                }
+                return Rpc(this, 16, b);
+            }
+        }
+
         partial void HandleBag(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
         {
             switch (id)
@@ -113,6 +147,7 @@ namespace GameServer
                 case c2s_repo_get_items.t_msg_type: m_State.SendTo(r.cid, new s2c_repo_get_items_res { itm = new List<EquipInfo>(r.repo), maxi = r.repoMax }); handled = true; break;
                 case c2s_trans_repo_itm.t_msg_type: TransRepo(r, U(d, "id"), U(d, "tp")); handled = true; break;
                 case c2s_set_cur_archive.t_msg_type: SetCurArchive(r, U(d, "id"), B(d, "on")); handled = true; break;
+                case c2s_change_eqp.t_msg_type: ChangeEqp(r, U(d, "id")); handled = true; break;
             }
         }
 
@@ -280,6 +315,30 @@ namespace GameServer
                 to.Add(held);
             }
             m_State.SendTo(r.cid, new s2c_trans_repo_itm_res { res = res, id = id, tp = tp });
+        }
+
+        // Wears a bag item that has a body place (conf pos); what was worn on that place goes back into the bag. res 1, or -1 when the bag holds no such item.
+        void ChangeEqp(ServerState.Role r, uint id)
+        {
+            EquipInfo held = r.bag.Find(i => i.id == id);
+            XmlElement conf = held != null ? ItemConf(held.tpid) : null;
+            if (conf == null || !conf.HasAttribute("pos"))
+            {
+                m_State.SendTo(r.cid, new ChangeEqpRes { res = -1, id = id });
+                return;
+            }
+            EquipChange c = new EquipChange { eqpids = new List<uint> { id }, rmvids = new List<uint>() };
+            EquipInfo worn = r.eqp.Find(e => ItemConf(e.tpid).GetAttribute("pos") == conf.GetAttribute("pos"));
+            if (worn != null)
+            {
+                r.eqp.Remove(worn);
+                r.bag.Add(worn);
+                c.rmvids.Add(worn.id);
+            }
+            r.bag.Remove(held);
+            r.eqp.Add(held);
+            m_State.SendTo(r.cid, new ChangeEqpRes { res = 1, id = id });
+            m_State.SendTo(r.cid, c);
         }
 
         // Wears (on) an achievement's title the character has reached, or takes it off.

@@ -294,9 +294,7 @@ namespace GameServer
                 return;
             }
             m_State.Drops.Remove(dpid);
-            EquipInfo e = new EquipInfo { id = m_State.NewId(), tpid = p.tpid, cnt = p.cnt };
-            r.bag.Add(e);
-            m_State.SendTo(r.cid, new ItemAdd { add = new List<EquipInfo> { e } });
+            AddItem(r, p.tpid, p.cnt);
         }
 
         // ---- replies whose game classes read but do not write ----
@@ -378,41 +376,6 @@ namespace GameServer
                 b.write_int(res, 16);
                 b.write_uint(id, 16);
                 return Rpc(this, 77, b);
-            }
-        }
-
-        // items new in the bag, as s2c_item_change reads them (nothing else changes)
-        class ItemAdd : s2c_item_change
-        {
-            public override byte[] writebyte()
-            {
-                base.writebyte();
-                BitsArray b = new BitsArray();
-                // bag, repository and temporary repository order, money, points, tp, flag, id
-                for (int i = 0; i < 14; i++)
-                {
-                    b.write_bool(false);
-                }
-                b.write_bool(true);
-                b.write_uint((uint)add.Count, 10);
-                foreach (EquipInfo e in add)
-                {
-                    b.write_uint(e.id, 32);
-                    b.write_uint(e.tpid, 16);
-                    b.write_bool(e.bnd);
-                    b.write_bool(true);
-                    b.write_uint(e.cnt, 10);
-                    // no forging, durability, expiry, warehouse, additional attribute, fh, t_lvl, avatar
-                    for (int i = 0; i < 8; i++)
-                    {
-                        b.write_bool(false);
-                    }
-                }
-                // no count changes, attribute changes or removals
-                b.write_bool(false);
-                b.write_bool(false);
-                b.write_bool(false);
-                return Rpc(this, 75, b);
             }
         }
     }

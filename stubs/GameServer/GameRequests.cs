@@ -554,7 +554,7 @@ namespace GameServer
 
         void get_items(ServerState.Role r)
         {
-            m_State.SendTo(r.cid, new s2c_get_items_res { itm = new List<EquipInfo>(r.bag), eqp = new List<EquipInfo>(), maxi = (uint)m_Settings.BagSize });
+            m_State.SendTo(r.cid, new s2c_get_items_res { itm = new List<EquipInfo>(r.bag), eqp = new List<EquipInfo>(r.eqp), maxi = (uint)m_Settings.BagSize });
         }
 
         // ---- missions ----

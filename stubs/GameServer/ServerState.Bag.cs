@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: what a character holds besides its bag items (money, warehouse, achievements).
+// Stand-in for the game's servers: what a character holds besides its bag items (worn equipment, money, warehouse, achievements).
 using System.Collections.Generic;
 using Cross;
 
@@ -13,6 +13,8 @@ namespace GameServer
             public int gold;
             public int yb;
             public int bndyb;
+            // the items worn, one per body place (conf pos)
+            public List<EquipInfo> eqp = new List<EquipInfo>();
             public List<EquipInfo> repo = new List<EquipInfo>();
             public uint repoMax = 24;
             // the remote warehouse (a used token) opens from the bag
