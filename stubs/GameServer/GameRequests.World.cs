@@ -70,15 +70,21 @@ namespace GameServer
         }
 
         // Where the character stops: on a map link the change to the link's map begins; on a cross point it jumps (or flies) to the point's end.
+        // A stop the client still sends from the old map after a change of map (within two grids of where the character left it) is not a place on the new map.
         void stop(ServerState.Role r, Dictionary<string, object> d)
         {
             c2s_stop msg = new c2s_stop();
             msg.readbyte((BitsArray)d["bits"]);
+            XmlElement map = MapConf(r.mapid);
+            uint tile = map != null ? Attr(map, "tile_size") : 0u;
+            if (r.left != null && tile != 0 && Math.Abs((int)(msg.x / tile) - (int)(r.left[0] / tile)) < 2 && Math.Abs((int)(msg.y / tile) - (int)(r.left[1] / tile)) < 2)
+            {
+                return;
+            }
+            r.left = null;
             r.x = msg.x;
             r.y = msg.y;
             ComeIntoSight(r, false);
-            XmlElement map = MapConf(r.mapid);
-            uint tile = map != null ? Attr(map, "tile_size") : 0u;
             if (tile == 0 || r.changeTo != null)
             {
                 return;
@@ -140,6 +146,7 @@ namespace GameServer
                 return;
             }
             r.changeTo = null;
+            r.left = to[0] != r.mapid ? new uint[] { r.x, r.y } : null;
             LeaveSight(r);
             if (to[0] == r.mapid && to[3] != r.line)
             {

@@ -14,6 +14,8 @@ namespace GameServer
             public uint y;
             // the map change begun and not yet ended: map, x, y, line; null when none
             public uint[] changeTo;
+            // after a change of map: where the character left the old map (x, y), until its first stop on the new map; null when none
+            public uint[] left;
             // mission id -> collected count per colmon goal
             public Dictionary<uint, uint[]> colm = new Dictionary<uint, uint[]>();
             // mission id -> killed count per kilmon goal
