@@ -49,7 +49,6 @@ public class FlyToPoint
         {
             //没有飞行动作配置时直接落到目标点
             curState = null;
-            controller.CacheTrans.position = TerrainWorldManager.JumpRayCast(point);
             finish();
             return;
         }
@@ -67,8 +66,10 @@ public class FlyToPoint
         }
     }
 
+    //落在目标点上
     private void finish()
     {
+        controller.CacheTrans.position = TerrainWorldManager.JumpRayCast(point);
         IsSuccess = true;
         curType = FlyStateType.None;
         if (onStateChange != null)
