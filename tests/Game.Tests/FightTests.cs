@@ -136,12 +136,12 @@ public class FightTests
         int held = role.bag.Count;
         req.Handle(role, c2s_pick_dpitem.t_msg_type, pick);
         Assert.Equal(1, Last<s2c_pick_dpitem_res>(got).res);
-        Assert.Equal(101u, Last<s2c_item_change>(got).add[0].tpid);
-        Assert.Equal(held + 1, role.bag.Count);
-        Assert.Equal(101u, role.bag.Last().tpid);
+        Assert.Equal(6u, Last<s2c_item_change>(got).modcnts[0].cnt);
+        Assert.Equal(held, role.bag.Count);
+        Assert.Equal(6u, role.bag.Find(i => i.tpid == 101).cnt);
         req.Handle(role, c2s_pick_dpitem.t_msg_type, pick);
         Assert.Equal(0, Last<s2c_pick_dpitem_res>(got).res);
-        Assert.Equal(held + 1, role.bag.Count);
+        Assert.Equal(6u, role.bag.Find(i => i.tpid == 101).cnt);
     }
 
     [Fact]
