@@ -203,6 +203,8 @@ public class GameDataManager
         MsgManager.AddListener<s2c_lotpt_res>(data => PlayerManager.characterInfo.lotexpt = (int)data.lotexpt);
         MsgManager.AddListener<s2c_repo_get_items_res>(data => itemData.OnRepoGetItemsRes(data));
         MsgManager.AddListener<s2c_trans_repo_itm_res>(data => itemData.OnTransRepoItmRes(data));
+        MsgManager.AddListener<s2c_change_eqp_res>(data => itemData.OnChangeEqpRes(data));
+        MsgManager.AddListener<s2c_equip_change>(data => itemData.OnEquipChange(data));
         MsgManager.AddListener<s2c_buy_item_res>(data => itemData.OnBuyItemRes(data));
         MsgManager.AddListener<s2c_item_droped>(data => itemData.OnItemDroped(data));
         MsgManager.AddListener<s2c_pick_dpitem_res>(data => itemData.OnPickDpitemRes(data));
