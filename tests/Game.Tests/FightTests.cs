@@ -83,11 +83,15 @@ public class FightTests
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/expLabel") == "20/1000"));
             Transform drops = GameObject.Find("ManagerControl/dropItemParent").transform;
             Assert.True(TestWorld.Until(() => drops.childCount == 1));
+            // 死了的怪物从地图上消失(死亡动作跑完), 不留着0血站着
+            Assert.True(TestWorld.Until(() => !mon.gameObject.activeSelf));
 
-            // 挂机去捡起掉落, 进了背包
+            // 挂机去捡起掉落: 同一物品叠在原来的格子上
             int held = PlayerManager.bagPacks.GetItemCount(101);
+            int cells = PlayerManager.bagPacks.BagItemPackIndexs.Count;
             Program.Command("click GUIManager/MainGUIPanel/autoGameSprite");
             Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) == held + 1, 1500));
+            Assert.Equal(cells, PlayerManager.bagPacks.BagItemPackIndexs.Count);
             Program.Command("click GUIManager/MainGUIPanel/autoGameSprite");
         }
         finally
