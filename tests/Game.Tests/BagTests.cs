@@ -209,4 +209,32 @@ public class BagTests
             Assert.NotNull(GameObject.Find("GUIManager/PlayerShopPanel/aucGrid/auc3"));
         }
     }
+
+    [Fact]
+    public void ABetterEquipmentThatComesIntoTheBagIsOfferedAndWornAWorseOneIsNot()
+    {
+        using (World w = new World())
+        {
+            TestWorld.Click("GUIManager/BagPad/btnClose");
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
+            TestWorld.Click("GUIManager/Pad_Shop/tab4");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods201") != null));
+            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods201");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/UIToolTipManager/ToolRightBottonTip/Name") == "[2c7400]铁剑"));
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolRightBottonTip/btn_use");
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(201) == 0));
+            // 更差的木剑进包: 不提示
+            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods204");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(204) == 1));
+            Program.Run(10);
+            Assert.Null(GameObject.Find("GUIManager/UIToolTipManager/ToolRightBottonTip"));
+            TestWorld.Click("GUIManager/Pad_Shop/btn_close");
+            // 属性页的武器格上是铁剑
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_bag");
+            TestWorld.Click("GUIManager/BagPad/BtnAttribut");
+            Assert.Contains(GameObject.Find("GUIManager/BagPad/tfEquipmentLeft/0").GetComponentsInChildren<UISprite>(), sp => sp.name == "uiIcon" && sp.spriteName == "201");
+        }
+    }
 }

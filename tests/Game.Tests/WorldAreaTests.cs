@@ -66,6 +66,18 @@ public class WorldAreaTests
             Assert.Equal("郊外", GUIManager.PadSceneName.sceneName.text);
             Assert.Equal(new Vector3(6, 0, 32), Player());
             Program.Run(30);
+            // a line changed right after the map change keeps the new map's place
+            Program.Command("click GUIManager/MainGUIPanel/FunctionBtns/btn_map");
+            Program.Command("click GUIManager/MapPanel/lineGrid/line1");
+            Program.Command("click GUIManager/MapPanel/btn_changeline");
+            Assert.True(TestWorld.Until(() => MapManager.Instance.currentGpid == 2 && !SystemManager.IsChangingMap));
+            Program.Run(30);
+            Assert.Equal(2, (int)MapManager.Instance.currentId);
+            Assert.Equal(new Vector3(6, 0, 32), Player());
+            // the cross point by the scout flies the player to its end point
+            PlayController.Instance.components.aiMgr.MoveToPt(12, 34, 0);
+            Assert.True(TestWorld.Until(() => Player() == new Vector3(20, 0, 44)));
+            Program.Run(30);
             PlayController.Instance.components.aiMgr.MoveToPt(3, 32, 0);
             Assert.True(TestWorld.Until(() => MapManager.Instance.currentId == 1 && Player() == new Vector3(57, 0, 32)));
 
