@@ -38,10 +38,11 @@ namespace UnityEngine
         // Clears every object, scene, key and clock.
         public static void Reset()
         {
+            // as on quitting: each live behaviour gets OnDisable and OnDestroy
             foreach (GameObject go in s_Objects.ToArray())
             {
+                foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c);
                 go.m_Destroyed = true;
-                foreach (Component c in go.m_Components) c.m_Destroyed = true;
             }
             s_Objects.Clear();
             s_Behaviours.Clear();

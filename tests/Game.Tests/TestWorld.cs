@@ -193,6 +193,12 @@ public static class TestWorld
         GameServer.StandInServer server = new GameServer.StandInServer(s);
         server.Start();
         Engine.Reset();
+        // 新启动的程序: 数据对象是新的, 没有打开的界面
+        GameDataManager.Dispos();
+        PadBase.activePadBaseList.Clear();
+        PadBase.activePadBaseListClone.Clear();
+        PadBase.cachePb = null;
+        PadBase.needCallBack = false;
         Scenes.Server = s;
         Scenes.Register();
         SystemManager.serverList.Clear();
