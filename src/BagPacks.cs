@@ -41,12 +41,21 @@ public class BagPacks
     /// </summary>
     public void SetItems(List<EquipInfo> pkg, List<EquipInfo> eqp, int maxi)
     {
+        //背包界面的格子拿着的物品留着, 换上新数据(之后的数量变化格子上也看得到)
+        Dictionary<uint, BagItem> held = new Dictionary<uint, BagItem>(BagItemPackIndexs);
         BagItemPackIndexs.Clear();
         EquipmentPackIndexs.Clear();
         if (pkg != null)
         {
             for (int i = 0; i < pkg.Count; i++)
             {
+                BagItem item;
+                if (held.TryGetValue(pkg[i].id, out item) && item.info.tpid == pkg[i].tpid)
+                {
+                    item.Init(pkg[i]);
+                    BagItemPackIndexs[pkg[i].id] = item;
+                    continue;
+                }
                 AddItem(pkg[i]);
             }
         }

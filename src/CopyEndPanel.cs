@@ -639,7 +639,7 @@ public class CopyEndPanel : PadBase {
             return;
         }
         uint currentDiff = GameDataManager.levelData.current_diff;
-        Variant curDiff = curLevel["diff_lvl"][currentDiff];
+        Variant curDiff = PlayerEnterData.FindDiff(curLevel, (int)currentDiff);
         if (bagitems == null)
         {
             bagitems = GuiBagItemTools.instance.CreateGuiBagItems(ItemParent.transform, 3, 85);

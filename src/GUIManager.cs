@@ -1150,7 +1150,10 @@ public class GUIManager : MonoBehaviour
             _button(guide.CrossBoss.transform, "btn_exit", () => guide._crossBossGuide.OnClickExit());
             _button(guide.ClanWar.transform, "btn_exit", () => guide._clanWarGuide.OnClickExit());
             _button(guide.Marry.transform, "btn_exit", () => guide._marryGuide.OnClickExit());
-            _button(guide.Simple.transform, "btn_exit", () => GameDataManager.levelData.OutLevel());
+            //爬塔和普通副本没有自己的退出: 和其他引导一样确认后离开
+            EventDelegate.Callback quit = () => UIToolTipManager.Instance.ShowDialogTip(SystemManager.database.GetLanguagePark("newpanel", "quitCurLvl"), () => GameDataManager.levelData.OutLevel(), null, true, "确 定", "取 消");
+            _button(guide.Simple.transform, "btn_exit", quit);
+            _button(guide.Tower.transform, "btn_exit", quit);
         }
         //邮件, 好友, 设置三个界面的侧边页签, 当前界面的页签是选中的样子
         if (panel is mailPanel || panel is FriendPanel || panel is SystemPanel)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Cross;
 
 /// <summary>
-/// 副本配置（level.cxml）：&lt;level tpid name minply room&gt;&lt;diff_lvl lv&gt;&lt;attchk min max/&gt;&lt;cost_ch tp/&gt;&lt;map id mon_cnt/&gt;&lt;/diff_lvl&gt;&lt;/level&gt;，
+/// 副本配置（level.cxml）：&lt;level tpid name minply room&gt;&lt;fin_awd&gt;&lt;itm id cnt/&gt;&lt;/fin_awd&gt;&lt;diff_lvl lv&gt;&lt;attchk min max/&gt;&lt;cost_ch tp/&gt;&lt;map id mon_cnt/&gt;&lt;/diff_lvl&gt;&lt;/level&gt;，
 /// 试炼任务 &lt;levelmis id ltpid line floor chapter/&gt;、领地 &lt;clan_territory id/&gt;、天梯 &lt;challenge id ltpid/&gt;
 /// </summary>
 public class SvrLevelConfig : DataConfigBase
@@ -21,6 +21,11 @@ public class SvrLevelConfig : DataConfigBase
         foreach (Variant lvl in conf["level"]._arr)
         {
             _levels[lvl["tpid"]._uint] = lvl;
+            //爬塔结算的奖励: 每关一个 <fin_awd>
+            if (lvl.ContainsKey("fin_awd"))
+            {
+                lvl["fin_awd"] = lvl["fin_awd"][0];
+            }
         }
     }
 

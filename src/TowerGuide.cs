@@ -145,7 +145,8 @@ public class TowerGuide : MonoBehaviour
 			
 			List<Cross.Variant> items = GameDataManager.levelData.GetItems((int)data.ltpid, (int)data.diff_lvl)._arr;
 
-			bagitems = GuiBagItemTools.instance.CreateGuiBagItems(ItemParent.transform, 2, 140);
+			if (bagitems == null)
+				bagitems = GuiBagItemTools.instance.CreateGuiBagItems(ItemParent.transform, 2, 140);
 
 			_setTowerAwdList(items);
 			_setTarget(SystemManager.database.GetLanguagePark("ui_text", "mdlg_scripttower_9"));

@@ -355,18 +355,39 @@ namespace Cross
         }
 
         /// <summary>
-        /// 当前层: 第一个还没进过的层, 都进过了就是最后一层
+        /// 当前层: 第一个还没通过的层, 都通过了就是最后一层
         /// </summary>
         private int _curFloor(List<Variant> floors)
         {
             for (int i = 0; i < floors.Count; i++)
             {
-                if (!GameDataManager.levelData.has_enter_lvl(floors[i]["tpid"]._int))
+                if (!_passed(floors[i]))
                 {
                     return i;
                 }
             }
             return floors.Count - 1;
+        }
+
+        /// <summary>
+        /// 这一层通过了: 服务器告诉的这条试炼线通过到的层(lmisid)不在它前面
+        /// </summary>
+        private bool _passed(Variant floor)
+        {
+            Variant mis = LoadConfigManager.svrLevelConfig.get_levelmis_data(floor["tpid"]._uint);
+            NetSocket.Request.s2c_get_lvlmis_res data = GameDataManager.levelData.get_lvlmis_data();
+            if (mis == null || data == null || data.misline == null)
+            {
+                return false;
+            }
+            foreach (NetSocket.Request.s2c_get_lvlmis_res.mislineC line in data.misline)
+            {
+                if (line.lineid == mis["line"]._uint && line.lmisid >= mis["id"]._uint)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>
@@ -405,11 +426,11 @@ namespace Cross
                     if (f["chapter"]._int == chapter)
                     {
                         maxfloor++;
-                        pass &= GameDataManager.levelData.has_enter_lvl(f["tpid"]._int);
+                        pass &= _passed(f);
                     }
                 }
                 Variant row = APP.createGroup("cahpter", chapter, "pass", pass && maxfloor > 0, "maxfloor", maxfloor, "awdID_b", c["awdID_b"]._int, "awdID_g", c["awdID_g"]._int);
-                row["cur"] = cur >= 0 && all[cur]["chapter"]._int == chapter;
+                row["cur"] = cur >= 0 && all[cur]["chapter"]._int == chapter && !_passed(all[cur]);
                 if (row["cur"]._bool)
                 {
                     row["floor"] = all[cur]["index"]._int;
@@ -429,14 +450,25 @@ namespace Cross
         }
 
         /// <summary>
-        /// 扫荡一章: 剩余免费次数和可购买次数; 有次数时向服务器发出扫荡
+        /// 扫荡一章: 剩余免费次数和可购买次数; 这章通过的层还有次数时向服务器发出扫荡, 都没有次数了提示
         /// </summary>
         public void buycntAndSweep(int chapter)
         {
             uint ltpid = _towerLvlData != null ? _towerLvlData["tpid"]._uint : curLtpid;
-            int cnt = GameDataManager.levelData.get_lvl_residue_cnt(ltpid);
             nineSweepPanel.gameObject.SetActive(true);
-            nineSweepPanel.SetUIinfo(cnt, GameDataManager.levelData.GetCanBuyCnt(ltpid));
+            nineSweepPanel.SetUIinfo(GameDataManager.levelData.get_lvl_residue_cnt(ltpid), GameDataManager.levelData.GetCanBuyCnt(ltpid));
+            int cnt = 0;
+            foreach (Variant f in _towerFloors())
+            {
+                if (f["chapter"]._int == chapter && _passed(f))
+                {
+                    cnt += GameDataManager.levelData.get_lvl_residue_cnt(f["tpid"]._uint);
+                }
+            }
+            if (cnt <= 0)
+            {
+                UIToolTipManager.Instance.ShowPopTipMessage(SystemManager.database.GetLanguagePark("multiLvlInfo", "sweepNoCnt"), UIToolTipManager.PopTipMsgType.SYSMSG_TYPE_MIDMSG, 0, false);
+            }
             if (cnt > 0)
             {
                 NetSocket.Request.c2s_ply_msg msg = new NetSocket.Request.c2s_ply_msg();

@@ -56,6 +56,7 @@ namespace GameServer
         partial void EnterDungeon(ServerState.Role r)
         {
             LoadDungeon();
+            m_State.SendTo(r.cid, LvlMis(r));
         }
 
         partial void HandleDungeon(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
@@ -111,7 +112,17 @@ namespace GameServer
                     if (held != null)
                     {
                         held.cnt -= Attr(c, "cnt");
-                        r.bag.RemoveAll(i => i.cnt == 0);
+                        ItemChange change = new ItemChange();
+                        if (held.cnt == 0)
+                        {
+                            r.bag.Remove(held);
+                            change.rmvids = new List<uint> { held.id };
+                        }
+                        else
+                        {
+                            change.modcnts = new List<modcnts> { new modcnts { id = held.id, cnt = held.cnt } };
+                        }
+                        SendChange(r, change);
                     }
                 }
             }
@@ -196,7 +207,7 @@ namespace GameServer
             }
         }
 
-        // Everyone in the level learns its end; the winners get its award (<awd> of the difficulty) and the floor counts as passed.
+        // Everyone in the level learns its end with the award the end panel shows: a tower floor's <fin_awd> when won (the floor counts as passed), another level's <score_awd_tm> for its time, <win_awd> or <lose_awd>.
         void FinishLevel(uint llid, bool win)
         {
             ServerState.Level l;
@@ -207,6 +218,8 @@ namespace GameServer
             m_State.LevelsFin.Add(llid);
             Console.WriteLine("GameServer: level " + l.ltpid + " (" + llid + ") " + (win ? "won" : "lost"));
             XmlElement row = Diff(l.ltpid, l.diff);
+            XmlElement floor = m_Floors.Find(f => Attr(f, "ltpid") == l.ltpid);
+            XmlElement awd = floor != null ? (win ? m_Levels[l.ltpid]["fin_awd"] : null) : EndAward(l, row, win);
             foreach (uint cid in m_State.Online())
             {
                 ServerState.Role m = m_State.RoleOf(cid);
@@ -214,19 +227,75 @@ namespace GameServer
                 {
                     continue;
                 }
-                if (win && row != null)
+                if (win && row != null && !m.passed.Contains(l.ltpid))
                 {
-                    if (!m.passed.Contains(l.ltpid))
+                    m.passed.Add(l.ltpid);
+                    if (floor != null)
                     {
-                        m.passed.Add(l.ltpid);
+                        m_State.SendTo(cid, LvlMis(m));
                     }
-                    Award(m, row);
+                }
+                if (awd != null)
+                {
+                    m.gold += (int)Attr(awd, "gld");
+                    foreach (XmlElement i in awd.GetElementsByTagName("itm"))
+                    {
+                        AddItem(m, Attr(i, "id"), Attr(i, "cnt"));
+                    }
+                    if (awd.HasAttribute("gld"))
+                    {
+                        SendChange(m, new ItemChange());
+                    }
+                    if (awd.HasAttribute("exp"))
+                    {
+                        GiveExp(m, Attr(awd, "exp"));
+                    }
                 }
                 m_State.SendTo(cid, new s2c_lvl_fin { real_win = win, close_tm = ServerState.Now + LVL_CLOSE_TM });
             }
         }
 
-        // the <awd> items of a difficulty into the bag
+        // The end panel's award (CopyEndPanel.setAward): the <score_awd_tm> of the shortest time the level took no longer than, then <win_awd> when won or <lose_awd> when lost.
+        XmlElement EndAward(ServerState.Level l, XmlElement row, bool win)
+        {
+            if (row == null)
+            {
+                return null;
+            }
+            XmlElement awd = null;
+            uint took = ServerState.Now - (l.end_tm - m_LevelConf[l.ltpid][0] * 60);
+            List<XmlElement> tms = new List<XmlElement>();
+            foreach (XmlElement e in row.GetElementsByTagName("score_awd_tm"))
+            {
+                tms.Add(e);
+            }
+            tms.Sort((a, b) => Attr(a, "tm").CompareTo(Attr(b, "tm")));
+            awd = tms.Find(e => took <= Attr(e, "tm"));
+            return row[win ? "win_awd" : "lose_awd"] ?? awd;
+        }
+
+        // the tower's lines: the last floor (levelmis id) of each line the character has passed
+        s2c_get_lvlmis_res LvlMis(ServerState.Role r)
+        {
+            s2c_get_lvlmis_res res = new s2c_get_lvlmis_res { misline = new List<s2c_get_lvlmis_res.mislineC>() };
+            foreach (XmlElement f in m_Floors)
+            {
+                if (!r.passed.Contains(Attr(f, "ltpid")))
+                {
+                    continue;
+                }
+                s2c_get_lvlmis_res.mislineC line = res.misline.Find(c => c.lineid == Attr(f, "line"));
+                if (line == null)
+                {
+                    line = new s2c_get_lvlmis_res.mislineC { lineid = Attr(f, "line") };
+                    res.misline.Add(line);
+                }
+                line.lmisid = Math.Max(line.lmisid, Attr(f, "id"));
+            }
+            return res;
+        }
+
+        // the <awd> items of a difficulty into the bag (a swept floor's award)
         void Award(ServerState.Role r, XmlElement row)
         {
             foreach (XmlElement a in row.GetElementsByTagName("awd"))
@@ -377,7 +446,7 @@ namespace GameServer
             return new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_richman, subtp = (uint)subtp };
         }
 
-        // subtp 1 the board, 2 buy cnt throws (with bound yb when bnd), 3 clear the throw's wait, 4 throw the dice, 5 the piece has moved
+        // subtp 1 the board, 2 buy cnt throws (with bound yb when bnd), 3 clear the throw's wait (tm_clear_cost yb a minute), 4 throw the dice (then the board's throw_tm seconds to wait; with none left the count is told), 5 the piece has moved
         void richman(ServerState.Role r, uint subtp, uint cnt, bool bnd)
         {
             uint now = ServerState.Now;
@@ -392,9 +461,16 @@ namespace GameServer
             {
                 BuyThrows(r, cnt, bnd);
             }
-            else if (subtp == 3)
+            else if (subtp == 3 && r.rmNextThrow > now)
             {
+                int cost = (int)(Attr(m_Richman, "tm_clear_cost") * ((r.rmNextThrow - now + 59) / 60));
+                if (r.yb < cost)
+                {
+                    return;
+                }
+                r.yb -= cost;
                 r.rmNextThrow = now;
+                SendChange(r, new ItemChange());
                 s2c_ply_msg res = Rich(e_richman_tp.throw_tm);
                 res.next_throw_tm = now;
                 m_State.SendTo(r.cid, res);
@@ -404,6 +480,7 @@ namespace GameServer
                 int num = m_Dice.Next(1, 7);
                 r.rmMoveTo = (uint)Math.Min(r.rmStep + num, steps.Count);
                 r.rmLeft--;
+                r.rmNextThrow = now + Attr(m_Richman, "throw_tm");
                 s2c_ply_msg row = Rich(e_richman_tp.row);
                 row.num = num;
                 row.mov_to_step = r.rmMoveTo;
@@ -411,6 +488,16 @@ namespace GameServer
                 Console.WriteLine("GameServer: dice board of " + r.info.name + ": threw " + num + ", step " + r.rmStep + " -> " + r.rmMoveTo + ", " + r.rmLeft + " throws left");
                 s2c_ply_msg left = Rich(e_richman_tp.leftcnt);
                 left.richman_leftcnt = r.rmLeft;
+                m_State.SendTo(r.cid, left);
+                s2c_ply_msg wait = Rich(e_richman_tp.throw_tm);
+                wait.next_throw_tm = r.rmNextThrow;
+                m_State.SendTo(r.cid, wait);
+            }
+            else if (subtp == 4 && r.rmLeft == 0)
+            {
+                Console.WriteLine("GameServer: dice board of " + r.info.name + ": no throws left");
+                s2c_ply_msg left = Rich(e_richman_tp.leftcnt);
+                left.richman_leftcnt = 0;
                 m_State.SendTo(r.cid, left);
             }
             else if (subtp == 5 && r.rmMoveTo > 0)

@@ -6,6 +6,13 @@ namespace GameServer
 {
     public partial class GameRequests
     {
+        // Exp the server gives: added to the character's, which is told.
+        public void GiveExp(ServerState.Role r, long exp)
+        {
+            r.exp += exp;
+            SendPlyInfo(r);
+        }
+
         // The character's hp is full (nothing hurts a character here); the exp a level needs is the row's exp.
         public void SendPlyInfo(ServerState.Role r)
         {

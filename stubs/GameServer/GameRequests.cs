@@ -657,11 +657,12 @@ namespace GameServer
             uint n;
             r.lvlCnts.TryGetValue(l.ltpid, out n);
             r.lvlCnts[l.ltpid] = n + 1;
+            r.lvlDiffs[l.ltpid] = l.diff;
             // the map first: changing maps closes the open screens, the level's guide opens after it
             uint map = m_LevelConf[l.ltpid][1];
             if (map != 0)
             {
-                m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = map, iid = r.cid, x = m_Settings.StartX, y = m_Settings.StartY, gpid = 1, dpitms = new List<s2c_item_droped>() });
+                m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = map, iid = r.cid, x = m_Settings.StartX, y = m_Settings.StartY, gpid = r.line, dpitms = new List<s2c_item_droped>() });
             }
             m_State.SendTo(r.cid, new s2c_enter_lvl_res { llid = l.llid, ltpid = l.ltpid, diff_lvl = l.diff, end_tm = l.end_tm, sidept = new List<msg_level_sidept>() });
             LevelIn(r, l);
@@ -680,7 +681,7 @@ namespace GameServer
             uint[] place;
             if (a != null && a.places.TryGetValue(r.info.cid, out place))
             {
-                m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = place[0], iid = r.cid, x = place[1], y = place[2], gpid = 1, dpitms = new List<s2c_item_droped>() });
+                m_State.SendTo(r.cid, new s2c_ret_map_change { mapid = place[0], iid = r.cid, x = place[1], y = place[2], gpid = r.line, dpitms = new List<s2c_item_droped>() });
                 SpawnMonsters(r, place[0]);
             }
         }
@@ -690,7 +691,9 @@ namespace GameServer
             s2c_get_lvl_info_res res = new s2c_get_lvl_info_res { lvls = new List<msg_lvl_cnt>() };
             foreach (KeyValuePair<uint, uint> c in r.lvlCnts)
             {
-                res.lvls.Add(new msg_lvl_cnt { ltpid = c.Key, diff_lvl = 1, cnt = c.Value });
+                uint diff;
+                r.lvlDiffs.TryGetValue(c.Key, out diff);
+                res.lvls.Add(new msg_lvl_cnt { ltpid = c.Key, diff_lvl = diff, cnt = c.Value });
             }
             m_State.SendTo(r.cid, res);
         }

@@ -9,6 +9,8 @@ namespace GameServer
         {
             // level template ids won
             public List<uint> passed = new List<uint>();
+            // level template id -> the difficulty last entered
+            public Dictionary<uint, uint> lvlDiffs = new Dictionary<uint, uint>();
             // dice board: gate, step, step to move to, next throw time, bound-yb buys, throws left today
             public uint rmGate = 1;
             public uint rmStep = 1;
