@@ -302,12 +302,12 @@ public class ActivityJobsTests
         Cross.Pad_CopyMap copyMap = GUIManager.pad_CopyMap;
         using (TestWorld.Server server = new TestWorld.Server())
         {
-            //第1层进过了: 当前是第2层
-            s2c_get_lvl_info_res info = new s2c_get_lvl_info_res();
-            msg_lvl_cnt first = new msg_lvl_cnt();
-            first.ltpid = 1;
-            first.cnt = 1;
-            info.lvls = new List<msg_lvl_cnt> { first };
+            //第1层通过了: 当前是第2层
+            s2c_get_lvlmis_res info = new s2c_get_lvlmis_res();
+            s2c_get_lvlmis_res.mislineC first = new s2c_get_lvlmis_res.mislineC();
+            first.lineid = 1;
+            first.lmisid = 1;
+            info.misline = new List<s2c_get_lvlmis_res.mislineC> { first };
             TestWorld.Receive(info);
             copyMap.ShowPad(true);
             Assert.Equal(3, copyMap.cardGrid.GetComponentsInChildren<TemCardCtr>().Length);
