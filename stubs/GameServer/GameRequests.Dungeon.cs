@@ -13,31 +13,17 @@ namespace GameServer
         const uint LVL_CLOSE_TM = 30;
 
         // level.cxml <level> rows by template id, its <levelmis> tower floors; the dice board's gates (general.cxml)
-        Dictionary<uint, XmlElement> m_Levels;
-        List<XmlElement> m_Floors;
+        readonly Dictionary<uint, XmlElement> m_Levels = new Dictionary<uint, XmlElement>();
+        readonly List<XmlElement> m_Floors = new List<XmlElement>();
         XmlElement m_Richman;
         Timer m_LevelTimer;
         readonly Random m_Dice = new Random();
 
         void LoadDungeon()
         {
-            if (m_Levels != null)
+            if (m_LevelTimer != null)
             {
                 return;
-            }
-            m_Levels = new Dictionary<uint, XmlElement>();
-            m_Floors = new List<XmlElement>();
-            XmlDocument lvl = Config("level");
-            if (lvl != null)
-            {
-                foreach (XmlElement e in lvl.DocumentElement.GetElementsByTagName("level"))
-                {
-                    m_Levels[Attr(e, "tpid")] = e;
-                }
-                foreach (XmlElement e in lvl.DocumentElement.GetElementsByTagName("levelmis"))
-                {
-                    m_Floors.Add(e);
-                }
             }
             XmlDocument general = Config("general");
             if (general != null)
@@ -133,7 +119,7 @@ namespace GameServer
         void LevelIn(ServerState.Role r, ServerState.Level l)
         {
             LoadDungeon();
-            uint map = m_LevelConf[l.ltpid][1];
+            uint map = LevelMap(l.ltpid);
             // the map's monsters are put out the first time it is shown
             bool first = !m_State.MonsterMaps.Contains(map);
             if (first)
@@ -168,7 +154,7 @@ namespace GameServer
             if (m_State.Bosses.ContainsKey(m.mid))
             {
                 m_State.Bosses[m.mid] = m.respawn_tm;
-                SendOnline(BossInfo());
+                SendAll(BossInfo());
             }
         }
 
@@ -251,7 +237,7 @@ namespace GameServer
                         GiveExp(m, Attr(awd, "exp"));
                     }
                 }
-                m_State.SendTo(cid, new s2c_lvl_fin { real_win = win, close_tm = ServerState.Now + LVL_CLOSE_TM });
+                m_State.SendTo(cid, new LvlFin { real_win = win, close_tm = ServerState.Now + LVL_CLOSE_TM });
             }
         }
 
@@ -263,7 +249,7 @@ namespace GameServer
                 return null;
             }
             XmlElement awd = null;
-            uint took = ServerState.Now - (l.end_tm - m_LevelConf[l.ltpid][0] * 60);
+            uint took = ServerState.Now - (l.end_tm - Attr(m_Levels[l.ltpid], "tm") * 60);
             List<XmlElement> tms = new List<XmlElement>();
             foreach (XmlElement e in row.GetElementsByTagName("score_awd_tm"))
             {
@@ -277,7 +263,7 @@ namespace GameServer
         // the tower's lines: the last floor (levelmis id) of each line the character has passed
         s2c_get_lvlmis_res LvlMis(ServerState.Role r)
         {
-            s2c_get_lvlmis_res res = new s2c_get_lvlmis_res { misline = new List<s2c_get_lvlmis_res.mislineC>() };
+            s2c_get_lvlmis_res res = new GetLvlmisRes { misline = new List<s2c_get_lvlmis_res.mislineC>() };
             foreach (XmlElement f in m_Floors)
             {
                 if (!r.passed.Contains(Attr(f, "ltpid")))
@@ -320,17 +306,9 @@ namespace GameServer
                     if (m_State.Bosses[mid] != 0 && m_State.Bosses[mid] <= ServerState.Now)
                     {
                         m_State.Bosses[mid] = 0;
-                        SendOnline(BossInfo());
+                        SendAll(BossInfo());
                     }
                 }
-            }
-        }
-
-        void SendOnline(Protocol_base msg)
-        {
-            foreach (uint cid in m_State.Online())
-            {
-                m_State.SendTo(cid, msg);
             }
         }
 
@@ -351,7 +329,7 @@ namespace GameServer
         // the camp war's board: everyone in the requester's level with its camp
         void lvl_pvpinfo_board(ServerState.Role r)
         {
-            s2c_lvl_pvpinfo_board_res res = new s2c_lvl_pvpinfo_board_res { infos = new List<msg_pvipinfo_board>(), sidept = new List<msg_level_sidept>() };
+            s2c_lvl_pvpinfo_board_res res = new LvlPvpinfoBoardRes { infos = new List<msg_pvipinfo_board>(), sidept = new List<msg_level_sidept>() };
             foreach (uint cid in m_State.Online())
             {
                 ServerState.Role m = m_State.RoleOf(cid);
@@ -371,7 +349,7 @@ namespace GameServer
                 case (uint)e_ply_msg_tp.e_ply_tower_sweep: tower_sweep(r, U(d, "id")); return true;
                 case (uint)e_ply_msg_tp.e_ply_richman: richman(r, U(d, "subtp"), U(d, "id"), U(d, "buy_cnt") != 0); return true;
                 case (uint)e_ply_msg_tp.e_ply_info:
-                    m_State.SendTo(U(d, "id"), new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
+                    m_State.SendTo(U(d, "id"), new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
                     return true;
             }
             return false;
@@ -389,7 +367,7 @@ namespace GameServer
             if (n != r.lvlPlys)
             {
                 r.lvlPlys = n;
-                m_State.SendTo(r.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_lvl_plynum, subtp = 3, num = (int)n });
+                m_State.SendTo(r.cid, new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_lvl_plynum, subtp = 3, num = (int)n });
             }
         }
 
@@ -416,7 +394,7 @@ namespace GameServer
                 return;
             }
             get_lvl_info(r);
-            m_State.SendTo(r.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_tower_sweep, cur_gate = chapter, cur_step = swept });
+            m_State.SendTo(r.cid, new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_tower_sweep, cur_gate = chapter, cur_step = swept });
         }
 
         // ---- dice board ----
@@ -443,7 +421,7 @@ namespace GameServer
 
         s2c_ply_msg Rich(e_richman_tp subtp)
         {
-            return new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_richman, subtp = (uint)subtp };
+            return new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_richman, subtp = (uint)subtp };
         }
 
         // subtp 1 the board, 2 buy cnt throws (with bound yb when bnd), 3 clear the throw's wait (tm_clear_cost yb a minute), 4 throw the dice (then the board's throw_tm seconds to wait; with none left the count is told), 5 the piece has moved
@@ -566,6 +544,79 @@ namespace GameServer
                 s2c_ply_msg row = Rich(e_richman_tp.row);
                 row.mov_to_step = r.rmMoveTo;
                 m_State.SendTo(r.cid, row);
+            }
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class LvlFin : s2c_lvl_fin
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(real_win);
+                bita.write_uint(close_tm, 32);
+                return Rpc(this, 245, bita);
+            }
+        }
+
+        class LvlPvpinfoBoardRes : s2c_lvl_pvpinfo_board_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(infos == null ? 0u : (uint)infos.Count, 8);
+                if (infos != null)
+                    foreach (msg_pvipinfo_board e in infos)
+                        e.write(bita);
+                bita.write_uint(sidept == null ? 0u : (uint)sidept.Count, 8);
+                if (sidept != null)
+                    foreach (msg_level_sidept e in sidept)
+                        e.write(bita);
+                return Rpc(this, 237, bita);
+            }
+        }
+
+        class GetLvlmisRes : s2c_get_lvlmis_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(misline == null ? 0u : (uint)misline.Count, 8);
+                if (misline != null)
+                    foreach (s2c_get_lvlmis_res.mislineC e in misline)
+                    {
+                        bita.write_uint(e.lineid, 8);
+                        bita.write_uint(e.lmisid, 16);
+                    }
+                return Rpc(this, 117, bita);
+            }
+        }
+
+        class PlyMsg : s2c_ply_msg
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tp, 8);
+                bita.write_uint(subtp, 8);
+                bita.write_bool(name != null);
+                if (name != null) bita.write_str(name);
+                bita.write_bool(num != -9999999);
+                if (num != -9999999) bita.write_int(num, 8);
+                bita.write_bool(true); bita.write_uint(mov_to_step, 8);
+                bita.write_bool(true); bita.write_uint(next_throw_tm, 32);
+                bita.write_bool(true); bita.write_uint(bndyb_buy_cnt, 8);
+                bita.write_bool(true); bita.write_uint(richman_leftcnt, 8);
+                bita.write_bool(true); bita.write_uint(cur_gate, 8);
+                bita.write_bool(true); bita.write_uint(cur_step, 8);
+                bita.write_bool(richman != null);
+                if (richman != null) richman.write(bita);
+                return Rpc(this, 255, bita);
             }
         }
     }
