@@ -23,13 +23,6 @@ namespace GameServer
             }
         }
 
-        // Exp the server gives: added to the character's, which is told.
-        public void GiveExp(ServerState.Role r, long exp)
-        {
-            r.exp += exp;
-            SendPlyInfo(r);
-        }
-
         // The character's hp is full (nothing hurts a character here); the exp a level needs is the row's exp.
         public void SendPlyInfo(ServerState.Role r)
         {
@@ -51,6 +44,13 @@ namespace GameServer
                 int hp = row != null ? (int)Attr(row, "hp") : 0;
                 m_State.SendTo(r.cid, new PlayerDetailInfo { level = r.info.lvl, hp = hp, max_hp = hp, exp = r.exp, max_exp = row != null ? Attr(row, "exp") : 0, prepo = r.prepo });
             }
+        }
+
+        // The character gains exp: every exp the server gives comes here.
+        public void GiveExp(ServerState.Role r, long exp)
+        {
+            r.exp += exp;
+            SendPlyInfo(r);
         }
     }
 }
