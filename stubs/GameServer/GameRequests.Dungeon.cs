@@ -42,6 +42,7 @@ namespace GameServer
         partial void EnterDungeon(ServerState.Role r)
         {
             LoadDungeon();
+            m_State.SendTo(r.cid, LvlMis(r));
             SendLotpt(r);
         }
 
@@ -114,7 +115,17 @@ namespace GameServer
                     if (held != null)
                     {
                         held.cnt -= Attr(c, "cnt");
-                        r.bag.RemoveAll(i => i.cnt == 0);
+                        ItemChange change = new ItemChange();
+                        if (held.cnt == 0)
+                        {
+                            r.bag.Remove(held);
+                            change.rmvids = new List<uint> { held.id };
+                        }
+                        else
+                        {
+                            change.modcnts = new List<modcnts> { new modcnts { id = held.id, cnt = held.cnt } };
+                        }
+                        SendChange(r, change);
                     }
                 }
             }
@@ -199,7 +210,7 @@ namespace GameServer
             }
         }
 
-        // Everyone in the level learns its end; the winners get its award (<awd> of the difficulty) and the floor counts as passed.
+        // Everyone in the level learns its end with the award the end panel shows: a tower floor's <fin_awd> when won (the floor counts as passed), another level's <score_awd_tm> for its time, <win_awd> or <lose_awd>; a win also gives the difficulty's score.
         void FinishLevel(uint llid, bool win)
         {
             ServerState.Level l;
@@ -210,6 +221,8 @@ namespace GameServer
             m_State.LevelsFin.Add(llid);
             Console.WriteLine("GameServer: level " + l.ltpid + " (" + llid + ") " + (win ? "won" : "lost"));
             XmlElement row = Diff(l.ltpid, l.diff);
+            XmlElement floor = m_Floors.Find(f => Attr(f, "ltpid") == l.ltpid);
+            XmlElement awd = floor != null ? (win ? m_Levels[l.ltpid]["fin_awd"] : null) : EndAward(l, row, win);
             foreach (uint cid in m_State.Online())
             {
                 ServerState.Role m = m_State.RoleOf(cid);
@@ -219,23 +232,89 @@ namespace GameServer
                 }
                 if (win && row != null)
                 {
-                    if (!m.passed.Contains(l.ltpid))
+                    Score(m, row);
+                }
+                if (win && row != null && !m.passed.Contains(l.ltpid))
+                {
+                    m.passed.Add(l.ltpid);
+                    if (floor != null)
                     {
-                        m.passed.Add(l.ltpid);
+                        m_State.SendTo(cid, LvlMis(m));
                     }
-                    Award(m, row);
+                }
+                if (awd != null)
+                {
+                    m.gold += (int)Attr(awd, "gld");
+                    foreach (XmlElement i in awd.GetElementsByTagName("itm"))
+                    {
+                        AddItem(m, Attr(i, "id"), Attr(i, "cnt"));
+                    }
+                    if (awd.HasAttribute("gld"))
+                    {
+                        SendChange(m, new ItemChange());
+                    }
+                    if (awd.HasAttribute("exp"))
+                    {
+                        GiveExp(m, Attr(awd, "exp"));
+                    }
                 }
                 m_State.SendTo(cid, new LvlFin { real_win = win, close_tm = ServerState.Now + LVL_CLOSE_TM });
             }
         }
 
-        // the <awd> items of a difficulty into the bag, and its score (lotexpt) for the score shop
+        // The end panel's award (CopyEndPanel.setAward): the <score_awd_tm> of the shortest time the level took no longer than, then <win_awd> when won or <lose_awd> when lost.
+        XmlElement EndAward(ServerState.Level l, XmlElement row, bool win)
+        {
+            if (row == null)
+            {
+                return null;
+            }
+            XmlElement awd = null;
+            uint took = ServerState.Now - (l.end_tm - Attr(m_Levels[l.ltpid], "tm") * 60);
+            List<XmlElement> tms = new List<XmlElement>();
+            foreach (XmlElement e in row.GetElementsByTagName("score_awd_tm"))
+            {
+                tms.Add(e);
+            }
+            tms.Sort((a, b) => Attr(a, "tm").CompareTo(Attr(b, "tm")));
+            awd = tms.Find(e => took <= Attr(e, "tm"));
+            return row[win ? "win_awd" : "lose_awd"] ?? awd;
+        }
+
+        // the tower's lines: the last floor (levelmis id) of each line the character has passed
+        s2c_get_lvlmis_res LvlMis(ServerState.Role r)
+        {
+            s2c_get_lvlmis_res res = new GetLvlmisRes { misline = new List<s2c_get_lvlmis_res.mislineC>() };
+            foreach (XmlElement f in m_Floors)
+            {
+                if (!r.passed.Contains(Attr(f, "ltpid")))
+                {
+                    continue;
+                }
+                s2c_get_lvlmis_res.mislineC line = res.misline.Find(c => c.lineid == Attr(f, "line"));
+                if (line == null)
+                {
+                    line = new s2c_get_lvlmis_res.mislineC { lineid = Attr(f, "line") };
+                    res.misline.Add(line);
+                }
+                line.lmisid = Math.Max(line.lmisid, Attr(f, "id"));
+            }
+            return res;
+        }
+
+        // the <awd> items of a difficulty into the bag (a swept floor's award), and its score
         void Award(ServerState.Role r, XmlElement row)
         {
             foreach (XmlElement a in row.GetElementsByTagName("awd"))
             {
                 AddItem(r, Attr(a, "tpid"), Attr(a, "cnt"));
             }
+            Score(r, row);
+        }
+
+        // a difficulty's score (lotexpt) for the score shop
+        void Score(ServerState.Role r, XmlElement row)
+        {
             if (Attr(row, "lotexpt") > 0)
             {
                 r.lotexpt += Attr(row, "lotexpt");
@@ -378,7 +457,7 @@ namespace GameServer
             return new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_richman, subtp = (uint)subtp };
         }
 
-        // subtp 1 the board, 2 buy cnt throws (with bound yb when bnd), 3 clear the throw's wait, 4 throw the dice, 5 the piece has moved
+        // subtp 1 the board, 2 buy cnt throws (with bound yb when bnd), 3 clear the throw's wait (tm_clear_cost yb a minute), 4 throw the dice (then the board's throw_tm seconds to wait; with none left the count is told), 5 the piece has moved
         void richman(ServerState.Role r, uint subtp, uint cnt, bool bnd)
         {
             uint now = ServerState.Now;
@@ -393,9 +472,16 @@ namespace GameServer
             {
                 BuyThrows(r, cnt, bnd);
             }
-            else if (subtp == 3)
+            else if (subtp == 3 && r.rmNextThrow > now)
             {
+                int cost = (int)(Attr(m_Richman, "tm_clear_cost") * ((r.rmNextThrow - now + 59) / 60));
+                if (r.yb < cost)
+                {
+                    return;
+                }
+                r.yb -= cost;
                 r.rmNextThrow = now;
+                SendChange(r, new ItemChange());
                 s2c_ply_msg res = Rich(e_richman_tp.throw_tm);
                 res.next_throw_tm = now;
                 m_State.SendTo(r.cid, res);
@@ -405,6 +491,7 @@ namespace GameServer
                 int num = m_Dice.Next(1, 7);
                 r.rmMoveTo = (uint)Math.Min(r.rmStep + num, steps.Count);
                 r.rmLeft--;
+                r.rmNextThrow = now + Attr(m_Richman, "throw_tm");
                 s2c_ply_msg row = Rich(e_richman_tp.row);
                 row.num = num;
                 row.mov_to_step = r.rmMoveTo;
@@ -412,6 +499,16 @@ namespace GameServer
                 Console.WriteLine("GameServer: dice board of " + r.info.name + ": threw " + num + ", step " + r.rmStep + " -> " + r.rmMoveTo + ", " + r.rmLeft + " throws left");
                 s2c_ply_msg left = Rich(e_richman_tp.leftcnt);
                 left.richman_leftcnt = r.rmLeft;
+                m_State.SendTo(r.cid, left);
+                s2c_ply_msg wait = Rich(e_richman_tp.throw_tm);
+                wait.next_throw_tm = r.rmNextThrow;
+                m_State.SendTo(r.cid, wait);
+            }
+            else if (subtp == 4 && r.rmLeft == 0)
+            {
+                Console.WriteLine("GameServer: dice board of " + r.info.name + ": no throws left");
+                s2c_ply_msg left = Rich(e_richman_tp.leftcnt);
+                left.richman_leftcnt = 0;
                 m_State.SendTo(r.cid, left);
             }
             else if (subtp == 5 && r.rmMoveTo > 0)
@@ -512,6 +609,23 @@ namespace GameServer
                     foreach (msg_level_sidept e in sidept)
                         Write(bita, e);
                 return Rpc(this, 237, bita);
+            }
+        }
+
+        class GetLvlmisRes : s2c_get_lvlmis_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(misline == null ? 0u : (uint)misline.Count, 8);
+                if (misline != null)
+                    foreach (s2c_get_lvlmis_res.mislineC e in misline)
+                    {
+                        bita.write_uint(e.lineid, 8);
+                        bita.write_uint(e.lmisid, 16);
+                    }
+                return Rpc(this, 117, bita);
             }
         }
 
