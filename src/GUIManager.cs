@@ -788,6 +788,10 @@ public class GUIManager : MonoBehaviour
             _button(panel.transform, team.ExitNoBtn.name, team.OnClickExitNo);
             _button(panel.transform, team.enterCopyBtn.name, team.OnClickEnterLevel);
             _button(panel.transform, team.ChangeGoalBtn.name, team.OnClickChangeTeamType);
+            _button(panel.transform, team.AddGoalBtn.name, team.OnClickChangeTeamType);
+            //副本目标的选择: 经验副本, 宝石副本
+            _button(team.list2Tween.transform, "btn_expfb", team.OnClickExpfb);
+            _button(team.list2Tween.transform, "btn_baoshifb", team.OnClickBaoShifb);
             _button(panel.transform, team.applyBtn.name, team.OnClickApplyBtn);
             team.applyBtn.AddComponent<TweenScale>();
             _button(panel.transform, "btn_findTeam", team.OnClickFindTeam);
@@ -805,6 +809,13 @@ public class GUIManager : MonoBehaviour
             teamTeamItem item = team.teamTeamItem.AddComponent<teamTeamItem>();
             _message(_node(item.transform, "btn_apply").gameObject, item.gameObject, "OnClickApply");
             team.teamTeamItem.SetActive(false);
+        }
+        else if (panel is TeamConfirm)
+        {
+            //组队进副本的确认: 同意, 拒绝
+            TeamConfirm confirm = (TeamConfirm)panel;
+            _button(panel.transform, confirm.btnAgree.name, confirm.OnClickAgree);
+            _button(panel.transform, confirm.btnRefuse.name, confirm.OnClickRefuse);
         }
         else if (panel is FriendPanel)
         {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using NetSocket;
 using NetSocket.Request;
+using Mogo.Util;
 
 /// <summary>
 /// 游戏数据管理: 保存各个玩法的数据对象
@@ -98,6 +99,16 @@ public class GameDataManager
         MsgManager.AddListener<s2c_room_operate_res>(data => teamData.OnRoomOperateRes(data));
         MsgManager.AddListener<s2c_create_team_res>(_onCreateTeamRes);
         MsgManager.AddListener<s2c_team_info>(_onTeamInfo);
+        MsgManager.AddListener<s2c_team_setting>(_onTeamSetting);
+        MsgManager.AddListener<s2c_refuse_invite_join_team>(data => UIToolTipManager.Instance.ShowPopTipMessage(DebugTrace.Printf(SystemManager.database.GetLanguagePark("gamedata", "teamdata7"), data.name), PopTipMsgType.SYSMSG_TYPE_MIDMSG));
+        MsgManager.AddListener<s2c_refuse_join_team_req>(data => UIToolTipManager.Instance.ShowPopTipMessage(DebugTrace.Printf(SystemManager.database.GetLanguagePark("gamedata", "teamdata8"), data.name), PopTipMsgType.SYSMSG_TYPE_MIDMSG));
+    }
+
+    //队伍设置: 直接入队, 队伍目标
+    static void _onTeamSetting(s2c_team_setting data)
+    {
+        teamData.dir_join = data.dir_join;
+        teamData.team_ltpid = data.ltpid;
     }
 
     //入队或换队长时: 自己队伍的id, 队长和队员

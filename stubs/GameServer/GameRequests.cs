@@ -189,22 +189,139 @@ namespace GameServer
             }
         }
 
-        // tp 1: a new team led by the requester; tp 2: the leader changes what the team is for
+        // s2c_team_setting written the way the client reads it
+        class TeamSetting : s2c_team_setting
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(dir_join);
+                bita.write_uint(ltpid, 32);
+                return Body(this, bita);
+            }
+        }
+
+        // s2c_refuse_invite_join_team written the way the client reads it
+        class RefuseInviteJoinTeam : s2c_refuse_invite_join_team
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                bita.write_str(name);
+                return Body(this, bita);
+            }
+        }
+
+        // s2c_refuse_join_team_req written the way the client reads it
+        class RefuseJoinTeamReq : s2c_refuse_join_team_req
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(team_id, 32);
+                bita.write_str(name);
+                return Body(this, bita);
+            }
+        }
+
+        // the message's id (its last three digits) and bits after the rpc header
+        static byte[] Body(Protocol_base msg, BitsArray bita)
+        {
+            byte[] body = new byte[bita.get_byte_size() + 1];
+            body[0] = (byte)(msg.msg_type_ % 1000);
+            Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+            msg.ms.WriteBytes(msg.make_rpc_pkg_header((uint)(body.Length + 2), 0));
+            msg.ms.WriteBytes(body);
+            return msg.ms.OutByte();
+        }
+
+        // The character, its team and those who see it learn its team (0: none).
+        void TeamChange(ServerState.Role r)
+        {
+            s2c_team_change change = new s2c_team_change { cid = r.cid, teamid = r.team };
+            List<uint> told = new List<uint> { r.cid };
+            ServerState.Team t = TeamOf(r);
+            if (t != null)
+            {
+                told.AddRange(t.members);
+            }
+            foreach (ServerState.Role o in InSightOf(r))
+            {
+                told.Add(o.cid);
+            }
+            foreach (uint cid in new HashSet<uint>(told))
+            {
+                m_State.SendTo(cid, change);
+            }
+        }
+
+        // The members learn the team's settings: whether asking joins at once, what the team is for.
+        void SendSetting(ServerState.Team t)
+        {
+            ServerState.Role leader = m_State.RoleOf(t.leader);
+            SendTeam(t, new TeamSetting { dir_join = leader != null && leader.dirJoin, ltpid = t.ltpid });
+        }
+
+        // The team can go into its level: enough members (minply), all online and in no level.
+        bool TeamReady(ServerState.Team t)
+        {
+            LoadDungeon();
+            XmlElement lvl;
+            if (!m_Levels.TryGetValue(t.ltpid, out lvl) || t.members.Count < Attr(lvl, "minply"))
+            {
+                return false;
+            }
+            foreach (uint cid in t.members)
+            {
+                ServerState.Role m = m_State.RoleOf(cid);
+                if (m == null || m.level != 0 || !m_State.IsOnline(cid))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        // tp 1: a new team led by the requester; tp 2: the leader changes what the team is for (a team with a level is listed);
+        // tp 3: the leader asks whether the team can enter; tp 5: the leader asks the members (tp 6 shows them the question,
+        // tp 5 tells each answer); tp 4: a member's answer, and when all agreed or one refused, the outcome to all.
         void create_team(ServerState.Role r, Dictionary<string, object> d)
         {
             uint tp = U(d, "tp");
             s2c_create_team_res res = new s2c_create_team_res { tp = tp, cid = U(d, "cid"), sid = U(d, "sid") };
             ServerState.Team mine = TeamOf(r);
-            if (tp == 2 && mine != null && mine.leader == r.cid)
+            bool leads = mine != null && mine.leader == r.cid;
+            if (tp == 4)
+            {
+                AnswerLevel(mine, r, B(d, "back"));
+                return;
+            }
+            if (tp == 5 && leads)
+            {
+                AskLevel(mine, r);
+                return;
+            }
+            if (tp == 3 && leads)
+            {
+                res.res = mine.ltpid == U(d, "ltpid") && TeamReady(mine);
+                res.tid = mine.tid;
+            }
+            if (tp == 2 && leads)
             {
                 mine.ltpid = U(d, "ltpid");
                 mine.ldiff = U(d, "ldiff");
+                mine.published = mine.ltpid != 0;
                 res.res = true;
                 res.tid = mine.tid;
             }
             if (tp == 1 && mine == null)
             {
                 ServerState.Team t = new ServerState.Team { tid = m_State.NewId(), leader = r.cid, ltpid = U(d, "ltpid"), ldiff = U(d, "ldiff") };
+                t.published = t.ltpid != 0;
                 t.members.Add(r.cid);
                 m_State.Teams[t.tid] = t;
                 r.team = t.tid;
@@ -212,6 +329,50 @@ namespace GameServer
                 res.tid = t.tid;
             }
             m_State.SendTo(r.cid, res);
+            if (res.res && (tp == 1 || tp == 2))
+            {
+                if (tp == 1)
+                {
+                    TeamChange(r);
+                }
+                SendSetting(TeamOf(r));
+            }
+        }
+
+        // The leader asks the members to enter the team's level; the leader has agreed.
+        void AskLevel(ServerState.Team t, ServerState.Role leader)
+        {
+            if (!TeamReady(t))
+            {
+                m_State.SendTo(leader.cid, new s2c_create_team_res { tp = 4, res = false, tid = t.tid, cid = leader.cid });
+                return;
+            }
+            t.asked = new Dictionary<uint, bool>();
+            foreach (uint cid in t.members)
+            {
+                if (cid != leader.cid)
+                {
+                    t.asked[cid] = false;
+                }
+            }
+            SendTeam(t, new s2c_create_team_res { tp = 6, res = true, tid = t.tid, cid = leader.cid });
+            SendTeam(t, new s2c_create_team_res { tp = 5, res = true, tid = t.tid, cid = leader.cid });
+        }
+
+        // A member answers; everyone learns the answer, and once one refused or all agreed, the outcome (the leader then enters).
+        void AnswerLevel(ServerState.Team t, ServerState.Role r, bool back)
+        {
+            if (t == null || t.asked == null || !t.asked.ContainsKey(r.cid))
+            {
+                return;
+            }
+            t.asked[r.cid] = back;
+            SendTeam(t, new s2c_create_team_res { tp = 5, res = back, tid = t.tid, cid = r.cid });
+            if (!back || !t.asked.ContainsValue(false))
+            {
+                t.asked = null;
+                SendTeam(t, new s2c_create_team_res { tp = 4, res = back, tid = t.tid, cid = r.cid });
+            }
         }
 
         void invite_join_team(ServerState.Role r, Dictionary<string, object> d)
@@ -231,8 +392,13 @@ namespace GameServer
         void cofirm_invite_join_team(ServerState.Role r, Dictionary<string, object> d)
         {
             uint inviter = U(d, "cid");
-            if (!r.invitedBy.Remove(inviter) || !B(d, "cofirmed"))
+            if (!r.invitedBy.Remove(inviter))
             {
+                return;
+            }
+            if (!B(d, "cofirmed"))
+            {
+                m_State.SendTo(inviter, new RefuseInviteJoinTeam { cid = r.cid, name = r.info.name });
                 return;
             }
             ServerState.Role leader = m_State.RoleOf(inviter);
@@ -249,8 +415,9 @@ namespace GameServer
             SendTeam(t, JoinInfo(r));
             t.members.Add(r.cid);
             r.team = t.tid;
-            m_State.SendTo(r.cid, new s2c_team_change { cid = r.cid, teamid = t.tid });
+            TeamChange(r);
             m_State.SendTo(r.cid, TeamInfo(t));
+            SendSetting(t);
         }
 
         void join_team_req(ServerState.Role r, Dictionary<string, object> d)
@@ -277,8 +444,13 @@ namespace GameServer
         {
             ServerState.Team t = TeamOf(r);
             uint cid = U(d, "cid");
-            if (t == null || t.leader != r.cid || !t.reqs.Remove(cid) || !B(d, "approved"))
+            if (t == null || t.leader != r.cid || !t.reqs.Remove(cid))
             {
+                return;
+            }
+            if (!B(d, "approved"))
+            {
+                m_State.SendTo(cid, new RefuseJoinTeamReq { team_id = t.tid, name = r.info.name });
                 return;
             }
             ServerState.Role m = m_State.RoleOf(cid);
@@ -300,6 +472,8 @@ namespace GameServer
             SendTeam(t, new s2c_leave_team { cid = cid, kick = kick });
             t.members.Remove(cid);
             m.team = 0;
+            t.asked = null;
+            TeamChange(m);
             if (t.members.Count == 0)
             {
                 m_State.Teams.Remove(t.tid);
@@ -342,7 +516,13 @@ namespace GameServer
         {
             ServerState.Team t = TeamOf(r);
             s2c_publish_team_res res = new s2c_publish_team_res();
-            if (t != null && t.leader == r.cid)
+            // pub 3 takes the team off the list (the team screen's ExitNo, after clearing the team's level)
+            if (t != null && t.leader == r.cid && U(d, "pub") == 3)
+            {
+                t.published = false;
+                res.res = 1;
+            }
+            else if (t != null && t.leader == r.cid)
             {
                 t.published = U(d, "pub") != 0;
                 t.ltpid = U(d, "ltpid");

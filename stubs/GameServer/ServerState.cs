@@ -50,6 +50,8 @@ namespace GameServer
             public uint ltpid;
             public uint ldiff;
             public string info;
+            // while the leader asks to enter the level: member -> agreed (null when nobody is asked)
+            public Dictionary<uint, bool> asked;
         }
 
         public class Level
