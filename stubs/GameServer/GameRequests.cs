@@ -198,7 +198,12 @@ namespace GameServer
                 BitsArray bita = new BitsArray();
                 bita.write_bool(dir_join);
                 bita.write_uint(ltpid, 32);
-                return Body(this, bita);
+                byte[] body = new byte[bita.get_byte_size() + 1];
+                body[0] = 119;
+                Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+                ms.WriteBytes(body);
+                return ms.OutByte();
             }
         }
 
@@ -211,7 +216,12 @@ namespace GameServer
                 BitsArray bita = new BitsArray();
                 bita.write_uint(cid, 32);
                 bita.write_str(name);
-                return Body(this, bita);
+                byte[] body = new byte[bita.get_byte_size() + 1];
+                body[0] = 127;
+                Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+                ms.WriteBytes(body);
+                return ms.OutByte();
             }
         }
 
@@ -224,19 +234,13 @@ namespace GameServer
                 BitsArray bita = new BitsArray();
                 bita.write_uint(team_id, 32);
                 bita.write_str(name);
-                return Body(this, bita);
+                byte[] body = new byte[bita.get_byte_size() + 1];
+                body[0] = 123;
+                Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+                ms.WriteBytes(body);
+                return ms.OutByte();
             }
-        }
-
-        // the message's id (its last three digits) and bits after the rpc header
-        static byte[] Body(Protocol_base msg, BitsArray bita)
-        {
-            byte[] body = new byte[bita.get_byte_size() + 1];
-            body[0] = (byte)(msg.msg_type_ % 1000);
-            Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-            msg.ms.WriteBytes(msg.make_rpc_pkg_header((uint)(body.Length + 2), 0));
-            msg.ms.WriteBytes(body);
-            return msg.ms.OutByte();
         }
 
         // The character, its team and those who see it learn its team (0: none).
