@@ -89,6 +89,7 @@ public class GameDataManager
     static void _addTeamListeners()
     {
         MsgManager.AddListener<s2c_join_team_req>(data => teamData.add_req(data));
+        MsgManager.AddListener<s2c_cancel_join_team_req>(data => teamData.remove_req(data.cid));
         MsgManager.AddListener<s2c_player_join_team>(data => teamData.add_teammate(data));
         MsgManager.AddListener<s2c_leave_team>(data => teamData.remove_teammate(data));
         MsgManager.AddListener<s2c_member_att_change>(data => teamData.refresh_teammate_RemotePlayerData(data));

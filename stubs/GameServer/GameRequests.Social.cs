@@ -71,9 +71,9 @@ namespace GameServer
         void cancel_join_team_req(ServerState.Role r, Dictionary<string, object> d)
         {
             ServerState.Team t;
-            if (m_State.Teams.TryGetValue(U(d, "team_id"), out t))
+            if (m_State.Teams.TryGetValue(U(d, "team_id"), out t) && t.reqs.Remove(r.cid))
             {
-                t.reqs.Remove(r.cid);
+                m_State.SendTo(t.leader, new CancelJoinTeamReq { cid = r.cid });
             }
         }
 

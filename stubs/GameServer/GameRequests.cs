@@ -243,6 +243,23 @@ namespace GameServer
             }
         }
 
+        // s2c_cancel_join_team_req written the way the client reads it
+        class CancelJoinTeamReq : s2c_cancel_join_team_req
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                byte[] body = new byte[bita.get_byte_size() + 1];
+                body[0] = 122;
+                Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
+                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
+                ms.WriteBytes(body);
+                return ms.OutByte();
+            }
+        }
+
         // The character, its team and those who see it learn its team (0: none).
         void TeamChange(ServerState.Role r)
         {
@@ -454,6 +471,7 @@ namespace GameServer
             }
             if (!B(d, "approved"))
             {
+                m_State.SendTo(r.cid, new CancelJoinTeamReq { cid = cid });
                 m_State.SendTo(cid, new RefuseJoinTeamReq { team_id = t.tid, name = r.info.name });
                 return;
             }
