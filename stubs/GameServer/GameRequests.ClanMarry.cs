@@ -67,18 +67,8 @@ namespace GameServer
         // the yb price of an item (config/items.cxml)
         uint ItemYb(uint tpid)
         {
-            XmlDocument doc = Config("items");
-            if (doc != null)
-            {
-                foreach (XmlElement e in doc.DocumentElement.GetElementsByTagName("item"))
-                {
-                    if (Attr(e, "id") == tpid && e.GetElementsByTagName("conf").Count > 0)
-                    {
-                        return Attr((XmlElement)e.GetElementsByTagName("conf")[0], "yb");
-                    }
-                }
-            }
-            return 0;
+            XmlElement conf = ItemConf(tpid);
+            return conf != null ? Attr(conf, "yb") : 0u;
         }
 
         uint ItemCount(ServerState.Role r, uint tpid)
@@ -128,9 +118,33 @@ namespace GameServer
 
         // ---- marriage ----
 
-        s2c_marry_info MarryInfo(ServerState.Role r, uint tp, int res)
+        // the marriage reply, as s2c_marry_res reads it
+        class MarryRes : s2c_marry_res
         {
-            return new s2c_marry_info { tp = tp, res = res, mate_cid = r.mate, logs = new List<msg_marry_dlglog>(r.marryLog) };
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(tp, 8);
+                b.write_int(res, 16);
+                b.write_int(id, 24);
+                b.write_uint(cid, 32);
+                b.write_uint(mate_cid, 32);
+                b.write_uint(logs == null ? 0u : (uint)logs.Count, 16);
+                if (logs != null)
+                {
+                    foreach (msg_marry_dlglog e in logs)
+                    {
+                        e.write(b);
+                    }
+                }
+                return Rpc(this, 167, b);
+            }
+        }
+
+        MarryRes MarryInfo(ServerState.Role r, uint tp, int res)
+        {
+            return new MarryRes { tp = tp, res = res, mate_cid = r.mate, logs = new List<msg_marry_dlglog>(r.marryLog) };
         }
 
         // both see what one of them did (sex 1 is the wife)
@@ -155,12 +169,16 @@ namespace GameServer
                         uint ring = U(d, "tpid");
                         bool ok = p != null && p.info.sex != r.info.sex && m_State.IsOnline(p.cid) && r.mate == 0 && p.mate == 0 && GeneralRow("ring", "tpid", ring) != null
                             && (ItemCount(r, ring) > 0 || r.yb >= ItemYb(ring));
+                        m_State.SendTo(r.cid, MarryInfo(r, tp, ok ? 1 : 0));
                         if (ok)
                         {
+                            // the one asked learns who proposes, with which ring
                             p.proposals[r.cid] = ring;
-                            m_State.SendTo(p.cid, new s2c_marry_res { id = (int)ring, cid = r.cid });
+                            MarryRes ask = MarryInfo(p, tp, 1);
+                            ask.id = (int)ring;
+                            ask.cid = r.cid;
+                            m_State.SendTo(p.cid, ask);
                         }
-                        m_State.SendTo(r.cid, MarryInfo(r, tp, ok ? 1 : 0));
                         break;
                     }
                 case 2:
@@ -241,9 +259,28 @@ namespace GameServer
 
         // ---- clans ----
 
+        // the clans, as s2c_get_clans_list_res reads them
+        class GetClansListRes : s2c_get_clans_list_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(clans == null ? 0u : (uint)clans.Count, 16);
+                if (clans != null)
+                {
+                    foreach (clan_listC e in clans)
+                    {
+                        e.write(b);
+                    }
+                }
+                return Rpc(this, 220, b);
+            }
+        }
+
         void get_clan_list(ServerState.Role r)
         {
-            s2c_get_clan_list_res res = new s2c_get_clan_list_res { clans = new List<clan_listC>() };
+            GetClansListRes res = new GetClansListRes { clans = new List<clan_listC>() };
             foreach (ServerState.Clan c in m_State.Clans.Values)
             {
                 ServerState.Role l = m_State.RoleOf(c.leader);
@@ -254,7 +291,7 @@ namespace GameServer
 
         void SendClan(ServerState.Clan c, uint to)
         {
-            m_State.SendTo(to, new s2c_get_clan_info_res { info = new Cross.clan_base_info { id = c.id, name = c.name, lvl = c.lvl, clan_pt = c.clan_pt, camp = c.camp, leader_cid = c.leader, gold = c.gold, mem_cnt = (uint)c.members.Count }, members = new List<uint>(c.members) });
+            m_State.SendTo(to, new GetClanInfoRes { info = new Cross.clan_base_info { id = c.id, name = c.name, lvl = c.lvl, clan_pt = c.clan_pt, camp = c.camp, leader_cid = c.leader, gold = c.gold, mem_cnt = (uint)c.members.Count }, members = new List<uint>(c.members) });
         }
 
         void SendSelfClan(ServerState.Role r)
@@ -267,7 +304,7 @@ namespace GameServer
                 r.salary_got = false;
                 r.clanBought.Clear();
             }
-            m_State.SendTo(r.cid, new s2c_get_clan_selfinfo_res
+            m_State.SendTo(r.cid, new GetClanSelfinfoRes
             {
                 info = new Cross.self_clan_infoC { clanc = m_State.Clans[r.clan].leader == r.cid ? 1u : 0u, clang = r.clang, clana = r.clana, cur_clanagld = r.cur_clanagld, cur_clanayb = r.cur_clanayb, salary_got = r.salary_got },
                 day_record = new day_recordC { gold = r.cur_clanagld, yb = r.cur_clanayb }
@@ -287,7 +324,7 @@ namespace GameServer
             r.clanInvites.Clear();
             foreach (uint cid in c.members)
             {
-                m_State.SendTo(cid, new s2c_pl_join_clan { cid = r.cid });
+                m_State.SendTo(cid, new PlJoinClan { cid = r.cid });
                 SendClan(c, cid);
             }
             SendSelfClan(r);
@@ -307,7 +344,7 @@ namespace GameServer
                 return;
             }
             c.reqs.Add(r.cid);
-            m_State.SendTo(c.leader, new s2c_join_clan_req { cid = r.cid });
+            m_State.SendTo(c.leader, new JoinClanReq { cid = r.cid });
         }
 
         void aprov_join_clan(ServerState.Role r, Dictionary<string, object> d)
@@ -334,7 +371,7 @@ namespace GameServer
                 {
                     p.clanInvites.Add(r.clan);
                 }
-                m_State.SendTo(p.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
+                m_State.SendTo(p.cid, new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
                 return;
             }
             if (B(d, "agree") && r.clan == 0 && r.clanInvites.Count > 0)
@@ -356,7 +393,7 @@ namespace GameServer
             uint yb = U(d, "yb");
             bool ok = game != null && gold + yb > 0 && gold <= r.gold && yb <= r.yb
                 && r.cur_clanagld + gold <= Attr(game, "gld_donate_perday") && r.cur_clanayb + yb <= Attr(game, "yb_donate_perday");
-            s2c_clan_donate_res res = new s2c_clan_donate_res { res = ok ? 1 : 0 };
+            s2c_clan_donate_res res = new ClanDonateRes { res = ok ? 1 : 0 };
             if (ok)
             {
                 r.gold -= (int)gold;
@@ -428,6 +465,96 @@ namespace GameServer
             r.clanBought[tpid] = bought + cnt;
             AddItem(r, tpid, cnt);
             SendSelfClan(r);
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class GetClanInfoRes : s2c_get_clan_info_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(info != null);
+                if (info != null)
+                {
+                    bita.write_uint(info.id, 32);
+                    bita.write_str(info.name);
+                    bita.write_uint(info.lvl, 32);
+                    bita.write_uint(info.clan_pt, 32);
+                    bita.write_uint(info.camp, 32);
+                    bita.write_uint(info.leader_cid, 32);
+                    bita.write_uint(info.gold, 32);
+                    bita.write_uint(info.mem_cnt, 32);
+                }
+
+                bita.write_uint(members == null ? 0u : (uint)members.Count, 16);
+                if (members != null)
+                    foreach (uint e in members)
+                        bita.write_uint(e, 32);
+                return Rpc(this, 219, bita);
+            }
+        }
+
+        class GetClanSelfinfoRes : s2c_get_clan_selfinfo_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(info != null);
+                if (info != null)
+                {
+                    bita.write_uint(info.clanc, 32);
+                    bita.write_uint(info.clang, 32);
+                    bita.write_uint(info.clana, 32);
+                    bita.write_uint(info.cur_clanagld, 32);
+                    bita.write_uint(info.cur_clanayb, 32);
+                    bita.write_bool(info.salary_got);
+                }
+
+                bita.write_bool(day_record != null);
+                if (day_record != null)
+                    day_record.write(bita);
+                return Rpc(this, 222, bita);
+            }
+        }
+
+        class PlJoinClan : s2c_pl_join_clan
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                return Rpc(this, 212, bita);
+            }
+        }
+
+        class JoinClanReq : s2c_join_clan_req
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                return Rpc(this, 211, bita);
+            }
+        }
+
+        class ClanDonateRes : s2c_clan_donate_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_int(res, 16);
+                bita.write_uint(gold, 32);
+                bita.write_uint(yb, 32);
+                bita.write_uint(clang, 32);
+                bita.write_uint(clan_pt, 32);
+                return Rpc(this, 215, bita);
+            }
         }
     }
 }

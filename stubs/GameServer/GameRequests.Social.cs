@@ -31,10 +31,54 @@ namespace GameServer
             m_State.Welcome(r);
         }
 
-        // The team as its members see it: id, leader, everyone in it.
-        s2c_team_info TeamInfo(ServerState.Team t)
+        // the team, as s2c_join_team_res reads it
+        class JoinTeamRes : s2c_join_team_res
         {
-            s2c_team_info info = new s2c_team_info { tid = t.tid, leader = t.leader, plys = new List<team_teammate>() };
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(tid, 32);
+                b.write_uint(leader, 32);
+                b.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
+                if (plys != null)
+                {
+                    foreach (team_teammate e in plys)
+                    {
+                        e.write(b);
+                    }
+                }
+                return Rpc(this, 133, b);
+            }
+        }
+
+        class ChangeTeamLeader : s2c_change_team_leader
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(cid, 32);
+                return Rpc(this, 130, b);
+            }
+        }
+
+        class GetUserCidRes : s2c_get_user_cid_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(cid, 32);
+                b.write_str(name);
+                return Rpc(this, 251, b);
+            }
+        }
+
+        // The team as a new member sees it: id, leader, everyone in it.
+        JoinTeamRes TeamInfo(ServerState.Team t)
+        {
+            JoinTeamRes info = new JoinTeamRes { tid = t.tid, leader = t.leader, plys = new List<team_teammate>() };
             foreach (uint cid in t.members)
             {
                 ServerState.Role m = m_State.RoleOf(cid);
@@ -56,7 +100,7 @@ namespace GameServer
                 return;
             }
             t.leader = cid;
-            SendTeam(t, TeamInfo(t));
+            SendTeam(t, new ChangeTeamLeader { cid = cid });
         }
 
         void cancel_invite_join_team(ServerState.Role r, Dictionary<string, object> d)
@@ -98,12 +142,8 @@ namespace GameServer
         {
             string name = S(d, "name");
             ServerState.Role p = m_State.RoleByName(name);
-            if (p == null || (!B(d, "needdb") && !m_State.IsOnline(p.cid)))
-            {
-                m_State.SendTo(r.cid, new s2c_query_ply_info_res { name = name, equip = new List<EquipInfo>() });
-                return;
-            }
-            m_State.SendTo(r.cid, PlyInfo(p));
+            bool found = p != null && (B(d, "needdb") || m_State.IsOnline(p.cid));
+            m_State.SendTo(r.cid, new GetUserCidRes { name = name, cid = found ? p.cid : 0u });
         }
 
         // ---- rooms ----
@@ -122,7 +162,7 @@ namespace GameServer
 
         s2c_room_operate_res RoomRes(uint tp, ServerState.Room rm)
         {
-            return new s2c_room_operate_res { tp = tp, room = rm.room, rid = rm.rid, owner = rm.owner, cnt = (uint)rm.plys.Count, ready = rm.ready.Contains(rm.owner), passwd = !string.IsNullOrEmpty(rm.passwd), bpt = rm.bpt, rooms = new List<team_rooms>(), plys = new List<uint>(rm.plys) };
+            return new RoomOperateRes { tp = tp, room = rm.room, rid = rm.rid, owner = rm.owner, cnt = (uint)rm.plys.Count, ready = rm.ready.Contains(rm.owner), passwd = !string.IsNullOrEmpty(rm.passwd), bpt = rm.bpt, rooms = new List<team_rooms>(), plys = new List<uint>(rm.plys) };
         }
 
         void SendRoom(ServerState.Room rm, Protocol_base msg)
@@ -142,7 +182,7 @@ namespace GameServer
             switch (tp)
             {
                 case 1:
-                    s2c_room_operate_res list = new s2c_room_operate_res { tp = 1, room = U(d, "room"), rooms = new List<team_rooms>(), plys = new List<uint>() };
+                    s2c_room_operate_res list = new RoomOperateRes { tp = 1, room = U(d, "room"), rooms = new List<team_rooms>(), plys = new List<uint>() };
                     foreach (ServerState.Room x in m_State.Rooms.Values)
                     {
                         if (x.room == list.room)
@@ -220,6 +260,35 @@ namespace GameServer
                         SendRoom(mine, ready);
                     }
                     break;
+            }
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class RoomOperateRes : s2c_room_operate_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tp, 8);
+                bita.write_uint(room, 16);
+                bita.write_uint(rid, 32);
+                bita.write_uint(owner, 32);
+                bita.write_uint(cid, 32);
+                bita.write_uint(cnt, 8);
+                bita.write_bool(ready);
+                bita.write_bool(passwd);
+                bita.write_uint(bpt, 32);
+                bita.write_uint(rooms == null ? 0u : (uint)rooms.Count, 8);
+                if (rooms != null)
+                    foreach (team_rooms e in rooms)
+                        e.write(bita);
+                bita.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
+                if (plys != null)
+                    foreach (uint e in plys)
+                        bita.write_uint(e, 32);
+                return Rpc(this, 135, bita);
             }
         }
     }
