@@ -978,7 +978,7 @@ public class CopyEndPanel : PadBase {
             return;
         }
         uint currentDiff = GameDataManager.levelData.current_diff;
-        Variant curDiff = curLevel["diff_lvl"][currentDiff - 1];
+        Variant curDiff = PlayerEnterData.FindDiff(curLevel, (int)currentDiff);
         if (Teambagitems == null)
         {
             Teambagitems = GuiBagItemTools.instance.CreateGuiBagItems(ItemParent.transform, 3, 85);
