@@ -410,9 +410,10 @@ public class GUIManager : MonoBehaviour
             _button(gift.GetBackResContent.transform, "MoneyGetAll", gift.MoneyGetAll);
             for (int i = 0; i < gift.GetBackChilds.Length; i++)
             {
-                int row = i;
-                _button(gift.GetBackChilds[i].transform, "FreeGetOne", () => gift.FreeGetOne(row));
-                _button(gift.GetBackChilds[i].transform, "MoneyGetOne", () => gift.MoneyGetOne(row));
+                //一项找回它所示的类型
+                LuaInterface.GetBackChild child = gift.GetBackChilds[i];
+                _button(child.transform, "FreeGetOne", () => gift.FreeGetOne(child.data["tp"]._int));
+                _button(child.transform, "MoneyGetOne", () => gift.MoneyGetOne(child.data["tp"]._int));
             }
             //问卷: 每题3个答案(同组), 提交; 兑换码; 帮助; 关闭
             for (int i = 0; i < gift.questionChildren.Length; i++)
@@ -945,7 +946,7 @@ public class GUIManager : MonoBehaviour
             _button(btns, "btn_setting", () => SystemPanel.ShowPad(true));
             _button(btns, "btn_clan", () => ClanPanel.ShowPad(true));
             _button(btns, "btn_marry", () => MarryPanel.ShowPad(true, 1));
-            _button(btns, "btn_shop", () => { PadShop.SetCurrentToggle(0); PadShop.ShowPad(true); });
+            _button(btns, "btn_shop", () => { PadShop.SetCurrentToggle(1); PadShop.ShowPad(true); });
             _button(btns, "btn_vip", () => PadVip.ShowPad(true));
             _button(btns, "btn_firstrecharge", () => FirstRecharge.ShowPad(true));
             _button(btns, "btn_welfare", () => PadGiftBad.openPanel(true, 0));
@@ -1097,7 +1098,7 @@ public class GUIManager : MonoBehaviour
         }
         else if (panel is Pad_Shop)
         {
-            //页签: 热卖, 充值, 绑定元宝, 积分; 关闭
+            //页签: 热卖, 充值, 特权, 金币; 关闭
             Pad_Shop shop = (Pad_Shop)panel;
             shop.Toggles = _children<UIToggle>(panel.transform, "tab", 4);
             for (int i = 0; i < shop.Toggles.Length; i++)
