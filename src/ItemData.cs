@@ -127,6 +127,25 @@ public class ItemData
         {
             pad.AddBagItemForBagItemPack(added[i]);
         }
+        //比身上的好的装备: 右下角提示穿上
+        List<SisterNoticeData> better = new List<SisterNoticeData>();
+        for (int i = 0; i < added.Count; i++)
+        {
+            if (UIToolTipBase.isEquipmentUp(added[i]))
+            {
+                SisterNoticeData notice = new SisterNoticeData();
+                notice.type = "item";
+                notice.desc = "msg_betterequip";
+                notice.label = "btn_equip";
+                notice.data = new SisterNoticeData.NoticeItem();
+                notice.data.data = added[i].info;
+                better.Add(notice);
+            }
+        }
+        if (better.Count > 0 && UIToolTipManager.Instance != null)
+        {
+            UIToolTipManager.Instance.ShowRightBottonTip(better, true);
+        }
         for (int i = 0; i < changed.Count; i++)
         {
             pad.UpdateBagItems(changed[i]);
@@ -149,18 +168,48 @@ public class ItemData
         }
     }
 
+    /// <summary>
+    /// 穿装备失败时服务器给的是错误码
+    /// </summary>
+    public void OnChangeEqpRes(s2c_change_eqp_res data)
+    {
+        if (data.res != 1)
+        {
+            UIToolTipManager.Instance.ShowPopTipMessage(SystemManager.database.GetSystemErrorMsg(data.res), PopTipMsgType.SYSMSG_TYPE_MIDMSG);
+        }
+    }
+
+    /// <summary>
+    /// 身上装备变化: 脱下的回到背包, 穿上的离开背包
+    /// </summary>
+    public void OnEquipChange(s2c_equip_change data)
+    {
+        BagPad pad = GUIManager.BagPanel;
+        for (int i = 0; i < data.rmvids.Count; i++)
+        {
+            pad.AddBagItemForEquipmentPack(data.rmvids[i]);
+            pad.RemoveEquipments(data.rmvids[i]);
+        }
+        for (int i = 0; i < data.eqpids.Count; i++)
+        {
+            pad.UpdateEquipments(data.eqpids[i]);
+            PlayerManager.bagPacks.RemoveItem(data.eqpids[i]);
+            pad.RemoveBagItem(data.eqpids[i]);
+        }
+    }
+
     void _modMoney(s2c_item_change data)
     {
         RoleInfo role = PlayerManager.characterInfo;
-        if (data.gold > 0)
+        if (data.gold >= 0)
         {
             role.gold = (uint)data.gold;
         }
-        if (data.yb > 0)
+        if (data.yb >= 0)
         {
             role.yb = data.yb;
         }
-        if (data.bndyb > 0)
+        if (data.bndyb >= 0)
         {
             role.bndyb = data.bndyb;
         }
@@ -303,6 +352,17 @@ public class ItemData
             msg.idx = (uint)idx;
         }
         NetworkManager.ClientHandle.Send(msg);
+    }
+
+    /// <summary>
+    /// 商店购买结果: 买到的物品随背包变化来, 买不成时提示原因
+    /// </summary>
+    public void OnBuyItemRes(s2c_buy_item_res data)
+    {
+        if (data.res != 1)
+        {
+            UIToolTipManager.Instance.ShowPopTipMessage(SystemManager.database.GetSystemErrorMsg(data.res), PopTipMsgType.SYSMSG_TYPE_MIDMSG);
+        }
     }
 
     /// <summary>

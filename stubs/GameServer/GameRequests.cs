@@ -113,9 +113,6 @@ namespace GameServer
             {
                 switch (id)
                 {
-                    case c2s_get_ply_auc_list.t_msg_type:
-                        // nothing to answer: the client reads no reply to these
-                        return true;
                     case c2s_create_team.t_msg_type: create_team(r, d); return true;
                     case c2s_invite_join_team.t_msg_type: invite_join_team(r, d); return true;
                     case c2s_cofirm_invite_join_team.t_msg_type: cofirm_invite_join_team(r, d); return true;
@@ -710,7 +707,7 @@ namespace GameServer
 
         void get_items(ServerState.Role r)
         {
-            m_State.SendTo(r.cid, new GetItemsRes { itm = new List<EquipInfo>(r.bag), eqp = new List<EquipInfo>(), maxi = (uint)m_Settings.BagSize });
+            m_State.SendTo(r.cid, new GetItemsRes { itm = new List<EquipInfo>(r.bag), eqp = new List<EquipInfo>(r.eqp), maxi = (uint)m_Settings.BagSize });
         }
 
         // ---- missions ----

@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: what a character holds besides its bag items (money, warehouse, achievements).
+// Stand-in for the game's servers: what a character holds besides its bag items (worn equipment, money, warehouse, achievements).
 using System.Collections.Generic;
 using Cross;
 
@@ -13,6 +13,8 @@ namespace GameServer
             public int gold;
             public int yb;
             public int bndyb;
+            // the items worn, one per body place (conf pos)
+            public List<EquipInfo> eqp = new List<EquipInfo>();
             public List<EquipInfo> repo = new List<EquipInfo>();
             public uint repoMax = 24;
             // the remote warehouse (a used token) opens from the bag
@@ -21,5 +23,8 @@ namespace GameServer
             public List<msg_achives> achives = new List<msg_achives>();
             public List<uint> acts = new List<uint>();
         }
+
+        // what the player shop sells (null until it is read from the config)
+        public List<auc_itm> Aucs;
     }
 }
