@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using NetSocket;
 using NetSocket.Request;
+using Mogo.Util;
 
 /// <summary>
 /// 游戏数据管理: 保存各个玩法的数据对象
@@ -88,6 +89,7 @@ public class GameDataManager
     static void _addTeamListeners()
     {
         MsgManager.AddListener<s2c_join_team_req>(data => teamData.add_req(data));
+        MsgManager.AddListener<s2c_cancel_join_team_req>(data => teamData.remove_req(data.cid));
         MsgManager.AddListener<s2c_player_join_team>(data => teamData.add_teammate(data));
         MsgManager.AddListener<s2c_leave_team>(data => teamData.remove_teammate(data));
         MsgManager.AddListener<s2c_member_att_change>(data => teamData.refresh_teammate_RemotePlayerData(data));
@@ -99,6 +101,16 @@ public class GameDataManager
         MsgManager.AddListener<s2c_create_team_res>(_onCreateTeamRes);
         MsgManager.AddListener<s2c_join_team_res>(_onJoinTeamRes);
         MsgManager.AddListener<s2c_change_team_leader>(_onChangeTeamLeader);
+        MsgManager.AddListener<s2c_team_setting>(_onTeamSetting);
+        MsgManager.AddListener<s2c_refuse_invite_join_team>(data => UIToolTipManager.Instance.ShowPopTipMessage(DebugTrace.Printf(SystemManager.database.GetLanguagePark("gamedata", "teamdata7"), data.name), PopTipMsgType.SYSMSG_TYPE_MIDMSG));
+        MsgManager.AddListener<s2c_refuse_join_team_req>(data => UIToolTipManager.Instance.ShowPopTipMessage(DebugTrace.Printf(SystemManager.database.GetLanguagePark("gamedata", "teamdata8"), data.name), PopTipMsgType.SYSMSG_TYPE_MIDMSG));
+    }
+
+    //队伍设置: 直接入队, 队伍目标
+    static void _onTeamSetting(s2c_team_setting data)
+    {
+        teamData.dir_join = data.dir_join;
+        teamData.team_ltpid = data.ltpid;
     }
 
     //入队时: 自己队伍的id, 队长和队员
