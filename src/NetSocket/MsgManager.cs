@@ -230,6 +230,25 @@ namespace NetSocket
                 if (GUIManager.Instance != null)
                     GUIManager.MainGUIPanel.UpdateRoleValue();
             });
+            AddListener<s2c_mod_exp>(msg =>
+            {
+                PlayerManager.characterInfo.exp = msg.exp;
+                if (GUIManager.Instance != null)
+                    GUIManager.MainGUIPanel.UpdateRoleValue();
+            });
+            AddListener<s2c_lvl_up>(msg =>
+            {
+                Cross.RoleInfo info = PlayerManager.characterInfo;
+                info.level = msg.level;
+                info.exp = msg.exp;
+                info.max_exp_ = msg.max_exp;
+                info.hp = msg.hp;
+                info.max_hp = msg.max_hp;
+                if (GUIManager.Instance != null)
+                    GUIManager.MainGUIPanel.UpdateRoleValue();
+                if (PlayerManager.Instance != null)
+                    PlayerManager.Instance.PlayMajorLevelUpEff();
+            });
             AddListener<s2c_ply_enter_zone>(msg =>
             {
                 if (RemotePlayerManager.Instance != null)

@@ -249,8 +249,7 @@ namespace GameServer
             XmlElement row = m_Mons[m.mid];
             m.respawn_tm = ServerState.Now + Attr(row, "respawn");
             KillMis(r, m.mid);
-            r.exp += Attr(row, "exp");
-            SendPlyInfo(r);
+            GiveExp(r, Attr(row, "exp"));
             MonsterKilled(r, m);
             uint tpid = Attr(row, "drop");
             if (tpid == 0)

@@ -575,20 +575,45 @@ namespace GameServer
             m_State.SendTo(r.cid, new s2c_accept_mis_res { res = ok ? 1 : 0, misid = misid });
         }
 
+        // A mission is handed in when the goal counts the server keeps reach the config's; its <awards> are paid.
         void comit_mis(ServerState.Role r, Dictionary<string, object> d)
         {
             uint misid = U(d, "misid");
-            bool ok = r.accepted.Remove(misid);
+            XmlElement conf = MisConf(misid);
+            bool ok = conf != null && r.accepted.Contains(misid) && GoalDone(misid, conf, "kilmon", r.km) && GoalDone(misid, conf, "colmon", r.colm);
             if (ok)
             {
+                r.accepted.Remove(misid);
+                r.km.Remove(misid);
+                r.colm.Remove(misid);
                 r.fined.Add(misid);
             }
             m_State.SendTo(r.cid, new s2c_comit_mis_res { res = ok ? 1 : 0, misid = misid });
             if (ok)
             {
+                foreach (XmlElement a in conf.GetElementsByTagName("awards"))
+                {
+                    GiveExp(r, Attr(a, "exp"));
+                }
                 // the next missions of the lines
                 get_mis_line_state(r, null);
             }
+        }
+
+        // each goal of that kind (kilmon, colmon) counted up to its cnt
+        static bool GoalDone(uint misid, XmlElement conf, string kind, Dictionary<uint, uint[]> counts)
+        {
+            XmlNodeList goals = conf.GetElementsByTagName(kind);
+            uint[] cnts;
+            counts.TryGetValue(misid, out cnts);
+            for (int i = 0; i < goals.Count; i++)
+            {
+                if (cnts == null || i >= cnts.Length || cnts[i] < Attr((XmlElement)goals[i], "cnt"))
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         void abord_mis(ServerState.Role r, Dictionary<string, object> d)
