@@ -736,6 +736,9 @@ public class GUIManager : MonoBehaviour
                 tabs[i].group = 321;
                 EventDelegate.Add(tabs[i].onChange, new EventDelegate(task, "ToggleTab"));
             }
+            //支线页签: 支线悬赏(dalyrep tp 1), 日常页签: 日常环任务(dalyrep tp 2)
+            EventDelegate.Add(tabs[1].onChange, () => { if (UIToggle.current.value) task.onOpenRmis(); });
+            EventDelegate.Add(tabs[2].onChange, () => { if (UIToggle.current.value) task.onOpenRjRmis(); });
             //任务列表和一组任务的模板
             task.misParent.AddComponent<UIPanel>();
             task.misParent.AddComponent<UITable>();
@@ -748,6 +751,13 @@ public class GUIManager : MonoBehaviour
             //前往, 刷新星级, 关闭
             _button(task.btn_go.transform.parent, task.btn_go.name, task.OnClickGoTo);
             EventDelegate.Add(task.btn_reFresh.onClick, task.OnClickRfreshStar);
+            _part<UILabel>(task.btn_reFresh.transform, "Label");
+            //品质星星 star1..star5
+            UISprite[] stars = _children<UISprite>(task.starCont.transform, "star", 5);
+            for (int i = 0; i < stars.Length; i++)
+            {
+                stars[i].name = "star" + (i + 1);
+            }
             _button(panel.transform, "btn_close", task.OnClickClose);
         }
         else if (panel is NpcPanel)

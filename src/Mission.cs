@@ -3642,7 +3642,7 @@ public class Mission
         while (iter.MoveNext())
         {
             mis = iter.Current.Value;
-            if (System.Array.IndexOf<string>(arr, mis["configdata"]["rmis"]._str) != -1)
+            if (System.Array.IndexOf<string>(arr, (string)mis["configdata"]["rmis"]) != -1)
             {
                 if (!GameDataManager.missionData.is_can_accept_able_rmis(mis["configdata"]))
                 {
@@ -3664,7 +3664,7 @@ public class Mission
         for (int i = 0; i < accepts.Count; i++)
         {
             misdata = accepts[i];
-            if (System.Array.IndexOf<string>(arr, misdata["rmis"]._str) == -1)
+            if (System.Array.IndexOf<string>(arr, (string)misdata["rmis"]) == -1)
                 continue;
             mis_conf = LoadConfigManager.svrMissionConfig.get_mission_conf((uint)misdata["id"],PlayerManager.characterInfo.camp);
 

@@ -28,7 +28,9 @@ namespace Cross
             }
             for (int i = 0; i < array.Count; i++)
             {
-                if (array[i] != null && array[i]["id"]._int == rmis)
+                //已接的日常任务信息{id,...}或只是日常任务编号
+                Variant id = array[i] != null && array[i]["id"] != null ? array[i]["id"] : array[i];
+                if (id != null && id._int == rmis)
                 {
                     return true;
                 }
@@ -167,6 +169,26 @@ namespace Cross
         }
 
         /// <summary>
+        /// 当前品质的奖励配置(appawd: id, qual_grp, 刷新花费 ryb/rbndyb/rgld)和品质、免费刷新次数
+        /// </summary>
+        protected Variant GetAppgoal(int rmis, msg_rmis r)
+        {
+            Variant desc = GetRmisDesc(rmis);
+            Variant awd = desc != null ? LoadConfigManager.svrMissionConfig.get_mis_appawd(desc["appawd"]._uint) : null;
+            Variant appgoal = new Variant();
+            if (awd != null)
+            {
+                foreach (string key in awd.StrKeys)
+                {
+                    appgoal[key] = awd[key];
+                }
+            }
+            appgoal["qual"] = r.qual;
+            appgoal["freecnt"] = r.freecnt;
+            return appgoal;
+        }
+
+        /// <summary>
         /// 日常任务信息改变
         /// </summary>
         public void OnRmisRes(s2c_rmis_res data)
@@ -184,10 +206,13 @@ namespace Cross
                 info["qual"] = r.qual;
                 info["fincnt"] = r.fincnt;
                 info["freecnt"] = r.freecnt;
+                info["type"] = GetRmisType((int)r.id);
+                info["appgoal"] = GetAppgoal((int)r.id, r);
                 _playerRmis[(int)r.id] = info;
                 if (PlayerManager.Instance != null)
                 {
                     PlayerManager.Instance.mission.PlayerRmisChanged(info["id"]._uint);
+                    PlayerManager.Instance.mission.PlayerRjRmisChanged(info["id"]._uint);
                 }
             }
         }

@@ -281,6 +281,8 @@ namespace GameServer
                     if (!r.dmisFin.Contains(Attr(e, "id")))
                     {
                         res.acp_ids.Add(Attr(e, "id"));
+                        // the repeat missions handed in today towards it
+                        res.prog.Add(new prog { id = Attr(e, "id"), cnt = r.rmisFin });
                     }
                 }
             }

@@ -1,4 +1,4 @@
-// Stand-in for the game's TCP game server: the world requests: where the character stops (map links begin a map change, cross points make it jump or fly), the end of a map change, the line change.
+// Stand-in for the game's TCP game server: the world requests: where the character stops (map links begin a map change, cross points make it jump or fly), the end of a map change, the line change; the missions' counts and the repeat missions.
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -12,6 +12,8 @@ namespace GameServer
     {
         // mission id -> its element (config/mis.cxml)
         Dictionary<uint, XmlElement> m_Mis;
+        // repeat mission id -> its element (config/mis.cxml <rmis>)
+        Dictionary<uint, XmlElement> m_Rmis;
         // map id -> its element (config/maps.cxml)
         Dictionary<uint, XmlElement> m_MapConfs;
         // the cross points (config/general.cxml crossCollision)
@@ -25,6 +27,7 @@ namespace GameServer
                 case c2s_end_change_map.t_msg_type: end_change_map(r); handled = true; break;
                 case c2s_change_line.t_msg_type: change_line(r, d); handled = true; break;
                 case c2s_collect_area_itm.t_msg_type: collect_area_itm(r, d); handled = true; break;
+                case c2s_rmis.t_msg_type: rmis(r, d); handled = true; break;
             }
         }
 
@@ -219,12 +222,17 @@ namespace GameServer
             if (m_Mis == null)
             {
                 m_Mis = new Dictionary<uint, XmlElement>();
+                m_Rmis = new Dictionary<uint, XmlElement>();
                 XmlDocument mis = Config("mis");
                 if (mis != null)
                 {
                     foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("mis"))
                     {
                         m_Mis[Attr(e, "id")] = e;
+                    }
+                    foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("rmis"))
+                    {
+                        m_Rmis[Attr(e, "id")] = e;
                     }
                 }
             }
@@ -266,6 +274,150 @@ namespace GameServer
                     m_State.SendTo(r.cid, res);
                 }
             }
+        }
+
+        // ---- repeat missions (config/mis.cxml <rmis>: tp, dalycnt rounds a day, appawd qualities, freecnt free refreshes) ----
+
+        // The character's state of a repeat mission; a new one starts at quality 1 with its first mission (<mis rmis="id">).
+        msg_rmis RmisOf(ServerState.Role r, uint id)
+        {
+            msg_rmis st;
+            XmlElement conf;
+            MisConf(0);
+            if (r.rmis.TryGetValue(id, out st) || !m_Rmis.TryGetValue(id, out conf))
+            {
+                return st;
+            }
+            st = new msg_rmis { id = id, qual = 1, freecnt = Attr(conf, "freecnt") };
+            foreach (XmlElement m in m_Mis.Values)
+            {
+                if (st.misid == 0 && Attr(m, "rmis") == id)
+                {
+                    st.misid = Attr(m, "id");
+                }
+            }
+            r.rmis[id] = st;
+            return st;
+        }
+
+        void SendRmis(ServerState.Role r)
+        {
+            MisConf(0);
+            s2c_rmis_res res = new s2c_rmis_res { rmis = new List<msg_rmis>() };
+            foreach (uint id in m_Rmis.Keys)
+            {
+                res.rmis.Add(RmisOf(r, id));
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        // A repeat mission's mission can be accepted while it is the repeat mission's current one and today's rounds are not done.
+        bool RmisCanAccept(ServerState.Role r, uint misid)
+        {
+            XmlElement conf = MisConf(misid);
+            if (conf == null || !conf.HasAttribute("rmis"))
+            {
+                return true;
+            }
+            msg_rmis st = RmisOf(r, Attr(conf, "rmis"));
+            return st != null && st.misid == misid && st.fincnt < Attr(m_Rmis[st.id], "dalycnt");
+        }
+
+        // The percent a repeat mission's quality adds to its awards (<appawd><qual_grp per> at the quality); 0 for other missions.
+        uint RmisPer(ServerState.Role r, XmlElement conf)
+        {
+            msg_rmis st = conf.HasAttribute("rmis") ? RmisOf(r, Attr(conf, "rmis")) : null;
+            XmlElement grp = st != null ? RmisQual(st, st.qual) : null;
+            return grp != null ? Attr(grp, "per") : 0;
+        }
+
+        // the <qual_grp> of the repeat mission's <appawd> at that quality (by its place, as the client reads it); null past the last
+        XmlElement RmisQual(msg_rmis st, uint qual)
+        {
+            XmlElement awd = AppawdOf(st);
+            XmlNodeList grps = awd != null ? awd.GetElementsByTagName("qual_grp") : null;
+            return grps != null && qual < grps.Count ? (XmlElement)grps[(int)qual] : null;
+        }
+
+        XmlElement AppawdOf(msg_rmis st)
+        {
+            foreach (XmlElement e in Config("mis").DocumentElement.GetElementsByTagName("appawd"))
+            {
+                if (Attr(e, "id") == Attr(m_Rmis[st.id], "appawd"))
+                {
+                    return e;
+                }
+            }
+            return null;
+        }
+
+        // A repeat mission handed in: a round done; the daily activities (<dmis><goal><rmis cnt>) that today's hand-ins reach are finished.
+        void RmisDone(ServerState.Role r, XmlElement conf)
+        {
+            if (!conf.HasAttribute("rmis"))
+            {
+                return;
+            }
+            RmisOf(r, Attr(conf, "rmis")).fincnt++;
+            r.rmisFin++;
+            foreach (XmlElement e in Config("mis").DocumentElement.GetElementsByTagName("dmis"))
+            {
+                foreach (XmlElement g in e.GetElementsByTagName("rmis"))
+                {
+                    if (r.rmisFin >= Attr(g, "cnt") && !r.dmisFin.Contains(Attr(e, "id")))
+                    {
+                        r.dmisFin.Add(Attr(e, "id"));
+                    }
+                }
+            }
+            SendRmis(r);
+            get_dmis(r, 0);
+        }
+
+        // tp 1: accept the repeat mission's current mission; tp 2: raise its quality by one (up to qual), free while free refreshes are left,
+        // else for the <appawd>'s rgld gold (tp 3 repeat missions) or rbndyb bound yb / ryb yb; not once its mission is accepted.
+        void rmis(ServerState.Role r, Dictionary<string, object> d)
+        {
+            msg_rmis st = RmisOf(r, U(d, "rmis"));
+            if (st == null)
+            {
+                return;
+            }
+            if (U(d, "tp") == RMissionData.TP_ACCEPT)
+            {
+                AcceptMis(r, st.misid);
+                SendRmis(r);
+                return;
+            }
+            XmlElement awd = AppawdOf(st);
+            if (awd != null && !r.accepted.Contains(st.misid) && st.qual < U(d, "qual") && RmisQual(st, st.qual + 1) != null)
+            {
+                bool paid = true;
+                if (st.freecnt > 0)
+                {
+                    st.freecnt--;
+                }
+                else if (Attr(m_Rmis[st.id], "tp") == 3)
+                {
+                    paid = r.gold >= Attr(awd, "rgld");
+                    r.gold -= paid ? (int)Attr(awd, "rgld") : 0;
+                }
+                else if (r.bndyb >= Attr(awd, "rbndyb"))
+                {
+                    r.bndyb -= (int)Attr(awd, "rbndyb");
+                }
+                else
+                {
+                    paid = r.yb >= Attr(awd, "ryb");
+                    r.yb -= paid ? (int)Attr(awd, "ryb") : 0;
+                }
+                if (paid)
+                {
+                    st.qual++;
+                    SendChange(r, new ItemChange());
+                }
+            }
+            SendRmis(r);
         }
     }
 }

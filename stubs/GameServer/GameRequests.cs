@@ -561,13 +561,17 @@ namespace GameServer
 
         void accept_mis(ServerState.Role r, Dictionary<string, object> d)
         {
-            uint misid = U(d, "misid");
+            AcceptMis(r, U(d, "misid"));
+        }
+
+        void AcceptMis(ServerState.Role r, uint misid)
+        {
             bool known = false;
             foreach (List<uint> line in m_MisLines.Values)
             {
                 known |= line.Contains(misid);
             }
-            bool ok = known && !r.accepted.Contains(misid) && !r.fined.Contains(misid);
+            bool ok = known && !r.accepted.Contains(misid) && !r.fined.Contains(misid) && RmisCanAccept(r, misid);
             if (ok)
             {
                 r.accepted.Add(misid);
@@ -591,10 +595,12 @@ namespace GameServer
             m_State.SendTo(r.cid, new s2c_comit_mis_res { res = ok ? 1 : 0, misid = misid });
             if (ok)
             {
+                // a repeat mission's awards grow by its quality's percent
                 foreach (XmlElement a in conf.GetElementsByTagName("awards"))
                 {
-                    GiveExp(r, Attr(a, "exp"));
+                    GiveExp(r, Attr(a, "exp") + Attr(a, "exp") / 100 * RmisPer(r, conf));
                 }
+                RmisDone(r, conf);
                 // the next missions of the lines
                 get_mis_line_state(r, null);
             }
@@ -629,6 +635,7 @@ namespace GameServer
         void get_mis_line_state(ServerState.Role r, Dictionary<string, object> d)
         {
             uint want = U(d, "line");
+            SendRmis(r);
             s2c_get_mis_line_state_res res = new s2c_get_mis_line_state_res { misids = new List<uint>() };
             foreach (KeyValuePair<uint, List<uint>> line in m_MisLines)
             {

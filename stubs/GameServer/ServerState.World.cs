@@ -1,5 +1,6 @@
-// Stand-in for the game's servers: where each character is in the world (map, line, position) and the map change the server began for it.
+// Stand-in for the game's servers: where each character is in the world (map, line, position), the map change the server began for it, and its missions' counts.
 using System.Collections.Generic;
+using NetSocket.Request;
 
 namespace GameServer
 {
@@ -18,6 +19,10 @@ namespace GameServer
             public Dictionary<uint, uint[]> colm = new Dictionary<uint, uint[]>();
             // mission id -> killed count per kilmon goal
             public Dictionary<uint, uint[]> km = new Dictionary<uint, uint[]>();
+            // repeat mission (rmis) id -> its mission, quality, rounds done today and free quality refreshes left
+            public Dictionary<uint, msg_rmis> rmis = new Dictionary<uint, msg_rmis>();
+            // repeat missions handed in today (the daily activity goals count them)
+            public uint rmisFin;
         }
     }
 }
