@@ -736,9 +736,6 @@ public class GUIManager : MonoBehaviour
                 tabs[i].group = 321;
                 EventDelegate.Add(tabs[i].onChange, new EventDelegate(task, "ToggleTab"));
             }
-            //支线页签: 支线悬赏(dalyrep tp 1), 日常页签: 日常环任务(dalyrep tp 2)
-            EventDelegate.Add(tabs[1].onChange, () => { if (UIToggle.current.value) task.onOpenRmis(); });
-            EventDelegate.Add(tabs[2].onChange, () => { if (UIToggle.current.value) task.onOpenRjRmis(); });
             //任务列表和一组任务的模板
             task.misParent.AddComponent<UIPanel>();
             task.misParent.AddComponent<UITable>();

@@ -16,7 +16,7 @@ public class template_mis : MonoBehaviour
     private uint _misid;
 
     /// <summary>
-    /// 列出content(任务追踪)里任务线为type的任务
+    /// 列出content(任务追踪)里任务线为type的任务; 支线和日常两类还显示它们的悬赏任务
     /// </summary>
     public void UpdateMis(List<Variant> data, int type, int rmisType = 0)
     {
@@ -43,6 +43,15 @@ public class template_mis : MonoBehaviour
             }
         }
         content.text = sb.ToString();
+        //悬赏任务: 支线页签是支线悬赏(dalyrep tp 1); 日常页签按打开方式(rmisType 2 支线悬赏)是它或日常环任务(dalyrep tp 2)
+        if (type == (int)MISSION_TYPE.MIS_TYPE_TIME || (type == (int)MISSION_TYPE.MIS_TYPE_DAILY && rmisType == Mission.NORMAL_RMISSION))
+        {
+            GUIManager.TaskPanel.onOpenRmis();
+        }
+        else if (type == (int)MISSION_TYPE.MIS_TYPE_DAILY)
+        {
+            GUIManager.TaskPanel.onOpenRjRmis();
+        }
     }
 
     /// <summary>

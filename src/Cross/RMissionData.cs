@@ -211,8 +211,15 @@ namespace Cross
                 _playerRmis[(int)r.id] = info;
                 if (PlayerManager.Instance != null)
                 {
-                    PlayerManager.Instance.mission.PlayerRmisChanged(info["id"]._uint);
-                    PlayerManager.Instance.mission.PlayerRjRmisChanged(info["id"]._uint);
+                    //任务面板正显示的那一种(currType 1 日常环任务, 2 支线悬赏)
+                    if (GUIManager.TaskPanel.currType == 1)
+                    {
+                        PlayerManager.Instance.mission.PlayerRjRmisChanged(info["id"]._uint);
+                    }
+                    else
+                    {
+                        PlayerManager.Instance.mission.PlayerRmisChanged(info["id"]._uint);
+                    }
                 }
             }
         }

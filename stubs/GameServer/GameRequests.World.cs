@@ -12,8 +12,10 @@ namespace GameServer
     {
         // mission id -> its element (config/mis.cxml)
         Dictionary<uint, XmlElement> m_Mis;
-        // repeat mission id -> its element (config/mis.cxml <rmis>)
+        // repeat mission id -> its element (config/mis.cxml <rmis>), award qualities by id (<appawd>), the daily activities (<dmis>)
         Dictionary<uint, XmlElement> m_Rmis;
+        Dictionary<uint, XmlElement> m_Appawd;
+        List<XmlElement> m_Dmis;
         // map id -> its element (config/maps.cxml)
         Dictionary<uint, XmlElement> m_MapConfs;
         // the cross points (config/general.cxml crossCollision)
@@ -223,6 +225,8 @@ namespace GameServer
             {
                 m_Mis = new Dictionary<uint, XmlElement>();
                 m_Rmis = new Dictionary<uint, XmlElement>();
+                m_Appawd = new Dictionary<uint, XmlElement>();
+                m_Dmis = new List<XmlElement>();
                 XmlDocument mis = Config("mis");
                 if (mis != null)
                 {
@@ -233,6 +237,14 @@ namespace GameServer
                     foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("rmis"))
                     {
                         m_Rmis[Attr(e, "id")] = e;
+                    }
+                    foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("appawd"))
+                    {
+                        m_Appawd[Attr(e, "id")] = e;
+                    }
+                    foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("dmis"))
+                    {
+                        m_Dmis.Add(e);
                     }
                 }
             }
@@ -341,14 +353,8 @@ namespace GameServer
 
         XmlElement AppawdOf(msg_rmis st)
         {
-            foreach (XmlElement e in Config("mis").DocumentElement.GetElementsByTagName("appawd"))
-            {
-                if (Attr(e, "id") == Attr(m_Rmis[st.id], "appawd"))
-                {
-                    return e;
-                }
-            }
-            return null;
+            XmlElement e;
+            return m_Appawd.TryGetValue(Attr(m_Rmis[st.id], "appawd"), out e) ? e : null;
         }
 
         // A repeat mission handed in: a round done; the daily activities (<dmis><goal><rmis cnt>) that today's hand-ins reach are finished.
@@ -360,7 +366,7 @@ namespace GameServer
             }
             RmisOf(r, Attr(conf, "rmis")).fincnt++;
             r.rmisFin++;
-            foreach (XmlElement e in Config("mis").DocumentElement.GetElementsByTagName("dmis"))
+            foreach (XmlElement e in m_Dmis)
             {
                 foreach (XmlElement g in e.GetElementsByTagName("rmis"))
                 {
