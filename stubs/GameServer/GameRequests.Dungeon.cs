@@ -13,31 +13,17 @@ namespace GameServer
         const uint LVL_CLOSE_TM = 30;
 
         // level.cxml <level> rows by template id, its <levelmis> tower floors; the dice board's gates (general.cxml)
-        Dictionary<uint, XmlElement> m_Levels;
-        List<XmlElement> m_Floors;
+        readonly Dictionary<uint, XmlElement> m_Levels = new Dictionary<uint, XmlElement>();
+        readonly List<XmlElement> m_Floors = new List<XmlElement>();
         XmlElement m_Richman;
         Timer m_LevelTimer;
         readonly Random m_Dice = new Random();
 
         void LoadDungeon()
         {
-            if (m_Levels != null)
+            if (m_LevelTimer != null)
             {
                 return;
-            }
-            m_Levels = new Dictionary<uint, XmlElement>();
-            m_Floors = new List<XmlElement>();
-            XmlDocument lvl = Config("level");
-            if (lvl != null)
-            {
-                foreach (XmlElement e in lvl.DocumentElement.GetElementsByTagName("level"))
-                {
-                    m_Levels[Attr(e, "tpid")] = e;
-                }
-                foreach (XmlElement e in lvl.DocumentElement.GetElementsByTagName("levelmis"))
-                {
-                    m_Floors.Add(e);
-                }
             }
             XmlDocument general = Config("general");
             if (general != null)
@@ -56,6 +42,24 @@ namespace GameServer
         partial void EnterDungeon(ServerState.Role r)
         {
             LoadDungeon();
+            SendLotpt(r);
+        }
+
+        // the character's score, as s2c_lotpt_res reads it
+        class LotptRes : s2c_lotpt_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(lotexpt, 32);
+                return Rpc(this, 164, b);
+            }
+        }
+
+        void SendLotpt(ServerState.Role r)
+        {
+            m_State.SendTo(r.cid, new LotptRes { lotexpt = r.lotexpt });
         }
 
         partial void HandleDungeon(ServerState.Role r, uint id, Dictionary<string, object> d, ref bool handled)
@@ -66,7 +70,6 @@ namespace GameServer
                 case c2s_ply_msg.t_msg_type: handled |= ply_msg(r, d); break;
                 case c2s_get_lvl_pvpinfo_board.t_msg_type: lvl_pvpinfo_board(r); handled = true; break;
                 case c2s_get_worldboss_info.t_msg_type: m_State.SendTo(r.cid, BossInfo()); handled = true; break;
-                case c2s_get_cards.t_msg_type: m_State.SendTo(r.cid, new s2c_get_cards_res()); handled = true; break;
             }
         }
 
@@ -122,7 +125,7 @@ namespace GameServer
         void LevelIn(ServerState.Role r, ServerState.Level l)
         {
             LoadDungeon();
-            uint map = m_LevelConf[l.ltpid][1];
+            uint map = LevelMap(l.ltpid);
             // the map's monsters are put out the first time it is shown
             bool first = !m_State.MonsterMaps.Contains(map);
             if (first)
@@ -157,7 +160,7 @@ namespace GameServer
             if (m_State.Bosses.ContainsKey(m.mid))
             {
                 m_State.Bosses[m.mid] = m.respawn_tm;
-                SendOnline(BossInfo());
+                SendAll(BossInfo());
             }
         }
 
@@ -222,16 +225,22 @@ namespace GameServer
                     }
                     Award(m, row);
                 }
-                m_State.SendTo(cid, new s2c_lvl_fin { real_win = win, close_tm = ServerState.Now + LVL_CLOSE_TM });
+                m_State.SendTo(cid, new LvlFin { real_win = win, close_tm = ServerState.Now + LVL_CLOSE_TM });
             }
         }
 
-        // the <awd> items of a difficulty into the bag
+        // the <awd> items of a difficulty into the bag, and its score (lotexpt) for the score shop
         void Award(ServerState.Role r, XmlElement row)
         {
             foreach (XmlElement a in row.GetElementsByTagName("awd"))
             {
                 AddItem(r, Attr(a, "tpid"), Attr(a, "cnt"));
+            }
+            if (Attr(row, "lotexpt") > 0)
+            {
+                r.lotexpt += Attr(row, "lotexpt");
+                Console.WriteLine("GameServer: " + r.info.name + " earned " + Attr(row, "lotexpt") + " score, now " + r.lotexpt);
+                SendLotpt(r);
             }
         }
 
@@ -251,17 +260,9 @@ namespace GameServer
                     if (m_State.Bosses[mid] != 0 && m_State.Bosses[mid] <= ServerState.Now)
                     {
                         m_State.Bosses[mid] = 0;
-                        SendOnline(BossInfo());
+                        SendAll(BossInfo());
                     }
                 }
-            }
-        }
-
-        void SendOnline(Protocol_base msg)
-        {
-            foreach (uint cid in m_State.Online())
-            {
-                m_State.SendTo(cid, msg);
             }
         }
 
@@ -269,7 +270,7 @@ namespace GameServer
 
         s2c_get_worldboss_info_res BossInfo()
         {
-            s2c_get_worldboss_info_res res = new s2c_get_worldboss_info_res { bosses = new List<boss_spawn>() };
+            s2c_get_worldboss_info_res res = new GetWorldbossInfoRes { bosses = new List<boss_spawn>() };
             foreach (KeyValuePair<uint, uint> b in m_State.Bosses)
             {
                 res.bosses.Add(new boss_spawn { mid = b.Key, respawntm = b.Value });
@@ -282,7 +283,7 @@ namespace GameServer
         // the camp war's board: everyone in the requester's level with its camp
         void lvl_pvpinfo_board(ServerState.Role r)
         {
-            s2c_lvl_pvpinfo_board_res res = new s2c_lvl_pvpinfo_board_res { infos = new List<msg_pvipinfo_board>(), sidept = new List<msg_level_sidept>() };
+            s2c_lvl_pvpinfo_board_res res = new LvlPvpinfoBoardRes { infos = new List<msg_pvipinfo_board>(), sidept = new List<msg_level_sidept>() };
             foreach (uint cid in m_State.Online())
             {
                 ServerState.Role m = m_State.RoleOf(cid);
@@ -302,7 +303,7 @@ namespace GameServer
                 case (uint)e_ply_msg_tp.e_ply_tower_sweep: tower_sweep(r, U(d, "id")); return true;
                 case (uint)e_ply_msg_tp.e_ply_richman: richman(r, U(d, "subtp"), U(d, "id"), U(d, "buy_cnt") != 0); return true;
                 case (uint)e_ply_msg_tp.e_ply_info:
-                    m_State.SendTo(U(d, "id"), new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
+                    m_State.SendTo(U(d, "id"), new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_info, name = r.info.name });
                     return true;
             }
             return false;
@@ -320,7 +321,7 @@ namespace GameServer
             if (n != r.lvlPlys)
             {
                 r.lvlPlys = n;
-                m_State.SendTo(r.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_lvl_plynum, subtp = 3, num = (int)n });
+                m_State.SendTo(r.cid, new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_lvl_plynum, subtp = 3, num = (int)n });
             }
         }
 
@@ -347,7 +348,7 @@ namespace GameServer
                 return;
             }
             get_lvl_info(r);
-            m_State.SendTo(r.cid, new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_tower_sweep, cur_gate = chapter, cur_step = swept });
+            m_State.SendTo(r.cid, new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_tower_sweep, cur_gate = chapter, cur_step = swept });
         }
 
         // ---- dice board ----
@@ -374,7 +375,7 @@ namespace GameServer
 
         s2c_ply_msg Rich(e_richman_tp subtp)
         {
-            return new s2c_ply_msg { tp = (uint)e_ply_msg_tp.e_ply_richman, subtp = (uint)subtp };
+            return new PlyMsg { tp = (uint)e_ply_msg_tp.e_ply_richman, subtp = (uint)subtp };
         }
 
         // subtp 1 the board, 2 buy cnt throws (with bound yb when bnd), 3 clear the throw's wait, 4 throw the dice, 5 the piece has moved
@@ -480,6 +481,155 @@ namespace GameServer
                 row.mov_to_step = r.rmMoveTo;
                 m_State.SendTo(r.cid, row);
             }
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class LvlFin : s2c_lvl_fin
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(real_win);
+                bita.write_uint(close_tm, 32);
+                return Rpc(this, 245, bita);
+            }
+        }
+
+        class LvlPvpinfoBoardRes : s2c_lvl_pvpinfo_board_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(infos == null ? 0u : (uint)infos.Count, 8);
+                if (infos != null)
+                    foreach (msg_pvipinfo_board e in infos)
+                        Write(bita, e);
+                bita.write_uint(sidept == null ? 0u : (uint)sidept.Count, 8);
+                if (sidept != null)
+                    foreach (msg_level_sidept e in sidept)
+                        Write(bita, e);
+                return Rpc(this, 237, bita);
+            }
+        }
+
+        class PlyMsg : s2c_ply_msg
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tp, 8);
+                bita.write_uint(subtp, 8);
+                bita.write_bool(name != null);
+                if (name != null) bita.write_str(name);
+                bita.write_bool(num != -9999999);
+                if (num != -9999999) bita.write_int(num, 8);
+                bita.write_bool(true); bita.write_uint(mov_to_step, 8);
+                bita.write_bool(true); bita.write_uint(next_throw_tm, 32);
+                bita.write_bool(true); bita.write_uint(bndyb_buy_cnt, 8);
+                bita.write_bool(true); bita.write_uint(richman_leftcnt, 8);
+                bita.write_bool(true); bita.write_uint(cur_gate, 8);
+                bita.write_bool(true); bita.write_uint(cur_step, 8);
+                bita.write_bool(richman != null);
+                if (richman != null) Write(bita, richman);
+                return Rpc(this, 255, bita);
+            }
+        }
+
+        class GetCardsRes : s2c_get_cards_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tpawds == null ? 0u : (uint)tpawds.Count, 8);
+                if (tpawds != null)
+                    foreach (msg_tpawds e in tpawds)
+                        Write(bita, e);
+                bita.write_uint(fetched == null ? 0u : (uint)fetched.Count, 8);
+                if (fetched != null)
+                    foreach (uint e in fetched)
+                        bita.write_uint(e, 16);
+                bita.write_uint(cards == null ? 0u : (uint)cards.Count, 8);
+                if (cards != null)
+                    foreach (msg_card_ids e in cards)
+                        Write(bita, e);
+                bita.write_uint(tcyb, 32);
+                bita.write_uint(tcyb_xf, 32);
+                bita.write_bool(fstcharge);
+                return Rpc(this, 97, bita);
+            }
+        }
+
+        class GetWorldbossInfoRes : s2c_get_worldboss_info_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(bosses == null ? 0u : (uint)bosses.Count, 8);
+                if (bosses != null)
+                    foreach (boss_spawn e in bosses)
+                        Write(bita, e);
+                return Rpc(this, 17, bita);
+            }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, msg_pvipinfo_board e)
+        {
+            bita.write_uint(e.cid, 32);
+            bita.write_uint(e.pt, 32);
+            bita.write_uint(e.sideid, 8);
+            bita.write_uint(e.idx, 16);
+        }
+
+        static void Write(BitsArray bita, msg_level_sidept e)
+        {
+            bita.write_uint(e.sideid, 8);
+            bita.write_uint(e.pt, 32);
+        }
+
+        static void Write(BitsArray bita, rich__man_data e)
+        {
+            bita.write_uint(e.cur_gate, 8);
+            bita.write_uint(e.cur_step, 8);
+            bita.write_uint(e.mov_to_step, 8);
+            bita.write_uint(e.next_throw_tm, 32);
+            bita.write_uint(e.bndyb_buy_cnt, 8);
+            bita.write_uint(e.richman_leftcnt, 8);
+        }
+
+        static void Write(BitsArray bita, msg_tpawds e)
+        {
+            bita.write_uint(e.tp, 16);
+            bita.write_uint(e.functp, 8);
+            bita.write_uint(e.acttm, 32);
+            bita.write_uint(e.fintm, 32);
+            bita.write_uint(e.lvl, 16);
+            bita.write_uint(e.itm == null ? 0u : (uint)e.itm.Count, 8);
+            if (e.itm != null)
+                foreach (msg_itm i in e.itm)
+                    Write(bita, i);
+        }
+
+        static void Write(BitsArray bita, msg_card_ids e)
+        {
+            bita.write_uint(e.tp, 16);
+            bita.write_uint(e.ids == null ? 0u : (uint)e.ids.Count, 8);
+            if (e.ids != null)
+                foreach (uint i in e.ids)
+                    bita.write_uint(i, 16);
+        }
+
+        static void Write(BitsArray bita, boss_spawn e)
+        {
+            bita.write_uint(e.mid, 16);
+            bita.write_uint(e.respawntm, 32);
         }
     }
 }

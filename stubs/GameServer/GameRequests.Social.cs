@@ -31,10 +31,54 @@ namespace GameServer
             m_State.Welcome(r);
         }
 
-        // The team as its members see it: id, leader, everyone in it.
-        s2c_team_info TeamInfo(ServerState.Team t)
+        // the team, as s2c_join_team_res reads it
+        class JoinTeamRes : s2c_join_team_res
         {
-            s2c_team_info info = new s2c_team_info { tid = t.tid, leader = t.leader, plys = new List<team_teammate>() };
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(tid, 32);
+                b.write_uint(leader, 32);
+                b.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
+                if (plys != null)
+                {
+                    foreach (team_teammate e in plys)
+                    {
+                        Write(b, e);
+                    }
+                }
+                return Rpc(this, 133, b);
+            }
+        }
+
+        class ChangeTeamLeader : s2c_change_team_leader
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(cid, 32);
+                return Rpc(this, 130, b);
+            }
+        }
+
+        class GetUserCidRes : s2c_get_user_cid_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray b = new BitsArray();
+                b.write_uint(cid, 32);
+                b.write_str(name);
+                return Rpc(this, 251, b);
+            }
+        }
+
+        // The team as a new member sees it: id, leader, everyone in it.
+        JoinTeamRes TeamInfo(ServerState.Team t)
+        {
+            JoinTeamRes info = new JoinTeamRes { tid = t.tid, leader = t.leader, plys = new List<team_teammate>() };
             foreach (uint cid in t.members)
             {
                 ServerState.Role m = m_State.RoleOf(cid);
@@ -56,7 +100,7 @@ namespace GameServer
                 return;
             }
             t.leader = cid;
-            SendTeam(t, TeamInfo(t));
+            SendTeam(t, new ChangeTeamLeader { cid = cid });
         }
 
         void cancel_invite_join_team(ServerState.Role r, Dictionary<string, object> d)
@@ -90,7 +134,7 @@ namespace GameServer
 
         s2c_query_ply_info_res PlyInfo(ServerState.Role p)
         {
-            return new s2c_query_ply_info_res { cid = p.cid, name = p.info.name, carr = p.info.carr, sex = p.info.sex, camp = p.info.camp, level = p.info.lvl, carrlvl = p.info.clvl, equip = new List<EquipInfo>() };
+            return new QueryPlyInfoRes { cid = p.cid, name = p.info.name, carr = p.info.carr, sex = p.info.sex, camp = p.info.camp, level = p.info.lvl, carrlvl = p.info.clvl, equip = new List<EquipInfo>() };
         }
 
         // The character of that name (with needdb also one not in the game); cid 0 when there is none.
@@ -98,12 +142,8 @@ namespace GameServer
         {
             string name = S(d, "name");
             ServerState.Role p = m_State.RoleByName(name);
-            if (p == null || (!B(d, "needdb") && !m_State.IsOnline(p.cid)))
-            {
-                m_State.SendTo(r.cid, new s2c_query_ply_info_res { name = name, equip = new List<EquipInfo>() });
-                return;
-            }
-            m_State.SendTo(r.cid, PlyInfo(p));
+            bool found = p != null && (B(d, "needdb") || m_State.IsOnline(p.cid));
+            m_State.SendTo(r.cid, new GetUserCidRes { name = name, cid = found ? p.cid : 0u });
         }
 
         // ---- rooms ----
@@ -122,7 +162,7 @@ namespace GameServer
 
         s2c_room_operate_res RoomRes(uint tp, ServerState.Room rm)
         {
-            return new s2c_room_operate_res { tp = tp, room = rm.room, rid = rm.rid, owner = rm.owner, cnt = (uint)rm.plys.Count, ready = rm.ready.Contains(rm.owner), passwd = !string.IsNullOrEmpty(rm.passwd), bpt = rm.bpt, rooms = new List<team_rooms>(), plys = new List<uint>(rm.plys) };
+            return new RoomOperateRes { tp = tp, room = rm.room, rid = rm.rid, owner = rm.owner, cnt = (uint)rm.plys.Count, ready = rm.ready.Contains(rm.owner), passwd = !string.IsNullOrEmpty(rm.passwd), bpt = rm.bpt, rooms = new List<team_rooms>(), plys = new List<uint>(rm.plys) };
         }
 
         void SendRoom(ServerState.Room rm, Protocol_base msg)
@@ -142,7 +182,7 @@ namespace GameServer
             switch (tp)
             {
                 case 1:
-                    s2c_room_operate_res list = new s2c_room_operate_res { tp = 1, room = U(d, "room"), rooms = new List<team_rooms>(), plys = new List<uint>() };
+                    s2c_room_operate_res list = new RoomOperateRes { tp = 1, room = U(d, "room"), rooms = new List<team_rooms>(), plys = new List<uint>() };
                     foreach (ServerState.Room x in m_State.Rooms.Values)
                     {
                         if (x.room == list.room)
@@ -221,6 +261,102 @@ namespace GameServer
                     }
                     break;
             }
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class RoomOperateRes : s2c_room_operate_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(tp, 8);
+                bita.write_uint(room, 16);
+                bita.write_uint(rid, 32);
+                bita.write_uint(owner, 32);
+                bita.write_uint(cid, 32);
+                bita.write_uint(cnt, 8);
+                bita.write_bool(ready);
+                bita.write_bool(passwd);
+                bita.write_uint(bpt, 32);
+                bita.write_uint(rooms == null ? 0u : (uint)rooms.Count, 8);
+                if (rooms != null)
+                    foreach (team_rooms e in rooms)
+                        Write(bita, e);
+                bita.write_uint(plys == null ? 0u : (uint)plys.Count, 8);
+                if (plys != null)
+                    foreach (uint e in plys)
+                        bita.write_uint(e, 32);
+                return Rpc(this, 135, bita);
+            }
+        }
+
+        class QueryPlyInfoRes : s2c_query_ply_info_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(cid, 32);
+                bita.write_str(name);
+                bita.write_uint(carr, 8);
+                bita.write_int(sex, 8);
+                bita.write_uint(camp, 8);
+                bita.write_int(level, 16);
+                bita.write_uint(carrlvl, 8);
+                bita.write_uint(combpt, 32);
+                bita.write_uint(clanid, 32);
+                bita.write_uint(equip == null ? 0u : (uint)equip.Count, 8);
+                if (equip != null)
+                {
+                    foreach (EquipInfo e in equip)
+                    {
+                        bita.write_uint(e.id, 32);
+                        bita.write_uint(e.tpid, 16);
+                        bita.write_uint(e.flvl, 5);
+                    }
+                }
+                Edu(bita, edu_equip);
+                Edu(bita, edu_weapon);
+                return Rpc(this, 253, bita);
+            }
+
+            static void Edu(BitsArray bita, education e)
+            {
+                bita.write_bool(e != null);
+                if (e == null)
+                    return;
+                bita.write_uint(e.id, 16);
+                bita.write_uint(e.line, 8);
+                bita.write_bool(e.is_active);
+            }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, team_teammate e)
+        {
+            bita.write_uint(e.cid, 32);
+            bita.write_str(e.name);
+            bita.write_uint(e.carr, 8);
+            bita.write_uint(e.sex, 8);
+            bita.write_uint(e.camp, 8);
+            bita.write_uint(e.level, 16);
+            bita.write_uint(e.vip, 8);
+            bita.write_uint(e.combat, 32);
+            bita.write_bool(e.online);
+        }
+
+        static void Write(BitsArray bita, team_rooms e)
+        {
+            bita.write_uint(e.room, 16);
+            bita.write_uint(e.rid, 32);
+            bita.write_uint(e.owner, 32);
+            bita.write_uint(e.cnt, 8);
+            bita.write_bool(e.ready);
+            bita.write_bool(e.passwd);
+            bita.write_uint(e.bpt, 32);
         }
     }
 }

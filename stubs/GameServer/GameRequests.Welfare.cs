@@ -20,12 +20,14 @@ namespace GameServer
                 case c2s_get_award.t_msg_type: get_award(r, d); break;
                 case c2s_get_ol_tm.t_msg_type: get_ol_tm(r); break;
                 case c2s_get_olawd.t_msg_type: get_olawd(r, d); break;
-                case c2s_get_undo_exp.t_msg_type: m_State.SendTo(r.cid, new s2c_get_undo_exp_res { data_lst = new msg_data_lst { can_get_lst = new List<msg_can_get_lst>() } }); break;
+                case c2s_get_undo_exp.t_msg_type: get_undo_exp(r, d); break;
                 case c2s_get_dmis.t_msg_type: get_dmis(r, 0); break;
                 case c2s_get_dmis_prize.t_msg_type: get_dmis_prize(r, d); break;
                 case c2s_feed_back.t_msg_type: feed_back(r, d); break;
                 case c2s_get_vip.t_msg_type: SendVip(r); break;
                 case c2s_fetch_card_awd.t_msg_type: fetch_card_awd(r, d); break;
+                case c2s_get_cards.t_msg_type: get_cards(r); break;
+                case c2s_fetch_itm_card.t_msg_type: fetch_itm_card(r, d); break;
                 case c2s_get_ract.t_msg_type: get_ract(r, d); break;
                 case c2s_get_ract_awd.t_msg_type: get_ract_awd(r, d); break;
                 default: return;
@@ -39,7 +41,12 @@ namespace GameServer
             uint from = r.seen != 0 ? r.seen : r.info.crtm;
             r.oflTm += ServerState.Now > from ? ServerState.Now - from : 0u;
             r.seen = ServerState.Now;
-            m_State.SendTo(r.cid, new s2c_feed_back_res { curr = FeedBack(r) });
+            r.olStart = ServerState.Now;
+            if (!r.inDays.Contains(ServerState.Now / 86400))
+            {
+                r.inDays.Add(ServerState.Now / 86400);
+            }
+            m_State.SendTo(r.cid, new FeedBackRes { curr = FeedBack(r) });
         }
 
         // ---- money and goods ----
@@ -55,6 +62,11 @@ namespace GameServer
             r.yb -= (int)(yb * cnt);
             r.ybUsed += yb * cnt;
             AddItem(r, tpid, cnt);
+            if (yb > 0)
+            {
+                // the yuanbao ranking follows the spend
+                get_ract(r, null);
+            }
             return true;
         }
 
@@ -79,10 +91,16 @@ namespace GameServer
                 if (ok && Buy(r, U(d, "tpid"), cnt, Attr(e, "gold"), Attr(e, "yb")))
                 {
                     r.lotexpt -= tp == 9 ? Attr(e, "lotexpt") * cnt : 0u;
+                    if (tp == 9)
+                    {
+                        Console.WriteLine("GameServer: " + r.info.name + " exchanged " + Attr(e, "lotexpt") * cnt + " score for " + cnt + " of item " + U(d, "tpid") + ", score now " + r.lotexpt);
+                        SendLotpt(r);
+                    }
                 }
                 else
                 {
-                    m_State.SendTo(r.cid, new s2c_chat_msg { tp = 6, msg = "not enough money" });
+                    Console.WriteLine("GameServer: " + r.info.name + " refused: buying " + cnt + " of item " + U(d, "tpid") + " (tp " + tp + ", score " + r.lotexpt + ")");
+                    m_State.SendTo(r.cid, new ChatMsg { tp = 6, msg = "余额不足" });
                 }
                 return;
             }
@@ -95,7 +113,10 @@ namespace GameServer
         {
             object v;
             IList<object> costs = d != null && d.TryGetValue("cost_itms", out v) ? v as IList<object> : null;
-            bool ok = costs != null && costs.Count > 0;
+            XmlElement recipe = GeneralRow("recipe", "id", U(d, "recipe"));
+            bool ok = costs != null && costs.Count > 0 && recipe != null;
+            // what the listed items come to, by kind
+            Dictionary<uint, uint> listed = new Dictionary<uint, uint>();
             if (ok)
             {
                 foreach (object o in costs)
@@ -103,8 +124,25 @@ namespace GameServer
                     Dictionary<string, object> c = new Dictionary<string, object>((IDictionary<string, object>)o);
                     EquipInfo held = r.bag.Find(i => i.id == U(c, "id"));
                     ok &= held != null && held.cnt >= U(c, "cnt");
+                    if (held != null)
+                    {
+                        uint n;
+                        listed.TryGetValue(held.tpid, out n);
+                        listed[held.tpid] = n + U(c, "cnt");
+                    }
                 }
             }
+            // the recipe's cost (config/general.cxml <recipe><cost_itm itmid cnt/>) is met
+            if (ok)
+            {
+                foreach (XmlElement cost in recipe.GetElementsByTagName("cost_itm"))
+                {
+                    uint n;
+                    listed.TryGetValue(Attr(cost, "itmid"), out n);
+                    ok &= n >= Attr(cost, "cnt");
+                }
+            }
+            Console.WriteLine("GameServer: " + r.info.name + " merge by recipe " + U(d, "recipe") + (ok ? " done" : " refused"));
             ItemChange change = new ItemChange { modcnts = new List<modcnts>(), rmvids = new List<uint>() };
             if (ok)
             {
@@ -124,22 +162,12 @@ namespace GameServer
                     }
                 }
             }
-            m_State.SendTo(r.cid, new s2c_itm_merge_res { res = ok ? 1 : 0, recipe = U(d, "recipe") });
+            m_State.SendTo(r.cid, new ItmMergeRes { res = ok ? 1 : 0, recipe = U(d, "recipe") });
             if (ok)
             {
                 SendChange(r, change);
                 // what the recipe makes (config/general.cxml <recipe>)
-                XmlDocument general = Config("general");
-                if (general != null)
-                {
-                    foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("recipe"))
-                    {
-                        if (Attr(e, "id") == U(d, "recipe"))
-                        {
-                            AddItem(r, Attr(e, "tpid"), Attr(e, "cnt"));
-                        }
-                    }
-                }
+                AddItem(r, Attr(recipe, "tpid"), Attr(recipe, "cnt"));
             }
         }
 
@@ -238,41 +266,137 @@ namespace GameServer
 
         // ---- offline exp ----
 
-        // minutes offline (a started minute counts), each worth the configured exp
+        // the <ofl_exp> row of a way to take the offline exp (tp 2 with items, 3 for yuanbao); tp 0: the row of the exp a minute
+        XmlElement OflExp(uint tp)
+        {
+            return General("ofl_exp").Find(e => Attr(e, "tp") == tp);
+        }
+
+        // minutes offline (a started minute counts), each worth the configured exp; what the ways to take it cost
         void get_ol_tm(ServerState.Role r)
         {
-            XmlDocument general = Config("general");
-            XmlElement ofl = general != null ? (XmlElement)general.DocumentElement.GetElementsByTagName("ofl_exp")[0] : null;
+            XmlElement ofl = OflExp(0);
+            XmlElement items = OflExp(2);
+            XmlElement yb = OflExp(3);
             uint min = (r.oflTm + 59) / 60;
-            s2c_get_ol_tm_res res = new s2c_get_ol_tm_res { ofla_tm = r.oflTm, yb_cost = min, awd = new List<msg_itm>() };
+            s2c_get_ol_tm_res res = new GetOlTmRes { ofla_tm = r.oflTm, awd = new List<msg_itm>() };
             res.ol_add_exp = ofl != null ? min * Attr(ofl, "exp") : 0u;
-            res.dan_add_exp = res.ol_add_exp * 2;
-            res.bb_add_exp = res.ol_add_exp * 3;
+            res.item_cnt_cost = items != null ? (int)Attr(items, "cnt") : 0;
+            res.item_cnt_other_cost = yb != null ? (int)Attr(yb, "cnt") : 0;
+            res.yb_cost = yb != null ? min * Attr(yb, "pt_yb") : 0u;
             m_State.SendTo(r.cid, res);
         }
 
-        // tp 1 free, 3 for yuanbao (one a minute): the offline time is used up
+        // tp 1 free, 2 for the items of its row, 3 for yuanbao (pt_yb a minute): the exp the page showed, times the row's mul, and the offline time is used up
         void get_olawd(ServerState.Role r, Dictionary<string, object> d)
         {
+            uint tp = U(d, "tp");
+            XmlElement ofl = OflExp(0);
+            XmlElement way = tp == 1 ? null : OflExp(tp);
             uint min = (r.oflTm + 59) / 60;
-            if (r.oflTm == 0 || (U(d, "tp") == 3 && r.yb < min))
+            if (r.oflTm == 0 || ofl == null || (tp != 1 && way == null))
             {
                 return;
             }
-            if (U(d, "tp") == 3)
+            uint cost = tp == 3 ? min * Attr(way, "pt_yb") : 0u;
+            uint need = way != null ? Attr(way, "cnt") : 0u;
+            if (r.yb < cost || (need > 0 && ItemCount(r, Attr(way, "pt_tpid")) < need))
             {
-                r.yb -= (int)min;
+                return;
+            }
+            if (need > 0)
+            {
+                PayItem(r, Attr(way, "pt_tpid"), need, false);
+            }
+            if (cost > 0)
+            {
+                r.yb -= (int)cost;
                 SendChange(r, new ItemChange());
             }
             r.oflTm = 0;
+            GiveExp(r, (long)min * Attr(ofl, "exp") * (way != null ? Attr(way, "mul") : 1u));
             get_ol_tm(r);
+        }
+
+        // ---- give-back of the daily activities' exp (config/general.cxml <undo_exp>) ----
+
+        // the days of the give-back (the <undo_exp> days before today) on which the character was not in the game
+        uint MissedDays(ServerState.Role r, XmlElement undo)
+        {
+            uint today = ServerState.Now / 86400;
+            uint missed = 0;
+            for (uint day = today - Attr(undo, "days"); day < today; day++)
+            {
+                missed += r.inDays.Contains(day) ? 0u : 1u;
+            }
+            return missed;
+        }
+
+        // tp 0: the rows that can be taken back (each <exp_tp> by its place, times the missed days), not yet taken today;
+        // tp 1: take one (cost_tp 1 free, 2 for yuanbao; exp_tp the row) or all (cost_tp 3 free, 4 for yuanbao): free gives free_per percent, yuanbao yb_per percent for yb_cost a day
+        void get_undo_exp(ServerState.Role r, Dictionary<string, object> d)
+        {
+            XmlElement undo = General("undo_exp").FirstOrDefault();
+            uint today = ServerState.Now / 86400;
+            if (r.undoDay != today)
+            {
+                r.undoDay = today;
+                r.undoGot.Clear();
+            }
+            msg_data_lst lst = new msg_data_lst { can_get_lst = new List<msg_can_get_lst>() };
+            uint missed = undo != null ? MissedDays(r, undo) : 0u;
+            List<XmlElement> rows = undo != null ? undo.GetElementsByTagName("exp_tp").OfType<XmlElement>().ToList() : new List<XmlElement>();
+            if (U(d, "tp") == 1 && missed > 0)
+            {
+                uint cost_tp = U(d, "cost_tp");
+                bool yb = cost_tp == 2 || cost_tp == 4;
+                List<int> take = new List<int>();
+                for (int i = 0; i < rows.Count; i++)
+                {
+                    if (!r.undoGot.Contains((uint)i) && (cost_tp > 2 || i == U(d, "exp_tp")))
+                    {
+                        take.Add(i);
+                    }
+                }
+                uint cost = yb ? (uint)take.Sum(i => Attr(rows[i], "yb_cost")) * missed : 0u;
+                if (take.Count > 0 && r.yb >= cost)
+                {
+                    r.yb -= (int)cost;
+                    uint per = Attr(undo, yb ? "yb_per" : "free_per");
+                    long exp = 0;
+                    uint gold = 0;
+                    foreach (int i in take)
+                    {
+                        r.undoGot.Add((uint)i);
+                        foreach (XmlElement lvl in rows[i].GetElementsByTagName("level"))
+                        {
+                            if (Attr(lvl, "min") <= r.info.lvl && r.info.lvl <= Attr(lvl, "max"))
+                            {
+                                exp += (long)Attr(lvl, "exp") * missed * per / 100;
+                                gold += Attr(lvl, "gld") * missed * per / 100;
+                            }
+                        }
+                    }
+                    r.gold += (int)gold;
+                    SendChange(r, new ItemChange());
+                    GiveExp(r, exp);
+                }
+            }
+            for (int i = 0; i < rows.Count && missed > 0; i++)
+            {
+                if (!r.undoGot.Contains((uint)i))
+                {
+                    lst.can_get_lst.Add(new msg_can_get_lst { tp = (uint)i, cnt = missed });
+                }
+            }
+            m_State.SendTo(r.cid, new GetUndoExpRes { data_lst = lst });
         }
 
         // ---- daily missions ----
 
         void get_dmis(ServerState.Role r, uint prize)
         {
-            s2c_dmis_res res = new s2c_dmis_res { id = prize, acp_ids = new List<uint>(), prog = new List<prog>(), fin_ids = new List<uint>(r.dmisFin), got_awd = new List<uint>(r.dmisGot) };
+            s2c_dmis_res res = new DmisRes { id = prize, acp_ids = new List<uint>(), prog = new List<prog>(), fin_ids = new List<uint>(r.dmisFin), got_awd = new List<uint>(r.dmisGot) };
             XmlDocument mis = Config("mis");
             if (mis != null)
             {
@@ -340,7 +464,7 @@ namespace GameServer
             return curr;
         }
 
-        // every question answered: the award goes into the bag once
+        // every question answered: the award goes into the bag once; the answers say which were right
         void feed_back(ServerState.Role r, Dictionary<string, object> d)
         {
             object v;
@@ -350,14 +474,18 @@ namespace GameServer
             {
                 return;
             }
+            // each answer: 1 when the choice sent is the question's right one (<ques right>), else 0
+            XmlElement fb = General("feed_back")[0];
             List<uint> answers = new List<uint>();
             foreach (object o in ques)
             {
-                if (U(new Dictionary<string, object>((IDictionary<string, object>)o), "choice") == 0)
+                Dictionary<string, object> q = new Dictionary<string, object>((IDictionary<string, object>)o);
+                if (U(q, "choice") == 0)
                 {
                     return;
                 }
-                answers.Add(1);
+                XmlElement conf = fb.GetElementsByTagName("ques").OfType<XmlElement>().FirstOrDefault(e => Attr(e, "id") == U(q, "id"));
+                answers.Add(conf != null && Attr(conf, "right") == U(q, "choice") ? 1u : 0u);
             }
             r.fbGot = true;
             foreach (msg_itm i in curr.ques_itm)
@@ -365,7 +493,7 @@ namespace GameServer
                 AddItem(r, i.id, i.cnt);
             }
             curr.isgot = true;
-            m_State.SendTo(r.cid, new s2c_feed_back_res { curr = curr, answers = answers, award_flag = 1 });
+            m_State.SendTo(r.cid, new FeedBackRes { curr = curr, answers = answers, award_flag = 1 });
         }
 
         // ---- vip and recharge ----
@@ -373,10 +501,39 @@ namespace GameServer
         void SendVip(ServerState.Role r)
         {
             bool on = r.vip > 0 && r.vipExpire > ServerState.Now;
-            m_State.SendTo(r.cid, new s2c_get_vip_res { info = new vip_info { vip = on ? r.vip : 0u, expire = on ? r.vipExpire : 0u, fbvip_awd = new List<fbvip_awd>() } });
+            m_State.SendTo(r.cid, new GetVipRes { info = new vip_info { vip = on ? r.vip : 0u, expire = on ? r.vipExpire : 0u, fbvip_awd = new List<fbvip_awd>() } });
         }
 
-        // tp 0: the first-recharge gift, only for a character that has paid in
+        // ---- cards (config/general.cxml <card>: its award, the yuanbao to spend for a card of the spending radio, the activation codes of it) ----
+
+        List<XmlElement> Cards()
+        {
+            return General("card");
+        }
+
+        // the cards of config, the ones the character has taken, the codes it has used of each, what it paid in (nothing in the stand-in) and spent
+        void get_cards(ServerState.Role r)
+        {
+            GetCardsRes res = new GetCardsRes { tpawds = new List<msg_tpawds>(), fetched = new List<uint>(r.cardsGot), cards = new List<msg_card_ids>(), tcyb = r.tcyb, tcyb_xf = r.ybUsed, fstcharge = r.fstChargeGot };
+            foreach (XmlElement e in Cards())
+            {
+                msg_tpawds a = new msg_tpawds { tp = Attr(e, "tp"), functp = Attr(e, "functp"), lvl = Attr(e, "lvl"), itm = new List<msg_itm>() };
+                foreach (XmlElement itm in e.GetElementsByTagName("itm"))
+                {
+                    a.itm.Add(new msg_itm { id = Attr(itm, "id"), cnt = Attr(itm, "cnt") });
+                }
+                res.tpawds.Add(a);
+                List<uint> ids = e.GetElementsByTagName("code").OfType<XmlElement>().Where(c => r.codesUsed.Contains(c.GetAttribute("code"))).Select(c => Attr(c, "id")).ToList();
+                if (ids.Count > 0)
+                {
+                    res.cards.Add(new msg_card_ids { tp = a.tp, ids = ids });
+                }
+            }
+            m_State.SendTo(r.cid, res);
+        }
+
+        // tp 0: the first-recharge gift, only for a character that has paid in;
+        // another tp: the card's award once, when the character has the card's level and has spent its yuanbao (funcpar); a card with codes comes only by a code
         void fetch_card_awd(ServerState.Role r, Dictionary<string, object> d)
         {
             uint tp = U(d, "tp");
@@ -385,15 +542,46 @@ namespace GameServer
             {
                 r.fstChargeGot = true;
             }
-            m_State.SendTo(r.cid, new s2c_fetch_card_awd_res { res = ok ? 1 : 0, tp = tp, ids = new List<uint>() });
+            XmlElement card = tp != 0 ? Cards().Find(e => Attr(e, "tp") == tp) : null;
+            if (card != null && card.GetElementsByTagName("code").Count == 0 && !r.cardsGot.Contains(tp) && r.info.lvl >= Attr(card, "lvl") && r.ybUsed >= Attr(card, "funcpar"))
+            {
+                ok = true;
+                r.cardsGot.Add(tp);
+                foreach (XmlElement itm in card.GetElementsByTagName("itm"))
+                {
+                    AddItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
+                }
+            }
+            m_State.SendTo(r.cid, new FetchCardAwdRes { res = ok ? 1 : 0, tp = tp, ids = new List<uint>() });
+        }
+
+        // an activation code of a card gives the card's award, once: a used code is refused with -1201, an unknown one with -1202 (SystemErrorCodeAsset)
+        void fetch_itm_card(ServerState.Role r, Dictionary<string, object> d)
+        {
+            string code = S(d, "code");
+            XmlElement card = Cards().Find(e => e.GetElementsByTagName("code").OfType<XmlElement>().Any(c => c.GetAttribute("code") == code));
+            int res = card == null ? -1202 : m_State.UsedCodes.Contains(code) ? -1201 : 1;
+            uint tp = card != null ? Attr(card, "tp") : 0u;
+            if (res == 1)
+            {
+                m_State.UsedCodes.Add(code);
+                r.codesUsed.Add(code);
+                foreach (XmlElement itm in card.GetElementsByTagName("itm"))
+                {
+                    AddItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
+                }
+            }
+            List<uint> ids = card != null ? card.GetElementsByTagName("code").OfType<XmlElement>().Where(c => r.codesUsed.Contains(c.GetAttribute("code"))).Select(c => Attr(c, "id")).ToList() : new List<uint>();
+            m_State.SendTo(r.cid, new FetchCardAwdRes { res = res, tp = tp, ids = ids });
         }
 
         // ---- running activities (config/general.cxml <ract>) ----
 
-        // an award of an activity can be taken once the character has been in the game tid days
+        // an award of an activity can be taken once the character has been in the game tid days (an award with oltm: once it has been online oltm seconds since it came in)
         awdacts Ract(ServerState.Role r, XmlElement act)
         {
             uint days = (ServerState.Now - r.info.crtm) / 86400 + 1;
+            uint online = ServerState.Now - r.olStart;
             awdacts a = new awdacts { actid = Attr(act, "id"), awds = new List<first_mode>() };
             List<uint> got;
             r.ractGot.TryGetValue(a.actid, out got);
@@ -401,7 +589,7 @@ namespace GameServer
             {
                 first_mode m = new first_mode { tid = Attr(e, "tid"), awdid = Attr(e, "id") };
                 m.selfgot = got != null && got.Contains(m.awdid);
-                m.canGet = !m.selfgot && days >= m.tid;
+                m.canGet = !m.selfgot && (e.HasAttribute("oltm") ? online >= Attr(e, "oltm") : days >= m.tid);
                 a.awds.Add(m);
             }
             return a;
@@ -418,7 +606,7 @@ namespace GameServer
         // tp 0: all running activities; tp 1: one activity; with the character's places in the rankings (config/general.cxml <act type="rankact|ybract">)
         void get_ract(ServerState.Role r, Dictionary<string, object> d)
         {
-            s2c_get_ract_res res = new s2c_get_ract_res { firstracttm = r.info.crtm, awdacts = new List<awdacts>(), shopbuy = new List<msg_ract_shop>(), rankacts = new List<third_mode>(), ybracts = new List<ybract>() };
+            s2c_get_ract_res res = new GetRactRes { firstracttm = r.info.crtm, awdacts = new List<awdacts>(), shopbuy = new List<msg_ract_shop>(), rankacts = new List<third_mode>(), ybracts = new List<ybract>() };
             XmlDocument general = Config("general");
             if (general != null)
             {
@@ -472,11 +660,257 @@ namespace GameServer
                         {
                             AddItem(r, Attr(itm, "id"), Attr(itm, "cnt"));
                         }
-                        m_State.SendTo(r.cid, new s2c_get_ract_res { firstracttm = r.info.crtm, awdacts = new List<awdacts> { Ract(r, act) }, shopbuy = new List<msg_ract_shop>() });
+                        m_State.SendTo(r.cid, new GetRactRes { firstracttm = r.info.crtm, awdacts = new List<awdacts> { Ract(r, act) }, shopbuy = new List<msg_ract_shop>() });
                         return;
                     }
                 }
             }
+        }
+
+        // ---- replies of this part, written the way the game's classes read them ----
+
+        class GetOlTmRes : s2c_get_ol_tm_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(ofla_tm, 32);
+                bita.write_uint(ol_add_exp, 32);
+                bita.write_uint(bb_add_exp, 32);
+                bita.write_uint(dan_add_exp, 32);
+                bita.write_int(item_cnt_cost, 16);
+                bita.write_int(item_cnt_other_cost, 16);
+                bita.write_uint(yb_cost, 32);
+                bita.write_uint(awd == null ? 0u : (uint)awd.Count, 8);
+                if (awd != null)
+                    foreach (msg_itm e in awd)
+                        Write(bita, e);
+                return Rpc(this, 44, bita);
+            }
+        }
+
+        class DmisRes : s2c_dmis_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(id, 16);
+                bita.write_uint(cnt, 16);
+                bita.write_uint(acp_ids == null ? 0u : (uint)acp_ids.Count, 8);
+                if (acp_ids != null)
+                    foreach (uint e in acp_ids)
+                        bita.write_uint(e, 16);
+                bita.write_uint(prog == null ? 0u : (uint)prog.Count, 8);
+                if (prog != null)
+                    foreach (LuaInterface.prog e in prog)
+                        Write(bita, e);
+                bita.write_uint(fin_ids == null ? 0u : (uint)fin_ids.Count, 8);
+                if (fin_ids != null)
+                    foreach (uint e in fin_ids)
+                        bita.write_uint(e, 16);
+                bita.write_uint(got_awd == null ? 0u : (uint)got_awd.Count, 8);
+                if (got_awd != null)
+                    foreach (uint e in got_awd)
+                        bita.write_uint(e, 16);
+                return Rpc(this, 109, bita);
+            }
+        }
+
+        class GetVipRes : s2c_get_vip_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(info != null);
+                if (info != null)
+                    Write(bita, info);
+                return Rpc(this, 46, bita);
+            }
+        }
+
+        class GetRactRes : s2c_get_ract_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_uint(firstracttm, 32);
+                bita.write_uint(awdacts == null ? 0u : (uint)awdacts.Count, 6);
+                if (awdacts != null)
+                    foreach (awdacts e in awdacts)
+                        Write(bita, e);
+                bita.write_uint(shopbuy == null ? 0u : (uint)shopbuy.Count, 6);
+                if (shopbuy != null)
+                    foreach (msg_ract_shop e in shopbuy)
+                        Write(bita, e);
+                bita.write_uint(rankacts == null ? 0u : (uint)rankacts.Count, 6);
+                if (rankacts != null)
+                    foreach (third_mode e in rankacts)
+                    {
+                        bita.write_uint(e.ractid, 32);
+                        bita.write_uint(e.self_idx, 16);
+                        bita.write_uint(e.rnkv, 32);
+                        bita.write_uint(e.total_cnt, 16);
+                    }
+                bita.write_uint(ybracts == null ? 0u : (uint)ybracts.Count, 6);
+                if (ybracts != null)
+                    foreach (ybract e in ybracts)
+                    {
+                        bita.write_uint(e.ractid, 32);
+                        bita.write_uint(e.self_idx, 16);
+                        bita.write_uint(e.rnkv, 32);
+                    }
+                return Rpc(this, 45, bita);
+            }
+        }
+
+        class ItmMergeRes : s2c_itm_merge_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_int(res, 16);
+                if (res == 1)
+                {
+                    bita.write_uint(recipe, 32);
+                }
+                return Rpc(this, 103, bita);
+            }
+        }
+
+        class FeedBackRes : s2c_feed_back_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(curr != null);
+                if (curr != null)
+                    Write(bita, curr);
+                bita.write_uint(answers == null ? 0u : (uint)answers.Count, 6);
+                if (answers != null)
+                    foreach (uint e in answers)
+                        bita.write_uint(e, 1);
+                bita.write_uint(awards == null ? 0u : (uint)awards.Count, 6);
+                if (awards != null)
+                    foreach (uint e in awards)
+                        bita.write_uint(e, 16);
+                bita.write_uint(award_flag, 1);
+                bita.write_uint(endtm, 32);
+                return Rpc(this, 165, bita);
+            }
+        }
+
+        class FetchCardAwdRes : s2c_fetch_card_awd_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_int(res, 16);
+                bita.write_uint(tp, 16);
+                bita.write_uint(ids == null ? 0u : (uint)ids.Count, 8);
+                if (ids != null)
+                    foreach (uint e in ids)
+                        bita.write_uint(e, 16);
+                return Rpc(this, 98, bita);
+            }
+        }
+
+        class GetUndoExpRes : s2c_get_undo_exp_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                BitsArray bita = new BitsArray();
+                bita.write_bool(data_lst != null);
+                if (data_lst != null)
+                    Write(bita, data_lst);
+                return Rpc(this, 47, bita);
+            }
+        }
+
+        // ---- the data classes of this part's replies, written the way the game's classes read them ----
+
+        static void Write(BitsArray bita, msg_itm e)
+        {
+            bita.write_uint(e.id, 16);
+            bita.write_uint(e.cnt, 16);
+        }
+
+        static void Write(BitsArray bita, prog e)
+        {
+            bita.write_uint(e.id, 16);
+            bita.write_uint(e.cnt, 16);
+        }
+
+        static void Write(BitsArray bita, vip_info e)
+        {
+            bita.write_uint(e.vip, 8);
+            bita.write_uint(e.expire, 32);
+            bita.write_uint(e.fbvip_awd == null ? 0u : (uint)e.fbvip_awd.Count, 8);
+            if (e.fbvip_awd != null)
+                foreach (fbvip_awd a in e.fbvip_awd)
+                {
+                    bita.write_uint(a.lvl, 8);
+                    bita.write_uint(a.get_state, 8);
+                }
+        }
+
+        static void Write(BitsArray bita, awdacts e)
+        {
+            bita.write_uint(e.actid, 32);
+            bita.write_uint(e.awds == null ? 0u : (uint)e.awds.Count, 5);
+            if (e.awds != null)
+                foreach (first_mode a in e.awds)
+                {
+                    bita.write_uint(a.tid, 8);
+                    bita.write_uint(a.awdid, 32);
+                    bita.write_bool(a.selfgot);
+                    bita.write_bool(a.canGet);
+                    bita.write_uint(a.left_cnt, 16);
+                    bita.write_uint(a.mon_cnt, 16);
+                }
+        }
+
+        static void Write(BitsArray bita, msg_ract_shop e)
+        {
+            bita.write_uint(e.actid, 32);
+            bita.write_uint(e.idx == null ? 0u : (uint)e.idx.Count, 4);
+            if (e.idx != null)
+                foreach (uint i in e.idx)
+                    bita.write_uint(i, 4);
+        }
+
+        static void Write(BitsArray bita, curr_feed_back e)
+        {
+            bita.write_bool(e.isgot);
+            bita.write_uint(e.ques == null ? 0u : (uint)e.ques.Count, 8);
+            if (e.ques != null)
+                foreach (msg_ques q in e.ques)
+                {
+                    bita.write_uint(q.id, 16);
+                    bita.write_uint(q.choice, 8);
+                }
+            bita.write_uint(e.ques_itm == null ? 0u : (uint)e.ques_itm.Count, 8);
+            if (e.ques_itm != null)
+                foreach (msg_itm i in e.ques_itm)
+                    Write(bita, i);
+        }
+
+        static void Write(BitsArray bita, msg_data_lst e)
+        {
+            bita.write_uint(e.can_get_lst == null ? 0u : (uint)e.can_get_lst.Count, 8);
+            if (e.can_get_lst != null)
+                foreach (msg_can_get_lst c in e.can_get_lst)
+                {
+                    bita.write_uint(c.tp, 8);
+                    bita.write_uint(c.cnt, 16);
+                }
         }
     }
 }
