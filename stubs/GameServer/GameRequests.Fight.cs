@@ -285,7 +285,7 @@ namespace GameServer
             m_State.Drops.Remove(dpid);
             EquipInfo e = new EquipInfo { id = m_State.NewId(), tpid = p.tpid, cnt = p.cnt };
             r.bag.Add(e);
-            m_State.SendTo(r.cid, new ItemChange { add = new List<EquipInfo> { e } });
+            SendChange(r, new ItemChange { add = new List<EquipInfo> { e } });
         }
 
         // ---- replies whose game classes read but do not write ----
