@@ -757,6 +757,13 @@ public class GUIManager : MonoBehaviour
             //前往, 刷新星级, 关闭
             _button(task.btn_go.transform.parent, task.btn_go.name, task.OnClickGoTo);
             EventDelegate.Add(task.btn_reFresh.onClick, task.OnClickRfreshStar);
+            _part<UILabel>(task.btn_reFresh.transform, "Label");
+            //品质星星 star1..star5
+            UISprite[] stars = _children<UISprite>(task.starCont.transform, "star", 5);
+            for (int i = 0; i < stars.Length; i++)
+            {
+                stars[i].name = "star" + (i + 1);
+            }
             _button(panel.transform, "btn_close", task.OnClickClose);
         }
         else if (panel is NpcPanel)

@@ -34,6 +34,18 @@ namespace GameServer
                     m_MisLines[line].Add(Attr(e, "id"));
                     m_Mis[Attr(e, "id")] = e;
                 }
+                foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("rmis"))
+                {
+                    m_Rmis[Attr(e, "id")] = e;
+                }
+                foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("appawd"))
+                {
+                    m_Appawd[Attr(e, "id")] = e;
+                }
+                foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("dmis"))
+                {
+                    m_Dmis.Add(e);
+                }
             }
             XmlDocument lvl = Config("level");
             if (lvl != null)
@@ -714,13 +726,17 @@ namespace GameServer
 
         void accept_mis(ServerState.Role r, Dictionary<string, object> d)
         {
-            uint misid = U(d, "misid");
+            AcceptMis(r, U(d, "misid"));
+        }
+
+        void AcceptMis(ServerState.Role r, uint misid)
+        {
             bool known = false;
             foreach (List<uint> line in m_MisLines.Values)
             {
                 known |= line.Contains(misid);
             }
-            bool ok = known && !r.accepted.Contains(misid) && !r.fined.Contains(misid);
+            bool ok = known && !r.accepted.Contains(misid) && !r.fined.Contains(misid) && RmisCanAccept(r, misid);
             if (ok)
             {
                 r.accepted.Add(misid);
@@ -728,20 +744,47 @@ namespace GameServer
             m_State.SendTo(r.cid, new AcceptMisRes { res = ok ? 1 : 0, misid = misid });
         }
 
+        // A mission is handed in when the goal counts the server keeps reach the config's; its <awards> are paid.
         void comit_mis(ServerState.Role r, Dictionary<string, object> d)
         {
             uint misid = U(d, "misid");
-            bool ok = r.accepted.Remove(misid);
+            XmlElement conf = MisConf(misid);
+            bool ok = conf != null && r.accepted.Contains(misid) && GoalDone(misid, conf, "kilmon", r.km) && GoalDone(misid, conf, "colmon", r.colm);
             if (ok)
             {
+                r.accepted.Remove(misid);
+                r.km.Remove(misid);
+                r.colm.Remove(misid);
                 r.fined.Add(misid);
             }
             m_State.SendTo(r.cid, new ComitMisRes { res = ok ? 1 : 0, misid = misid });
             if (ok)
             {
+                // a repeat mission's awards grow by its quality's percent
+                foreach (XmlElement a in conf.GetElementsByTagName("awards"))
+                {
+                    GiveExp(r, Attr(a, "exp") + Attr(a, "exp") / 100 * RmisPer(r, conf));
+                }
+                RmisDone(r, conf);
                 // the next missions of the lines
                 get_mis_line_state(r, null);
             }
+        }
+
+        // each goal of that kind (kilmon, colmon) counted up to its cnt
+        static bool GoalDone(uint misid, XmlElement conf, string kind, Dictionary<uint, uint[]> counts)
+        {
+            XmlNodeList goals = conf.GetElementsByTagName(kind);
+            uint[] cnts;
+            counts.TryGetValue(misid, out cnts);
+            for (int i = 0; i < goals.Count; i++)
+            {
+                if (cnts == null || i >= cnts.Length || cnts[i] < Attr((XmlElement)goals[i], "cnt"))
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         void abord_mis(ServerState.Role r, Dictionary<string, object> d)
@@ -757,6 +800,7 @@ namespace GameServer
         void get_mis_line_state(ServerState.Role r, Dictionary<string, object> d)
         {
             uint want = U(d, "line");
+            SendRmis(r);
             s2c_get_mis_line_state_res res = new GetMisLineStateRes { misids = new List<uint>() };
             foreach (KeyValuePair<uint, List<uint>> line in m_MisLines)
             {
