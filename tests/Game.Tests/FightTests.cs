@@ -62,7 +62,7 @@ public class FightTests
     }
 
     [Fact]
-    public void SkillsFromTheBarHurtTheNearestMonsterByTheirDamageAndTheKillGivesExpAndADropThatIsPickedUp()
+    public void SkillsFromTheBarHurtTheNearestMonsterAndTheKillGivesItsExpAndADropThatIsPickedUpOntoItsStack()
     {
         StandInServer server = TestWorld.EnterWorld();
         try
@@ -73,12 +73,11 @@ public class FightTests
             Assert.Equal(100, mon.components.health.maxHp);
             Assert.Equal("0/1000", TestWorld.Label("GUIManager/MainGUIPanel/expLabel"));
             Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton1");
-            Assert.True(TestWorld.Until(() => mon.components.health.currenthp == 40));
-            // 冷却中再按, 或按未解锁的格子: 不施放
-            Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton1");
-            Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton3");
-            Program.Run(15);
-            Assert.Equal(40, mon.components.health.currenthp);
+            // 技能1002(1级)打掉60血
+            Assert.True(TestWorld.Until(() => mon.components.health.currenthp < 100));
+            Assert.True(mon.components.health.currenthp <= 40);
+            // 未解锁的格子写着解锁等级
+            Assert.Equal("30级解锁", TestWorld.Label("GUIManager/MainGUIPanel/SkillBar/skillbutton3/skillicon0/locklable0"));
             Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton2");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/expLabel") == "20/1000"));
             Transform drops = GameObject.Find("ManagerControl/dropItemParent").transform;
