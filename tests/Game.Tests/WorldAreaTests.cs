@@ -47,6 +47,8 @@ public class WorldAreaTests
             Assert.Equal("完成任务", GUIManager.NpcPanel.btnMissionLabel.text);
             Program.Command("click GUIManager/NpcPanel/btnMission");
             Assert.True(TestWorld.Until(() => Track().Contains("gather_herbs")));
+            // the handed-in mission pays its award
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/expLabel") == "100/1000"));
         }
         finally
         {

@@ -6,7 +6,6 @@ using System.Threading;
 using UnityEngine;
 using XLua;
 using Xunit;
-using LuaAPI = XLua.LuaDLL.Lua;
 
 public class XLuaTests
 {
@@ -72,12 +71,22 @@ public class XLuaTests
             LuaBindingManager.luaenv.DoString("xlua.hotfix(CS.NineContent, 'ReturnChaperIndex', nil)");
         }
         Assert.Equal("san", NineContent.ReturnChaperIndex(3));
+
+        // a patch reaches the patched object's own fields and methods and a game class's static ones; a missing member is an error
+        NineContent page = new GameObject("NineContentObj").AddComponent<NineContent>();
+        page.ResetCnt = new GameObject("ResetCnt").AddComponent<UILabel>();
+        LuaBindingManager.luaenv.DoString("xlua.hotfix(CS.NineContent, 'SetResetCnt', function(self, txt) self.ResetCnt.text = CS.NineContent.ReturnChaperIndex(tonumber(txt)) .. self.ResetCnt.name end)");
+        try
+        {
+            page.SetResetCnt("3");
+            Assert.Equal("sanResetCnt", page.ResetCnt.text);
+            LuaBindingManager.luaenv.DoString("xlua.hotfix(CS.NineContent, 'SetResetCnt', function(self, txt) self.NoSuchLabel.text = txt end)");
+            Assert.Contains("no member NoSuchLabel in NineContent", Assert.ThrowsAny<Exception>(() => page.SetResetCnt("3")).Message);
+        }
+        finally
+        {
+            LuaBindingManager.luaenv.DoString("xlua.hotfix(CS.NineContent, 'SetResetCnt', nil)");
+        }
     }
 
-    static DelegateBridge Bridge(LuaEnv env, string function)
-    {
-        env.DoString("f = " + function);
-        LuaAPI.xlua_getglobal(env.L, "f");
-        return new DelegateBridge(LuaAPI.luaL_ref(env.L), env);
-    }
 }
