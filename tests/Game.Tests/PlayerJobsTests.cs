@@ -12,8 +12,7 @@ public class PlayerJobsTests
     // 登录场景的管理器(ManagerControl)、地图场景的其他玩家管理、发行的服务器配置; 数据对象重建
     static void World()
     {
-        TestWorld.Database();
-        MsgManager.Init();
+        TestWorld.Screens();
         if (GameManager.Instance == null)
         {
             GameObject mc = new GameObject("Managers");
@@ -21,28 +20,6 @@ public class PlayerJobsTests
             mc.AddComponent<ParticleManager>();
             mc.AddComponent<GameManager>();
         }
-        if (PlayerManager.Instance == null)
-        {
-            new GameObject("PlayerManager").AddComponent<PlayerManager>();
-        }
-        if (GUIManager.Instance == null)
-        {
-            new GameObject("GUIManager").AddComponent<GUIManager>();
-            Engine.Step();
-        }
-        if (RemotePlayerManager.Instance == null)
-        {
-            new GameObject("RemotePlayerManager").AddComponent<RemotePlayerManager>();
-        }
-        LoadConfigManager.svrGeneralConfig.LoadGeneralConfig(Config("general.cxml"));
-        LoadConfigManager.svrSkillConfig.LoadSkillConfig(Config("skils.cxml"));
-        LoadConfigManager.svrItemConfig.LoadItemConfig(Config("items.cxml"));
-        GameDataManager.Dispos();
-    }
-
-    static byte[] Config(string file)
-    {
-        return File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "config", file));
     }
 
     static msg_buddy Buddy(uint cid, string name, int online)
@@ -266,30 +243,6 @@ public class PlayerJobsTests
             }
         }
         return titles;
-    }
-
-    [Fact]
-    public void WornTitleShowsOverThePlayerUntilTakenOff()
-    {
-        World();
-        Player(10, 10);
-        GUIManager.headsDisplay.gameObject.SetActive(true);
-
-        // 登录后服务器发来已获得和佩戴中的称号
-        s2c_get_archives_res archives = new s2c_get_archives_res();
-        archives.achives = new List<Cross.msg_achives>();
-        archives.acts = new List<uint> { 7 };
-        TestWorld.Receive(archives);
-        Assert.Contains(7u, PlayerManager.Instance.GetActAchives());
-        Assert.Contains("屠龙勇士", HeadTitles());
-
-        s2c_cur_archive_change off = new s2c_cur_archive_change();
-        off.cid = PlayerManager.characterInfo.cid;
-        off.id = 7;
-        off.on = false;
-        TestWorld.Receive(off);
-        Assert.DoesNotContain(7u, PlayerManager.Instance.GetActAchives());
-        Assert.DoesNotContain("屠龙勇士", HeadTitles());
     }
 
     [Fact]

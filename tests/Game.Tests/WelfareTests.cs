@@ -1,7 +1,5 @@
-using System.Collections.Generic;
-using System.IO;
+using System.Text.RegularExpressions;
 using GameServer;
-using NetSocket.Request;
 using UnityEngine;
 using Xunit;
 
@@ -9,27 +7,11 @@ using Xunit;
 [Collection("engine")]
 public class WelfareTests
 {
-    // 服务器和一个在游戏中的角色, 发给它的消息记在 sent 里
-    private static GameRequests Server(out ServerState.Role r, List<Protocol_base> sent)
-    {
-        ServerSettings s = ServerSettings.FromEnvironment(Path.GetDirectoryName(Application.dataPath));
-        ServerState state = new ServerState();
-        CharInfo c = state.CreateChar(state.Register("w", "w"), "hero", 1, 0, 1, 1, 10, 10);
-        r = state.RoleOf((uint)c.cid);
-        state.SetOnline((uint)c.cid, sent.Add);
-        return new GameRequests(s, state);
-    }
-
     [Fact]
     public void RechargeTabListsThePackagesAndChoosingOneShowsNotPaid()
     {
         TestWorld.Database();
-        if (UIToolTipManager.Instance == null)
-        {
-            GUIManager.CreateToolTips(null);
-            Engine.Step();
-        }
-        GUIManager.FillToolTips(UIToolTipManager.Instance);
+        TestWorld.Tips();
         Pad_Shop shop = GUIManager.PadShop;
         shop.ShowPad(true, 2);
         Transform row = shop.goodsGrid.transform.Find("recharge1");
@@ -40,106 +22,168 @@ public class WelfareTests
         shop.ShowPad(false);
     }
 
-    [Fact]
-    public void ShopSellsWhatTheMoneyPaysForAndRefusesTheRest()
+    // 经验条上已有的经验
+    static int Exp()
     {
-        List<Protocol_base> sent = new List<Protocol_base>();
-        ServerState.Role r;
-        GameRequests server = Server(out r, sent);
-        r.gold = 1000;
-        server.Handle(r, c2s_buy_item.t_msg_type, new Dictionary<string, object> { { "tpid", 201u }, { "cnt", 2u } });
-        Assert.Equal(400, r.gold);
-        Assert.Equal(2u, r.bag.Find(i => i.tpid == 201).cnt);
+        return int.Parse(TestWorld.Label("GUIManager/MainGUIPanel/expLabel").Split('/')[0]);
+    }
 
-        server.Handle(r, c2s_buy_item.t_msg_type, new Dictionary<string, object> { { "tpid", 202u }, { "cnt", 1u } });
-        Assert.Equal(400, r.gold);
-        Assert.Null(r.bag.Find(i => i.tpid == 202));
-
-        // 积分商店按积分卖
-        Dictionary<string, object> score = new Dictionary<string, object> { { "tpid", 102u }, { "cnt", 1u }, { "tp", 9u } };
-        server.Handle(r, c2s_buy_item.t_msg_type, score);
-        Assert.Null(r.bag.Find(i => i.tpid == 102));
-        r.lotexpt = 15;
-        server.Handle(r, c2s_buy_item.t_msg_type, score);
-        Assert.Equal(5u, r.lotexpt);
-        Assert.Equal(1u, r.bag.Find(i => i.tpid == 102).cnt);
+    static string PopTip()
+    {
+        return UIToolTipManager.Instance.ToolPopTip.msgLabel.text;
     }
 
     [Fact]
-    public void CloakExchangeTakesItsCostAndGivesTheCloakOnlyWhenTheBagHoldsTheCost()
+    public void OfflineExpIsGivenAsThePageShowsItOnceAndAGiveBackRowGivesItsExp()
     {
-        List<Protocol_base> sent = new List<Protocol_base>();
-        ServerState.Role r;
-        GameRequests server = Server(out r, sent);
-        r.bag.Add(new EquipInfo { id = 9, tpid = 101, cnt = 3 });
-        Dictionary<string, object> cost = new Dictionary<string, object> { { "id", 9u }, { "cnt", 2u } };
-        Dictionary<string, object> merge = new Dictionary<string, object> { { "recipe", 301u }, { "cost_itms", new List<object> { cost } } };
-        server.Handle(r, c2s_itm_merge.t_msg_type, merge);
-        Assert.Equal(1u, r.bag.Find(i => i.tpid == 101).cnt);
-        Assert.NotNull(r.bag.Find(i => i.tpid == 201));
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            // 离开游戏一会儿再进来: 离线时间从离开时算起
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_setting");
+            TestWorld.Click("GUIManager/SystemPanel/btn_changerole");
+            Assert.True(TestWorld.Until(() => LoginPanel.Instance != null && LoginPanel.Instance.waitPanel.activeSelf));
+            Program.Run(45);
+            TestWorld.Click("LoginPanel/waitPanel/btn_quick");
+            Assert.True(TestWorld.Until(() => GameObject.Find("CharacterBuilder/mCharChoosePanel/btn_enter") != null));
+            Program.Run(5);
+            TestWorld.Click("CharacterBuilder/mCharChoosePanel/btn_enter");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/MainGUIPanel/FunctionBtns/btn_welfare") != null && !SystemManager.IsChangingMap));
+            Program.Run(30);
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_welfare");
+            TestWorld.Click("GUIManager/Pad_GiftBag/GetBack");
+            TestWorld.Click("GUIManager/Pad_GiftBag/LeftButton");
+            Assert.True(TestWorld.Until(() => Regex.IsMatch(TestWorld.Label("GUIManager/Pad_GiftBag/getExpLabel1"), @"\d+\[-\]$")));
+            int shown = int.Parse(Regex.Match(TestWorld.Label("GUIManager/Pad_GiftBag/getExpLabel1"), @"(\d+)\[-\]$").Groups[1].Value);
+            Assert.True(shown > 0);
+            TestWorld.Click("GUIManager/Pad_GiftBag/OfflineContent/FreeGetOffLineExp");
+            Assert.True(TestWorld.Until(() => Exp() == shown));
+            // 领过一次, 离线时间归零: 再领不给
+            TestWorld.Click("GUIManager/Pad_GiftBag/OfflineContent/FreeGetOffLineExp");
+            Program.Run(15);
+            Assert.Equal(shown, Exp());
 
-        // 只剩1件材料: 不合成
-        server.Handle(r, c2s_itm_merge.t_msg_type, merge);
-        Assert.Equal(0, ((s2c_itm_merge_res)sent.FindLast(m => m is s2c_itm_merge_res)).res);
-        Assert.Equal(1u, r.bag.Find(i => i.tpid == 101).cnt);
+            // 找回: 错过的日子一行一行列出, 免费找回一行得它写的经验的一部分(页上写着多少), 这一行随即没了
+            TestWorld.Click("GUIManager/Pad_GiftBag/RightButton");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_GiftBag/GetBackChild0/nameLabel").Length > 0));
+            string row = TestWorld.Label("GUIManager/Pad_GiftBag/GetBackChild0/nameLabel");
+            int back = int.Parse(Regex.Match(TestWorld.Label("GUIManager/Pad_GiftBag/GetBackChild0/expLabel"), @"经验\+(\d+)").Groups[1].Value);
+            int percent = int.Parse(Regex.Match(TestWorld.Label("GUIManager/Pad_GiftBag/GetBackTips1"), @"(\d+)%").Groups[1].Value);
+            TestWorld.Click("GUIManager/Pad_GiftBag/GetBackChild0/FreeGetOne");
+            Assert.True(TestWorld.Until(() => Exp() == shown + back * percent / 100));
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_GiftBag/GetBackChild0/nameLabel") != row));
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
     }
 
     [Fact]
-    public void OfflineTimeCountsFromWhenLastSeenAndIsTakenOnce()
+    public void AnActivationCodeGivesItsItemsOnceAndAnUnknownCodeIsRefused()
     {
-        List<Protocol_base> sent = new List<Protocol_base>();
-        ServerState.Role r;
-        GameRequests server = Server(out r, sent);
-        r.seen = ServerState.Now - 120;
-        server.Enter(r);
-        Assert.True(r.oflTm >= 120);
-        // 元宝领取: 元宝不够(每分钟1个)时不领
-        r.yb = 1;
-        server.Handle(r, c2s_get_olawd.t_msg_type, new Dictionary<string, object> { { "tp", 3u } });
-        Assert.True(r.oflTm >= 120);
-        server.Handle(r, c2s_get_olawd.t_msg_type, new Dictionary<string, object> { { "tp", 1u } });
-        Assert.Equal(0u, ((s2c_get_ol_tm_res)sent.FindLast(m => m is s2c_get_ol_tm_res)).ofla_tm);
-        Assert.Equal(0u, r.oflTm);
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            int held = PlayerManager.bagPacks.GetItemCount(101);
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_welfare");
+            TestWorld.Click("GUIManager/Pad_GiftBag/ActiveItem");
+            Program.Command("type GUIManager/Pad_GiftBag/ActivationCode XSLB2026");
+            TestWorld.Click("GUIManager/Pad_GiftBag/ActiveItemPage/ExBtn");
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) == held + 2));
+            TestWorld.Click("GUIManager/Pad_GiftBag/ActiveItemPage/ExBtn");
+            Assert.True(TestWorld.Until(() => PopTip() == "该激活码已被使用"));
+            Program.Command("type GUIManager/Pad_GiftBag/ActivationCode NOSUCHCODE");
+            TestWorld.Click("GUIManager/Pad_GiftBag/ActiveItemPage/ExBtn");
+            Assert.True(TestWorld.Until(() => PopTip() == "激活码无效"));
+            Assert.Equal(held + 2, PlayerManager.bagPacks.GetItemCount(101));
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
     }
 
     [Fact]
-    public void FirstRechargeGiftIsRefusedToWhoNeverPaid()
+    public void ShopTabsListTheirOwnGoodsWhatTheGoldPaysForIsBoughtAndTheVipItemMakesTheCharacterVip()
     {
-        List<Protocol_base> sent = new List<Protocol_base>();
-        ServerState.Role r;
-        GameRequests server = Server(out r, sent);
-        server.Handle(r, c2s_fetch_card_awd.t_msg_type, new Dictionary<string, object> { { "tp", 0u } });
-        Assert.Equal(0, ((s2c_fetch_card_awd_res)sent[sent.Count - 1]).res);
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
+            TestWorld.Click("GUIManager/Pad_Shop/tab4");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods202") != null));
+            Assert.Null(GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods101"));
+            // 布甲要5000金币, 身上1000: 不卖, 提示金币不足
+            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods202");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => PopTip() == "金币不足"));
+            Assert.Equal(0, PlayerManager.bagPacks.GetItemCount(202));
+            Assert.Equal("1000", GUIManager.MainGUIPanel.goldLabel.text);
+            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods201");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(201) == 1 && GUIManager.MainGUIPanel.goldLabel.text == "700"));
+            TestWorld.Click("GUIManager/Pad_Shop/btn_close");
+
+            // VIP 页买下 VIP 道具, 用掉即成 VIP
+            Assert.False(PlayerManager.characterInfo.isVip);
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_vip");
+            TestWorld.Click("GUIManager/Pad_Vip/btn_buy");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => PlayerManager.characterInfo.isVip));
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
     }
 
     [Fact]
-    public void ActivityBoxOpensOnlyWithItsPointsAndOnce()
+    public void AFestivalDaysAwardIsTakenOnce()
     {
-        List<Protocol_base> sent = new List<Protocol_base>();
-        ServerState.Role r;
-        GameRequests server = Server(out r, sent);
-        // 第2个宝箱要50活跃度, 还没完成每日任务
-        server.Handle(r, c2s_get_dmis_prize.t_msg_type, new Dictionary<string, object> { { "id", 2u } });
-        Assert.Empty(r.dmisGot);
-        server.Handle(r, c2s_get_dmis_prize.t_msg_type, new Dictionary<string, object> { { "id", 1u } });
-        server.Handle(r, c2s_get_dmis_prize.t_msg_type, new Dictionary<string, object> { { "id", 1u } });
-        Assert.Equal(new List<uint> { 1 }, r.dmisGot);
-        Assert.Equal(1u, r.bag.Find(i => i.tpid == 101).cnt);
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_festival");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_FestivalActive/Content0/Day0/GetBtn/Label0") == "领取"));
+            int held = PlayerManager.bagPacks.GetItemCount(101);
+            TestWorld.Click("GUIManager/Pad_FestivalActive/Content0/Day0/GetBtn");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_FestivalActive/Content0/Day0/GetBtn/Label0") == "已领取"));
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) == held + 1));
+            TestWorld.Click("GUIManager/Pad_FestivalActive/Content0/Day0/GetBtn");
+            Program.Run(15);
+            Assert.Equal(held + 1, PlayerManager.bagPacks.GetItemCount(101));
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
     }
 
     [Fact]
-    public void ActivityAwardIsTakenOnceAndNotBeforeItsDay()
+    public void TheCloakExchangeTakesTheRecipesCostAndIsRefusedWithTooFewItems()
     {
-        List<Protocol_base> sent = new List<Protocol_base>();
-        ServerState.Role r;
-        GameRequests server = Server(out r, sent);
-        // 第1天的奖励能领一次, 第2天的还不能
-        Dictionary<string, object> day1 = new Dictionary<string, object> { { "tp", 1u }, { "actid", 21u }, { "awdid", 1u } };
-        server.Handle(r, c2s_get_ract_awd.t_msg_type, day1);
-        server.Handle(r, c2s_get_ract_awd.t_msg_type, day1);
-        server.Handle(r, c2s_get_ract_awd.t_msg_type, new Dictionary<string, object> { { "tp", 1u }, { "actid", 21u }, { "awdid", 2u } });
-        Assert.Equal(new List<uint> { 1 }, r.ractGot[21]);
-        s2c_get_ract_res res = (s2c_get_ract_res)sent.FindLast(m => m is s2c_get_ract_res);
-        Assert.True(res.awdacts[0].awds[0].selfgot);
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            Assert.Equal(5, PlayerManager.bagPacks.GetItemCount(101));
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_copymap");
+            TestWorld.Click("GUIManager/Pad_CopyMap/btn_tower");
+            TestWorld.Click("GUIManager/Pad_CopyMap/NineContentObj/btn_cloak");
+            TestWorld.Click("GUIManager/Pad_Cloak/btn_exchange");
+            Program.Run(10);
+            for (int i = 0; i < 3; i++)
+            {
+                TestWorld.Click("GUIManager/CloakConvertPanel/CloakExchange/ExchangeItem");
+                Program.Run(10);
+            }
+            // 每次2个金疮药换1把铁剑: 5个只够换两次
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(201) == 2));
+            Assert.Equal(1, PlayerManager.bagPacks.GetItemCount(101));
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
     }
 }

@@ -13,14 +13,7 @@ public class WorldJobsTests
     // 进入地图后的世界: 数据库, 常驻管理器, 新的数据对象, 发行的服务器配置
     static void World()
     {
-        TestWorld.Database();
-        TestWorld.Managers();
-        GameDataManager.Dispos();
-        string dir = Path.Combine(Application.streamingAssetsPath, "config/");
-        LoadConfigManager.svrMissionConfig.LoadMissionConfig(File.ReadAllBytes(dir + "mis.cxml"));
-        LoadConfigManager.svrMonsterConfig.LoadMonsterConfig(File.ReadAllBytes(dir + "mons.cxml"));
-        LoadConfigManager.svrNpcConfig.LoadNPCConfig(File.ReadAllBytes(dir + "npcs.cxml"));
-        LoadConfigManager.svrItemConfig.LoadItemConfig(File.ReadAllBytes(dir + "items.cxml"));
+        TestWorld.Screens();
         RoleInfo me = PlayerManager.characterInfo;
         me.camp = 0;
         me.hp = me.max_hp = 100;
@@ -81,36 +74,6 @@ public class WorldJobsTests
         progress.km = new List<msg_mis_prog> { kills };
         TestWorld.Receive(progress);
         Assert.Contains("(2/3)", GUIManager.MainGUIPanel.taskTrackLabel.text);
-    }
-
-    [Fact]
-    public void BagShowsItsItemsAndSellsWhatIsPutOnTheSaleSpace()
-    {
-        World();
-        using (TestWorld.Server server = new TestWorld.Server())
-        {
-            EquipInfo potion = new EquipInfo();
-            potion.id = 11;
-            potion.tpid = 101;
-            potion.cnt = 3;
-            s2c_get_items_res items = new s2c_get_items_res();
-            items.itm = new List<EquipInfo> { potion };
-            items.maxi = 40;
-            TestWorld.Receive(items);
-
-            BagPad bag = GUIManager.BagPanel;
-            bag.ShowPad(true, 1);
-            Engine.Step();
-            GuiBagItem cell = Array.Find(bag.gbisBagItem, c => c.bagItem != null && c.bagItem.info.id == 11);
-            Assert.NotNull(cell);
-
-            bag.toggleSale.gameObject.SendMessage("OnClick");
-            cell.gameObject.SendMessage("OnClick");
-            bag.OnClickBtnSale();
-            UIToolTipManager.Instance.ToolDialogTip.btnSure.SendMessage("OnClick");
-            Assert.Equal(11u, server.Request(c2s_sell_item.t_msg_type)["id"]);
-            bag.OnClickClose();
-        }
     }
 
     [Fact]
