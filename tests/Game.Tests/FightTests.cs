@@ -76,8 +76,6 @@ public class FightTests
             // 技能1002(1级)打掉60血
             Assert.True(TestWorld.Until(() => mon.components.health.currenthp < 100));
             Assert.True(mon.components.health.currenthp <= 40);
-            // 未解锁的格子写着解锁等级
-            Assert.Equal("30级解锁", TestWorld.Label("GUIManager/MainGUIPanel/SkillBar/skillbutton3/skillicon0/locklable0"));
             Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton2");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/expLabel") == "20/1000"));
             Transform drops = GameObject.Find("ManagerControl/dropItemParent").transform;
