@@ -198,4 +198,36 @@ public class DungeonTests
         Click(hall.transform, "btn_close");
         Assert.False(hall.IsShow());
     }
+
+    [Fact]
+    public void ATowerFloorIsLeftByItsExitAfterTheConfirmAndAWonFloorShowsItsReward()
+    {
+        GameServer.StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_copymap");
+            TestWorld.Click("GUIManager/Pad_CopyMap/btn_tower");
+            TestWorld.Click("GUIManager/Pad_CopyMap/enterBtn");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/CopyGuidePanel/Tower/btn_exit") != null && !SystemManager.IsChangingMap));
+            TestWorld.Click("GUIManager/CopyGuidePanel/Tower/btn_exit");
+            Assert.Equal("确定退出副本吗？", UIToolTipManager.Instance.ToolDialogTip.title.text);
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/CopyGuidePanel") == null && MapManager.Instance.currentId == server.Settings.StartMap && !SystemManager.IsChangingMap));
+
+            // again, and won by auto-fight: the end page shows the floor's reward, which is in the bag
+            Program.Run(30);
+            int held = PlayerManager.bagPacks.GetItemCount(101);
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_copymap");
+            TestWorld.Click("GUIManager/Pad_CopyMap/btn_tower");
+            TestWorld.Click("GUIManager/Pad_CopyMap/enterBtn");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/CopyGuidePanel/Tower") != null && !SystemManager.IsChangingMap));
+            TestWorld.Click("GUIManager/MainGUIPanel/autoGameSprite");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/CopyEndPanel/TowerItemsParent/TowerItem0") != null, 2700));
+            Assert.True(PlayerManager.bagPacks.GetItemCount(101) > held);
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
 }

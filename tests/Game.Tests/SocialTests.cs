@@ -100,4 +100,45 @@ public class SocialTests
             TestWorld.Stop(server);
         }
     }
+
+    [Fact]
+    public void AJoinRequestToAPublishedTeamShowsToTheLeaderWhoRefusesOnceThenAccepts()
+    {
+        StandInServer server = TestWorld.EnterWorld();
+        TestWorld.Peer bob = null;
+        try
+        {
+            // the team with a target is published
+            TestWorld.Click("GUIManager/MainGUIPanel/teamBtn");
+            TestWorld.Click("GUIManager/TeamScript/CreatTeamBtn");
+            Assert.True(TestWorld.Until(() => GameDataManager.teamData.team_id != 0));
+            TestWorld.Click("GUIManager/TeamScript/list2Tween/btn_baoshifb");
+            TestWorld.Click("GUIManager/TeamScript/AddGoalBtn");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
+            Program.Run(15);
+
+            bob = new TestWorld.Peer(server, "bob");
+            uint team = GameDataManager.teamData.team_id;
+            bob.Send(new c2s_join_team_req { team_id = team });
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/MainGUIPanel/BottomTip6") != null));
+            TestWorld.Click("GUIManager/MainGUIPanel/BottomTip6");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTeamTip/JoinPage/btn_refuse");
+            Assert.Equal(team, bob.Wait<s2c_refuse_join_team_req>().team_id);
+            Assert.DoesNotContain("bob", GUIManager.MainGUIPanel.teamLabel.text);
+
+            bob.Send(new c2s_join_team_req { team_id = team });
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/MainGUIPanel/BottomTip6") != null));
+            TestWorld.Click("GUIManager/MainGUIPanel/BottomTip6");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTeamTip/JoinPage/btn_agree");
+            Assert.True(TestWorld.Until(() => GUIManager.MainGUIPanel.teamLabel.text.Contains("bob")));
+        }
+        finally
+        {
+            if (bob != null)
+            {
+                bob.Dispose();
+            }
+            TestWorld.Stop(server);
+        }
+    }
 }
