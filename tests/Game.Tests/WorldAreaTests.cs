@@ -98,4 +98,33 @@ public class WorldAreaTests
             TestWorld.Stop(server);
         }
     }
+
+    [Fact]
+    public void TheDailyRepeatMissionIsListedRefreshedForGoldAcceptedDoneAndPaid()
+    {
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_task");
+            TestWorld.Click("GUIManager/TaskPanel/toggleCont/btn_toggle_3");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/TaskPanel/misDesc").Contains("AutoMis_20002")));
+            // the first refresh is free, the next costs gold; each adds a star
+            TestWorld.Click("GUIManager/TaskPanel/btn_reFresh");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/TaskPanel/starCont/star2").GetComponent<UISprite>().spriteName == "星星1"));
+            Assert.Equal("1000", GUIManager.MainGUIPanel.goldLabel.text);
+            TestWorld.Click("GUIManager/TaskPanel/btn_reFresh");
+            Assert.True(TestWorld.Until(() => GUIManager.MainGUIPanel.goldLabel.text == "900"));
+            TestWorld.Click("GUIManager/TaskPanel/btn_go");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/TaskPanel/btn_go_label") == "前往"));
+            TestWorld.Click("GUIManager/TaskPanel/btn_go");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/TaskPanel/btn_go_label") == "完成任务", 1800));
+            string exp = TestWorld.Label("GUIManager/MainGUIPanel/expLabel");
+            TestWorld.Click("GUIManager/TaskPanel/btn_go");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/expLabel") != exp && TestWorld.Label("GUIManager/TaskPanel/misDesc") == "今日任务已完成"));
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
 }
