@@ -79,12 +79,7 @@ namespace GameServer
                     }
                 }
                 b.write_bool(false);
-                byte[] body = new byte[b.get_byte_size() + 1];
-                body[0] = (byte)(t_msg_type % 1000);
-                Array.Copy(b.byte_ary, 0, body, 1, body.Length - 1);
-                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-                ms.WriteBytes(body);
-                return ms.OutByte();
+                return Rpc(this, (byte)(t_msg_type % 1000), b);
             }
 
             static void Idx(BitsArray b, List<itmidx> idx)
@@ -152,12 +147,7 @@ namespace GameServer
                     b.write_uint(a.cnt, 10);
                     b.write_uint(a.yb, 32);
                 }
-                byte[] body = new byte[b.get_byte_size() + 1];
-                body[0] = (byte)(t_msg_type % 1000);
-                Array.Copy(b.byte_ary, 0, body, 1, body.Length - 1);
-                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-                ms.WriteBytes(body);
-                return ms.OutByte();
+                return Rpc(this, (byte)(t_msg_type % 1000), b);
             }
         }
 
@@ -170,12 +160,7 @@ namespace GameServer
                 BitsArray b = new BitsArray();
                 b.write_int(res, 16);
                 b.write_uint(id, 32);
-                byte[] body = new byte[b.get_byte_size() + 1];
-                body[0] = (byte)(t_msg_type % 1000);
-                Array.Copy(b.byte_ary, 0, body, 1, body.Length - 1);
-                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-                ms.WriteBytes(body);
-                return ms.OutByte();
+                return Rpc(this, (byte)(t_msg_type % 1000), b);
             }
         }
 
@@ -187,12 +172,7 @@ namespace GameServer
                 ms = new MsgStream();
                 BitsArray b = new BitsArray();
                 b.write_int(res, 16);
-                byte[] body = new byte[b.get_byte_size() + 1];
-                body[0] = (byte)(t_msg_type % 1000);
-                Array.Copy(b.byte_ary, 0, body, 1, body.Length - 1);
-                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-                ms.WriteBytes(body);
-                return ms.OutByte();
+                return Rpc(this, (byte)(t_msg_type % 1000), b);
             }
         }
 
