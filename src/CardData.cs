@@ -59,7 +59,7 @@ public class CardData
     }
 
     /// <summary>
-    /// 选中的选项所列的卡(功能类型即选项): 要消费的元宝(配置的 funcpar), 状态 1 可领取 -1 已领取 0 未达成
+    /// 选中的选项所列的卡(功能类型即选项): 要消费的元宝(配置的 funcpar), 状态 1 可领取 -1 已领取 0 未达成(等级或消费不够)
     /// </summary>
     void _showRadio()
     {
@@ -74,7 +74,7 @@ public class CardData
             card.tp = _tpawds[i].tp;
             Cross.Variant conf = LoadConfigManager.svrGeneralConfig.GetCard(card.tp);
             card.funcpar = conf != null && conf.ContainsKey("funcpar") ? conf["funcpar"]._int : 0;
-            card.btn_state = _fetched.Contains(card.tp) ? -1 : (_tcyb_xf >= card.funcpar ? 1 : 0);
+            card.btn_state = _fetched.Contains(card.tp) ? -1 : (_tcyb_xf >= card.funcpar && PlayerManager.characterInfo.level >= _tpawds[i].lvl ? 1 : 0);
             card.cards = new List<uint>();
             datas.Add(card);
         }

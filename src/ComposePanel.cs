@@ -52,6 +52,7 @@ public class ComposePanel : PadBase
     {
         if (msg.res != 1)
         {
+            UIToolTipManager.Instance.ShowPopTipMessage(SystemManager.database.GetSystemErrorMsg(msg.res), PopTipMsgType.SYSMSG_TYPE_MIDMSG);
             PlayerManager.bagPacks.cur_recipe = -1;
             return;
         }

@@ -639,7 +639,7 @@ public class CopyEndPanel : PadBase {
             return;
         }
         uint currentDiff = GameDataManager.levelData.current_diff;
-        Variant curDiff = PlayerEnterData.FindDiff(curLevel, (int)currentDiff);
+        Variant curDiff = curLevel["diff_lvl"][currentDiff];
         if (bagitems == null)
         {
             bagitems = GuiBagItemTools.instance.CreateGuiBagItems(ItemParent.transform, 3, 85);
@@ -825,6 +825,16 @@ public class CopyEndPanel : PadBase {
 
     }
 
+    //关掉结算面板(返回键)也离开副本, 和点退出一样
+    public override void ShowPad(bool isShow)
+    {
+        if (!isShow && gameObject.activeSelf)
+        {
+            OnClickExit();
+        }
+        base.ShowPad(isShow);
+    }
+
     public void OnClickExit()
     {
         GameManager.audioManager.PlayPeristSoundWithName("jm_ty_1", "jm_ty_1", false, true);
@@ -978,7 +988,7 @@ public class CopyEndPanel : PadBase {
             return;
         }
         uint currentDiff = GameDataManager.levelData.current_diff;
-        Variant curDiff = PlayerEnterData.FindDiff(curLevel, (int)currentDiff);
+        Variant curDiff = curLevel["diff_lvl"][currentDiff];
         if (Teambagitems == null)
         {
             Teambagitems = GuiBagItemTools.instance.CreateGuiBagItems(ItemParent.transform, 3, 85);

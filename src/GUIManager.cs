@@ -955,7 +955,7 @@ public class GUIManager : MonoBehaviour
             Transform btns = _node(panel.transform, "FunctionBtns");
             _button(btns, "btn_bag", () => { BagPanel.SetTransShow(); BagPanel.ShowPad(true, 1); });
             _button(btns, "btn_skill", () => SkillPanel.OpenShowPad(true, 1));
-            _button(btns, "btn_task", () => TaskPanel.ShowPad(true));
+            _button(btns, "btn_task", () => TaskPanel.ShowPad(true, 1));
             _button(btns, "btn_mail", () => MailPanel.ShowPad(true));
             _button(btns, "btn_friend", () => FriendPanel.ShowPad(true));
             _button(btns, "btn_setting", () => SystemPanel.ShowPad(true));

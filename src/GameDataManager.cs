@@ -228,6 +228,7 @@ public class GameDataManager
         MsgManager.AddListener<s2c_get_ract_res>(data => newActivityData.OnGetRactRes(data));
         MsgManager.AddListener<s2c_get_cards_res>(data => cardData.OnGetCardsRes(data));
         MsgManager.AddListener<s2c_fetch_card_awd_res>(data => cardData.OnFetchCardAwdRes(data));
+        MsgManager.AddListener<s2c_item_card_res>(data => cardData.OnFetchCardAwdRes(data));
         MsgManager.AddListener<s2c_feed_back_res>(data => playerFunData.OnFeedBackRes(data));
         MsgManager.AddListener<s2c_get_archives_res>(data => achivesData.OnGetArchivesRes(data));
         MsgManager.AddListener<s2c_cur_archive_change>(data => achivesData.OnCurArchiveChange(data));

@@ -22,7 +22,7 @@ public class Pad_Shop : PadBase
             {
                 if (Toggles[i] != null)
                 {
-                    Toggles[i].value = (i + 1 == index);
+                    Toggles[i].Set(i + 1 == index);
                 }
             }
         }

@@ -153,8 +153,14 @@ public class PlayController : MovCharacterController
         {
             dir = Quaternion.Euler(0f, FreeLookCam.Instance.transform.eulerAngles.y, 0f) * dir;
         }
+        //前方是阻挡或地图外时不走
+        Vector3 next = GetReadyBc().CacheTrans.position + dir;
+        if (MapManager.Instance == null || !MapManager.Instance.IsWalkAble((int)next.x, (int)next.z))
+        {
+            return;
+        }
         List<Vector3> path = new List<Vector3>();
-        path.Add(GetReadyBc().CacheTrans.position + dir);
+        path.Add(next);
         components.locomotor.MoveTo(path, null);
     }
 

@@ -97,6 +97,7 @@ public class PlayerEnterData
         ret["vip_cnt"] = vip_left > 0 ? vip_left : 0;
         ret["buy_cnt"] = buy_left > 0 ? buy_left : 0;
         ret["cnt"] = used;
+        ret["score"] = info != null ? (int)info.score : 0;
         return ret;
     }
 

@@ -26,6 +26,17 @@ public class SvrLevelConfig : DataConfigBase
             {
                 lvl["fin_awd"] = lvl["fin_awd"][0];
             }
+            //难度按它的 lv 取: diff_lvl[lv]
+            if (lvl.ContainsKey("diff_lvl"))
+            {
+                Variant byLv = new Variant();
+                byLv.setToIntkeyDct();
+                foreach (Variant d in lvl["diff_lvl"]._arr)
+                {
+                    byLv[d["lv"]._int] = d;
+                }
+                lvl["diff_lvl"] = byLv;
+            }
         }
     }
 

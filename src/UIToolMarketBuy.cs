@@ -38,6 +38,7 @@ public class UIToolMarketBuy : MonoBehaviour
 
     public void OnClickClose()
     {
-        Show(null, false);
+        //关掉提示层(返回键不再停在它上面)
+        UIToolTipManager.Instance.ShowMarketBuy(false, null);
     }
 }

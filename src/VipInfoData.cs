@@ -31,11 +31,10 @@ public class VipInfoData
         _vipInfo = data.info;
         PlayerManager.characterInfo.isVip = isVip();
         PlayerManager.characterInfo.vip = PlayerManager.characterInfo.isVip ? _vipInfo.vip : 0u;
+        //问过的界面每次都收到(用了vip道具也会带来一次)
         if (_getVipCallback != null)
         {
-            Action<vip_info> cb = _getVipCallback;
-            _getVipCallback = null;
-            cb(_vipInfo);
+            _getVipCallback(_vipInfo);
         }
     }
 

@@ -63,6 +63,12 @@ public class crossServiceHall : PadBase
     private Variant _bossInfo(Variant conf)
     {
         Variant info = APP.createGroup("lvl", conf["lvl"], "mid", conf["mid"], "img", conf["img"]);
+        //最后一击的玩家
+        boss_spawn spawn = GameDataManager.worldboss.GetCurMapBoss(conf["mid"]._uint);
+        if (spawn != null && !string.IsNullOrEmpty(spawn.killer))
+        {
+            info["kill"] = spawn.killer;
+        }
         Variant awds = new Variant();
         awds.pushBack(conf["awd"]);
         info["awds"] = awds;

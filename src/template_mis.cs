@@ -27,7 +27,8 @@ public class template_mis : MonoBehaviour
         {
             for (int i = 0; i < data.Count; i++)
             {
-                if (data[i] == null || !data[i].ContainsKey("linetp") || data[i]["linetp"]._int != type)
+                //任务线按任务id查(还没接的任务没有 linetp)
+                if (data[i] == null || !data[i].ContainsKey("tp") || GameDataManager.missionData.get_mis_type(data[i]["tp"]._int) != type)
                 {
                     continue;
                 }

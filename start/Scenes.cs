@@ -147,7 +147,10 @@ public static class Scenes
         mc.AddComponent<NpcManager>();
         mc.AddComponent<PlayerManager>();
         // the other players in view, kept while maps change as the monsters are
-        mc.AddComponent<RemotePlayerManager>();
+        RemotePlayerManager rpm = mc.AddComponent<RemotePlayerManager>();
+        // one parent for the other players, as the scene holds it for both managers
+        UnityEngine.Object.DestroyImmediate(rpm.remotePlayerParent);
+        rpm.remotePlayerParent = mc.GetComponent<PlayerManager>().remotePlayerParent;
         mc.AddComponent<DropItemManager>();
         // the head texts (hp bars, damage) of the characters and monsters on the map
         mc.AddComponent<HeadTextEffectManager>();
@@ -243,7 +246,8 @@ public static class Scenes
         // the showcase the chosen role stands in
         cb.standCharParent = Child(root, "standCharParent").AddComponent<CharBuilderModelBag>();
         cb.mChar_c_blk = new UILabel[] { Child(root, "mChar_c_blk_1").AddComponent<UILabel>(), Child(root, "mChar_c_blk_2").AddComponent<UILabel>(), Child(root, "mChar_c_blk_3").AddComponent<UILabel>() };
-        cb.Carrdesc = new GameObject[] { Child(root, "Carrdesc_1"), Child(root, "Carrdesc_2"), Child(root, "Carrdesc_3"), Child(root, "Carrdesc_4") };
+        // the job descriptions are named by their job (setCurCarrAndDesc matches the name)
+        cb.Carrdesc = new GameObject[] { Child(root, "1"), Child(root, "2"), Child(root, "3"), Child(root, "4") };
         // the role heads share the char scene's reference atlas (replaced by the downloaded one)
         UIAtlas heads = Child(root, "CharBuilder_Atlas").AddComponent<UIAtlas>();
         cb.mChar_c_1_head.atlas = heads;

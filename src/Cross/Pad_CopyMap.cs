@@ -156,7 +156,8 @@ namespace Cross
             {
                 state = "pass";
             }
-            return APP.createGroup("needlvl", needlvl, "state", state, "select", select);
+            int score = GameDataManager.playerEnterData.GetLevelCntInfo(ltpid, 1)["score"]._int;
+            return APP.createGroup("needlvl", needlvl, "state", state, "select", select, "score", score);
         }
 
         private List<Variant> _getPageLvls(int page)

@@ -211,8 +211,8 @@ namespace Cross
                 _playerRmis[(int)r.id] = info;
                 if (PlayerManager.Instance != null)
                 {
-                    //任务面板正显示的那一种(currType 1 日常环任务, 2 支线悬赏)
-                    if (GUIManager.TaskPanel.currType == 1)
+                    //按这个悬赏的种类(tp 3 日常环任务, 2 支线悬赏)
+                    if (info["type"]._int == Mission.RJ_RMISSION)
                     {
                         PlayerManager.Instance.mission.PlayerRjRmisChanged(info["id"]._uint);
                     }

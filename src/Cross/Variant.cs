@@ -329,6 +329,13 @@ namespace Cross
                 {
                     return _list;
                 }
+                if (_kind == Kind.IntkeyDct)
+                {
+                    //整数键字典按键从小到大(副本的 diff_lvl 按 lv 存, [0] 是最低难度)
+                    List<int> keys = new List<int>(_intkeyDct.Keys);
+                    keys.Sort();
+                    return keys.ConvertAll(k => _intkeyDct[k]);
+                }
                 return new List<Variant>();
             }
         }

@@ -18,7 +18,7 @@ namespace GameServer
         {
             public override byte[] writebyte()
             {
-                ms = new MsgStream();
+                base.writebyte();
                 BitsArray b = new BitsArray();
                 Idx(b, pkgitmidx);
                 Idx(b, repoitmidx);
@@ -137,7 +137,7 @@ namespace GameServer
         {
             public override byte[] writebyte()
             {
-                ms = new MsgStream();
+                base.writebyte();
                 BitsArray b = new BitsArray();
                 b.write_uint((uint)itms.Count, 10);
                 foreach (auc_itm a in itms)
@@ -156,7 +156,7 @@ namespace GameServer
         {
             public override byte[] writebyte()
             {
-                ms = new MsgStream();
+                base.writebyte();
                 BitsArray b = new BitsArray();
                 b.write_int(res, 16);
                 b.write_uint(id, 32);
@@ -169,7 +169,7 @@ namespace GameServer
         {
             public override byte[] writebyte()
             {
-                ms = new MsgStream();
+                base.writebyte();
                 BitsArray b = new BitsArray();
                 b.write_int(res, 16);
                 return Rpc(this, (byte)(t_msg_type % 1000), b);
@@ -195,11 +195,10 @@ namespace GameServer
         // A new character gets the items, money and achievements of config/general.cxml <newrole>; then it learns its money and achievements.
         partial void EnterBag(ServerState.Role r)
         {
-            XmlDocument general = Config("general");
-            if (!r.started && general != null)
+            if (!r.started)
             {
                 r.started = true;
-                foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("newrole"))
+                foreach (XmlElement e in General("newrole"))
                 {
                     r.gold += (int)Attr(e, "gold");
                     r.yb += (int)Attr(e, "yb");
@@ -209,7 +208,7 @@ namespace GameServer
                         r.bag.Add(new EquipInfo { id = m_State.NewId(), tpid = Attr(i, "id"), cnt = Attr(i, "cnt") });
                     }
                 }
-                foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("achive"))
+                foreach (XmlElement e in General("achive"))
                 {
                     if (e["auto_get"] != null)
                     {
@@ -249,11 +248,12 @@ namespace GameServer
             m_State.SendTo(r.cid, c);
         }
 
-        // Items into the bag: a stack grows when the bag holds one of a template that is not worn (no pos); the client is told.
+        // Items into the bag: a stack grows when the bag holds one of a template that is not worn (no pos); a worn kind comes a piece an entry; the client is told.
         public void AddItem(ServerState.Role r, uint tpid, uint cnt)
         {
             XmlElement conf = ItemConf(tpid);
-            EquipInfo held = conf != null && !conf.HasAttribute("pos") ? r.bag.Find(i => i.tpid == tpid) : null;
+            bool worn = conf != null && conf.HasAttribute("pos");
+            EquipInfo held = !worn ? r.bag.Find(i => i.tpid == tpid) : null;
             ItemChange c = new ItemChange();
             if (held != null)
             {
@@ -262,9 +262,13 @@ namespace GameServer
             }
             else
             {
-                EquipInfo e = new EquipInfo { id = m_State.NewId(), tpid = tpid, cnt = cnt };
-                r.bag.Add(e);
-                c.add = new List<EquipInfo> { e };
+                c.add = new List<EquipInfo>();
+                for (uint n = 0; n < (worn ? cnt : 1); n++)
+                {
+                    EquipInfo e = new EquipInfo { id = m_State.NewId(), tpid = tpid, cnt = worn ? 1 : cnt };
+                    r.bag.Add(e);
+                    c.add.Add(e);
+                }
             }
             SendChange(r, c);
         }
@@ -411,8 +415,7 @@ namespace GameServer
             if (res == 1)
             {
                 Aucs().Remove(auc);
-                r.yb -= (int)auc.yb;
-                r.ybUsed += auc.yb;
+                PayYb(r, auc.yb);
                 AddItem(r, auc.tpid, auc.cnt);
             }
             m_State.SendTo(r.cid, new BuyAucItmRes { res = res, id = id });

@@ -90,11 +90,10 @@ namespace GameServer
         {
             uint held = Math.Min(ItemCount(r, tpid), cnt);
             int cost = (int)((cnt - held) * ItemYb(tpid));
-            if (held < cnt && (!autobuy || cost == 0 || r.yb < cost))
+            if (held < cnt && (!autobuy || cost == 0 || !PayYb(r, (uint)cost)))
             {
                 return false;
             }
-            r.yb -= cost;
             uint left = held;
             foreach (EquipInfo i in r.bag.ToArray())
             {
@@ -432,7 +431,7 @@ namespace GameServer
             if (ok)
             {
                 r.gold -= (int)gold;
-                r.yb -= (int)yb;
+                PayYb(r, yb);
                 r.cur_clanagld += gold;
                 r.cur_clanayb += yb;
                 res.gold = gold;

@@ -1,6 +1,7 @@
 // Stand-in for the game's TCP game server: the dungeons, i.e. a level's monsters, its end (all killed, or its time up), the tower sweep, the dice board, the world bosses and the guides' requests.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Xml;
 using NetSocket.Request;
@@ -25,15 +26,10 @@ namespace GameServer
             {
                 return;
             }
-            XmlDocument general = Config("general");
-            if (general != null)
+            m_Richman = General("richman").FirstOrDefault();
+            foreach (XmlElement e in General("worldboss"))
             {
-                XmlNodeList rich = general.DocumentElement.GetElementsByTagName("richman");
-                m_Richman = rich.Count > 0 ? (XmlElement)rich[0] : null;
-                foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("worldboss"))
-                {
-                    m_State.Bosses[Attr(e, "mid")] = 0;
-                }
+                m_State.Bosses[Attr(e, "mid")] = 0;
             }
             // levels whose time is up, bosses whose time has come
             m_LevelTimer = new Timer(o => Tick(), null, 1000, 1000);
@@ -164,13 +160,19 @@ namespace GameServer
             get_lvl_info(r);
         }
 
-        // The fight killed a monster: one less in the killer's level; a world boss is dead until it comes back.
+        // The fight killed a monster: one less in the killer's level; a world boss is dead until it comes back,
+        // and its last hit's award (config/general.cxml <worldboss><lasthit>) goes to the killer, whom the boss hall names.
         partial void MonsterKilled(ServerState.Role r, ServerState.Monster m)
         {
             LevelKill(r);
             if (m_State.Bosses.ContainsKey(m.mid))
             {
                 m_State.Bosses[m.mid] = m.respawn_tm;
+                m_State.BossKillers[m.mid] = r.info.name;
+                foreach (XmlElement hit in General("worldboss").Find(e => Attr(e, "mid") == m.mid).GetElementsByTagName("lasthit"))
+                {
+                    AddItem(r, Attr(hit, "tpid"), Attr(hit, "cnt"));
+                }
                 SendAll(BossInfo());
             }
         }
@@ -222,7 +224,8 @@ namespace GameServer
             Console.WriteLine("GameServer: level " + l.ltpid + " (" + llid + ") " + (win ? "won" : "lost"));
             XmlElement row = Diff(l.ltpid, l.diff);
             XmlElement floor = m_Floors.Find(f => Attr(f, "ltpid") == l.ltpid);
-            XmlElement awd = floor != null ? (win ? m_Levels[l.ltpid]["fin_awd"] : null) : EndAward(l, row, win);
+            uint stars = 0;
+            XmlElement awd = floor != null ? (win ? m_Levels[l.ltpid]["fin_awd"] : null) : EndAward(l, row, win, out stars);
             foreach (uint cid in m_State.Online())
             {
                 ServerState.Role m = m_State.RoleOf(cid);
@@ -233,6 +236,11 @@ namespace GameServer
                 if (win && row != null)
                 {
                     Score(m, row);
+                    // the level's card shows the most stars won
+                    uint best;
+                    m.lvlScores.TryGetValue(l.ltpid, out best);
+                    m.lvlScores[l.ltpid] = Math.Max(best, stars);
+                    get_lvl_info(m);
                 }
                 if (win && row != null && !m.passed.Contains(l.ltpid))
                 {
@@ -262,9 +270,11 @@ namespace GameServer
             }
         }
 
-        // The end panel's award (CopyEndPanel.setAward): the <score_awd_tm> of the shortest time the level took no longer than, then <win_awd> when won or <lose_awd> when lost.
-        XmlElement EndAward(ServerState.Level l, XmlElement row, bool win)
+        // The end panel's award (CopyEndPanel.setAward): the <score_awd_tm> of the shortest time the level took no longer than, then <win_awd> when won or <lose_awd> when lost;
+        // the stars it lights: all three with <win_awd>, else one less for each shorter time missed.
+        XmlElement EndAward(ServerState.Level l, XmlElement row, bool win, out uint stars)
         {
+            stars = 0;
             if (row == null)
             {
                 return null;
@@ -278,6 +288,7 @@ namespace GameServer
             }
             tms.Sort((a, b) => Attr(a, "tm").CompareTo(Attr(b, "tm")));
             awd = tms.Find(e => took <= Attr(e, "tm"));
+            stars = row["win_awd"] != null ? 3u : awd != null ? (uint)(3 - tms.IndexOf(awd)) : 0u;
             return row[win ? "win_awd" : "lose_awd"] ?? awd;
         }
 
@@ -352,7 +363,9 @@ namespace GameServer
             s2c_get_worldboss_info_res res = new GetWorldbossInfoRes { bosses = new List<boss_spawn>() };
             foreach (KeyValuePair<uint, uint> b in m_State.Bosses)
             {
-                res.bosses.Add(new boss_spawn { mid = b.Key, respawntm = b.Value });
+                string killer;
+                m_State.BossKillers.TryGetValue(b.Key, out killer);
+                res.bosses.Add(new boss_spawn { mid = b.Key, respawntm = b.Value, killer = killer ?? string.Empty });
             }
             return res;
         }
@@ -411,8 +424,10 @@ namespace GameServer
             foreach (XmlElement f in m_Floors)
             {
                 uint ltpid = Attr(f, "ltpid");
-                XmlElement row = Diff(ltpid, 1);
-                uint used;
+                // at the difficulty the floor was last played
+                uint diff, used;
+                r.lvlDiffs.TryGetValue(ltpid, out diff);
+                XmlElement row = Diff(ltpid, diff);
                 r.lvlCnts.TryGetValue(ltpid, out used);
                 if (Attr(f, "chapter") != chapter || !r.passed.Contains(ltpid) || row == null || (row.HasAttribute("dalycnt") && used >= Attr(row, "dalycnt")))
                 {
@@ -474,14 +489,12 @@ namespace GameServer
             }
             else if (subtp == 3 && r.rmNextThrow > now)
             {
-                int cost = (int)(Attr(m_Richman, "tm_clear_cost") * ((r.rmNextThrow - now + 59) / 60));
-                if (r.yb < cost)
+                uint cost = Attr(m_Richman, "tm_clear_cost") * ((r.rmNextThrow - now + 59) / 60);
+                if (!PayYb(r, cost))
                 {
                     return;
                 }
-                r.yb -= cost;
                 r.rmNextThrow = now;
-                SendChange(r, new ItemChange());
                 s2c_ply_msg res = Rich(e_richman_tp.throw_tm);
                 res.next_throw_tm = now;
                 m_State.SendTo(r.cid, res);
@@ -529,13 +542,13 @@ namespace GameServer
             {
                 r.bndyb -= cost;
                 r.rmBndBuy += cnt;
+                SendChange(r, new ItemChange());
             }
             else
             {
-                r.yb -= cost;
+                PayYb(r, (uint)cost);
             }
             r.rmLeft += cnt;
-            SendChange(r, new ItemChange());
             s2c_ply_msg left = Rich(e_richman_tp.leftcnt);
             left.richman_leftcnt = r.rmLeft;
             m_State.SendTo(r.cid, left);
@@ -744,6 +757,7 @@ namespace GameServer
         {
             bita.write_uint(e.mid, 16);
             bita.write_uint(e.respawntm, 32);
+            bita.write_str(e.killer);
         }
     }
 }

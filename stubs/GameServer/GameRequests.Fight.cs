@@ -288,7 +288,7 @@ namespace GameServer
 
         // ---- replies whose game classes read but do not write ----
 
-        static byte[] Rpc(Protocol_base msg, byte n, BitsArray bita)
+        internal static byte[] Rpc(Protocol_base msg, byte n, BitsArray bita)
         {
             byte[] body = new byte[bita.get_byte_size() + 1];
             body[0] = n;

@@ -28,25 +28,13 @@ namespace GameServer
         {
             lock (m_State.Lock)
             {
-                XmlElement row = null;
-                LoadFight();
-                XmlDocument carr = m_CarrLvl;
-                if (carr != null)
-                {
-                    foreach (XmlElement e in carr.DocumentElement.GetElementsByTagName("carr"))
-                    {
-                        if (Attr(e, "id") == r.info.carr && Attr(e, "lvl") <= r.info.lvl && e.HasAttribute("hp") && (row == null || Attr(e, "lvl") > Attr(row, "lvl")))
-                        {
-                            row = e;
-                        }
-                    }
-                }
+                XmlElement row = LvlRow(r);
                 int hp = row != null ? (int)Attr(row, "hp") : 0;
                 m_State.SendTo(r.cid, new PlayerDetailInfo { level = r.info.lvl, hp = hp, max_hp = hp, exp = r.exp, max_exp = row != null ? Attr(row, "exp") : 0, prepo = r.prepo });
             }
         }
 
-        // The job's row of carr_lvl.cxml for the character's level: the highest level up to it that gives hp and exp (as SendPlyInfo reads it).
+        // The job's row of carr_lvl.cxml for the character's level: the highest level up to it that gives hp and exp.
         XmlElement LvlRow(ServerState.Role r)
         {
             XmlElement row = null;

@@ -59,12 +59,24 @@ namespace GameServer
                 return false;
             }
             r.gold -= (int)(gold * cnt);
-            r.yb -= (int)(yb * cnt);
-            r.ybUsed += yb * cnt;
+            PayYb(r, yb * cnt);
             AddItem(r, tpid, cnt);
+            return true;
+        }
+
+        // Pays yuanbao: false when the character holds too little. What is spent counts for the spending cards and
+        // the yuanbao ranking, and the client is told the money left and the ranking.
+        bool PayYb(ServerState.Role r, uint yb)
+        {
+            if (r.yb < yb)
+            {
+                return false;
+            }
             if (yb > 0)
             {
-                // the yuanbao ranking follows the spend
+                r.yb -= (int)yb;
+                r.ybUsed += yb;
+                SendChange(r, new ItemChange());
                 get_ract(r, null);
             }
             return true;
@@ -110,7 +122,7 @@ namespace GameServer
 
         // ---- compose ----
 
-        // merge by a recipe: the cost items leave the bag when it holds them all and what the recipe makes comes in; the client gets the result and the changes of the bag
+        // merge by a recipe: the cost items leave the bag when it holds them all and what the recipe makes comes in; the client gets the result (res 1, or -1106 of SystemErrorCodeAsset when the cost is not held) and the changes of the bag
         void itm_merge(ServerState.Role r, Dictionary<string, object> d)
         {
             object v;
@@ -164,7 +176,7 @@ namespace GameServer
                     }
                 }
             }
-            m_State.SendTo(r.cid, new ItmMergeRes { res = ok ? 1 : 0, recipe = U(d, "recipe") });
+            m_State.SendTo(r.cid, new ItmMergeRes { res = ok ? 1 : -1106, recipe = U(d, "recipe") });
             if (ok)
             {
                 SendChange(r, change);
@@ -176,7 +188,7 @@ namespace GameServer
         // ---- sign-in ----
 
         // s2c_award_res written the way the client reads it: tp 1 (sign-in of the month) and tp 16 (signed / fetched)
-        class award_res : s2c_award_res
+        class AwardRes : s2c_award_res
         {
             public override byte[] writebyte()
             {
@@ -211,12 +223,7 @@ namespace GameServer
                     if (fetch_scnt > 0)
                         bita.write_uint(fetch_scnt, 5);
                 }
-                byte[] body = new byte[bita.get_byte_size() + 1];
-                body[0] = 100;
-                Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-                ms.WriteBytes(body);
-                return ms.OutByte();
+                return Rpc(this, 100, bita);
             }
         }
 
@@ -226,7 +233,7 @@ namespace GameServer
             uint today = (uint)DateTime.Now.Day;
             if (U(d, "tp") == 1)
             {
-                award_res info = new award_res { tp = 1, day_awd = new msg_day_awd { day = today }, signin_awd = new msg_signin_awd() };
+                AwardRes info = new AwardRes { tp = 1, day_awd = new msg_day_awd { day = today }, signin_awd = new msg_signin_awd() };
                 info.signin_awd.signday = new List<uint>(r.signdays);
                 info.signin_awd.fetched = new List<uint>(r.signFetched);
                 m_State.SendTo(r.cid, info);
@@ -238,30 +245,25 @@ namespace GameServer
             }
             uint day = U(d, "signday");
             uint scnt = U(d, "fetch_scnt");
-            XmlDocument general = Config("general");
             if (day > 0 && day <= today && !r.signdays.Contains(day))
             {
-                XmlElement game = general != null ? (XmlElement)general.DocumentElement.GetElementsByTagName("game")[0] : null;
+                XmlElement game = General("game").FirstOrDefault();
                 uint cost = day < today && game != null ? Attr(game, "anew_sign_in_yb") : 0u;
-                if (r.yb < cost)
+                if (!PayYb(r, cost))
                 {
                     return;
                 }
-                r.yb -= (int)cost;
                 r.signdays.Add(day);
-                SendChange(r, new ItemChange());
-                m_State.SendTo(r.cid, new award_res { tp = 16, signday = day });
+                m_State.SendTo(r.cid, new AwardRes { tp = 16, signday = day });
             }
-            else if (scnt > 0 && r.signdays.Count >= scnt && !r.signFetched.Contains(scnt) && general != null)
+            else if (scnt > 0 && r.signdays.Count >= scnt && !r.signFetched.Contains(scnt))
             {
-                foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("signin"))
+                XmlElement e = GeneralRow("signin", "scnt", scnt);
+                if (e != null)
                 {
-                    if (Attr(e, "scnt") == scnt)
-                    {
-                        r.signFetched.Add(scnt);
-                        AddItem(r, Attr(e, "tpid"), Attr(e, "cnt"));
-                        m_State.SendTo(r.cid, new award_res { tp = 16, fetch_scnt = scnt });
-                    }
+                    r.signFetched.Add(scnt);
+                    AddItem(r, Attr(e, "tpid"), Attr(e, "cnt"));
+                    m_State.SendTo(r.cid, new AwardRes { tp = 16, fetch_scnt = scnt });
                 }
             }
         }
@@ -310,11 +312,7 @@ namespace GameServer
             {
                 PayItem(r, Attr(way, "pt_tpid"), need, false);
             }
-            if (cost > 0)
-            {
-                r.yb -= (int)cost;
-                SendChange(r, new ItemChange());
-            }
+            PayYb(r, cost);
             r.oflTm = 0;
             GiveExp(r, (long)min * Attr(ofl, "exp") * (way != null ? Attr(way, "mul") : 1u));
             get_ol_tm(r);
@@ -361,9 +359,8 @@ namespace GameServer
                     }
                 }
                 uint cost = yb ? (uint)take.Sum(i => Attr(rows[i], "yb_cost")) * missed : 0u;
-                if (take.Count > 0 && r.yb >= cost)
+                if (take.Count > 0 && PayYb(r, cost))
                 {
-                    r.yb -= (int)cost;
                     uint per = Attr(undo, yb ? "yb_per" : "free_per");
                     long exp = 0;
                     uint gold = 0;
@@ -399,17 +396,13 @@ namespace GameServer
         void get_dmis(ServerState.Role r, uint prize)
         {
             s2c_dmis_res res = new DmisRes { id = prize, acp_ids = new List<uint>(), prog = new List<prog>(), fin_ids = new List<uint>(r.dmisFin), got_awd = new List<uint>(r.dmisGot) };
-            XmlDocument mis = Config("mis");
-            if (mis != null)
+            foreach (XmlElement e in m_Dmis)
             {
-                foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("dmis"))
+                if (!r.dmisFin.Contains(Attr(e, "id")))
                 {
-                    if (!r.dmisFin.Contains(Attr(e, "id")))
-                    {
-                        res.acp_ids.Add(Attr(e, "id"));
-                        // the repeat missions handed in today towards it
-                        res.prog.Add(new prog { id = Attr(e, "id"), cnt = r.rmisFin });
-                    }
+                    res.acp_ids.Add(Attr(e, "id"));
+                    // the repeat missions handed in today towards it
+                    res.prog.Add(new prog { id = Attr(e, "id"), cnt = r.rmisFin });
                 }
             }
             m_State.SendTo(r.cid, res);
@@ -425,7 +418,7 @@ namespace GameServer
                 return;
             }
             uint pt = 0;
-            foreach (XmlElement e in mis.DocumentElement.GetElementsByTagName("dmis"))
+            foreach (XmlElement e in m_Dmis)
             {
                 pt += r.dmisFin.Contains(Attr(e, "id")) ? Attr(e, "pt") : 0u;
             }
@@ -449,17 +442,16 @@ namespace GameServer
         curr_feed_back FeedBack(ServerState.Role r)
         {
             curr_feed_back curr = new curr_feed_back { isgot = r.fbGot, ques = new List<msg_ques>(), ques_itm = new List<msg_itm>() };
-            XmlDocument general = Config("general");
-            XmlNodeList fb = general != null ? general.DocumentElement.GetElementsByTagName("feed_back") : null;
-            if (fb == null || fb.Count == 0)
+            XmlElement fb = General("feed_back").FirstOrDefault();
+            if (fb == null)
             {
                 return null;
             }
-            foreach (XmlElement e in ((XmlElement)fb[0]).GetElementsByTagName("ques"))
+            foreach (XmlElement e in fb.GetElementsByTagName("ques"))
             {
                 curr.ques.Add(new msg_ques { id = Attr(e, "id") });
             }
-            foreach (XmlElement e in ((XmlElement)fb[0]).GetElementsByTagName("itm"))
+            foreach (XmlElement e in fb.GetElementsByTagName("itm"))
             {
                 curr.ques_itm.Add(new msg_itm { id = Attr(e, "id"), cnt = Attr(e, "cnt") });
             }
@@ -574,7 +566,7 @@ namespace GameServer
                 }
             }
             List<uint> ids = card != null ? card.GetElementsByTagName("code").OfType<XmlElement>().Where(c => r.codesUsed.Contains(c.GetAttribute("code"))).Select(c => Attr(c, "id")).ToList() : new List<uint>();
-            m_State.SendTo(r.cid, new FetchCardAwdRes { res = res, tp = tp, ids = ids });
+            m_State.SendTo(r.cid, new ItemCardRes { res = res, tp = tp, ids = ids });
         }
 
         // ---- running activities (config/general.cxml <ract>) ----
@@ -609,28 +601,24 @@ namespace GameServer
         void get_ract(ServerState.Role r, Dictionary<string, object> d)
         {
             s2c_get_ract_res res = new GetRactRes { firstracttm = r.info.crtm, awdacts = new List<awdacts>(), shopbuy = new List<msg_ract_shop>(), rankacts = new List<third_mode>(), ybracts = new List<ybract>() };
-            XmlDocument general = Config("general");
-            if (general != null)
+            foreach (XmlElement act in General("ract"))
             {
-                foreach (XmlElement act in general.DocumentElement.GetElementsByTagName("ract"))
+                if (U(d, "tp") == 0 || Attr(act, "id") == U(d, "actid"))
                 {
-                    if (U(d, "tp") == 0 || Attr(act, "id") == U(d, "actid"))
-                    {
-                        res.awdacts.Add(Ract(r, act));
-                    }
+                    res.awdacts.Add(Ract(r, act));
                 }
-                foreach (XmlElement act in general.DocumentElement.GetElementsByTagName("act"))
+            }
+            foreach (XmlElement act in General("act"))
+            {
+                if (act.GetAttribute("type") == "rankact" && (Attr(act, "camp") == 0 || Attr(act, "camp") == r.info.camp))
                 {
-                    if (act.GetAttribute("type") == "rankact" && (Attr(act, "camp") == 0 || Attr(act, "camp") == r.info.camp))
-                    {
-                        uint[] place = Rank(r, act, false);
-                        res.rankacts.Add(new third_mode { ractid = Attr(act, "id"), self_idx = place[0], rnkv = place[1], total_cnt = place[2] });
-                    }
-                    else if (act.GetAttribute("type") == "ybract")
-                    {
-                        uint[] place = Rank(r, act, true);
-                        res.ybracts.Add(new ybract { ractid = Attr(act, "id"), self_idx = place[0], rnkv = place[1] });
-                    }
+                    uint[] place = Rank(r, act, false);
+                    res.rankacts.Add(new third_mode { ractid = Attr(act, "id"), self_idx = place[0], rnkv = place[1], total_cnt = place[2] });
+                }
+                else if (act.GetAttribute("type") == "ybract")
+                {
+                    uint[] place = Rank(r, act, true);
+                    res.ybracts.Add(new ybract { ractid = Attr(act, "id"), self_idx = place[0], rnkv = place[1] });
                 }
             }
             m_State.SendTo(r.cid, res);
@@ -639,12 +627,11 @@ namespace GameServer
         // tp 1: take an award of an activity (by the activity and award id, or by the award id alone as optm); the activity's state follows
         void get_ract_awd(ServerState.Role r, Dictionary<string, object> d)
         {
-            XmlDocument general = Config("general");
-            if (general == null || U(d, "tp") != 1)
+            if (U(d, "tp") != 1)
             {
                 return;
             }
-            foreach (XmlElement act in general.DocumentElement.GetElementsByTagName("ract"))
+            foreach (XmlElement act in General("ract"))
             {
                 awdacts a = Ract(r, act);
                 foreach (XmlElement e in act.GetElementsByTagName("awd"))
@@ -812,15 +799,30 @@ namespace GameServer
             public override byte[] writebyte()
             {
                 base.writebyte();
-                BitsArray bita = new BitsArray();
-                bita.write_int(res, 16);
-                bita.write_uint(tp, 16);
-                bita.write_uint(ids == null ? 0u : (uint)ids.Count, 8);
-                if (ids != null)
-                    foreach (uint e in ids)
-                        bita.write_uint(e, 16);
-                return Rpc(this, 98, bita);
+                return Rpc(this, 98, CardBits(this));
             }
+        }
+
+        // an activation code's answer, written as the card award's
+        class ItemCardRes : s2c_item_card_res
+        {
+            public override byte[] writebyte()
+            {
+                base.writebyte();
+                return Rpc(this, 23, CardBits(this));
+            }
+        }
+
+        static BitsArray CardBits(s2c_fetch_card_awd_res m)
+        {
+            BitsArray bita = new BitsArray();
+            bita.write_int(m.res, 16);
+            bita.write_uint(m.tp, 16);
+            bita.write_uint(m.ids == null ? 0u : (uint)m.ids.Count, 8);
+            if (m.ids != null)
+                foreach (uint e in m.ids)
+                    bita.write_uint(e, 16);
+            return bita;
         }
 
         class GetUndoExpRes : s2c_get_undo_exp_res

@@ -61,14 +61,7 @@ namespace GameServer
                         m_MapConfs[Attr(e, "id")] = e;
                     }
                 }
-                XmlDocument general = Config("general");
-                if (general != null)
-                {
-                    foreach (XmlElement e in general.DocumentElement.GetElementsByTagName("crossCollision"))
-                    {
-                        m_Crosses.Add(e);
-                    }
-                }
+                m_Crosses.AddRange(General("crossCollision"));
             }
             XmlElement map;
             return m_MapConfs.TryGetValue(mapid, out map) ? map : null;
@@ -392,8 +385,7 @@ namespace GameServer
                 }
                 else
                 {
-                    paid = r.yb >= Attr(awd, "ryb");
-                    r.yb -= paid ? (int)Attr(awd, "ryb") : 0;
+                    paid = PayYb(r, Attr(awd, "ryb"));
                 }
                 if (paid)
                 {

@@ -763,7 +763,7 @@ namespace GameServer
                 // a repeat mission's awards grow by its quality's percent
                 foreach (XmlElement a in conf.GetElementsByTagName("awards"))
                 {
-                    GiveExp(r, Attr(a, "exp") + Attr(a, "exp") / 100 * RmisPer(r, conf));
+                    GiveExp(r, Attr(a, "exp") + Attr(a, "exp") * RmisPer(r, conf) / 100);
                 }
                 RmisDone(r, conf);
                 // the next missions of the lines
@@ -888,9 +888,10 @@ namespace GameServer
             s2c_get_lvl_info_res res = new GetLvlInfoRes { lvls = new List<msg_lvl_cnt>() };
             foreach (KeyValuePair<uint, uint> c in r.lvlCnts)
             {
-                uint diff;
+                uint diff, score;
                 r.lvlDiffs.TryGetValue(c.Key, out diff);
-                res.lvls.Add(new msg_lvl_cnt { ltpid = c.Key, diff_lvl = diff, cnt = c.Value });
+                r.lvlScores.TryGetValue(c.Key, out score);
+                res.lvls.Add(new msg_lvl_cnt { ltpid = c.Key, diff_lvl = diff, cnt = c.Value, score = score });
             }
             m_State.SendTo(r.cid, res);
         }
@@ -1421,6 +1422,7 @@ namespace GameServer
             bita.write_uint(e.diff_lvl, 8);
             bita.write_uint(e.cnt, 16);
             bita.write_uint(e.bcnt, 16);
+            bita.write_uint(e.score, 8);
         }
 
         static void Write(BitsArray bita, team_info e)

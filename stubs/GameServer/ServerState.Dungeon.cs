@@ -11,6 +11,8 @@ namespace GameServer
             public List<uint> passed = new List<uint>();
             // level template id -> the difficulty last entered
             public Dictionary<uint, uint> lvlDiffs = new Dictionary<uint, uint>();
+            // level template id -> the most stars a win of it earned
+            public Dictionary<uint, uint> lvlScores = new Dictionary<uint, uint>();
             // dice board: gate, step, step to move to, next throw time, bound-yb buys, throws left today
             public uint rmGate = 1;
             public uint rmStep = 1;
@@ -28,5 +30,7 @@ namespace GameServer
         public readonly List<uint> LevelsFin = new List<uint>();
         // world boss monster id -> respawn time (0 while it lives)
         public readonly Dictionary<uint, uint> Bosses = new Dictionary<uint, uint>();
+        // world boss monster id -> the name of the character that gave it its last hit
+        public readonly Dictionary<uint, string> BossKillers = new Dictionary<uint, string>();
     }
 }

@@ -321,12 +321,7 @@ namespace GameServer
                 bita.write_bool(mail != null);
                 if (mail != null)
                     GameRequests.Write(bita, mail);
-                byte[] body = new byte[bita.get_byte_size() + 1];
-                body[0] = 154;
-                System.Array.Copy(bita.byte_ary, 0, body, 1, body.Length - 1);
-                ms.WriteBytes(make_rpc_pkg_header((uint)(body.Length + 2), 0));
-                ms.WriteBytes(body);
-                return ms.OutByte();
+                return GameRequests.Rpc(this, 154, bita);
             }
         }
     }

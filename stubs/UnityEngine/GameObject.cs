@@ -140,11 +140,12 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy) return null;
+            // the object itself is always searched; includeInactive decides which children are
             Component c = GetComponent(type);
             if (c != null) return c;
             foreach (Transform child in transform.m_Children)
             {
+                if (!includeInactive && !child.m_GameObject.activeInHierarchy) continue;
                 c = child.m_GameObject.GetComponentInChildren(type, includeInactive);
                 if (c != null) return c;
             }
@@ -177,13 +178,13 @@ namespace UnityEngine
 
         void CollectInChildren(Type type, bool includeInactive, Action<Component> add)
         {
-            if (!includeInactive && !activeInHierarchy) return;
             foreach (Component c in m_Components)
             {
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) add(c);
             }
             foreach (Transform child in transform.m_Children)
             {
+                if (!includeInactive && !child.m_GameObject.activeInHierarchy) continue;
                 child.m_GameObject.CollectInChildren(type, includeInactive, add);
             }
         }

@@ -46,7 +46,7 @@ public class WorldAreaTests
             Assert.NotNull(GameObject.Find("ManagerControl/npcParent/NPC_102"));
             Assert.Equal("完成任务", GUIManager.NpcPanel.btnMissionLabel.text);
             Program.Command("click GUIManager/NpcPanel/btnMission");
-            Assert.True(TestWorld.Until(() => Track().Contains("gather_herbs")));
+            Assert.True(TestWorld.Until(() => Track().Contains("采集草药")));
             // the handed-in mission pays its award
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/expLabel") == "100/1000"));
         }

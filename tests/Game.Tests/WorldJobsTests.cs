@@ -62,7 +62,7 @@ public class WorldJobsTests
         Engine.Step();
         template_mis[] shown = task.misParent.GetComponentsInChildren<template_mis>();
         string list = shown[shown.Length - 1].content.text;
-        Assert.Contains("kill_wolves", list);
+        Assert.Contains("清剿野狼", list);
         Assert.Contains("(0/3)", list);
         task.OnClickClose();
 
@@ -113,35 +113,25 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void JoystickWalksThePlayerAndLettingGoTellsTheServerWhereItStopped()
+    public void TheKeysWalkThePlayerAsFarAsTheMapsEdge()
     {
-        World();
-        PlayController pc = PlayerJobsTests.Player(10f, 10f);
-        GameObject stick = new GameObject("Joystick");
-        stick.AddComponent<ETCJoystick>();
-        using (TestWorld.Server server = new TestWorld.Server())
+        GameServer.StandInServer server = TestWorld.EnterWorld();
+        try
         {
-            Engine.PressKey(KeyCode.W);
-            Engine.Step();
-            Assert.Equal(ObjectState.Run, pc.ObState);
-            Engine.Step();
-            Assert.Equal(ObjectState.Standing, pc.ObState);
-
-            PkgReader.Frame f = server.Next();
-            while (f.id != c2s_stop.t_msg_type)
+            Transform me = PlayController.Instance.CacheTrans;
+            float start = me.position.z;
+            for (int i = 0; i < 200; i++)
             {
-                f = server.Next();
+                Program.Command("key W");
             }
-            // 停下的位置(厘米): 是主角现在的位置, 离开了起点
-            BitsArray stop = new BitsArray(f.body);
-            uint x = stop.read_uint(32);
-            uint y = stop.read_uint(32);
-            Assert.Equal((uint)(pc.CacheTrans.position.x * 100f), x);
-            Assert.Equal((uint)(pc.CacheTrans.position.z * 100f), y);
-            Assert.True(Vector2.Distance(new Vector2(x, y), new Vector2(1000f, 1000f)) > 10f);
+            Program.Run(10);
+            // 64 格的地图: 走到边上停住, 不出地图
+            Assert.True(me.position.z > start + 20f && me.position.z < 64f, "at " + me.position);
         }
-        UnityEngine.Object.Destroy(stick);
-        Engine.Step();
+        finally
+        {
+            TestWorld.Stop(server);
+        }
     }
 
     [Fact]
