@@ -127,11 +127,12 @@ public class ItemData
         {
             pad.AddBagItemForBagItemPack(added[i]);
         }
-        //比身上的好的装备: 右下角提示穿上
+        //比身上的好的装备: 右下角提示穿上(一起进包的同一种只提示一件)
         List<SisterNoticeData> better = new List<SisterNoticeData>();
         for (int i = 0; i < added.Count; i++)
         {
-            if (UIToolTipBase.isEquipmentUp(added[i]))
+            uint tpid = added[i].info.tpid;
+            if (UIToolTipBase.isEquipmentUp(added[i]) && !better.Exists(n => n.data.data.tpid == tpid))
             {
                 SisterNoticeData notice = new SisterNoticeData();
                 notice.type = "item";

@@ -109,25 +109,6 @@ public class BagTests
     }
 
     [Fact]
-    public void TitleWornOnTheTitlePageShowsOverThePlayerUntilTakenOff()
-    {
-        using (World w = new World())
-        {
-            // 称号页按阵营列出称号(新角色没有阵营, 这里设为1)
-            TestWorld.Click("GUIManager/BagPad/Btnappellation");
-            TestWorld.Click("GUIManager/BagPad/_uitable/0");
-            TestWorld.Click("GUIManager/BagPad/Appellation/WearBtn");
-            Assert.True(TestWorld.Until(() => Titles().Contains("初入江湖")));
-
-            TestWorld.Click("GUIManager/BagPad/Appellation/TakeOfBtn");
-            Assert.True(TestWorld.Until(() => !Titles().Contains("初入江湖")));
-            // 另一组称号
-            TestWorld.Click("GUIManager/BagPad/Special");
-            Assert.Equal(1, GUIManager.BagPanel._uitable2.transform.childCount);
-        }
-    }
-
-    [Fact]
     public void EscapeClosesAnItemTipFirstThenTheBagAndOnlyThenAsksToLeave()
     {
         using (World w = new World())
@@ -151,10 +132,21 @@ public class BagTests
     }
 
     [Fact]
-    public void UsingPouchesAddsTheirGoldAndSpendingItAllShowsZero()
+    public void ATitleShowsOverThePlayerUntilTakenOffAndPouchesAddTheirGoldWhichBuysDownToZero()
     {
         using (World w = new World())
         {
+            TestWorld.Click("GUIManager/BagPad/Btnappellation");
+            TestWorld.Click("GUIManager/BagPad/_uitable/0");
+            TestWorld.Click("GUIManager/BagPad/Appellation/WearBtn");
+            Assert.True(TestWorld.Until(() => Titles().Contains("初入江湖")));
+            TestWorld.Click("GUIManager/BagPad/Appellation/TakeOfBtn");
+            Assert.True(TestWorld.Until(() => !Titles().Contains("初入江湖")));
+            // 另一组称号
+            TestWorld.Click("GUIManager/BagPad/Special");
+            Assert.Equal(1, GUIManager.BagPanel._uitable2.transform.childCount);
+
+            TestWorld.Click("GUIManager/BagPad/BtnBag");
             TestWorld.Click("GUIManager/BagPad/tfBagTtems/3");
             TestWorld.Click("GUIManager/UIToolTipManager/ToolTipItem/btnUse");
             Assert.True(TestWorld.Until(() => GUIManager.MainGUIPanel.goldLabel.text == "1100"));
@@ -165,15 +157,7 @@ public class BagTests
 
             // 全部金币买下4把铁剑: 金币显示0
             TestWorld.Click("GUIManager/BagPad/btnClose");
-            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
-            TestWorld.Click("GUIManager/Pad_Shop/tab4");
-            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods201") != null));
-            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods201");
-            for (int i = 0; i < 3; i++)
-            {
-                TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_add");
-            }
-            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            TestWorld.Buy(4, 201, 4);
             Assert.True(TestWorld.Until(() => GUIManager.MainGUIPanel.goldLabel.text == "0"));
             Assert.Equal(4, PlayerManager.bagPacks.GetItemCount(201));
         }
@@ -207,6 +191,10 @@ public class BagTests
             Assert.True(TestWorld.Until(() => UIToolTipManager.Instance.ToolPopTip.msgLabel.text == "元宝不足"));
             Assert.Equal("170", GUIManager.MainGUIPanel.ybLabel.text);
             Assert.NotNull(GameObject.Find("GUIManager/PlayerShopPanel/aucGrid/auc3"));
+            // 提示关掉后返回键关的是商会
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipMarketBuy/btn_close");
+            Program.Command("key Escape");
+            Assert.Null(GameObject.Find("GUIManager/PlayerShopPanel"));
         }
     }
 
@@ -215,15 +203,15 @@ public class BagTests
     {
         using (World w = new World())
         {
+            // 三把铁剑: 各占一格; 提示穿上的那把离开背包, 另两把还在
             TestWorld.Click("GUIManager/BagPad/btnClose");
-            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
-            TestWorld.Click("GUIManager/Pad_Shop/tab4");
-            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods201") != null));
-            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods201");
-            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            TestWorld.Buy(4, 201, 3);
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/UIToolTipManager/ToolRightBottonTip/Name") == "[2c7400]铁剑"));
+            Assert.Equal(3, PlayerManager.bagPacks.GetItemCount(201));
             TestWorld.Click("GUIManager/UIToolTipManager/ToolRightBottonTip/btn_use");
-            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(201) == 0));
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(201) == 2));
+            Program.Run(10);
+            Assert.Equal(2, PlayerManager.bagPacks.GetItemCount(201));
             // 更差的木剑进包: 不提示
             TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods204");
             TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");

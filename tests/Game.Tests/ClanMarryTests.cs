@@ -13,7 +13,7 @@ public class ClanMarryTests
     }
 
     [Fact]
-    public void AProposalWithAPaidRingIsAnsweredOnTheMarryPageAndADivorceWaitsForTheMatesYes()
+    public void AProposalFromTheMarryPageIsRefusedOnceThenAcceptedAndADivorceWaitsForTheMatesYes()
     {
         StandInServer server = TestWorld.EnterWorld();
         TestWorld.Peer bella = null;
@@ -21,19 +21,32 @@ public class ClanMarryTests
         {
             uint hero = PlayerManager.characterInfo.cid;
             bella = new TestWorld.Peer(server, "bella", 1);
-            // 买不起的戒指(520元宝, 她有200): 求婚不转达
-            bella.Send(new c2s_marry { tp = GetMarryPage.TP_PROPOSE, cid = hero, tpid = 46003 });
-            Program.Run(20);
-            Assert.False(Shown("GUIManager/MarryPanel/GetMarryPage/btn_agree"));
+            TestWorld.Befriend("bella");
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_marry");
+            TestWorld.Click("GUIManager/MarryPanel/MarryInfoPage/btn_getmarry");
+            TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/friendList/friend0");
+            Assert.Equal("bella", TestWorld.Label("GUIManager/MarryPanel/GetMarryPage/targetName"));
 
-            // 拒绝: 仍未婚; 同意: 双方成婚
-            bella.Send(new c2s_marry { tp = GetMarryPage.TP_PROPOSE, cid = hero, tpid = 46001 });
-            Assert.True(TestWorld.Until(() => Shown("GUIManager/MarryPanel/GetMarryPage/btn_disagree")));
-            TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/btn_disagree");
-            bella.Send(new c2s_marry { tp = GetMarryPage.TP_PROPOSE, cid = hero, tpid = 46001 });
+            // 永恒之戒 520 元宝, 身上 200: 求婚不转达
+            TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/ringList/ring1");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_close");
+            TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/btn_propose");
             Program.Run(20);
-            TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/btn_agree");
+            Assert.DoesNotContain(bella.got, m => m is s2c_marry_res && ((s2c_marry_res)m).cid == hero);
+
+            // 同心之戒(100 元宝, 她答应时付): 她拒绝一次, 再求时答应
+            TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/ringList/ring0");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_close");
+            TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/btn_propose");
+            Assert.Equal(46001, bella.Wait<s2c_marry_res>(m => m.tp == GetMarryPage.TP_PROPOSE && m.cid == hero).id);
+            bella.Send(new c2s_marry { tp = MarryData.TP_MARRY, cid = hero, agree = false });
             Program.Run(20);
+            Assert.Equal("200", TestWorld.Label("GUIManager/MainGUIPanel/ybLabel"));
+            TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/btn_propose");
+            bella.Wait<s2c_marry_res>(m => m.tp == GetMarryPage.TP_PROPOSE && m.cid == hero);
+            bella.Send(new c2s_marry { tp = MarryData.TP_MARRY, cid = hero, agree = true });
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/ybLabel") == "100"));
+            TestWorld.Click("GUIManager/MarryPanel/btn_close");
             TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_marry");
             Assert.True(TestWorld.Until(() => GUIManager.MarryPanel.mateName.text == "bella"));
 
@@ -44,7 +57,7 @@ public class ClanMarryTests
             TestWorld.Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
             bella.Wait<s2c_marry_res>(m => m.tp == MarryData.TP_APPLY_DIVORCE);
             bella.Send(new c2s_marry { tp = MarryData.TP_REPLY_DIVORCE, agree = true });
-            Assert.True(TestWorld.Until(() => UIToolTipManager.Instance.ToolPopTip.msgLabel.text == "离婚成功"));
+            Assert.True(TestWorld.Until(() => TestWorld.PopTip() == "离婚成功"));
         }
         finally
         {
@@ -69,7 +82,7 @@ public class ClanMarryTests
             Assert.True(TestWorld.Until(() => GUIManager.ClanPanel.GongXianPage.activeSelf));
             // 金币不到100万时捐100万: 提示
             TestWorld.Click("GUIManager/ClanPanel/GongXianPage/btn_donategold100");
-            Assert.Equal("金币不足100万，无法捐献", UIToolTipManager.Instance.ToolPopTip.msgLabel.text);
+            Assert.Equal("金币不足100万，无法捐献", TestWorld.PopTip());
 
             bob = new TestWorld.Peer(server, "bob");
             uint clan = GUIManager.ClanPanel.ClanListPage.transform.Find("clan0").GetComponent<clanlist>().clanid;
@@ -86,7 +99,7 @@ public class ClanMarryTests
             TestWorld.Click("GUIManager/ClanPanel/GongXianPage/btn_donateyb");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/ybLabel") == "100"));
             TestWorld.Click("GUIManager/ClanPanel/GongXianPage/btn_upgrade");
-            Assert.True(TestWorld.Until(() => UIToolTipManager.Instance.ToolPopTip.msgLabel.text == "门派贡献不足，无法升级"));
+            Assert.True(TestWorld.Until(() => TestWorld.PopTip() == "门派贡献不足，无法升级"));
             Assert.Equal("1级", TestWorld.Label("GUIManager/ClanPanel/GongXianPage/_leftclanlevel"));
             bob.Send(new c2s_clan_donate { yb = 100, itms = new System.Collections.Generic.List<itmsC>() });
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/ClanPanel/GongXianPage/_percent").Contains("200/")));

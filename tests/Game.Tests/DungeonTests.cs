@@ -9,11 +9,6 @@ using Xunit;
 [Collection("engine")]
 public class DungeonTests
 {
-    private static uint Now
-    {
-        get { return (uint)(Connection.cur_server_tm / 1000); }
-    }
-
     private static void Click(Transform parent, string path)
     {
         parent.Find(path).gameObject.SendMessage("OnClick");
@@ -25,25 +20,8 @@ public class DungeonTests
         enter.ltpid = ltpid;
         enter.llid = ltpid + 100;
         enter.diff_lvl = 1;
-        enter.end_tm = Now + 600;
+        enter.end_tm = TestWorld.Now + 600;
         TestWorld.Receive(enter);
-    }
-
-    [Fact]
-    public void CopyMapEntersTheChosenLevel()
-    {
-        TestWorld.Database();
-        GameDataManager.Dispos();
-        using (TestWorld.Server server = new TestWorld.Server())
-        {
-            Click(GUIManager.MainGUIPanel.transform, "FunctionBtns/btn_copymap");
-            Pad_CopyMap copyMap = GUIManager.pad_CopyMap;
-            Click(copyMap.cardGrid.transform, "2");
-            Assert.Equal("试炼副本", copyMap.lvlDesc.text);
-            Click(copyMap.transform, "enterBtn");
-            Assert.Equal(4u, server.Request(c2s_create_lvl.t_msg_type)["ltpid"]);
-            copyMap.ShowPad(false);
-        }
     }
 
     [Fact]
@@ -74,32 +52,6 @@ public class DungeonTests
     }
 
     [Fact]
-    public void AWonLevelShowsStarsByItsTimeAndExitLeaves()
-    {
-        TestWorld.Database();
-        GameDataManager.Dispos();
-        CopyEndPanel end = GUIManager.CopyEndPanel;
-        using (TestWorld.Server server = new TestWorld.Server())
-        {
-            Enter(4);
-            s2c_lvl_fin fin = new s2c_lvl_fin();
-            fin.real_win = true;
-            fin.close_tm = Now + 30;
-            TestWorld.Receive(fin);
-            Assert.True(end.SimplePage.activeSelf);
-            //2分钟内: 3颗星, 经验和金币
-            foreach (UISprite star in end.starParent.GetComponentsInChildren<UISprite>())
-            {
-                Assert.Equal("星星", star.spriteName);
-            }
-            Assert.Equal("300", end.bagitems[0].uiNum.text);
-            Click(end.SimplePage.transform, "btn_exit");
-            server.Request(c2s_leave_lvl.t_msg_type);
-            end.ShowPad(false);
-        }
-    }
-
-    [Fact]
     public void NextTowerFloorEntersTheFloorAfterTheOneWon()
     {
         TestWorld.Database();
@@ -112,7 +64,7 @@ public class DungeonTests
             Enter(1);
             s2c_lvl_fin fin = new s2c_lvl_fin();
             fin.real_win = true;
-            fin.close_tm = Now + 30;
+            fin.close_tm = TestWorld.Now + 30;
             TestWorld.Receive(fin);
             Click(end.TowerToNextBtn.transform.parent, end.TowerToNextBtn.name);
             server.Request(c2s_leave_lvl.t_msg_type);
@@ -123,31 +75,6 @@ public class DungeonTests
             Assert.False(end.GetToNext());
             end.ShowPad(false);
             PlayerManager.characterInfo.level = level;
-        }
-    }
-
-    [Fact]
-    public void SweepResultShowsTheSweptFloorsAwards()
-    {
-        TestWorld.Database();
-        GameDataManager.Dispos();
-        using (TestWorld.Server server = new TestWorld.Server())
-        {
-            Click(GUIManager.MainGUIPanel.transform, "FunctionBtns/btn_copymap");
-            Pad_CopyMap copyMap = GUIManager.pad_CopyMap;
-            Click(copyMap.transform, "btn_sweep");
-            s2c_ply_msg res = new s2c_ply_msg();
-            res.tp = (uint)e_ply_msg_tp.e_ply_tower_sweep;
-            res.cur_gate = 1;
-            res.cur_step = 2;
-            TestWorld.Receive(res);
-            Assert.True(copyMap.towerReceiveAwd.gameObject.activeSelf);
-            Assert.Equal("扫荡完成: 2层", copyMap.towerReceiveAwd.Desc.text);
-            Assert.True(copyMap.nineSweepPanel.gameObject.activeSelf);
-            Click(copyMap.towerReceiveAwd.transform, "btn_close");
-            Assert.False(copyMap.towerReceiveAwd.gameObject.activeSelf);
-            Assert.False(copyMap.nineSweepPanel.gameObject.activeSelf);
-            copyMap.ShowPad(false);
         }
     }
 
@@ -174,56 +101,138 @@ public class DungeonTests
         }
     }
 
-    [Fact]
-    public void BossHallListsTheMapsBossesWithTheirAwards()
+    static bool Shown(string path)
     {
-        TestWorld.Database();
-        MapManager.Instance.currentId = 1;
-        Click(GUIManager.MainGUIPanel.transform, "FunctionBtns/btn_crossboss");
-        crossServiceHall hall = GUIManager.crossServiceHall;
-        Assert.True(hall.crossBoss[0].gameObject.activeSelf);
-        Assert.False(hall.crossBoss[1].gameObject.activeSelf);
-        Assert.Equal("30", hall.crossBoss[0].BossLevelLab.text);
-        Assert.True(hall.crossBoss[0].UIFrame.activeSelf);
-        Assert.True(hall.bossAwdCtr.BossDrop[0].gameObject.activeSelf);
-        Assert.Equal("5", hall.bossAwdCtr.rankItems[0].items[0].uiNum.text);
-        //说明打开时首领模型藏起
-        TestWorld.Tips();
-        Click(hall.transform, "btn_info");
-        UIToolTextBossInfo info = UIToolTipManager.Instance.GetComponentInChildren<UIToolTextBossInfo>(true);
-        Assert.True(info.gameObject.activeSelf);
-        Assert.False(hall.crossBoss[0].modelBag.gameObject.activeSelf);
-        Click(info.transform, "btn_close");
-        Assert.True(hall.crossBoss[0].modelBag.gameObject.activeSelf);
-        Click(hall.transform, "btn_close");
-        Assert.False(hall.IsShow());
+        return GameObject.Find(path) != null;
+    }
+
+    // the level entered and its map shown
+    static bool InLevel()
+    {
+        return GameDataManager.levelData.in_level && Shown("GUIManager/CopyGuidePanel") && !SystemManager.IsChangingMap;
     }
 
     [Fact]
-    public void ATowerFloorIsLeftByItsExitAfterTheConfirmAndAWonFloorShowsItsReward()
+    public void ACardsLevelWonQuicklyShowsThreeStarsEscapeOnTheEndPanelLeavesAndTheCardKeepsTheStars()
     {
         GameServer.StandInServer server = TestWorld.EnterWorld();
         try
         {
             TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_copymap");
-            TestWorld.Click("GUIManager/Pad_CopyMap/btn_tower");
+            TestWorld.Click("GUIManager/Pad_CopyMap/cardGrid/2");
+            Assert.Equal("试炼副本", GUIManager.pad_CopyMap.lvlDesc.text);
             TestWorld.Click("GUIManager/Pad_CopyMap/enterBtn");
-            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/CopyGuidePanel/Tower/btn_exit") != null && !SystemManager.IsChangingMap));
-            TestWorld.Click("GUIManager/CopyGuidePanel/Tower/btn_exit");
-            Assert.Equal("确定退出副本吗？", UIToolTipManager.Instance.ToolDialogTip.title.text);
-            TestWorld.Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
-            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/CopyGuidePanel") == null && MapManager.Instance.currentId == server.Settings.StartMap && !SystemManager.IsChangingMap));
+            Assert.True(TestWorld.Until(InLevel));
+            TestWorld.Click("GUIManager/MainGUIPanel/autoGameSprite");
+            // won within 2 minutes: 3 stars and that time's award (config/level.cxml lv 1)
+            Assert.True(TestWorld.Until(() => Shown("GUIManager/CopyEndPanel/SimplePage"), 2700));
+            foreach (UISprite star in GUIManager.CopyEndPanel.starParent.GetComponentsInChildren<UISprite>())
+            {
+                Assert.Equal("星星", star.spriteName);
+            }
+            Assert.Equal("300", TestWorld.Label("GUIManager/CopyEndPanel/ItemParent/0/uiNum"));
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/CopyEndPanel/RemainTime").EndsWith("秒后离开副本"), 60));
 
-            // again, and won by auto-fight: the end page shows the floor's reward, which is in the bag
-            Program.Run(30);
+            // Escape on the end panel: back on the world's map with the main screen
+            Program.Command("key Escape");
+            Assert.True(TestWorld.Until(() => !GameDataManager.levelData.in_level && MapManager.Instance.currentId == server.Settings.StartMap && !SystemManager.IsChangingMap && Shown("GUIManager/MainGUIPanel/FunctionBtns")));
+            TestWorld.Click("GUIManager/MainGUIPanel/autoGameSprite");
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_copymap");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_CopyMap/cardGrid/2/Star2").GetComponent<UISprite>().spriteName == "星星2"));
+            Assert.Equal("星星2空", GameObject.Find("GUIManager/Pad_CopyMap/cardGrid/0/Star0").GetComponent<UISprite>().spriteName);
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
+
+    [Fact]
+    public void AWonTowerFloorShowsItsRewardAndIsThenSweptForItAgain()
+    {
+        GameServer.StandInServer server = TestWorld.EnterWorld();
+        try
+        {
             int held = PlayerManager.bagPacks.GetItemCount(101);
             TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_copymap");
             TestWorld.Click("GUIManager/Pad_CopyMap/btn_tower");
             TestWorld.Click("GUIManager/Pad_CopyMap/enterBtn");
-            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/CopyGuidePanel/Tower") != null && !SystemManager.IsChangingMap));
+            Assert.True(TestWorld.Until(() => InLevel() && Shown("GUIManager/CopyGuidePanel/Tower")));
+            // won by auto-fight: the end page shows the floor's reward, which is in the bag
             TestWorld.Click("GUIManager/MainGUIPanel/autoGameSprite");
-            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/CopyEndPanel/TowerItemsParent/TowerItem0") != null, 2700));
-            Assert.True(PlayerManager.bagPacks.GetItemCount(101) > held);
+            Assert.True(TestWorld.Until(() => Shown("GUIManager/CopyEndPanel/TowerItemsParent/TowerItem0"), 2700));
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) > held));
+            TestWorld.Click("GUIManager/CopyEndPanel/TowerlevelBtn");
+            Assert.True(TestWorld.Until(() => !GameDataManager.levelData.in_level && !SystemManager.IsChangingMap && Shown("GUIManager/MainGUIPanel/FunctionBtns")));
+            TestWorld.Click("GUIManager/MainGUIPanel/autoGameSprite");
+
+            // the passed floor is swept with its second entry of the day: its award again
+            held = PlayerManager.bagPacks.GetItemCount(101);
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_copymap");
+            TestWorld.Click("GUIManager/Pad_CopyMap/btn_sweep");
+            TestWorld.Click("GUIManager/Pad_CopyMap/SweepPanelObj/ChilidList/sweepChild(Clone)/sweepBtn");
+            Assert.True(TestWorld.Until(() => Shown("GUIManager/Pad_CopyMap/towerReceiveAwd")));
+            Assert.Equal("扫荡完成: 1层", GUIManager.pad_CopyMap.towerReceiveAwd.Desc.text);
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) == held + 1));
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
+
+    [Fact]
+    public void TheWorldBossKilledStandsAsAGraveItsLastHitPaysAndTheHallNamesTheKiller()
+    {
+        GameServer.StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            // the wolf (monster 2002) is the map's world boss; the player goes next to it and strikes
+            BaseController wolf = null;
+            Assert.True(TestWorld.Until(() => (wolf = System.Array.Find(GameObject.Find("ManagerControl/monsterParent").GetComponentsInChildren<BaseController>(), m => m.components.health.maxHp == 300)) != null));
+            int pouches = PlayerManager.bagPacks.GetItemCount(104);
+            PlayController.Instance.components.aiMgr.MoveToPt(35, 35, 0);
+            Assert.True(TestWorld.Until(() => Vector3.Distance(PlayController.Instance.CacheTrans.position, new Vector3(35, 0, 35)) < 0.5f));
+            for (int i = 0; i < 60 && !Shown("BossGraveManager/bossgrave_2002"); i++)
+            {
+                Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton" + (i % 3));
+                Program.Run(20);
+            }
+            Assert.True(Shown("BossGraveManager/bossgrave_2002"), "wolf at " + wolf.components.health.currenthp + ", player at " + PlayController.Instance.CacheTrans.position);
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(104) == pouches + 1));
+
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_crossboss");
+            Assert.EndsWith("hero", TestWorld.Label("GUIManager/crossServiceHall/crossBoss0/BossAnswerLab"));
+            Assert.Equal("30", TestWorld.Label("GUIManager/crossServiceHall/crossBoss0/BossLevelLab"));
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
+
+    [Fact]
+    public void ADiceThrowMovesThePieceAndItsWaitIsClearedForYb()
+    {
+        GameServer.StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_dice");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/PlayCrapsPanel/leftTimes") == "剩余次数:5"));
+            Vector3 start = GUIManager.PadPlayCraps.RoleTrs.localPosition;
+            TestWorld.Click("GUIManager/PlayCrapsPanel/btn_row");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/PlayCrapsPanel/leftTimes") == "剩余次数:4" && TestWorld.Label("GUIManager/PlayCrapsPanel/CDtime").Contains("冷却时间")));
+            Assert.True(TestWorld.Until(() => GUIManager.PadPlayCraps.RoleTrs.localPosition != start, 600));
+            // the piece walks its steps before the server hears it has arrived
+            Program.Run(300);
+
+            // the wait of 5 minutes costs 5 yb to clear; then the next throw goes
+            TestWorld.Click("GUIManager/PlayCrapsPanel/btn_clearcd");
+            Assert.Equal("是否花费5元宝清除掷骰冷却时间？", TestWorld.Label("GUIManager/UIToolTipManager/ToolSystemTip/labTitle"));
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolSystemTip/btnSure");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/ybLabel") == "195"));
+            TestWorld.Click("GUIManager/PlayCrapsPanel/btn_row");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/PlayCrapsPanel/leftTimes") == "剩余次数:3"));
         }
         finally
         {

@@ -1,53 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using GameServer;
-using NetSocket;
-using NetSocket.Request;
 using UnityEngine;
 using Xunit;
 
 // 战斗: 技能栏, 打怪, 掉落与拾取, 挂机
 public class FightTests
 {
-    // 客户端: 数据, 界面管理(头顶文字)在主角生成之前就有, 角色是战士
-    static PlayController World(float x, float z)
-    {
-        TestWorld.Screens();
-        PlayerManager.characterInfo.carr = 1;
-        PlayerManager.characterInfo.camp = 0;
-        return PlayerJobsTests.Player(x, z);
-    }
-
-    [Fact]
-    public void SkillButtonPressStartsItsCooldownWhichBlocksTheNextCastAndALockedSlotCastsNothing()
-    {
-        PlayController pc = World(0.5f, 0.5f);
-        GUIManager.MainGUIPanel.ShowPad(true);
-        Engine.Step();
-        PlayerSkillUseController bar = PlayerSkillUseController.Instance;
-        using (TestWorld.Server server = new TestWorld.Server())
-        {
-            s2c_get_skill_info_res info = new s2c_get_skill_info_res();
-            info.skills = new List<skillsInfo> {
-                new skillsInfo { skid = 1001, sklvl = 1 },
-                new skillsInfo { skid = 1002, sklvl = 1, bkid = 1, bk_lvl = 1 } };
-            info.books = new List<skillbooks> { new skillbooks { bkid = 1, bk_lvl = 1 } };
-            TestWorld.Receive(info);
-            Assert.Equal(SystemManager.database.GetLanguagePark("ui_text", "30js"), bar.skillbutton3.locklable.text);
-
-            bar.skillbutton1.skillGo.SendMessage("OnClick");
-            Engine.Step();
-            SkillCoolDownCom cd = bar.skillbutton1.skillGo.GetComponent<SkillCoolDownCom>();
-            Assert.True(cd.cdMask.gameObject.activeSelf);
-            Assert.Equal("3", cd.cdLabel.text);
-            Assert.False(pc.components.skillmgr.UseSkill(bar.skillbutton1.skillId));
-            Assert.False(pc.components.skillmgr.UseSkill(bar.skillbutton3.skillId));
-        }
-    }
-
-    // 地图上离主角最近的怪物
+    // 地图上离主角最近的活着的怪物
     static BaseController Nearest()
     {
         BaseController best = null;
@@ -61,8 +19,59 @@ public class FightTests
         return best;
     }
 
+    // 掉了血的怪物
+    static BaseController Hurt()
+    {
+        foreach (BaseController m in GameObject.Find("ManagerControl/monsterParent").GetComponentsInChildren<BaseController>())
+        {
+            if (m.components.health.currenthp < m.components.health.maxHp)
+            {
+                return m;
+            }
+        }
+        return null;
+    }
+
+    static string Exp()
+    {
+        return TestWorld.Label("GUIManager/MainGUIPanel/expLabel");
+    }
+
     [Fact]
-    public void SkillsFromTheBarHurtTheNearestMonsterAndTheKillGivesItsExpAndADropThatIsPickedUpOntoItsStack()
+    public void TheLearnedSkillsAreListedAndOnTheBarACastCoolsDownAndALockedSlotCastsNothing()
+    {
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_skill");
+            Assert.Equal("whirl Lv.1", TestWorld.Label("GUIManager/SkillPanel/Page0/SkillList/1002/name"));
+            Assert.Equal("charge Lv.1", TestWorld.Label("GUIManager/SkillPanel/Page0/SkillList/1003/name"));
+            TestWorld.Click("GUIManager/SkillPanel/btn_close");
+
+            // skill 1002 (level 1) takes 60 hp of a monster near and cools down for 3 seconds: a second press meanwhile casts nothing
+            Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton1");
+            Assert.Equal("3", TestWorld.Label("GUIManager/MainGUIPanel/SkillBar/skillbutton1/cdLabel"));
+            Assert.True(TestWorld.Until(() => Hurt() != null));
+            BaseController mon = Hurt();
+            int hp = mon.components.health.currenthp;
+            Assert.True(hp <= 40);
+            Assert.NotNull(GameObject.Find("GUIManager/MainGUIPanel/SkillBar/skillbutton1/cdMask"));
+            Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton1");
+            // the slot of level 30 is locked
+            Assert.Equal("30级解锁", TestWorld.Label("GUIManager/MainGUIPanel/SkillBar/skillbutton3/skillLock0/locklable0"));
+            Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton3");
+            Program.Run(30);
+            Assert.Equal(hp, mon.components.health.currenthp);
+            Assert.Equal(mon, Hurt());
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
+
+    [Fact]
+    public void SkillsKillTheNearestMonsterForItsExpAndAutoFightKillsTheNext()
     {
         StandInServer server = TestWorld.EnterWorld();
         try
@@ -70,23 +79,40 @@ public class FightTests
             Assert.True(TestWorld.Until(() => Nearest() != null));
             BaseController mon = Nearest();
             Assert.True(Vector3.Distance(mon.transform.position, new Vector3(32, 0, 32)) < 3f);
-            Assert.Equal(100, mon.components.health.maxHp);
-            Assert.Equal("0/1000", TestWorld.Label("GUIManager/MainGUIPanel/expLabel"));
+            Assert.Equal("0/1000", Exp());
             Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton1");
-            // 技能1002(1级)打掉60血
             Assert.True(TestWorld.Until(() => mon.components.health.currenthp < 100));
-            Assert.True(mon.components.health.currenthp <= 40);
             Program.Command("click GUIManager/MainGUIPanel/SkillBar/skillbutton2");
-            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/expLabel") == "20/1000"));
-            Transform drops = GameObject.Find("ManagerControl/dropItemParent").transform;
-            Assert.True(TestWorld.Until(() => drops.childCount == 1));
-            // 死了的怪物从地图上消失(死亡动作跑完), 不留着0血站着
+            Assert.True(TestWorld.Until(() => Exp() == "20/1000"));
+            // the dead monster leaves the map (its death played out), it doesn't stand with 0 hp
             Assert.True(TestWorld.Until(() => !mon.gameObject.activeSelf));
 
-            // 挂机去捡起掉落: 同一物品叠在原来的格子上
+            // auto-fight goes for the next one and kills it; a second click stops it
+            Program.Command("click GUIManager/MainGUIPanel/autoGameSprite");
+            Assert.Equal("zd_qx", GUIManager.MainGUIPanel.autoGameSprite.spriteName);
+            Assert.True(TestWorld.Until(() => Exp() == "40/1000", 1500));
+            Program.Command("click GUIManager/MainGUIPanel/autoGameSprite");
+            Assert.Equal("zd_zd", GUIManager.MainGUIPanel.autoGameSprite.spriteName);
+            Assert.Null(PlayController.Instance.components.aiMgr.CurAct);
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
+
+    [Fact]
+    public void AKillDropsItsItemWhichIsPickedUpOntoItsStack()
+    {
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
             int held = PlayerManager.bagPacks.GetItemCount(101);
             int cells = PlayerManager.bagPacks.BagItemPackIndexs.Count;
+            Transform drops = GameObject.Find("ManagerControl/dropItemParent").transform;
+            // the dummy drops a 金疮药 where it died; auto-fight picks it up onto the bag's stack of them
             Program.Command("click GUIManager/MainGUIPanel/autoGameSprite");
+            Assert.True(TestWorld.Until(() => drops.childCount == 1, 1500));
             Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) == held + 1, 1500));
             Assert.Equal(cells, PlayerManager.bagPacks.BagItemPackIndexs.Count);
             Program.Command("click GUIManager/MainGUIPanel/autoGameSprite");
@@ -100,7 +126,10 @@ public class FightTests
     [Fact]
     public void AutoFightLetsGoOfADeadTargetSoTheKillEndsAndTheNextCanStart()
     {
-        PlayController pc = World(2f, 1f);
+        TestWorld.Screens();
+        PlayerManager.characterInfo.carr = 1;
+        PlayerManager.characterInfo.camp = 0;
+        PlayController pc = TestWorld.Player(2f, 1f);
         AImgr ai = pc.components.aiMgr;
         ai.stop();
         MonsterController dead = new GameObject("dead").AddComponent<MonsterController>();

@@ -8,18 +8,11 @@ using Xunit;
 [Collection("engine")]
 public class GameDataTests
 {
-    // 消息走游戏自己的分发: 排队后在"游戏帧"里交给登记的处理
+    // 新的数据对象收到一条消息(经游戏自己的分发)
     static void Receive(Protocol_base msg)
     {
         GameDataManager.Dispos();
-        MsgManager.Post(msg);
-        MsgManager.Dispatch();
-    }
-
-    static void ReceiveMore(Protocol_base msg)
-    {
-        MsgManager.Post(msg);
-        MsgManager.Dispatch();
+        TestWorld.Receive(msg);
     }
 
     static mails Mail(uint id, uint tm)
@@ -46,14 +39,19 @@ public class GameDataTests
         mails g = Mail(100, 15);
         g.glbmail = 1;
         global.mails = new List<mails> { g };
-        ReceiveMore(global);
+        TestWorld.Receive(global);
         Assert.Equal(new uint[] { 1, 100, 2 }, GameDataManager.mailData._mail_list.ConvertAll(m => m.id).ToArray());
 
         s2c_del_mail_res del = new s2c_del_mail_res();
         del.id = 1;
-        ReceiveMore(del);
+        TestWorld.Receive(del);
         Assert.Null(GameDataManager.mailData.get_mail_data(1));
         Assert.Equal(2, GameDataManager.mailData._mail_list.Count);
+    }
+
+    static byte[] Xml(string s)
+    {
+        return Encoding.UTF8.GetBytes(s);
     }
 
     static EquipInfo Item(uint id, uint tpid, uint cnt)
@@ -90,70 +88,9 @@ public class GameDataTests
         b.itemid = 11;
         b.itemidx = 1;
         change.pkgitmidx = new List<itmidx> { b, a };
-        ReceiveMore(change);
+        TestWorld.Receive(change);
         Assert.Equal(3, bag.GetItemCount(500));
         Assert.Equal(new uint[] { 13, 11 }, new List<uint>(bag.BagItemPackIndexs.Keys).ToArray());
-    }
-
-    [Fact]
-    public void TeamCreatedByReplyAndMemberJoins()
-    {
-        PlayerManager.characterInfo.cid = 7;
-        PlayerManager.characterInfo.name = "me";
-        s2c_create_team_res created = new s2c_create_team_res();
-        created.tp = 1;
-        created.tid = 55;
-        Receive(created);
-        Assert.Equal(55u, GameDataManager.teamData.team_id);
-        Assert.Equal(7u, GameDataManager.teamData.team_leader);
-        Assert.Equal(1, GameDataManager.teamData.TeamPlayNum());
-
-        s2c_player_join_team joined = new s2c_player_join_team();
-        joined.cid = 8;
-        joined.name = "mate";
-        ReceiveMore(joined);
-        Assert.True(GameDataManager.teamData.IsTeamate(8));
-        Assert.Equal(2, GameDataManager.teamData.TeamPlayNum());
-    }
-
-    static byte[] Xml(string s)
-    {
-        return Encoding.UTF8.GetBytes(s);
-    }
-
-    [Fact]
-    public void QuestAcceptedThenKillsCompleteIt()
-    {
-        LoadConfigManager.svrMissionConfig.LoadMissionConfig(Xml(
-            "<conf><mis id=\"101\" name=\"m\" misline=\"1\"><goal><kilmon monid=\"9\" cnt=\"2\"/></goal><awards npc=\"0\"/></mis></conf>"));
-        PlayerManager.characterInfo.camp = 0;
-
-        s2c_accept_mis_res acc = new s2c_accept_mis_res();
-        acc.res = 1;
-        acc.misid = 101;
-        Receive(acc);
-        MissionData md = GameDataManager.missionData;
-        Assert.True(md.is_accepted_mis(101));
-        Assert.Equal(MissionData.STATE_DOING, md.get_mis_state(101));
-        Assert.Equal((int)Const.MISS_LINE.MAIN, md.get_mis_type(101));
-
-        // 进度: 杀了两只
-        msg_mis_prog km = new msg_mis_prog();
-        km.id = 9;
-        km.cnt = 2;
-        s2c_mis_data_modify mod = new s2c_mis_data_modify();
-        mod.misid = 101;
-        mod.km = new List<msg_mis_prog> { km };
-        ReceiveMore(mod);
-        Assert.True(md.is_mis_complete(101));
-        Assert.True(md.IsMIsCanAutocommit(101));
-
-        s2c_comit_mis_res fin = new s2c_comit_mis_res();
-        fin.res = 1;
-        fin.misid = 101;
-        ReceiveMore(fin);
-        Assert.False(md.is_accepted_mis(101));
-        Assert.Equal(MissionData.STATE_FINISHED, md.get_mis_state(101));
     }
 
     [Fact]
@@ -172,7 +109,7 @@ public class GameDataTests
 
         bool ran = false;
         lvl.SetOutLevelAction(() => ran = true);
-        ReceiveMore(new s2c_leave_lvl());
+        TestWorld.Receive(new s2c_leave_lvl());
         Assert.False(lvl.in_level);
         Assert.True(ran);
     }

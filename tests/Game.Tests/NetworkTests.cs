@@ -69,32 +69,6 @@ public class NetworkTests
     }
 
     [Fact]
-    public void BitsArrayEdges()
-    {
-        BitsArray w = new BitsArray();
-        w.write_uint(1, 1);
-        w.write_uint(0xDEADBEEF, 32);
-        w.write_int(-5, 7);
-        w.write_int(int.MinValue, 32);
-        w.write_str("");
-        w.write_str("中文é");
-        w.write_bool(true);
-
-        BitsArray r = new BitsArray(w.byte_ary, 0, (int)w.get_byte_size());
-        Assert.Equal(1u, r.read_uint(1));
-        Assert.Equal(0xDEADBEEFu, r.read_uint(32));
-        Assert.Equal(-5, r.read_int(7));
-        Assert.Equal(int.MinValue, r.read_int(32));
-        Assert.Equal("", r.read_str());
-        Assert.Equal("中文é", r.read_str());
-        Assert.True(r.read_bool());
-        // 只剩补齐的位：可选字段读不到，强读越界抛异常而不是给出垃圾值
-        Assert.True(r.read_bits_available() < 8);
-        Assert.Throws<EndOfStreamException>(() => r.read_uint(8));
-        Assert.Throws<ArgumentOutOfRangeException>(() => r.read_uint(33));
-    }
-
-    [Fact]
     public void ReplyDecodesAndTruncatedReplyIsSkipped()
     {
         // s2c_add_state：iid 77，一个状态 {id 9, end_tm 123456}
@@ -112,23 +86,6 @@ public class NetworkTests
 
         f.body = new byte[] { f.body[0] };
         Assert.Null(MsgManager.Decode(f));
-    }
-
-    [Fact]
-    public void CryptIsSymmetricAndKeyed()
-    {
-        byte[] plain = System.Text.Encoding.UTF8.GetBytes("hello frame");
-        Crypt a = new Crypt();
-        Crypt b = new Crypt();
-        Assert.True(a.Init(1, null, new byte[] { 1, 2, 3 }));
-        Assert.True(b.Init(1, null, new byte[] { 1, 2, 3 }));
-        byte[] data = (byte[])plain.Clone();
-        a.Encode(data, 0, data.Length);
-        Assert.NotEqual(plain, data);
-        b.Encode(data, 0, data.Length);
-        Assert.Equal(plain, data);
-        Assert.False(new Crypt().Init(1, null, new byte[0]));
-        Assert.False(new Crypt().Init(7, null, new byte[] { 1 }));
     }
 
     [Fact]

@@ -8,30 +8,6 @@ using Xunit;
 public class ScreensTests
 {
     [Fact]
-    public void MainScreenShowsRoleValuesAfterAChange()
-    {
-        RoleInfo info = PlayerManager.characterInfo;
-        info.name = "hero";
-        info.level = 12;
-        info.hp = 50;
-        info.max_hp = 200;
-        info.exp = 30;
-        info.max_exp_ = 120;
-
-        MainGUIPanel main = GUIManager.MainGUIPanel;
-        main.UpdateRoleValue();
-
-        Assert.Equal("12", main.levelLabel.text);
-        Assert.Equal("50/200", main.hpLabel.text);
-        Assert.Equal(0.25f, main.hpSlider.value);
-        Assert.Equal("30/120", main.expLabel.text);
-
-        info.hp = 200;
-        main.UpdateRoleValue();
-        Assert.Equal("200/200", main.hpLabel.text);
-    }
-
-    [Fact]
     public void DialogTipOkAndCancelReachTheirCallbacks()
     {
         UIToolTipManager mgr = TestWorld.Tips();

@@ -1,59 +1,57 @@
-using System;
-using System.IO;
 using GameServer;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
+// 设置: 画面等级, 同屏人数; 帧率低时改用低设置
 public class SettingsTests
 {
     [Fact]
     public void SettingsScreenTogglesChooseTheGraphicLevelAndTheSliderThePlayerNumber()
     {
-        TestWorld.Database();
-        SystemPanel panel = GUIManager.SystemPanel;
-        panel.ShowPad(true);
-        Engine.Step();
-        panel.transform.Find("SettingLevel0").gameObject.SendMessage("OnClick");
-        Assert.Equal(0, Singleton<SystemSettingData>.Instance.GraphicLevel);
-        Assert.Equal("0", GameDataManager.systemData.get_cache_data("ShowLevel"));
-        panel.transform.Find("SettingLevel3").gameObject.SendMessage("OnClick");
-        Assert.Equal(3, Singleton<SystemSettingData>.Instance.GraphicLevel);
-        Assert.False(panel.SettingLevelToggles[0].value);
-
-        panel.showPlayerNum.value = 0.4f;
-        Assert.Equal("20", panel.showPlayerLabel.text);
-        Assert.Equal(20, Singleton<SystemSettingData>.Instance.ShowPlayerNumArround);
-        panel.transform.Find("btn_close").gameObject.SendMessage("OnClick");
-        Assert.False(panel.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void WithTheClientAddressSetTheUpdateStepHandsItToThePlatform()
-    {
-        ServerSettings s = ServerSettings.FromEnvironment(Path.GetDirectoryName(Application.dataPath));
-        s.ApkUrl = "http://127.0.0.1/game.apk";
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
+        StandInServer server = TestWorld.EnterWorld();
         try
         {
-            Engine.Reset();
-            Scenes.Server = s;
-            Scenes.Register();
-            SceneManager.LoadScene("UpdateStep");
-            for (int i = 0; i < 5; i++)
-            {
-                Engine.Step();
-            }
+            SystemPanel panel = GUIManager.SystemPanel;
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_setting");
+            TestWorld.Click("GUIManager/SystemPanel/SettingLevel0");
+            Assert.Equal(0, Singleton<SystemSettingData>.Instance.GraphicLevel);
+            Assert.Equal("0", GameDataManager.systemData.get_cache_data("ShowLevel"));
+            TestWorld.Click("GUIManager/SystemPanel/SettingLevel3");
+            Assert.Equal(3, Singleton<SystemSettingData>.Instance.GraphicLevel);
+            Assert.False(panel.SettingLevelToggles[0].value);
+
+            Program.Command("slide GUIManager/SystemPanel/showPlayerNum 0.4");
+            Assert.Equal("20", panel.showPlayerLabel.text);
+            Assert.Equal(20, Singleton<SystemSettingData>.Instance.ShowPlayerNumArround);
+            TestWorld.Click("GUIManager/SystemPanel/btn_close");
+            Assert.False(panel.gameObject.activeSelf);
         }
         finally
         {
-            Console.SetOut(console);
-            Scenes.Server = null;
-            Engine.Reset();
+            TestWorld.Stop(server);
         }
-        Assert.Contains("DownLoadNewApk(http://127.0.0.1/game.apk)", log.ToString());
-        Assert.DoesNotContain("update step DownLoadFiles", log.ToString());
+    }
+
+    [Fact]
+    public void LowFrameRateOffersLowSettingsAndLeavingTheMapRestoresThem()
+    {
+        TestWorld.Screens();
+        GameManager gm = GameManager.Instance;
+        TestWorld.Tips();
+        gm.setSettingLevel(2, 10);
+
+        // 进入需要检测帧率的地图; 检测到平均帧率过低
+        gm.AutoCheckSwicthFps();
+        gm.OnFpsChanged(5);
+        UIToolSystemTip tip = UIToolTipManager.Instance.ToolSystemTip;
+        Assert.True(tip.gameObject.activeSelf);
+        tip.OnClickSure();
+        Assert.Equal(0, Singleton<SystemSettingData>.Instance.GraphicLevel);
+        Assert.Equal(0, GUIManager.SystemPanel.settingLevel);
+        Assert.Equal("2", GUIManager.SystemPanel.showPlayerLabel.text);
+
+        gm.SwitchSettingBack();
+        Assert.Equal(2, Singleton<SystemSettingData>.Instance.GraphicLevel);
+        Assert.Equal("10", GUIManager.SystemPanel.showPlayerLabel.text);
     }
 }

@@ -9,9 +9,18 @@ using NetSocket.Request;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in is one static world: test classes must not step it at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // 几组测试共用的游戏世界: 装好发行表格的数据库, 经游戏分发收到的消息, 在本机回环上截下发出的请求
 public static class TestWorld
 {
+    // 服务器时间(秒)
+    public static uint Now
+    {
+        get { return (uint)(Connection.cur_server_tm / 1000); }
+    }
+
     private static DataBase _loaded;
 
     // 场景里的 DataBase (宿主的 database 预制体), 各表格从 StreamingAssets/DataBase 读入
@@ -226,7 +235,12 @@ public static class TestWorld
     // README 里的进入世界: 以 test 登录, 快速选服, 建角色 name, 等到主角站在地图上
     public static GameServer.StandInServer EnterWorld(string name = "hero")
     {
-        GameServer.StandInServer server = LoginStep(900);
+        return IntoWorld(LoginStep(900), name);
+    }
+
+    // 登录界面起: 以 test 登录, 快速选服, 建角色 name, 等到主角站在地图上
+    public static GameServer.StandInServer IntoWorld(GameServer.StandInServer server, string name = "hero")
+    {
         Program.Command("type LoginPanel/login/_username test");
         Program.Command("type LoginPanel/login/_password " + server.Settings.Password);
         Program.Command("click LoginPanel/login/btn_Login");
@@ -263,6 +277,58 @@ public static class TestWorld
         server.Stop();
         Engine.Reset();
         SystemManager.serverList.Clear();
+    }
+
+    // 主角站在 (x, z): 没有时生成(不经服务器)
+    public static PlayController Player(float x, float z)
+    {
+        PlayController pc = PlayController.Instance;
+        if (pc == null)
+        {
+            pc = new GameObject("PlayController").AddComponent<PlayController>();
+        }
+        if (!pc.IsCompInitialed_get)
+        {
+            pc.Spawn(PlayerManager.characterInfo);
+            for (int i = 0; i < 100 && !pc.IsCompInitialed_get; i++)
+            {
+                Engine.Step();
+            }
+        }
+        pc.CacheTrans.position = new Vector3(x, 0, z);
+        return pc;
+    }
+
+    // 商城的 tab 页上买 cnt 个 tpid(买的提示里加到 cnt 再买), 商城还开着
+    public static void Buy(int tab, uint tpid, int cnt)
+    {
+        Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
+        Click("GUIManager/Pad_Shop/tab" + tab);
+        Assert.True(Until(() => GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods" + tpid) != null));
+        Click("GUIManager/Pad_Shop/goodsGrid/goods" + tpid);
+        for (int i = 1; i < cnt; i++)
+        {
+            Click("GUIManager/UIToolTipManager/ToolTipShop/btn_add");
+        }
+        Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+    }
+
+    // 好友页上按名字加 name 为好友(不在视野里的也行), 等到他在好友列表里
+    public static void Befriend(string name)
+    {
+        int before = GameDataManager.buddyData.getBuddyCnt(1);
+        Click("GUIManager/MainGUIPanel/FunctionBtns/btn_friend");
+        Click("GUIManager/FriendPanel/Toggle_4");
+        Click("GUIManager/FriendPanel/btn_add");
+        Program.Command("type GUIManager/FriendPanel/friendName " + name);
+        Click("GUIManager/FriendPanel/addfriendPanel/btn_sure");
+        Assert.True(Until(() => GameDataManager.buddyData.getBuddyCnt(1) == before + 1));
+    }
+
+    // 屏幕中间飘过的提示
+    public static string PopTip()
+    {
+        return UIToolTipManager.Instance.ToolPopTip.msgLabel.text;
     }
 
     // 路径上的标签文字(没有时为空)

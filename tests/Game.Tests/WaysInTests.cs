@@ -5,7 +5,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The ways in, run by the host's typed commands: registering, the character toggles, the way back, drag and Escape.
+// The ways in, run by the host's typed commands: registering, the character toggles, the way back, drag and Escape;
+// the tables and the configs the screens read.
 public class WaysInTests
 {
     [Fact]
@@ -54,6 +55,8 @@ public class WaysInTests
             Program.Run(5);
             Program.Command("click CharacterBuilder/sexToggleParent/btn_sex1");
             Program.Command("click CharacterBuilder/carrToggleParent/btn_job2");
+            // the chosen job's description shows, the others' don't
+            Assert.True(GameObject.Find("CharacterBuilder/2") != null && GameObject.Find("CharacterBuilder/1") == null && GameObject.Find("CharacterBuilder/3") == null);
             Program.Command("type CharacterBuilder/mCharBuilderPanel/playerName mage");
             Program.Command("click CharacterBuilder/mCharBuilderPanel/btn_creat");
             Assert.True(TestWorld.Until(() => SceneManager.GetActiveScene().name == Scenes.MapLevel && GameObject.Find("GUIManager/MainGUIPanel/FunctionBtns") != null));
@@ -78,6 +81,29 @@ public class WaysInTests
             Program.Command("click CharacterBuilder/mCharChoosePanel/btn_del");
             Program.Command("click CharacterBuilder/delTip/btn_sure");
             Assert.True(TestWorld.Until(() => CharacterBuilder.instance.mCharBuilderPanel.activeSelf && SystemManager.instance.mCharList.Count == 0));
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
+
+    [Fact]
+    public void TheTablesAndTheConfigsDownloadedAfterTheLoginFillTheScreens()
+    {
+        // a new start: no server config read yet
+        LoadConfigManager.DisposSvrConfig();
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            // the level config came from the config service, each difficulty under its lv
+            Cross.Variant level = LoadConfigManager.svrLevelConfig.get_level_data(4);
+            Assert.Equal(2, level["diff_lvl"][2]["lv"]._int);
+            Assert.Equal(300, level["diff_lvl"][2]["score_awd_tm"][1]["tm"]._int);
+            // the copy map's cards: named by the language table, their level from the level config
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_copymap");
+            Assert.Equal("关卡:第三关", TestWorld.Label("GUIManager/Pad_CopyMap/cardGrid/2/UpText"));
+            Assert.Equal("1", TestWorld.Label("GUIManager/Pad_CopyMap/cardGrid/2/LevelText"));
         }
         finally
         {

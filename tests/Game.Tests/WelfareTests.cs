@@ -7,30 +7,10 @@ using Xunit;
 [Collection("engine")]
 public class WelfareTests
 {
-    [Fact]
-    public void RechargeTabListsThePackagesAndChoosingOneShowsNotPaid()
-    {
-        TestWorld.Database();
-        TestWorld.Tips();
-        Pad_Shop shop = GUIManager.PadShop;
-        shop.ShowPad(true, 2);
-        Transform row = shop.goodsGrid.transform.Find("recharge1");
-        Assert.Equal(SystemManager.database.Recharges.Length, shop.goodsGrid.transform.childCount);
-
-        row.gameObject.SendMessage("OnClick");
-        Assert.Equal("未支付", UIToolTipManager.Instance.ToolPopTip.msgLabel.text);
-        shop.ShowPad(false);
-    }
-
     // 经验条上已有的经验
     static int Exp()
     {
         return int.Parse(TestWorld.Label("GUIManager/MainGUIPanel/expLabel").Split('/')[0]);
-    }
-
-    static string PopTip()
-    {
-        return UIToolTipManager.Instance.ToolPopTip.msgLabel.text;
     }
 
     [Fact]
@@ -92,45 +72,11 @@ public class WelfareTests
             TestWorld.Click("GUIManager/Pad_GiftBag/ActiveItemPage/ExBtn");
             Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) == held + 2));
             TestWorld.Click("GUIManager/Pad_GiftBag/ActiveItemPage/ExBtn");
-            Assert.True(TestWorld.Until(() => PopTip() == "该激活码已被使用"));
+            Assert.True(TestWorld.Until(() => TestWorld.PopTip() == "该激活码已被使用"));
             Program.Command("type GUIManager/Pad_GiftBag/ActivationCode NOSUCHCODE");
             TestWorld.Click("GUIManager/Pad_GiftBag/ActiveItemPage/ExBtn");
-            Assert.True(TestWorld.Until(() => PopTip() == "激活码无效"));
+            Assert.True(TestWorld.Until(() => TestWorld.PopTip() == "激活码无效"));
             Assert.Equal(held + 2, PlayerManager.bagPacks.GetItemCount(101));
-        }
-        finally
-        {
-            TestWorld.Stop(server);
-        }
-    }
-
-    [Fact]
-    public void ShopTabsListTheirOwnGoodsWhatTheGoldPaysForIsBoughtAndTheVipItemMakesTheCharacterVip()
-    {
-        StandInServer server = TestWorld.EnterWorld();
-        try
-        {
-            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
-            TestWorld.Click("GUIManager/Pad_Shop/tab4");
-            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods202") != null));
-            Assert.Null(GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods101"));
-            // 布甲要5000金币, 身上1000: 不卖, 提示金币不足
-            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods202");
-            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
-            Assert.True(TestWorld.Until(() => PopTip() == "金币不足"));
-            Assert.Equal(0, PlayerManager.bagPacks.GetItemCount(202));
-            Assert.Equal("1000", GUIManager.MainGUIPanel.goldLabel.text);
-            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods201");
-            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
-            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(201) == 1 && GUIManager.MainGUIPanel.goldLabel.text == "700"));
-            TestWorld.Click("GUIManager/Pad_Shop/btn_close");
-
-            // VIP 页买下 VIP 道具, 用掉即成 VIP
-            Assert.False(PlayerManager.characterInfo.isVip);
-            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_vip");
-            TestWorld.Click("GUIManager/Pad_Vip/btn_buy");
-            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
-            Assert.True(TestWorld.Until(() => PlayerManager.characterInfo.isVip));
         }
         finally
         {
@@ -161,7 +107,135 @@ public class WelfareTests
     }
 
     [Fact]
-    public void TheCloakExchangeTakesTheRecipesCostAndIsRefusedWithTooFewItems()
+    public void TodayIsSignedAnActivityBoxOpensAndTheAnsweredQuestionsPayTheirAward()
+    {
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            int today = APP.Instance.timer.ConvertIntDateTime(TestWorld.Now).Day;
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_welfare");
+            TestWorld.Click("GUIManager/Pad_GiftBag/Login");
+            TestWorld.Click("GUIManager/Pad_GiftBag/GiftChild" + (today - 1));
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_GiftBag/GiftChild" + (today - 1) + "/signed") != null));
+            Assert.Equal("1", TestWorld.Label("GUIManager/Pad_GiftBag/SignCount"));
+
+            // the first activity box needs no points
+            int potions = PlayerManager.bagPacks.GetItemCount(101);
+            TestWorld.Click("GUIManager/Pad_GiftBag/Active");
+            TestWorld.Click("GUIManager/Pad_GiftBag/BingYBtn0");
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) == potions + 1));
+
+            // the questionnaire: every question answered, or nothing is sent
+            TestWorld.Click("GUIManager/Pad_GiftBag/Q&A");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_GiftBag/QuestionChild0/question") == "你喜欢这个游戏吗？"));
+            TestWorld.Click("GUIManager/Pad_GiftBag/QuestionChild0/answer0");
+            TestWorld.Click("GUIManager/Pad_GiftBag/QuestionButton");
+            Assert.Equal("请回答全部问题", TestWorld.PopTip());
+            TestWorld.Click("GUIManager/Pad_GiftBag/QuestionChild1/answer1");
+            TestWorld.Click("GUIManager/Pad_GiftBag/QuestionButton");
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(202) == 1));
+            Assert.Equal(4, PlayerManager.bagPacks.GetItemCount(104));
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
+
+    [Fact]
+    public void TheShopSellsWhatTheGoldPaysForTheVipItemMakesTheCharacterVipAndTheFirstRechargeIsNotPaid()
+    {
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
+            TestWorld.Click("GUIManager/Pad_Shop/tab4");
+            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods202") != null));
+            Assert.Null(GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods101"));
+            // 布甲要5000金币, 身上1000: 不卖, 提示金币不足
+            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods202");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => TestWorld.PopTip() == "金币不足"));
+            Assert.Equal(0, PlayerManager.bagPacks.GetItemCount(202));
+            Assert.Equal("1000", GUIManager.MainGUIPanel.goldLabel.text);
+            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods201");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(201) == 1 && GUIManager.MainGUIPanel.goldLabel.text == "700"));
+            // opened again: the hot tab, and the gold tab still answers
+            TestWorld.Click("GUIManager/Pad_Shop/btn_close");
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
+            Assert.NotNull(GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods46001"));
+            TestWorld.Click("GUIManager/Pad_Shop/tab4");
+            Assert.NotNull(GameObject.Find("GUIManager/Pad_Shop/goodsGrid/goods202"));
+            TestWorld.Click("GUIManager/Pad_Shop/btn_close");
+
+            // VIP 页买下 VIP 道具, 用掉即成 VIP, 开着的页写出剩余天数
+            Assert.False(PlayerManager.characterInfo.isVip);
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_vip");
+            TestWorld.Click("GUIManager/Pad_Vip/btn_buy");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => PlayerManager.characterInfo.isVip && TestWorld.Label("GUIManager/Pad_Vip/day").Contains("VIP剩余天数")));
+            Assert.EndsWith("[-]30", TestWorld.Label("GUIManager/Pad_Vip/day"));
+            TestWorld.Click("GUIManager/Pad_Vip/btn_close");
+
+            // 首充: 没充过值, 按钮去充值页; 平台的支付没有付款
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_firstrecharge");
+            Assert.Equal("前往充值", TestWorld.Label("GUIManager/FirstRecharge/BtnText"));
+            int held = PlayerManager.bagPacks.BagItemPackIndexs.Count;
+            TestWorld.Click("GUIManager/FirstRecharge/btn_receive");
+            Assert.Equal(SystemManager.database.Recharges.Length, GUIManager.PadShop.goodsGrid.transform.childCount);
+            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/recharge1");
+            Assert.Equal("未支付", TestWorld.PopTip());
+            Program.Run(15);
+            Assert.Equal(held, PlayerManager.bagPacks.BagItemPackIndexs.Count);
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
+
+    [Fact]
+    public void YbSpentOnTheGiveBackRaisesTheLevelAndReachesTheFestivalsSpendingGoalAndTheNewServersYbRanking()
+    {
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            // the give-back of both rows for yuanbao: 2 missed days, 60 yb; its 1000 exp raise the level
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_welfare");
+            TestWorld.Click("GUIManager/Pad_GiftBag/GetBack");
+            TestWorld.Click("GUIManager/Pad_GiftBag/RightButton");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_GiftBag/GetBackChild1/nameLabel").Length > 0));
+            TestWorld.Click("GUIManager/Pad_GiftBag/GetBackResContent/MoneyGetAll");
+            Assert.Equal("花费60元宝找回全部奖励？", TestWorld.Label("GUIManager/UIToolTipManager/ToolDialogTip/title"));
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/ybLabel") == "140" && TestWorld.Label("GUIManager/MainGUIPanel/levelLabel") == "2"));
+            Assert.Equal("0/2000", TestWorld.Label("GUIManager/MainGUIPanel/expLabel"));
+            TestWorld.Click("GUIManager/Pad_GiftBag/Closed");
+
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_festival");
+            TestWorld.Click("GUIManager/Pad_FestivalActive/leftBtnGrid/LeftButton5");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_FestivalActive/Content5_TimeLabel").Contains("当前消耗：60")));
+            // the goal of 5 yb is reached: its award is taken once
+            int held = PlayerManager.bagPacks.GetItemCount(101);
+            TestWorld.Click("GUIManager/Pad_FestivalActive/Content4/Goal0/GetBtn0");
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) == held + 1));
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_FestivalActive/Content4/Goal0/GetBtn0/Label0") == "已领取"));
+            TestWorld.Click("GUIManager/Pad_FestivalActive/LeftUp/Title/Close");
+
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_newserver");
+            TestWorld.Click("GUIManager/NewServerActive/Tab2");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/NewServerActive/ybRankLabel") == "1  60"));
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
+
+    [Fact]
+    public void TheCloakExchangeTakesTheRecipesCostARefusalIsToldAndTheScoreShopWantsScore()
     {
         StandInServer server = TestWorld.EnterWorld();
         try
@@ -172,14 +246,26 @@ public class WelfareTests
             TestWorld.Click("GUIManager/Pad_CopyMap/NineContentObj/btn_cloak");
             TestWorld.Click("GUIManager/Pad_Cloak/btn_exchange");
             Program.Run(10);
-            for (int i = 0; i < 3; i++)
-            {
-                TestWorld.Click("GUIManager/CloakConvertPanel/CloakExchange/ExchangeItem");
-                Program.Run(10);
-            }
             // 每次2个金疮药换1把铁剑: 5个只够换两次
+            TestWorld.Click("GUIManager/CloakConvertPanel/CloakExchange/plusToMax");
+            Assert.Equal("2", GUIManager.CloakConvertPanel.CloakExchange.GetComponent<Cloakexchange>().ItemCnt.value);
+            TestWorld.Click("GUIManager/CloakConvertPanel/CloakExchange/ExchangeItem");
             Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(201) == 2));
             Assert.Equal(1, PlayerManager.bagPacks.GetItemCount(101));
+            TestWorld.Click("GUIManager/CloakConvertPanel/CloakExchange/ExchangeItem");
+            Assert.True(TestWorld.Until(() => TestWorld.PopTip() == "材料不足"));
+            TestWorld.Click("GUIManager/CloakConvertPanel/CloakExchange/Close");
+            TestWorld.Click("GUIManager/CloakConvertPanel/btn_close");
+
+            // the score shop: 10 score a helmet, a new character has none
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_copymap");
+            TestWorld.Click("GUIManager/Pad_CopyMap/btn_tower");
+            TestWorld.Click("GUIManager/Pad_CopyMap/NineContentObj/btn_scoreshop");
+            Assert.Equal("皮盔 10", TestWorld.Label("GUIManager/CloakConvertPanel/scoreGrid/item203/Label"));
+            TestWorld.Click("GUIManager/CloakConvertPanel/scoreGrid/item203");
+            TestWorld.Click("GUIManager/CloakConvertPanel/CloakExchange/ExchangeItem");
+            Assert.True(TestWorld.Until(() => TestWorld.PopTip() == "操作失败"));
+            Assert.Equal(1, PlayerManager.bagPacks.GetItemCount(203));
         }
         finally
         {

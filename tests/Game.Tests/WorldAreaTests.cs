@@ -25,18 +25,52 @@ public class WorldAreaTests
     }
 
     [Fact]
-    public void NpcsNearTheStartAJumpAndTheTalkMissionFromTheTrack()
+    public void TheKeysWalkThePlayerACrossPointJumpsItAndAWallAndTheMapsEdgeStopIt()
     {
         StandInServer server = TestWorld.EnterWorld();
         try
         {
+            Assert.Equal(Player(), GameObject.Find("FreeLookCam").transform.position);
+            // S walks south; the cross point two grids behind the start makes the player jump ahead
+            for (int i = 0; i < 8; i++)
+            {
+                Program.Command("key S");
+            }
+            Assert.True(TestWorld.Until(() => Player() == new Vector3(32, 0, 24)));
+            // W: the wall the jump went over stops the player
+            for (int i = 0; i < 20; i++)
+            {
+                Program.Command("key W");
+            }
+            Program.Run(10);
+            Assert.True(Player().z > 24f && Player().z < 28f, "at " + Player());
+            // S walks south as far as the map goes, not off it
+            for (int i = 0; i < 200; i++)
+            {
+                Program.Command("key S");
+            }
+            Program.Run(10);
+            Assert.True(Player().z > -1f && Player().z < 3f, "at " + Player());
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
+
+    [Fact]
+    public void TheTrackLeadsToTheMissionsNpcsAndAHandedInMissionPaysItsAward()
+    {
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            // the task screen lists the mission line on its first opening
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_task");
+            Assert.Contains("拜见铁匠", TestWorld.Label("GUIManager/TaskPanel/misParent/Template_mis0(Clone)/content"));
+            Assert.Equal("前往", TestWorld.Label("GUIManager/TaskPanel/btn_go_label"));
+            TestWorld.Click("GUIManager/TaskPanel/btn_close");
             // the near NPC stands, the far one waits until the player comes close
             Assert.Null(GameObject.Find("ManagerControl/npcParent/NPC_102"));
-            Assert.Equal(Player(), GameObject.Find("FreeLookCam").transform.position);
-
-            // walking over the cross point two grids behind, the server makes the player jump ahead
-            PlayController.Instance.components.aiMgr.MoveToPt(32, 28, 0);
-            Assert.True(TestWorld.Until(() => Player().z == 24f));
 
             // the track walks the player to the mission's NPC; accepted, then handed in at the smith
             Program.Command("click GUIManager/MainGUIPanel/taskTrackLabel");

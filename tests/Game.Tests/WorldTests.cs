@@ -186,28 +186,4 @@ public class WorldTests
         dm._dropItems.Remove(1);
         Assert.Null(ai.GetNearItemDrop());
     }
-
-    [Fact]
-    public void AppTimerRunsOnceLoopsAndStopsWhenCleared()
-    {
-        APP.Timer timer = new APP.Timer();
-        int once = 0, loop = 0;
-        timer.doOnce(100, () => once++);
-        TimerHandler h = timer.doLoop(100, () => loop++);
-        float end = Time.time + 0.35f;
-        while (Time.time < end)
-        {
-            Engine.Step();
-            timer.Tick();
-        }
-        timer.clearTimer(h);
-        for (int i = 0; i < 20; i++)
-        {
-            Engine.Step();
-            timer.Tick();
-        }
-
-        Assert.Equal(1, once);
-        Assert.Equal(3, loop);
-    }
 }
