@@ -825,10 +825,10 @@ public class CopyEndPanel : PadBase {
 
     }
 
-    //关掉结算面板(返回键)也离开副本, 和点退出一样
+    //返回键关掉结算面板也离开副本, 和点退出一样
     public override void ShowPad(bool isShow)
     {
-        if (!isShow && gameObject.activeSelf)
+        if (!isShow && gameObject.activeSelf && Input.GetKeyUp(KeyCode.Escape))
         {
             OnClickExit();
         }

@@ -986,8 +986,18 @@ public class GUIManager : MonoBehaviour
                 int tab = i + 1;
                 UIEventListener.Get(tabs[i]).onClick = (go) => kf.OnClickTab(mode, tab);
             }
-            //领取当前活动的奖励, 关闭
-            EventDelegate.Add(kf.giftBuyBtn.onClick, () => GameDataManager.lguiNewKfActivityData._onEvtBack("getAwd", string.Empty));
+            //领取当前活动的奖励(超值礼包页是购买), 关闭
+            EventDelegate.Add(kf.giftBuyBtn.onClick, () =>
+            {
+                if (kf.curType == 9)
+                {
+                    GameDataManager.lguiNewKfActivityData._onEvtBack("buyShopAct", "0");
+                }
+                else
+                {
+                    GameDataManager.lguiNewKfActivityData._onEvtBack("getAwd", string.Empty);
+                }
+            });
             _button(panel.transform, "btn_close", kf.OnClickClose);
         }
         else if (panel is ClanPanel)

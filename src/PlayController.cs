@@ -155,7 +155,7 @@ public class PlayController : MovCharacterController
         }
         //前方是阻挡或地图外时不走
         Vector3 next = GetReadyBc().CacheTrans.position + dir;
-        if (MapManager.Instance == null || !MapManager.Instance.IsWalkAble((int)next.x, (int)next.z))
+        if (!MapManager.Instance.IsWalkAble((int)next.x, (int)next.z))
         {
             return;
         }

@@ -67,8 +67,7 @@ public class SkillPanel : PadBase
             item.name = skill.skid.ToString();
             item.gameObject.SetActive(true);
             GUIManager.Instance._LoadTexture(LoadConfigManager.svrSkillConfig.GetSkillIconName((int)skill.skid), item.GetComponent<UISprite>());
-            Variant conf = LoadConfigManager.svrSkillConfig.get_skill_conf((int)skill.skid);
-            item.GetChild(0).GetComponent<UILabel>().text = (conf != null ? conf["name"]._str : string.Empty) + " Lv." + skill.sklvl;
+            item.GetChild(0).GetComponent<UILabel>().text = SystemManager.database.GetLanguagePark("skillName", skill.skid.ToString()) + " Lv." + skill.sklvl;
             n++;
         }
         for (int i = n; i < SkillList.childCount; i++)

@@ -157,7 +157,30 @@ namespace Cross
                 state = "pass";
             }
             int score = GameDataManager.playerEnterData.GetLevelCntInfo(ltpid, 1)["score"]._int;
-            return APP.createGroup("needlvl", needlvl, "state", state, "select", select, "score", score);
+            Variant card = APP.createGroup("needlvl", needlvl, "state", state, "select", select, "score", score);
+            //最好成绩(用时最短的一档)的奖励: 经验, 金币, 物品
+            Variant best = null;
+            if (conf != null && conf["diff_lvl"]._arr[0].ContainsKey("score_awd_tm"))
+            {
+                foreach (Variant awd in conf["diff_lvl"]._arr[0]["score_awd_tm"]._arr)
+                {
+                    if (best == null || awd["tm"]._int < best["tm"]._int)
+                    {
+                        best = awd;
+                    }
+                }
+            }
+            if (best != null)
+            {
+                card["exp"] = best["exp"];
+                card["gold"] = best["gld"];
+                if (best.ContainsKey("itm"))
+                {
+                    card["itm_id"] = best["itm"]._arr[0]["id"];
+                    card["itm_cnt"] = best["itm"]._arr[0]["cnt"];
+                }
+            }
+            return card;
         }
 
         private List<Variant> _getPageLvls(int page)

@@ -250,12 +250,12 @@ namespace GameServer
             SendTeam(t, new TeamSetting { dir_join = leader != null && leader.dirJoin, ltpid = t.ltpid });
         }
 
-        // The team can go into its level: enough members (minply), all online and in no level.
-        bool TeamReady(ServerState.Team t)
+        // The team can go into its level: enough members (minply, unless count is false), all online and in no level.
+        bool TeamReady(ServerState.Team t, bool count = true)
         {
             LoadDungeon();
             XmlElement lvl;
-            if (!m_Levels.TryGetValue(t.ltpid, out lvl) || t.members.Count < Attr(lvl, "minply"))
+            if (!m_Levels.TryGetValue(t.ltpid, out lvl) || (count && t.members.Count < Attr(lvl, "minply")))
             {
                 return false;
             }
@@ -328,7 +328,8 @@ namespace GameServer
         {
             if (!TeamReady(t))
             {
-                m_State.SendTo(leader.cid, new CreateTeamRes { tp = 4, res = false, tid = t.tid, cid = leader.cid });
+                // a team that is only too small is told by the leader's own count (TeamScript.enterLevel)
+                m_State.SendTo(leader.cid, new CreateTeamRes { tp = 4, res = TeamReady(t, false), tid = t.tid, cid = leader.cid });
                 return;
             }
             t.asked = new Dictionary<uint, bool>();
@@ -868,6 +869,7 @@ namespace GameServer
         // Out of the level, back to where the character was.
         void leave_lvl(ServerState.Role r)
         {
+            Console.WriteLine("GameServer: " + r.info.name + " asks to leave " + (r.level == 0 ? "while in no level" : "level " + r.level));
             if (r.level == 0)
             {
                 return;

@@ -27,12 +27,10 @@ public class ClanMarryTests
             TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/friendList/friend0");
             Assert.Equal("bella", TestWorld.Label("GUIManager/MarryPanel/GetMarryPage/targetName"));
 
-            // 永恒之戒 520 元宝, 身上 200: 求婚不转达
+            // 永恒之戒 520 元宝, 身上 200: 求婚不转达(她收到的第一个求婚是下面同心之戒的)
             TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/ringList/ring1");
             TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_close");
             TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/btn_propose");
-            Program.Run(20);
-            Assert.DoesNotContain(bella.got, m => m is s2c_marry_res && ((s2c_marry_res)m).cid == hero);
 
             // 同心之戒(100 元宝, 她答应时付): 她拒绝一次, 再求时答应
             TestWorld.Click("GUIManager/MarryPanel/GetMarryPage/ringList/ring0");

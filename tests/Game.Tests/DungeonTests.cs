@@ -119,6 +119,9 @@ public class DungeonTests
         try
         {
             TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_copymap");
+            // the card shows the exp and gold of the level's best time
+            Assert.Equal("300", TestWorld.Label("GUIManager/Pad_CopyMap/cardGrid/2/_award1"));
+            Assert.Equal("30", TestWorld.Label("GUIManager/Pad_CopyMap/cardGrid/2/_award2"));
             TestWorld.Click("GUIManager/Pad_CopyMap/cardGrid/2");
             Assert.Equal("试炼副本", GUIManager.pad_CopyMap.lvlDesc.text);
             TestWorld.Click("GUIManager/Pad_CopyMap/enterBtn");

@@ -44,8 +44,8 @@ public class FightTests
         try
         {
             TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_skill");
-            Assert.Equal("whirl Lv.1", TestWorld.Label("GUIManager/SkillPanel/Page0/SkillList/1002/name"));
-            Assert.Equal("charge Lv.1", TestWorld.Label("GUIManager/SkillPanel/Page0/SkillList/1003/name"));
+            Assert.Equal("旋风斩 Lv.1", TestWorld.Label("GUIManager/SkillPanel/Page0/SkillList/1002/name"));
+            Assert.Equal("冲锋 Lv.1", TestWorld.Label("GUIManager/SkillPanel/Page0/SkillList/1003/name"));
             TestWorld.Click("GUIManager/SkillPanel/btn_close");
 
             // skill 1002 (level 1) takes 60 hp of a monster near and cools down for 3 seconds: a second press meanwhile casts nothing

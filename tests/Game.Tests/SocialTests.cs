@@ -72,14 +72,14 @@ public class SocialTests
             cara = new TestWorld.Peer(server, "cara");
             TestWorld.Befriend("bob");
 
-            // the team with a target is published; the friend menu invites bob, who accepts
+            // the team made for its level is published; the friend menu invites bob, who accepts
             TestWorld.Click("GUIManager/MainGUIPanel/teamBtn");
-            TestWorld.Click("GUIManager/TeamScript/CreatTeamBtn");
-            Assert.True(TestWorld.Until(() => GameDataManager.teamData.team_id != 0));
             TestWorld.Click("GUIManager/TeamScript/list2Tween/btn_baoshifb");
-            TestWorld.Click("GUIManager/TeamScript/AddGoalBtn");
-            TestWorld.Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
-            Program.Run(15);
+            TestWorld.Click("GUIManager/TeamScript/CreatTeamBtn");
+            Assert.True(TestWorld.Until(() => GameDataManager.teamData.team_id != 0 && GameDataManager.teamData.team_ltpid == 2));
+            // alone, the level that needs two is not entered
+            TestWorld.Click("GUIManager/TeamScript/enterCopyBtn");
+            Assert.True(TestWorld.Until(() => TestWorld.PopTip() == "队伍人数不足"));
             TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_friend");
             TestWorld.Click("GUIManager/FriendPanel/Toggle_1");
             TestWorld.Click("GUIManager/FriendPanel/listParent/template_firend0(Clone)");
@@ -95,9 +95,10 @@ public class SocialTests
             TestWorld.Click("GUIManager/MainGUIPanel/BottomTip6");
             TestWorld.Click("GUIManager/UIToolTipManager/ToolTeamTip/JoinPage/btn_refuse");
             Assert.Equal(team, cara.Wait<s2c_refuse_join_team_req>().team_id);
-            Assert.DoesNotContain("cara", GUIManager.MainGUIPanel.teamLabel.text);
             cara.Send(new c2s_join_team_req { team_id = team });
             Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/MainGUIPanel/BottomTip6") != null));
+            // the second request has reached the leader's screen: the refused one took nobody in
+            Assert.DoesNotContain("cara", GUIManager.MainGUIPanel.teamLabel.text);
             TestWorld.Click("GUIManager/MainGUIPanel/BottomTip6");
             TestWorld.Click("GUIManager/UIToolTipManager/ToolTeamTip/JoinPage/btn_agree");
             Assert.True(TestWorld.Until(() => GUIManager.MainGUIPanel.teamLabel.text.Contains("cara")));

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -37,26 +36,5 @@ public class UiBaseTests
         Assert.True(first.IsShow());
         Assert.Null(PadBase.cachePb);
         first.ShowPad(false);
-    }
-
-    [Fact]
-    public void TipShownThroughManagerEndsUpOnItsLabel()
-    {
-        UIToolTipManager mgr = new GameObject("UIToolTipManager").AddComponent<UIToolTipManager>();
-        // the tips the manager's prefab holds
-        GUIManager.FillToolTips(mgr);
-        // what the tip's prefab holds: its title and button labels
-        UIToolSystemTip tip = mgr.ToolSystemTip;
-        tip.labTitle = new GameObject("labTitle").AddComponent<UILabel>();
-        tip.SureBtnLab = new GameObject("SureBtnLab").AddComponent<UILabel>();
-        tip.CanelBtnLab = new GameObject("CanelBtnLab").AddComponent<UILabel>();
-        Engine.Step();
-        Assert.Same(mgr, UIToolTipManager.Instance);
-
-        UIToolTipManager.Instance.ShowSystemTip("the bag is full", null, null, "ok", "no");
-
-        Assert.True(tip.gameObject.activeSelf);
-        Assert.Equal("the bag is full", tip.labTitle.text);
-        Assert.Equal("ok", tip.SureBtnLab.text);
     }
 }

@@ -92,10 +92,13 @@ public class WelfareTests
         {
             TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_festival");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_FestivalActive/Content0/Day0/GetBtn/Label0") == "领取"));
+            // the day's gift shows what it gives: 1 金疮药 and 2 钱袋
+            Assert.Equal("104", GameObject.Find("GUIManager/Pad_FestivalActive/Content0/Day0/Item/02:GuiBagItem/uiIcon").GetComponent<UISprite>().spriteName);
             int held = PlayerManager.bagPacks.GetItemCount(101);
+            int pouches = PlayerManager.bagPacks.GetItemCount(104);
             TestWorld.Click("GUIManager/Pad_FestivalActive/Content0/Day0/GetBtn");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_FestivalActive/Content0/Day0/GetBtn/Label0") == "已领取"));
-            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) == held + 1));
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(101) == held + 1 && PlayerManager.bagPacks.GetItemCount(104) == pouches + 2));
             TestWorld.Click("GUIManager/Pad_FestivalActive/Content0/Day0/GetBtn");
             Program.Run(15);
             Assert.Equal(held + 1, PlayerManager.bagPacks.GetItemCount(101));
@@ -115,10 +118,12 @@ public class WelfareTests
             int today = APP.Instance.timer.ConvertIntDateTime(TestWorld.Now).Day;
             TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_welfare");
             TestWorld.Click("GUIManager/Pad_GiftBag/Login");
+            // the sign-in state has come: nothing signed yet
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_GiftBag/SignCount") == "0"));
             TestWorld.Click("GUIManager/Pad_GiftBag/GiftChild" + (today - 1));
             TestWorld.Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
-            Assert.True(TestWorld.Until(() => GameObject.Find("GUIManager/Pad_GiftBag/GiftChild" + (today - 1) + "/signed") != null));
-            Assert.Equal("1", TestWorld.Label("GUIManager/Pad_GiftBag/SignCount"));
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_GiftBag/SignCount") == "1"));
+            Assert.NotNull(GameObject.Find("GUIManager/Pad_GiftBag/GiftChild" + (today - 1) + "/signed"));
 
             // the first activity box needs no points
             int potions = PlayerManager.bagPacks.GetItemCount(101);
@@ -227,6 +232,18 @@ public class WelfareTests
             TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_newserver");
             TestWorld.Click("GUIManager/NewServerActive/Tab2");
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/NewServerActive/ybRankLabel") == "1  60"));
+
+            // the gift pack (100 yb) is bought from its tab; with 40 yb left the next is refused
+            TestWorld.Click("GUIManager/NewServerActive/Tab4");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/NewServerActive/giftLabel").Length > 0));
+            TestWorld.Click("GUIManager/NewServerActive/giftBuyBtn");
+            Assert.Equal("超值礼包", TestWorld.Label("GUIManager/UIToolTipManager/ToolTipShop/itemName"));
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => PlayerManager.bagPacks.GetItemCount(106) == 1 && TestWorld.Label("GUIManager/MainGUIPanel/ybLabel") == "40"));
+            TestWorld.Click("GUIManager/NewServerActive/giftBuyBtn");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => TestWorld.PopTip() == "元宝不足"));
+            Assert.Equal(1, PlayerManager.bagPacks.GetItemCount(106));
         }
         finally
         {

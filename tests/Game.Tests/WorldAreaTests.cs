@@ -50,7 +50,7 @@ public class WorldAreaTests
                 Program.Command("key S");
             }
             Program.Run(10);
-            Assert.True(Player().z > -1f && Player().z < 3f, "at " + Player());
+            Assert.True(Player().z >= 0f && Player().z < 3f, "at " + Player());
         }
         finally
         {
@@ -81,6 +81,8 @@ public class WorldAreaTests
             Assert.Equal("完成任务", GUIManager.NpcPanel.btnMissionLabel.text);
             Program.Command("click GUIManager/NpcPanel/btnMission");
             Assert.True(TestWorld.Until(() => Track().Contains("采集草药")));
+            // the level link reads the level and the entries left of its day's 2
+            Assert.Contains("[url=openui_CopyMap_1]经验副本(剩余2次)[/url]", Track());
             // the handed-in mission pays its award
             Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/expLabel") == "100/1000"));
         }

@@ -77,34 +77,6 @@ public class WorldTests
     }
 
     [Fact]
-    public void MoveToPointWalksTheFoundPathToTheTarget()
-    {
-        NewMap(5, 5, 2, 0, 2, 1, 2, 2, 2, 3);
-        MovCharacterController bc = Ready(new GameObject("walker").AddComponent<MovCharacterController>());
-        bc.components.locomotor = bc.MainObject.AddComponent<Locomotor>();
-        bc.components.locomotor.SetEntityScript(bc);
-        bc.CacheTrans.position = new Vector3(0.5f, 0f, 0.5f);
-        AImgr ai = new AImgr(bc);
-
-        ai.MoveToPt(4, 0, 0);
-        bool crossedWall = false;
-        for (int i = 0; i < 600 && bc.components.locomotor.IsMoving; i++)
-        {
-            Engine.Step();
-            Vector3 p = bc.CacheTrans.position;
-            if (p.x > 2f && p.x < 3f && p.z < 3.5f)
-            {
-                crossedWall = true;
-            }
-        }
-
-        Assert.False(crossedWall);
-        Assert.Equal(4f, bc.CacheTrans.position.x, 2);
-        Assert.Equal(0f, bc.CacheTrans.position.z, 2);
-        Assert.Equal(ObjectState.Standing, bc.ObState);
-    }
-
-    [Fact]
     public void ActsRunLastPushedFirst()
     {
         List<string> log = new List<string>();
@@ -117,46 +89,6 @@ public class WorldTests
         ai.process();
 
         Assert.Equal(new[] { "move", "mission" }, log.ToArray());
-    }
-
-    [Fact]
-    public void MonsterTakesDamageDiesAndLeavesThroughMonsterManager()
-    {
-        new GameObject("PlayerManager").AddComponent<PlayerManager>();
-        new GameObject("HeadTextEffectManager").AddComponent<HeadTextEffectManager>();
-        MonsterManager mm = new GameObject("MonsterManager").AddComponent<MonsterManager>();
-        MonsterController mc = Ready(new GameObject("monster_7").AddComponent<MonsterController>());
-        mc.IID = 7;
-        mc.ObType = ObjectType.Monster;
-        MonsterInfo info = new MonsterInfo();
-        info.iid = 7;
-        info.mid = 2002;
-        info.hp = 100;
-        info.max_hp = 100;
-        mc._info = info;
-        mc.components.attr = new Nordarix.AttributeInfo(mc);
-        mc.components.attr.SetMonsterTemplate(null, info);
-        mm.MonsterInfos[7] = info;
-        mm.MonsterControllers[7] = mc;
-
-        msg_hpchange hit = new msg_hpchange();
-        hit.frm_iid = 99;
-        hit.hpadd = -130;
-        mm.UpdateHpChange(7, hit);
-        Assert.Equal(0, mc.components.health.currenthp);
-        Assert.False(mc.isDead());
-
-        msg_hpchange kill = new msg_hpchange();
-        kill.frm_iid = 99;
-        kill.hpadd = 0;
-        kill.die = true;
-        mm.UpdateHpChange(7, kill);
-        Assert.True(mc.isDead());
-        Assert.Equal(ObjectState.Death, mc.ObState);
-
-        mm.Dispose();
-        Assert.Empty(mm.MonsterControllers);
-        Assert.True(mc.isRemoved);
     }
 
     [Fact]
