@@ -197,10 +197,23 @@ public static class TestWorld
     public static GameServer.StandInServer StartServer()
     {
         GameServer.ServerSettings s = GameServer.ServerSettings.FromEnvironment(Path.GetDirectoryName(Application.dataPath));
-        s.HttpPort = FreePort();
-        s.TcpPort = FreePort();
-        GameServer.StandInServer server = new GameServer.StandInServer(s);
-        server.Start();
+        GameServer.StandInServer server;
+        // a port found free can be taken (by a connection's own end) before the server binds it: then two others
+        for (int tries = 0; ; tries++)
+        {
+            s.HttpPort = FreePort();
+            s.TcpPort = FreePort();
+            server = new GameServer.StandInServer(s);
+            try
+            {
+                server.Start();
+                break;
+            }
+            catch (Exception e) when (tries < 3 && (e is SocketException || e is HttpListenerException))
+            {
+                server.Stop();
+            }
+        }
         Engine.Reset();
         // 新启动的程序: 数据对象是新的, 没有打开的界面
         GameDataManager.Dispos();

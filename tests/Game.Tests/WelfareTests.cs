@@ -181,7 +181,8 @@ public class WelfareTests
             TestWorld.Click("GUIManager/Pad_Vip/btn_buy");
             TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
             Assert.True(TestWorld.Until(() => PlayerManager.characterInfo.isVip && TestWorld.Label("GUIManager/Pad_Vip/day").Contains("VIP剩余天数")));
-            Assert.EndsWith("[-]30", TestWorld.Label("GUIManager/Pad_Vip/day"));
+            // 30 days, rounded up: the client's clock runs behind the server's by the login reply's way, so right after a second turns it reads 31
+            Assert.Matches(@"\[-\]3[01]$", TestWorld.Label("GUIManager/Pad_Vip/day"));
             TestWorld.Click("GUIManager/Pad_Vip/btn_close");
 
             // 首充: 没充过值, 按钮去充值页; 平台的支付没有付款
