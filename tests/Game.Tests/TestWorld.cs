@@ -257,7 +257,7 @@ public static class TestWorld
         Program.Command("type LoginPanel/login/_username test");
         Program.Command("type LoginPanel/login/_password " + server.Settings.Password);
         Program.Command("click LoginPanel/login/btn_Login");
-        Assert.True(Until(() => LoginPanel.Instance.notice.activeSelf || LoginPanel.Instance.waitPanel.activeSelf));
+        Assert.True(Until(() => LoginPanel.Instance.notice.activeSelf || LoginPanel.Instance.waitPanel.activeSelf), "no answer to the login: tips " + Label("LoginPanel/tips") + ", ports " + server.Settings.HttpPort + "/" + server.Settings.TcpPort);
         Program.Command("click LoginPanel/notice/btn_close");
         // 选服按钮一秒内只认一次点击(LoginPanel.cacheServer)
         Until(() => Time.realtimeSinceStartup > 1.1f);
