@@ -106,7 +106,10 @@ public class ActivityHallPanel : PadBase
         for (int i = 0; i < _actDatas.Count; i++)
         {
             Variant act = _actDatas[i];
-            act["isopen"] = _isOpen(act["act_tmchk"][0], dt, now);
+            if (act.ContainsKey("act_tmchk"))
+            {
+                act["isopen"] = _isOpen(act["act_tmchk"][0], dt, now);
+            }
             ActivityPrefab item = _actItem(i);
             item.transform.parent.gameObject.SetActive(true);
             item.SetInfo(SystemManager.database.GetLanguagePark("activity_view_xml", "a_" + act["id"]._str), _timeStr(act), act["icon"]._str, string.Empty, act);

@@ -569,6 +569,10 @@ public partial class UIToolTipManager : PadBase
 		long num = NetSocket.Connection.cur_server_tm / 1000L;
 		for (int i = 0; i < _actDatas.Count; i++)
 		{
+			if (!_actDatas[i].ContainsKey("act_tmchk"))
+			{
+				continue;
+			}
 			Variant variant = _actDatas[i]["act_tmchk"][0];
 			if (cacheTime == null)
 			{
