@@ -225,12 +225,14 @@ namespace AssetBundles
             }
             else if (isShader)
             {
-                info.objInst = bundle != null ? bundle.LoadAsset<ShaderVariantCollection>(info.assetName) : new ShaderVariantCollection();
+                ShaderVariantCollection svc = bundle != null ? bundle.LoadAsset<ShaderVariantCollection>(info.assetName) : null;
+                info.objInst = svc != null ? svc : new ShaderVariantCollection();
                 info.objInst.name = info.assetName;
             }
             else if (isTexture)
             {
-                Texture2D tex = bundle != null ? bundle.LoadAsset<Texture2D>(info.assetName) : new Texture2D(2, 2);
+                Texture2D tex = bundle != null ? bundle.LoadAsset<Texture2D>(info.assetName) : null;
+                if (tex == null) tex = new Texture2D(2, 2);
                 tex.name = info.assetName;
                 info.objInst = tex;
             }
