@@ -22,6 +22,8 @@ namespace Audio
 
         private List<AudioSource> _cachedSounds = new List<AudioSource>();
 
+        private HashSet<AudioSource> _pendingSounds = new HashSet<AudioSource>();
+
         private bool _blMusicStop;
 
         private bool _blSoundStop;
@@ -152,7 +154,7 @@ namespace Audio
             AudioSource source = null;
             for (int i = 0; i < _cachedSounds.Count; i++)
             {
-                if (_cachedSounds[i] != null && !_cachedSounds[i].isPlaying)
+                if (_cachedSounds[i] != null && !_cachedSounds[i].isPlaying && !_pendingSounds.Contains(_cachedSounds[i]))
                 {
                     source = _cachedSounds[i];
                     break;
@@ -172,6 +174,7 @@ namespace Audio
             Apply(source, true);
             if (delay > 0f)
             {
+                _pendingSounds.Add(source);
                 StartCoroutine(PlayDelayed(source, delay));
             }
             else
@@ -183,6 +186,7 @@ namespace Audio
         private System.Collections.IEnumerator PlayDelayed(AudioSource source, float delay)
         {
             yield return new WaitForSeconds(delay);
+            _pendingSounds.Remove(source);
             if (source != null)
             {
                 source.Play();
