@@ -244,7 +244,7 @@ public class BagPacks
     public void OnBuyItemRes(uint tpid, bool succ)
     {
         Action cb;
-        if (_buySuccBack.TryGetValue(tpid, out cb))
+        if (succ && _buySuccBack.TryGetValue(tpid, out cb))
         {
             _buySuccBack.Remove(tpid);
             cb();
