@@ -2651,7 +2651,7 @@ public class BagPad : PadBase
                 if (cut != null)
                 {
                     bool isOk = false;
-                    foreach (Variant c in svrdata._dct)
+                    foreach (Variant c in cut._arr)
                     {
                         if (c.ContainsKey("name") && c["name"]._str == "platid")
                         {
