@@ -1728,7 +1728,7 @@ public class BaseController : MonoBehaviour
             Cross.Variant info = GetEduConfig(attr.edu_pet.id, attr.edu_pet.line);
             if (info != null && info.ContainsKey("followid"))
             {
-                PlayerManager.Instance.ChangeFollowPet(IID, true, info["ava"][0]["id"]._uint);
+                PlayerManager.Instance.ChangeFollowPet(IID, true, info["followid"]._uint);
             }
         }
     }
