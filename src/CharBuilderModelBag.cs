@@ -10,6 +10,9 @@ public class CharBuilderModelBag : MonoBehaviour
     // 职业*10+性别 -> 生成的角色
     private Dictionary<int, CharacterGene> _genes = new Dictionary<int, CharacterGene>();
 
+    // 最近一次请求显示的角色
+    private int _selectedKey = -1;
+
     private static int KeyOf(int carr, int sex)
     {
         return carr * 10 + sex;
@@ -27,6 +30,7 @@ public class CharBuilderModelBag : MonoBehaviour
                 other.characterRoot.SetActive(false);
             }
         }
+        _selectedKey = KeyOf(carr, sex);
         StartCoroutine(DoSpawn(parent != null ? parent : transform, carr, sex, clothing, weapon, scale));
     }
 
@@ -43,6 +47,10 @@ public class CharBuilderModelBag : MonoBehaviour
         while (!gene.isDone)
         {
             yield return null;
+        }
+        if (key != _selectedKey)
+        {
+            yield break;
         }
         if (clothing > 0)
         {
