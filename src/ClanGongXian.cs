@@ -462,7 +462,7 @@ public class ClanGongXian : MonoBehaviour {
 	{
 		uint ClanDayDonateMaxGold = (uint) LoadConfigManager.svrGeneralConfig.get_game_general_data("clan_day_donate_maxgold");
 		day_recordC record = GameDataManager.clanData.GetClanDayRecord();
-		_gold = (int)ClanDayDonateMaxGold - (int)record.gold ;
+		_gold = (int)ClanDayDonateMaxGold - (record != null ? (int)record.gold : 0);
 
 		gold.value = _gold.ToString();
 
@@ -577,7 +577,7 @@ public class ClanGongXian : MonoBehaviour {
 	{
 		uint ClanDayDonateMaxyb = (uint) LoadConfigManager.svrGeneralConfig.get_game_general_data("clan_day_donate_maxyb");
 		day_recordC record = GameDataManager.clanData.GetClanDayRecord();
-		_yb = (int)ClanDayDonateMaxyb - (int)record.yb;
+		_yb = (int)ClanDayDonateMaxyb - (record != null ? (int)record.yb : 0);
 		
 		yb.value = _yb.ToString();
 	}
