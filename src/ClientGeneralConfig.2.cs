@@ -685,12 +685,15 @@ public partial class ClientGeneralConfig: DataConfigBase
     }
     public bool isLevelBoss(int bossid)
     {
-        if (_worldBossData == null ){
+        Dictionary<int, Variant> bossData = _worldBossData;
+        if (bossData == null ){
             RoleInfo tmpRole = new RoleInfo();
             tmpRole.carr = 1;
             initWorldBosData (tmpRole);
+            bossData = _worldBossData;
+            _worldBossData = null;
         }
-        if (_worldBossData.ContainsKey (bossid) && _worldBossData[bossid].ContainsKey ("ltpid")) {
+        if (bossData.ContainsKey (bossid) && bossData[bossid].ContainsKey ("ltpid")) {
             
             return true;
         }
@@ -698,14 +701,17 @@ public partial class ClientGeneralConfig: DataConfigBase
     }
     public int getLtpidOfLevelBoss(int bossid)
     {
-        if (_worldBossData == null ){
+        Dictionary<int, Variant> bossData = _worldBossData;
+        if (bossData == null ){
             RoleInfo tmpRole = new RoleInfo();
             tmpRole.carr = 1;
             initWorldBosData (tmpRole);
+            bossData = _worldBossData;
+            _worldBossData = null;
         }
-        if (_worldBossData.ContainsKey (bossid) && _worldBossData[bossid].ContainsKey ("ltpid")) {
+        if (bossData.ContainsKey (bossid) && bossData[bossid].ContainsKey ("ltpid")) {
 
-            return _worldBossData [bossid] ["ltpid"]._int;
+            return bossData [bossid] ["ltpid"]._int;
         }
         return 0;
     }
