@@ -194,17 +194,34 @@ public partial class ClientGeneralConfig : DataConfigBase
             {
                 _multiLvlInfo = temp["lvl"]._arr;
 				_multiLvlInfo.Sort(sortMultilvl);
-				for (int i = 0; i < _multiLvlInfo.Count;i++ )
-				{
-					string[] tmp = _multiLvlInfo[i]["ltpid"]._str.split(",");
-					if (tmp != null && tmp.Length > 1)
-					{
-						_multiLvlInfo[i]["ltpid"] = tmp[camp-1];
-					}
-				}
             }
 		}
-		return _multiLvlInfo;
+		if (_multiLvlInfo == null)
+		{
+			return null;
+		}
+		List<Variant> ret = new List<Variant>();
+		for (int i = 0; i < _multiLvlInfo.Count;i++ )
+		{
+			Variant item = copyVariant(_multiLvlInfo[i]);
+			string[] tmp = item["ltpid"]._str.split(",");
+			if (tmp != null && tmp.Length > 1)
+			{
+				item["ltpid"] = tmp[camp-1];
+			}
+			ret.Add(item);
+		}
+		return ret;
+	}
+
+	private Variant copyVariant(Variant src)
+	{
+		Variant dst = new Variant();
+		foreach (string k in src._udct.Keys)
+		{
+			dst[k] = src[k];
+		}
+		return dst;
 	}
 
 	public Variant GetSinisterZoneInfo(int fbid, int camp = 1)
@@ -213,16 +230,13 @@ public partial class ClientGeneralConfig : DataConfigBase
 		{
 			return null;
 		}
-		if (_multiLvlInfo == null)
+		List<Variant> lvls = GetMultilvlInfo(camp);
+		for (int i = 0; i < lvls.Count;i++ )
 		{
-			GetMultilvlInfo(camp);
-		}
-		for (int i = 0; i < _multiLvlInfo.Count;i++ )
-		{
-			string[] tmp = _multiLvlInfo[i]["ltpid"]._str.split(",");
+			string[] tmp = lvls[i]["ltpid"]._str.split(",");
 			if (tmp != null && int.Parse(tmp[0]) == fbid)
 			{
-				return _multiLvlInfo[i];
+				return lvls[i];
 			}
 		}
 		return null;
@@ -245,18 +259,15 @@ public partial class ClientGeneralConfig : DataConfigBase
 
 	public Variant GetMultiLvlConf(int ltpid, int camp = 1)
 	{
-		if (_multiLvlInfo == null)
-		{
-			_multiLvlInfo = GetMultilvlInfo(camp);
-		}
+		List<Variant> lvls = GetMultilvlInfo(camp);
 		Variant conf = null;
-		if (_multiLvlInfo != null)
+		if (lvls != null)
 		{
-			for (int i = 0; i < _multiLvlInfo.Count; i++)
+			for (int i = 0; i < lvls.Count; i++)
 			{
-				if (_multiLvlInfo[i]["ltpid"]._int == ltpid)
+				if (lvls[i]["ltpid"]._int == ltpid)
 				{
-					conf = _multiLvlInfo[i];
+					conf = lvls[i];
 					break;
 				}
 			}
@@ -646,7 +657,7 @@ public partial class ClientGeneralConfig : DataConfigBase
 		if(_mapDropItems != null) {
 			return _mapDropItems;
 		}
-		if(conf.ContainsKey("worldmap"))
+		if(conf.ContainsKey("mapdropitems"))
 		{
 			_mapDropItems = conf["mapdropitems"][0]["map"];
 		}
@@ -657,6 +668,9 @@ public partial class ClientGeneralConfig : DataConfigBase
 	{
 		if(_mapDropItems == null){
 			getWorldMapDropItems();
+		}
+		if(_mapDropItems == null){
+			return null;
 		}
 		foreach(Variant one in _mapDropItems._arr)
 		{
