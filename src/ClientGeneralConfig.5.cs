@@ -206,6 +206,7 @@ public partial class ClientGeneralConfig : DataConfigBase
         {
             Variant vInfo = conf["cloak_convert_compose"];
             List<Variant> arrs = vInfo[0]["info"]._arr;
+            CacheClockArr.Clear();
             for (int i = 0; i < arrs.Count;i++ )
             {
                 Variant var = arrs[i];
