@@ -958,7 +958,7 @@ public class DataBase : MonoBehaviour
                 string word = listShieldWorlds[i];
                 if (!word.IsNullOrEmpty())
                 {
-                    words = words.Replace(word, "*");
+                    words = System.Text.RegularExpressions.Regex.Replace(words, System.Text.RegularExpressions.Regex.Escape(word), "*", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 }
             }
         }
