@@ -118,7 +118,7 @@ using DownloadState = DownloadFilesManager.DownloadState;
 
           {
 
-             if(www.error != null && www.isDone)
+             if(www.error == null && www.isDone)
 
              {
 
