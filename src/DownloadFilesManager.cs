@@ -379,6 +379,10 @@ using XLua;
 
           totalDownloadFiles.Clear();
 
+          downloadingFiles.Clear();
+
+          currentThread = 0;
+
         }
 
 
@@ -602,7 +606,7 @@ using XLua;
 
                     }
 
-                    if (tmpChild.saveFailedTime > maxRetryTime)
+                    else if (tmpChild.saveFailedTime > maxRetryTime)
 
                     {
 
