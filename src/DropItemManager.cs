@@ -20,6 +20,8 @@ public class DropItemManager : MonoBehaviour
     [HideInInspector]
     public Dictionary<uint, DropItemController> _dropItems = new Dictionary<uint, DropItemController>();
 
+    private HashSet<uint> _pendingDrops = new HashSet<uint>();
+
     void Awake()
     {
         _instance = GetComponent<DropItemManager>();
@@ -63,6 +65,7 @@ public class DropItemManager : MonoBehaviour
     public IEnumerator AddDropObj(dropItem item, string path, string objname, Vector3 pos, GameObject parent)
     {
         int modelid = LoadConfigManager.clientGeneralConfig.GetCommonConf(objname)._int;
+        _pendingDrops.Add(item.dpid);
 
         GameObject dropobj = GameManager.objectCacheMgr.SpawnByModelID(CacheType.ResName_Model, modelid, true);
 
@@ -80,6 +83,7 @@ public class DropItemManager : MonoBehaviour
             if (info.objInst == null)
             {
                 Debug.LogError(" dropitem not exist ");
+                _pendingDrops.Remove(item.dpid);
                 yield break;
             }
             dropobj = info.objInst as GameObject;
@@ -95,6 +99,11 @@ public class DropItemManager : MonoBehaviour
             dropItemController.dpitem = item;
             dropItemController.modelId = modelid;
             dropItemController.UpdateData();
+            if (!_pendingDrops.Remove(item.dpid))
+            {
+                dropItemController.RemoveDropItemFromScene();
+                yield break;
+            }
             _dropItems.Add(item.dpid, dropItemController);
         }
     }
@@ -105,6 +114,7 @@ public class DropItemManager : MonoBehaviour
             _dropItems[dpid].RemoveDropItemFromScene();
         }
         _dropItems.Remove(dpid);
+        _pendingDrops.Remove(dpid);
     }
     public void Dispos()
     {
