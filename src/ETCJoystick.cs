@@ -24,6 +24,12 @@ public class ETCJoystick : MonoBehaviour
         get
         {
             Vector2 axis = Vector2.zero;
+            Vector2 center = Vector2.zero;
+            Vector2 pos = Vector2.zero;
+            if (isTouchOverJoystickArea(ref center, ref pos))
+            {
+                return Vector2.ClampMagnitude((pos - center) / thumbRadius, 1f);
+            }
             if (Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow))
             {
                 axis.x -= 1f;
