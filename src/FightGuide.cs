@@ -212,6 +212,10 @@ public class FightGuide : MonoBehaviour
         {
             _infos = info.infos;
             _num = 0;
+            for (var i = 0; i < scoreRank.Length; i++)
+            {
+                scoreRank[i].gameObject.SetActive(false);
+            }
             for (var i = 0; i < _infos.Count; i++)
             {
                 _infos[i].idx = (uint)(i + 1);
