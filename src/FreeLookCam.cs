@@ -452,7 +452,8 @@ public class FreeLookCam : PivotBasedCameraRig
         m_TransformTargetRot = Quaternion.Euler(0f, m_LookAngle, 0f);
 
         m_TiltAngle -= y * realTurnSpeed;
-        m_TiltAngle = Mathf.Clamp(m_TiltAngle, m_TiltMin, m_TiltMax);
+        if (m_TiltAngle > 180f) m_TiltAngle -= 360f;
+        m_TiltAngle = Mathf.Clamp(m_TiltAngle, -m_TiltMin, m_TiltMax);
         m_PivotTargetRot = Quaternion.Euler(m_TiltAngle, m_PivotEulers.y, m_PivotEulers.z);
 
         if (m_TurnSmoothing > 0)
