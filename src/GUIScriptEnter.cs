@@ -104,8 +104,8 @@ public class GUIScriptEnter : PadBase
         //是否需要创建队伍
         if (lvl_data["lmtp"]._int32 == 2)
         {
-            //已经有队伍
-            if (GameDataManager.teamData.selfHasTeam)
+            //还没有队伍
+            if (!GameDataManager.teamData.selfHasTeam)
             {
                 string text = SystemManager.database.GetLanguagePark("scriptenter", "teamNeed");
                 //创建队伍
