@@ -182,6 +182,7 @@ public class GameManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
         _audio = GetComponent<AudioManager>();
         _particle = GetComponent<ParticleManager>();
