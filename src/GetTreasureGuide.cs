@@ -35,6 +35,7 @@ public class GetTreasureGuide : MonoBehaviour {
 
     private string bossid;
     private bool isAutoBuy = false;
+    private double _autoBuyEndTm = 0;
     public UIToggle autoBuy;
     private void OnEnable()
     {
@@ -182,8 +183,9 @@ public class GetTreasureGuide : MonoBehaviour {
             string time = UIUtility.get_time((uint)GUIManager.CopyGuidePanel._endTm - (uint)curmtm, true, true);
             timeText.text = time;
             timeText1.text = SystemManager.database.GetLanguagePark("newpanel", "endTimer") + time;
-            if (isAutoBuy && (int)GUIManager.CopyGuidePanel._endTm - (int)curmtm == 30)
+            if (isAutoBuy && (int)GUIManager.CopyGuidePanel._endTm - (int)curmtm == 30 && _autoBuyEndTm != GUIManager.CopyGuidePanel._endTm)
             {
+                _autoBuyEndTm = GUIManager.CopyGuidePanel._endTm;
                 Cross.Variant curLevelConfig = LoadConfigManager.svrLevelConfig.get_level_data(GUIManager.CopyGuidePanel._curLvlData.ltpid);
                 if (!curLevelConfig.ContainsKey("add_time"))
                 {
