@@ -187,7 +187,7 @@ public class LGUINewKfActivityData
             int btnstate = GameDataManager.newActivityData.getBuyBtnState(_awdInfoIdx, (uint)_curSelectActId);
 
             List<int> itmArr = new List<int>();
-            for (int i = 0; i < data._arr[(int)_awdInfoIdx].Length; i++)
+            for (int i = 0; data != null && data._arr != null && (int)_awdInfoIdx < data._arr.Count && i < data._arr[(int)_awdInfoIdx].Length; i++)
             {
                 itmArr.Add(data._arr[(int)_awdInfoIdx]._arr[i]["tpid"]._int);
                 itmArr.Add(data._arr[(int)_awdInfoIdx]._arr[i]["cnt"]._int);
