@@ -732,15 +732,14 @@ public class MapManager : MonoBehaviour
         int dx = start.x - end.x;
         int dy = start.y - end.y;
         int len = Mathf.Max(Mathf.Abs(dx), Mathf.Abs(dy));
-        Point out_point = new Point(0, 0);
+        Point out_point = null;
         for (uint i = 0; i < len; i++)
         {
             int tx = (int)(end.x + dx * ((float)i / len));
             int ty = (int)(end.y + dy * ((float)i / len));
             if (IsWalkAble(tx, ty))
             {
-                out_point.x = tx;
-                out_point.y = ty;
+                out_point = new Point(tx, ty);
                 break;
             }
         }
@@ -882,7 +881,7 @@ public class MapManager : MonoBehaviour
         {
             return;
         }
-        List<ushort> test = pos.links;
+        List<ushort> test = new List<ushort>(pos.links);
         if (start_map_id == currentId)
         {
             //除了配置的link，还获取自身拥有的link
@@ -1360,7 +1359,8 @@ public class MapManager : MonoBehaviour
         {
             AssetBundles.AssetBundleManagerNew.ReleaseMapRelevantBundle();
             GameManager.Instance.ClearMapReliedCaches();
-            GameManager.audioManager.ClearMapRelPersistAudio();
+            if (GameManager.audioManager != null)
+                GameManager.audioManager.ClearMapRelPersistAudio();
         }
     }
 
