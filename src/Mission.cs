@@ -531,7 +531,7 @@ public class Mission
        content = getMissionContent();
        
        GUIManager.MainGUIPanel.SetTaskTrack(content);
-       GUIManager.TaskPanel.SetTaskContent(_content);
+       GUIManager.TaskPanel.SetTaskContent(content);
     }
 
     public void on_mouse_clk_mission_track_btn_goto()
@@ -1080,7 +1080,7 @@ public class Mission
                     mis_str.Append("[-]");
                 }
 
-                if (str2 && !(bool)wmData["isCanAcept"])
+                if (str2 && wmData != null && !(bool)wmData["isCanAcept"])
                 {
                     mis_str.Append(dailyOpenUIColor);
                     mis_str.Append("[url=openui_skill_2]");
@@ -2929,7 +2929,7 @@ public class Mission
             {
 
                 goal_str += order_0;
-                goal_str += dailyOpenUIColor + "[url=AutoMis_" + mis["id"]._str + "]" + (string)npc_config["name"] + "[/url][-]";
+                goal_str += dailyOpenUIColor + "[url=AutoMis_" + mis["id"]._str + "]" + talk_name + "[/url][-]";
             }
             //是否有需要npc转移
             if (onClkNm != "notrans")
@@ -3251,7 +3251,7 @@ public class Mission
                 }
             }
             string lvlName = SystemManager.database.GetLanguagePark("UI_Class_mission_track", "misTitle_type_6");
-            show_text = DebugTrace.Printf(show_text, new string[] { lvlName });
+            show_text = DebugTrace.Printf("%s", new string[] { lvlName });
             string lvlStr = SystemManager.database.GetLanguagePark("leveldesc", (string)tempData["id"]);
             Variant cnt_str = GameDataManager.playerEnterData.get_lvl_cnt_str((uint)tempData["id"]);
             string _cnt_str = SystemManager.database.GetLanguagePark("scriptenter", "vipbuycnt");
