@@ -31,7 +31,7 @@ namespace NetSocket.Request
             base.readbyte(buff);
             uint cnt, i;
             id = buff.read_uint(16);
-            cnt = buff.read_uint(16);
+            this.cnt = buff.read_uint(16);
             acp_ids = new List<uint>();
             cnt = buff.read_uint(8);
             for (i = 0; i < cnt; ++i)
