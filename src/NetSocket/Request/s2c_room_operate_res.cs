@@ -40,7 +40,7 @@ namespace NetSocket.Request
             rid = buff.read_uint(32);
             owner = buff.read_uint(32);
             cid = buff.read_uint(32);
-            cnt = buff.read_uint(8);
+            this.cnt = buff.read_uint(8);
             ready = buff.read_bool();
             passwd = buff.read_bool();
             bpt = buff.read_uint(32);
