@@ -105,7 +105,7 @@ namespace Nordarix
                         ac();
                     yield break;
                 }
-                trans.Translate(shiftVector * Time.deltaTime);
+                trans.Translate(shiftVector * Time.deltaTime, Space.World);
                 yield return null;
             }
         }
@@ -203,7 +203,7 @@ namespace Nordarix
         {
             while (timer > Time.time)
             {
-                target.Translate(backShiftDir * backShiftSpeed * Time.deltaTime);
+                target.Translate(backShiftDir * backShiftSpeed * Time.deltaTime, Space.World);
                 yield return null;
             }
             target.transform.position = targetPos;
@@ -626,11 +626,11 @@ namespace Nordarix
                 if (remainTime < 0.05f)
                 {
                     // 攻击动作已经结束
-                    return false;
+                    return true;
                 }
                 else
                 {
-                    return true;
+                    return false;
                 }
             }
         }
@@ -1183,12 +1183,15 @@ namespace Nordarix
                 SetAction((int)eActionGraph.Idle0);
         }
 
+        private Coroutine delayActionCoroutine;
+
         public void DelayAction(YieldInstruction yieldDelay, Action action)
         {
             if (!gameObject.activeInHierarchy)
                 return;
-            base.StopCoroutine("DoAction");
-            base.StartCoroutine(DoAction(yieldDelay, action));
+            if (delayActionCoroutine != null)
+                base.StopCoroutine(delayActionCoroutine);
+            delayActionCoroutine = base.StartCoroutine(DoAction(yieldDelay, action));
         }
 
         private IEnumerator DoAction(YieldInstruction yieldDelay, Action action)
