@@ -164,7 +164,7 @@ namespace Nordarix
                 {
                     if (mBaseAttrib is RoleInfo)
                     {
-                        PlayerManager.Instance.SetForgeEffName(inst, (int)LeuipLv[0], (int)(mBaseAttrib as RoleInfo).camp,(mBaseAttrib as RemotePlayerInfo).nobshow);
+                        PlayerManager.Instance.SetForgeEffName(inst, (int)LeuipLv[0], (int)(mBaseAttrib as RoleInfo).camp,(mBaseAttrib as RoleInfo).nobshow);
                     }
                     if (mBaseAttrib is RemotePlayerInfo)
                     {
