@@ -11,6 +11,7 @@ public class NpcManager : MonoBehaviour
     private static NpcManager _instance;
     private Dictionary<uint, NPCInfo> waitingSpawnNpc = null;
     private List<uint> toremove = null;
+    private HashSet<uint> waitingVirNpc = new HashSet<uint>();
     //初始化所有数据；
     public NpcManager()
     {
@@ -45,6 +46,14 @@ public class NpcManager : MonoBehaviour
         else
         {
             waitingSpawnNpc[npcInfo.nid] = npcInfo;
+            if (npc.isVir)
+            {
+                waitingVirNpc.Add(npcInfo.nid);
+            }
+            else
+            {
+                waitingVirNpc.Remove(npcInfo.nid);
+            }
         }
     }
     public void CheckSapwnNpc()
@@ -59,7 +68,7 @@ public class NpcManager : MonoBehaviour
         {
             if(CheckNpcCanSpawn(npc.Current.Value.pos))
             {
-                Spawn(npc.Current.Value);
+                Spawn(npc.Current.Value, null, waitingVirNpc.Contains(npc.Current.Value.nid));
                 toremove.Add(npc.Current.Value.nid);
             }
         }
@@ -69,6 +78,7 @@ public class NpcManager : MonoBehaviour
             if(waitingSpawnNpc.ContainsKey(toremove[i]))
             {
                 waitingSpawnNpc.Remove(toremove[i]);
+                waitingVirNpc.Remove(toremove[i]);
             }
         }
     }
@@ -122,6 +132,8 @@ public class NpcManager : MonoBehaviour
         {
             PlayerManager.Instance.Recipients.Remove(iid);
         }
+        waitingSpawnNpc.Remove(iid - 100000000);
+        waitingVirNpc.Remove(iid - 100000000);
         for(int i =0; i < NpcControllers.Count;i++)
         {
             NPCController nc = NpcControllers[i];
@@ -149,6 +161,7 @@ public class NpcManager : MonoBehaviour
         }
         rec.Dispose();
         waitingSpawnNpc.Clear();
+        waitingVirNpc.Clear();
         toremove.Clear();
         NpcControllers.Clear();
     }
