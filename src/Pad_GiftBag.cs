@@ -438,6 +438,11 @@ public class Pad_GiftBag : PadBase
 
         for (int i = 0; i < bagitems.Length; i++)
         {
+            bagitems[i].gameObject.SetActive(i < data.ques_itm.Count);
+            if (i >= data.ques_itm.Count)
+            {
+                continue;
+            }
             bagitems[i].SetValue((int)data.ques_itm[i].id);
             bagitems[i].SetItemNum((int)data.ques_itm[i].cnt);
         }
@@ -1150,7 +1155,7 @@ public class Pad_GiftBag : PadBase
                 data["text"]._int = i - week + 1;
 
                 firstDayInThisMonth = new DateTime(_dateData.Year, _dateData.Month, i - week + 1);
-                int dataAll = APP.Instance.timer.createByYMDHMS(_dateData.Year, _dateData.Month, _dateData.Day, _dateData.Hour, _dateData.Minute, _dateData.Second, _dateData.Millisecond);
+                int dataAll = APP.Instance.timer.createByYMDHMS(_dateData.Year, _dateData.Month, firstDayInThisMonth.Day, _dateData.Hour, _dateData.Minute, _dateData.Second, _dateData.Millisecond);
 
                 if ((data["text"]._int > _dateData.Day) || (dataAll < firstractDate))
                 {
@@ -1604,7 +1609,7 @@ public class Pad_GiftBag : PadBase
     {
         if (this.gameObject.activeSelf)
         {
-            if (_curDimsRadioIdx == _clkRadioIdx)
+            if (_confArr[_curDimsRadioIdx] == _clkRadioIdx)
             {
                 if (data == null)
                 {
@@ -2081,7 +2086,6 @@ public class Pad_GiftBag : PadBase
                 {
                     Debug.Log("data为空");
                 }
-                UIToolTipManager.Instance.ShowDialogTip(msg, getUndoExp, null, true, "确 定", "取 消");
                 break;
 
             case 3:
