@@ -1,7 +1,7 @@
 /// <summary>
 /// 等模型创建好后再挂上的时装
 /// </summary>
-public class FashionEquip
+public struct FashionEquip
 {
     public uint equipid;
     public int pos;

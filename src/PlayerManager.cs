@@ -731,7 +731,7 @@ public partial class PlayerManager : MonoBehaviour
             {
                 if (waitingAddEquip.ContainsKey(iid) && waitingAddEquip[iid].IndexOf(temp) >= 0)
                 {
-                    waitingAddEquip[iid].Add(temp);
+                    waitingAddEquip[iid].Remove(temp);
                 }
             }
         }
@@ -764,7 +764,7 @@ public partial class PlayerManager : MonoBehaviour
         {
             for (int i = 0; i < WaitingRemoveStates.Count; i++)
             {
-                RemoveCharStates(WaitingRemoveStates[i]);
+                removeCharStates(WaitingRemoveStates[i]);
             }
         }
         WaitingRemoveStates.Clear();
