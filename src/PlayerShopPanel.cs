@@ -35,7 +35,9 @@ public class PlayerShopPanel : PadBase
     {
         for (int i = aucGrid.transform.childCount - 1; i >= 0; i--)
         {
-            Destroy(aucGrid.transform.GetChild(i).gameObject);
+            Transform child = aucGrid.transform.GetChild(i);
+            child.parent = null;
+            Destroy(child.gameObject);
         }
         foreach (auc_itm auc in data.itms)
         {
