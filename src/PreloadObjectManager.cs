@@ -235,12 +235,12 @@ public class PreloadObjectManager : MonoBehaviour
         else
         {
             var go = assetbundle.assetBundle.LoadAsset("database");
-            DataObj = GameObject.Instantiate(go) as GameObject;
+            DataObj = go != null ? GameObject.Instantiate(go) as GameObject : null;
 
             if (DataObj == null)
             {
                 go = assetbundle.assetBundle.mainAsset;
-                DataObj = GameObject.Instantiate(go) as GameObject;
+                DataObj = go != null ? GameObject.Instantiate(go) as GameObject : null;
             }
 
             if (DataObj != null)
@@ -364,6 +364,7 @@ public class PreloadObjectManager : MonoBehaviour
             }
             else
             {
+                ShaderWarmUpOver = true;
                 yield break;
             }
         }
