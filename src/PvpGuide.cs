@@ -105,6 +105,14 @@ public class PvpGuide : MonoBehaviour
 			{
 				time32 = string.Empty;
 				setTimeText(time32);
+				if(InPvpReadyTime)
+				{
+					InPvpReadyTime = false;
+					if(isNeedStart)
+					{
+						ChangePlayMoveState(true);
+					}
+				}
 			}
 
 			if(oldTm != nowTm)
