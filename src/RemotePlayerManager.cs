@@ -78,6 +78,7 @@ public class RemotePlayerManager : MonoBehaviour
     //玩家离开视野
     public void OnRemotePlayerLeave(uint iid)
     {
+        WaitingSpawnPlayer.RemoveAll(p => p.iid == iid);
         RemotePlayerController rpc;
         if (RemotePlayerControllers.TryGetValue(iid, out rpc))
         {
