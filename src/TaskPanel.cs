@@ -664,6 +664,10 @@ public class TaskPanel : PadBase
     {
         Cross.Variant award = GameDataManager.missionData.get_mis_award(mid);
         Cross.Variant cfg = LoadConfigManager.svrMissionConfig.get_mission_conf(mid, PlayerManager.characterInfo.camp);
+        if (cfg == null)
+        {
+            return;
+        }
 
         Cross.Variant simpDesc = PlayerManager.Instance.mission.get_goal_detail(cfg, null, "#c1472b", "onMissTrackClick", true, "onMissTrackOver", "onMissTrackOut");
 
