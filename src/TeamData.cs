@@ -821,10 +821,14 @@ public class TeamData {
         }
         else if (msgData.tp == 6)
         {
-            ld = _roomData[_selfRoom.room];
-            if (ld.Count > 0)
+            ld = null;
+            if (_selfRoom != null)
             {
-                room = ld[_selfRoom.rid];
+                _roomData.TryGetValue(_selfRoom.room, out ld);
+            }
+            if (ld != null && ld.Count > 0)
+            {
+                ld.TryGetValue(_selfRoom.rid, out room);
                 if (room != null)
                 {
                     if ((room.cnt = (uint)(room.cnt - 1)) <= 0)
@@ -845,7 +849,7 @@ public class TeamData {
                     GameDataManager.levelData.leave_lvl();
                 }
             }
-            else
+            else if (_selfRoom != null)
             {
                 var a = _selfRoom.plys;
                 for (int i = a.Count - 1; i >= 0; i--)
@@ -964,11 +968,11 @@ public class TeamData {
     public RoleInfo GetPlayerInfo(int cid)
     {
         long nowTm = NetSocket.Connection.cur_server_tm;
-        if (_plyInfo.ContainsKey((uint)cid))
-        { }
+        if (!_plyInfo.ContainsKey((uint)cid))
+        { _plyInfo[(uint)cid] = null; }
         if (_plyInfo[(uint)cid] == null || _plyInfo[(uint)cid].tm < nowTm)
         {//没有获取到或者已经过期了就会的重新获取
-            _plyInfo[(uint)cid] = null;
+            _plyInfo[(uint)cid] = new PlayerInfoC();
             _plyInfo[(uint)cid].tm = nowTm + playerInfo;
             return null;
         }
