@@ -473,7 +473,10 @@ public class TeamScript : PadBase
                 leastTime = 10;
                 timer.text = "[ff0000]" + leastTime + "S[-]";
                 timer.gameObject.SetActive(true);
-                _timerHandle = APP.Instance.timer.doLoop(1000, _updateTeampopTime) as TimerHandler;
+                if (_timerHandle == null)
+                {
+                    _timerHandle = APP.Instance.timer.doLoop(1000, _updateTeampopTime) as TimerHandler;
+                }
             }
         }
         else
