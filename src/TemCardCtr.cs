@@ -115,6 +115,7 @@ public class TemCardCtr : MonoBehaviour
         {
             Pad_CopyMap.SelectIndex = index;
             GUIManager.pad_CopyMap.MoveScrollView(index);
+            this.UpText.text = str;
             this.ClickMessage();
         }
         this.InitCard(starCount, string.Empty, str, award, award2, levelText, isFinish, (string)data["state"] == "lock");
