@@ -156,6 +156,7 @@ public class TerrainWorldConfig : MonoBehaviour
             }
 
             RenderSettings.ambientLight = ambientLight;
+            RenderSettings.ambientIntensity = ambientDensity;
 
             if (preSkyBox != null)
             {
