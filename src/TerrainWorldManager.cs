@@ -204,16 +204,17 @@ public class TerrainWorldManager : MonoBehaviour
         if (info == null)
         {
             Debug.Log("!!! Invalid Map id " + mapId);
+            isLoadingMap = false;
             yield break;
         }
 
         string scenename = info.fileName;
-        if (m_isError == true) yield break;
+        if (m_isError == true) { isLoadingMap = false; yield break; }
         yield return StartCoroutine(LoadScene(scenename, (int)LoadStepEnum.LoadTerrainStart, (int)LoadStepEnum.LoadTerrainProcessFakeEnd, hide)); //载入地形
 
         UnloadScene(scenename);
 
-        if (m_isError == true) yield break;
+        if (m_isError == true) { isLoadingMap = false; yield break; }
         LoadTerrainObject((ushort)mapId);
         SystemManager.Loading.UpadteStep((int)LoadStepEnum.LoadTerrainOver, (int)LoadStepEnum.LoadEnd, hide);
 
