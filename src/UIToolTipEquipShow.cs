@@ -31,7 +31,7 @@ public class UIToolTipEquipShow : MonoBehaviour
             float tmoScale = 1f;
             int modelId = (int)itemConf["conf"]["modelid"];
             string qual = UIUtility.GetItemColorbyQual(itemConf["conf"]["qual"]._int);
-            int itemIndex = LoadConfigManager.svrItemConfig.getEqpPosByTpid((uint)modelId);
+            int itemIndex = LoadConfigManager.svrItemConfig.getEqpPosByTpid(tpid);
             if (itemIndex == 3)//武器
             {
                 tmoPo = new Vector3(-40f, -139f, -500f);
