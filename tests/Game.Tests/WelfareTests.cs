@@ -253,6 +253,37 @@ public class WelfareTests
     }
 
     [Fact]
+    public void AGiveBackRowForYbWithoutTheYbOffersTheShopInstead()
+    {
+        StandInServer server = TestWorld.EnterWorld();
+        try
+        {
+            // two rings of 100 yb spend all 200
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_shop");
+            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods46001");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/ybLabel") == "100"));
+            TestWorld.Click("GUIManager/Pad_Shop/goodsGrid/goods46001");
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolTipShop/btn_buy");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/MainGUIPanel/ybLabel") == "0"));
+            TestWorld.Click("GUIManager/Pad_Shop/btn_close");
+
+            TestWorld.Click("GUIManager/MainGUIPanel/FunctionBtns/btn_welfare");
+            TestWorld.Click("GUIManager/Pad_GiftBag/GetBack");
+            TestWorld.Click("GUIManager/Pad_GiftBag/RightButton");
+            Assert.True(TestWorld.Until(() => TestWorld.Label("GUIManager/Pad_GiftBag/GetBackChild0/nameLabel").Length > 0));
+            TestWorld.Click("GUIManager/Pad_GiftBag/GetBackChild0/MoneyGetOne");
+            Assert.Equal("元宝不足，是否前往充值？", TestWorld.Label("GUIManager/UIToolTipManager/ToolDialogTip/title"));
+            TestWorld.Click("GUIManager/UIToolTipManager/ToolDialogTip/btnSure");
+            Assert.True(GUIManager.PadShop.gameObject.activeSelf);
+        }
+        finally
+        {
+            TestWorld.Stop(server);
+        }
+    }
+
+    [Fact]
     public void TheCloakExchangeTakesTheRecipesCostARefusalIsToldAndTheScoreShopWantsScore()
     {
         StandInServer server = TestWorld.EnterWorld();
