@@ -28,7 +28,7 @@ public class NpcManager : MonoBehaviour
     }
     public void AddNPC(Map_npcInfo npc)
     {
-        if (PlayerManager.Instance.Recipients.ContainsKey(npc.nid + 100000000))
+        if (PlayerManager.Instance.Recipients.ContainsKey(npc.nid + NPCController.IID_OFFSET))
         {
             return;
         }
@@ -121,7 +121,7 @@ public class NpcManager : MonoBehaviour
     {
         for (int i = 0; i < NpcControllers.Count; i++)
         {
-            if (npicid == NpcControllers[i].IID - 100000000)
+            if (npicid == NpcControllers[i].IID - NPCController.IID_OFFSET)
                 return NpcControllers[i];
         }
         return null;
@@ -132,8 +132,8 @@ public class NpcManager : MonoBehaviour
         {
             PlayerManager.Instance.Recipients.Remove(iid);
         }
-        waitingSpawnNpc.Remove(iid - 100000000);
-        waitingVirNpc.Remove(iid - 100000000);
+        waitingSpawnNpc.Remove(iid - NPCController.IID_OFFSET);
+        waitingVirNpc.Remove(iid - NPCController.IID_OFFSET);
         for(int i =0; i < NpcControllers.Count;i++)
         {
             NPCController nc = NpcControllers[i];
