@@ -4,6 +4,7 @@ using Mogo.Util;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Welrovo.Game;
 using AssetBundles;
 using XLua;
@@ -958,7 +959,7 @@ public class DataBase : MonoBehaviour
                 string word = listShieldWorlds[i];
                 if (!word.IsNullOrEmpty())
                 {
-                    words = System.Text.RegularExpressions.Regex.Replace(words, System.Text.RegularExpressions.Regex.Escape(word), "*", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                    words = Regex.Replace(words, Regex.Escape(word), "*", RegexOptions.IgnoreCase);
                 }
             }
         }
