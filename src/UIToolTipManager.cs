@@ -571,6 +571,7 @@ public partial class UIToolTipManager : PadBase
 		{
 			if (!_actDatas[i].ContainsKey("act_tmchk"))
 			{
+				_num++;
 				continue;
 			}
 			Variant variant = _actDatas[i]["act_tmchk"][0];
