@@ -125,7 +125,7 @@ public partial class UIToolTipManager : PadBase
 
 	private Dictionary<int, long> cacheTime;
 
-	private static Dictionary<string, int> bom;
+	private static Dictionary<string, int> iconIndex;
 
 
 
@@ -566,7 +566,7 @@ public partial class UIToolTipManager : PadBase
 	{
 		_num = 0;
 		DateTime dateTime = APP.Instance.timer.ConvertIntDateTime(NetSocket.Connection.cur_server_tm / 1000L);
-		long num = NetSocket.Connection.cur_server_tm / 1000L;
+		long now = NetSocket.Connection.cur_server_tm / 1000L;
 		for (int i = 0; i < _actDatas.Count; i++)
 		{
 			if (!_actDatas[i].ContainsKey("act_tmchk"))
@@ -574,52 +574,50 @@ public partial class UIToolTipManager : PadBase
 				_num++;
 				continue;
 			}
-			Variant variant = _actDatas[i]["act_tmchk"][0];
+			Variant tm = _actDatas[i]["act_tmchk"][0];
 			if (cacheTime == null)
 			{
 				cacheTime = new Dictionary<int, long>();
 			}
-			long num2 = 0L;
-			long num3 = 0L;
-			if (!cacheTime.ContainsKey(dateTime.Year + dateTime.Month + dateTime.Day + variant["dtb"]["h"]._int + variant["dtb"]["min"]._int))
+			long begin = 0L;
+			long end = 0L;
+			if (!cacheTime.ContainsKey(dateTime.Year + dateTime.Month + dateTime.Day + tm["dtb"]["h"]._int + tm["dtb"]["min"]._int))
 			{
-				num2 = APP.Instance.timer.createByYMDHMS(dateTime.Year, dateTime.Month, dateTime.Day, variant["dtb"]["h"]._int, variant["dtb"]["min"]._int, 0, 0);
+				begin = APP.Instance.timer.createByYMDHMS(dateTime.Year, dateTime.Month, dateTime.Day, tm["dtb"]["h"]._int, tm["dtb"]["min"]._int, 0, 0);
 			}
 			else
 			{
-				num2 = cacheTime[dateTime.Year + dateTime.Month + dateTime.Day + variant["dtb"]["h"]._int + variant["dtb"]["min"]._int];
+				begin = cacheTime[dateTime.Year + dateTime.Month + dateTime.Day + tm["dtb"]["h"]._int + tm["dtb"]["min"]._int];
 			}
-			if (!cacheTime.ContainsKey(dateTime.Year + dateTime.Month + dateTime.Day + variant["dte"]["h"]._int + variant["dte"]["min"]._int))
+			if (!cacheTime.ContainsKey(dateTime.Year + dateTime.Month + dateTime.Day + tm["dte"]["h"]._int + tm["dte"]["min"]._int))
 			{
-				num3 = APP.Instance.timer.createByYMDHMS(dateTime.Year, dateTime.Month, dateTime.Day, variant["dte"]["h"]._int, variant["dte"]["min"]._int, 0, 0);
+				end = APP.Instance.timer.createByYMDHMS(dateTime.Year, dateTime.Month, dateTime.Day, tm["dte"]["h"]._int, tm["dte"]["min"]._int, 0, 0);
 			}
 			else
 			{
-				num3 = cacheTime[dateTime.Year + dateTime.Month + dateTime.Day + variant["dte"]["h"]._int + variant["dte"]["min"]._int];
+				end = cacheTime[dateTime.Year + dateTime.Month + dateTime.Day + tm["dte"]["h"]._int + tm["dte"]["min"]._int];
 			}
-			if (num >= num2 && num <= num3 && _actDatas[i]["showicon"]._bool)
+			if (now >= begin && now <= end && _actDatas[i]["showicon"]._bool)
 			{
-				string text = UIUtility.get_time((uint)(num3 - num), true, true);
-				TipLabel.text = text;
-				string text2 = _actDatas[i]["icon"]._str;
-				if (text2 != null)
+				TipLabel.text = UIUtility.get_time((uint)(end - now), true, true);
+				string icon = _actDatas[i]["icon"]._str;
+				if (icon != null)
 				{
-					if (bom == null)
+					if (iconIndex == null)
 					{
-						Dictionary<string, int> dictionary = new Dictionary<string, int>(7);
-						dictionary.Add("gcz", 0);
-						dictionary.Add("zxdz", 1);
-						dictionary.Add("jhpd", 2);
-						dictionary.Add("qzbg", 3);
-						dictionary.Add("sbqzbg", 4);
-						dictionary.Add("txdy", 5);
-						dictionary.Add("emgc", 6);
-						bom = dictionary;
+						iconIndex = new Dictionary<string, int>(7);
+						iconIndex.Add("gcz", 0);
+						iconIndex.Add("zxdz", 1);
+						iconIndex.Add("jhpd", 2);
+						iconIndex.Add("qzbg", 3);
+						iconIndex.Add("sbqzbg", 4);
+						iconIndex.Add("txdy", 5);
+						iconIndex.Add("emgc", 6);
 					}
-					int value;
-					if (bom.TryGetValue(text2, out value))
+					int index;
+					if (iconIndex.TryGetValue(icon, out index))
 					{
-						switch (value)
+						switch (index)
 						{
 						case 0:
 							TipSprite.spriteName = "攻城战";
