@@ -11,4 +11,5 @@ public class NPCInfo
     public int ctm;
     public int dis_tm;
     public string doAction;
+    public bool isVir;          //虚拟NPC
 }

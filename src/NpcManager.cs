@@ -11,7 +11,6 @@ public class NpcManager : MonoBehaviour
     private static NpcManager _instance;
     private Dictionary<uint, NPCInfo> waitingSpawnNpc = null;
     private List<uint> toremove = null;
-    private HashSet<uint> waitingVirNpc = new HashSet<uint>();
     //初始化所有数据；
     public NpcManager()
     {
@@ -39,6 +38,7 @@ public class NpcManager : MonoBehaviour
         npcInfo.ctm = npc.ctm;
         npcInfo.dis_tm = npc.dis_tm;
         npcInfo.doAction = npc.doAction;
+        npcInfo.isVir = npc.isVir;
         if (CheckNpcCanSpawn(npcInfo.pos))
         {
             Spawn(npcInfo,null,npc.isVir);
@@ -46,14 +46,6 @@ public class NpcManager : MonoBehaviour
         else
         {
             waitingSpawnNpc[npcInfo.nid] = npcInfo;
-            if (npc.isVir)
-            {
-                waitingVirNpc.Add(npcInfo.nid);
-            }
-            else
-            {
-                waitingVirNpc.Remove(npcInfo.nid);
-            }
         }
     }
     public void CheckSapwnNpc()
@@ -68,7 +60,7 @@ public class NpcManager : MonoBehaviour
         {
             if(CheckNpcCanSpawn(npc.Current.Value.pos))
             {
-                Spawn(npc.Current.Value, null, waitingVirNpc.Contains(npc.Current.Value.nid));
+                Spawn(npc.Current.Value, null, npc.Current.Value.isVir);
                 toremove.Add(npc.Current.Value.nid);
             }
         }
@@ -78,7 +70,6 @@ public class NpcManager : MonoBehaviour
             if(waitingSpawnNpc.ContainsKey(toremove[i]))
             {
                 waitingSpawnNpc.Remove(toremove[i]);
-                waitingVirNpc.Remove(toremove[i]);
             }
         }
     }
@@ -133,7 +124,6 @@ public class NpcManager : MonoBehaviour
             PlayerManager.Instance.Recipients.Remove(iid);
         }
         waitingSpawnNpc.Remove(iid - NPCController.IID_OFFSET);
-        waitingVirNpc.Remove(iid - NPCController.IID_OFFSET);
         for(int i =0; i < NpcControllers.Count;i++)
         {
             NPCController nc = NpcControllers[i];
@@ -161,7 +151,6 @@ public class NpcManager : MonoBehaviour
         }
         rec.Dispose();
         waitingSpawnNpc.Clear();
-        waitingVirNpc.Clear();
         toremove.Clear();
         NpcControllers.Clear();
     }
