@@ -717,11 +717,6 @@ public class TaskPanel : PadBase
             }
         }
 
-        if (cfg == null)
-        {
-            return;
-        }
-
         if (award == null)
             return;
 
