@@ -203,7 +203,8 @@ public partial class ClientGeneralConfig : DataConfigBase
 		List<Variant> ret = new List<Variant>();
 		for (int i = 0; i < _multiLvlInfo.Count;i++ )
 		{
-			Variant item = copyVariant(_multiLvlInfo[i]);
+			Variant item = new Variant();
+			item.mergeFrom(_multiLvlInfo[i]);
 			string[] tmp = item["ltpid"]._str.split(",");
 			if (tmp != null && tmp.Length > 1)
 			{
@@ -212,16 +213,6 @@ public partial class ClientGeneralConfig : DataConfigBase
 			ret.Add(item);
 		}
 		return ret;
-	}
-
-	private Variant copyVariant(Variant src)
-	{
-		Variant dst = new Variant();
-		foreach (string k in src._udct.Keys)
-		{
-			dst[k] = src[k];
-		}
-		return dst;
 	}
 
 	public Variant GetSinisterZoneInfo(int fbid, int camp = 1)
