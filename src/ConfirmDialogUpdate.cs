@@ -515,9 +515,9 @@ using UnityEngine;
 
           }
 
-          if (confirmButtonAction != null) confirmButtonAction();
-
           CloseDialog();
+
+          if (confirmButtonAction != null) confirmButtonAction();
 
         }
 
@@ -539,9 +539,9 @@ using UnityEngine;
 
           }
 
-          if (cancelButtonAction != null) cancelButtonAction();
-
           CloseDialog();
+
+          if (cancelButtonAction != null) cancelButtonAction();
 
         }
 
