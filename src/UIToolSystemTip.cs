@@ -18,14 +18,14 @@ public class UIToolSystemTip : MonoBehaviour
         labTitle.text = title;
         SureBtnLab.text = surelabel;
         CanelBtnLab.text = cancellabel;
+        ActionOnSure = default(Action);
         if (sure != null)
         {
-            ActionOnSure = default(Action);
             ActionOnSure += sure;
         }
+        ActionOnCancel = default(Action);
         if (cancel != null)
         {
-            ActionOnCancel = default(Action);
             ActionOnCancel += cancel;
         }
     }
