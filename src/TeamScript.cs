@@ -986,7 +986,7 @@ public class TeamScript : PadBase
                 Cross.Variant jingyanfb = LoadConfigManager.clientGeneralConfig.GetSinglelvlInfos(1);
                 Cross.Variant baoshifb = LoadConfigManager.clientGeneralConfig.GetSinglelvlInfos(2);
                 string[] fbId = jingyanfb[0]["ltpid"]._str.split(",");
-                string[] fbId1 = jingyanfb[1]["ltpid"]._str.split(",");
+                string[] fbId1 = baoshifb[1]["ltpid"]._str.split(",");
                 if (fbId.Contains(NowServCopyTpid.ToString()))
                 {
                     OnClickExpfbChangeMsg();
