@@ -732,7 +732,7 @@ public partial class ClientGeneralConfig : DataConfigBase
                     {
                         if (ret.ContainsKey("camp"))
                         {
-                            ret["id"] = ret["camp"][0]["id" + camp];
+                            strArrID = ret["camp"][0]["id" + camp]._str.split(",");
                         }
                         if (Convert.ToUInt32(strArrID[j]) == id)
                         {
@@ -810,7 +810,7 @@ public partial class ClientGeneralConfig : DataConfigBase
                     {
                         if (ret.ContainsKey("camp"))
                         {
-                            ret["id"] = ret["camp"][0]["id" + camp];
+                            strArrID = ret["camp"][0]["id" + camp]._str.split(",");
                         }
                         if (Convert.ToUInt32(strArrID[j]) == id)
                         {
