@@ -728,12 +728,12 @@ public partial class ClientGeneralConfig : DataConfigBase
 
                 if (ret["type"]._str == type && strArrID != null && strArrID.Length > 0)
                 {
+                    if (ret.ContainsKey("camp"))
+                    {
+                        strArrID = ret["camp"][0]["id" + camp]._str.split(",");
+                    }
                     for (int j = 0; j < strArrID.Length; j++)
                     {
-                        if (ret.ContainsKey("camp"))
-                        {
-                            strArrID = ret["camp"][0]["id" + camp]._str.split(",");
-                        }
                         if (Convert.ToUInt32(strArrID[j]) == id)
                         {
                             return ret;
@@ -806,12 +806,12 @@ public partial class ClientGeneralConfig : DataConfigBase
 
                 if (ret["type"]._str == type && strArrID != null && strArrID.Length > 0)
                 {
+                    if (ret.ContainsKey("camp"))
+                    {
+                        strArrID = ret["camp"][0]["id" + camp]._str.split(",");
+                    }
                     for (int j = 0; j < strArrID.Length; j++)
                     {
-                        if (ret.ContainsKey("camp"))
-                        {
-                            strArrID = ret["camp"][0]["id" + camp]._str.split(",");
-                        }
                         if (Convert.ToUInt32(strArrID[j]) == id)
                         {
                             return ret;
